@@ -1,0 +1,63 @@
+using ObsaLin.Colors;
+using System;
+using System.Drawing;
+using System.Windows;
+using System.Windows.Forms;
+
+namespace ObsaLin.Controls
+{
+    public class TextBoxDP : TextBox
+    {
+        /// <summary>
+        /// Holds the enabled colours captured by the parameterless SetBackColor, so the event
+        /// handler can restore them after disabling.
+        /// </summary>
+        private Color GrayColor;
+        private Color DisabledColor;
+
+        public TextBoxDP()
+        {
+            SetBackColor();
+            EnabledChanged += SetBackColor;
+        }
+
+        /// <summary>
+        /// This constructor adds the box to the given parent but does not attach EnabledChanged, so
+        /// disabled colours are not applied for boxes created this way.
+        /// </summary>
+        public TextBoxDP(System.Windows.Forms.Control control, Rectangle rectangle, Font font)
+        {
+            SetBackColor();
+
+            control.Controls.Add(this);
+            this.Location = rectangle.Location;
+            this.Size = rectangle.Size;
+            this.Font = font;
+        }
+
+        void SetBackColor(object sender, EventArgs e)
+        {
+            if (this.Enabled)
+            {
+                this.BackColor = GrayColor;
+                this.ForeColor = DisabledColor;
+            }
+
+            else
+            {
+                this.BackColor = ColorDP.ControlBackColorDisabled;
+                this.ForeColor = ColorDP.ControlForeColorDisabled;
+            }
+        }
+
+        private void SetBackColor()
+        {
+            this.BackColor = ColorDP.ZalriViaWhite;
+            this.ForeColor = ColorDP.TextBoxDPForeColor;
+            GrayColor = this.BackColor;
+            DisabledColor = this.ForeColor;
+        }
+
+
+    }
+}

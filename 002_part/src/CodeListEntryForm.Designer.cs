@@ -1,0 +1,4 @@
+public sealed partial class CodeListEntryForm
+{
+    private System.ComponentModel.IContainer components;
+}

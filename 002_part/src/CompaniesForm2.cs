@@ -1,0 +1,142 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using System.ComponentModel;
+using System.Data.SqlClient;
+using ClassDefinitions;
+using ObsaLin;
+using ObsaLin.Controls;
+using ObsaLin.Controls.Forms;
+
+/// <summary>
+/// Summary description for CompaniesForm2.
+/// </summary>
+public sealed class CompaniesForm2 : ObsaLin.Controls.Forms.DorneLiaStandardForm
+{
+	private System.ComponentModel.IContainer components;
+	private ObsaLin.Controls.ListViewDP mCompaniesListView;
+	private ObsaLin.Controls.ButtonDP mTillbakaButton3;
+	private ObsaLin.Controls.ButtonDP mAddNewButton1;
+	private ObsaLin.Controls.ButtonDP mInformationAboutButton7;
+	
+	/// <summary>
+	/// Lists the companies that the user's company has access rights to.
+	/// </summary>
+	public CompaniesForm2(UserClass pUC,DorneLiaStandardForm pPreviousDPRemoteDatabaseForm,FormSizeAndLocationInformation pFSAI) 
+		: base(pUC,pPreviousDPRemoteDatabaseForm,pFSAI)
+	{
+                this.Text = DigPilotLanguage.Properties.WordsDP.FormNames_CompaniesForm;
+		// Starting with an empty array means AddItems always receives an array. After a
+		// SqlException the list is simply empty.
+		CompanyClass[] TempCompanyClasses=new CompanyClass[0];
+		try
+		{
+			using(SqlConnection TempCon1=new SqlConnection(DigPilot.DatabaseOperationsDigPilotCloud.RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
+			{
+				TempCon1.Open();
+				TempCompanyClasses=DigPilot.DatabaseOperationsDigPilotCloud.CompanyOperations.GetAllCompaniesWhereCompanyHaveAccessrights(UserClass.CompanyID,TempCon1);
+			}
+		}
+		catch(SqlException tempException)
+		{
+			DigPilot.DatabaseOperationsDigPilotCloud.DatabaseExceptionHandling.HandleSqlException(tempException);
+		}
+		
+		mCompaniesListView=new ObsaLin.Controls.ListViewDP(this,false);
+		mCompaniesListView.AddItems(TempCompanyClasses,false);
+		
+		#region Tillbaka
+		mTillbakaButton3=ObsaLin.Controls.Buttons.GetBackButton(this);
+		mTillbakaButton3.Click += new EventHandler(this.OnTillbaka3Pressed);
+		#endregion
+		#region Lagga till
+		mAddNewButton1=ObsaLin.Controls.Buttons.GetAddButton(this);
+		mAddNewButton1.Click += new EventHandler(this.OnLaggaTillPressed);
+		#endregion
+		#region Information om
+		mInformationAboutButton7=ObsaLin.Controls.Buttons.GetDetailsButton(this);
+		mInformationAboutButton7.Click += new EventHandler(this.OnInformationOmPressed);
+		#endregion
+		
+		// A double-click does the same as the details button.
+		mCompaniesListView.DoubleClick +=new EventHandler(OnInformationOmPressed);
+	}
+	
+	#region Windows Form Designer generated code
+	
+	private void InitializeComponent()
+	{
+		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompaniesForm2));
+		this.SuspendLayout();
+		// 
+		// TheUsersCompaniesForm
+		// 
+		this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+		this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+		this.ClientSize = new System.Drawing.Size(781, 581);
+		this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
+		this.Name = "TheUsersCompaniesForm";
+		this.ShowIcon = false;
+		this.Text = "TheUsersCompaniesForm";
+		this.ResumeLayout(false);
+	}
+
+	protected override void Dispose( bool disposing )
+	{
+		if( disposing )
+		{
+			if (components != null) 
+			{
+				components.Dispose();
+			}
+		}
+		base.Dispose( disposing );
+	}
+	#endregion
+	
+	private void OnInformationOmPressed(object sender, System.EventArgs e)
+	{
+		// The form acts only when exactly one row is selected; with none or several it does
+		// nothing. The row's Tag supplies only the ID, and the company is fetched again by that
+		// ID. A SqlException from that fetch is not caught here.
+		if(mCompaniesListView.SelectedIndices.Count==1)
+		{
+			CompanyForm2 tempCompany=new CompanyForm2(UserClass,MainMenuForm,GetPositionAndSize(),DigPilot.DatabaseOperationsDigPilotCloud.CompanyOperations.GetCompanyFromID(((CompanyClass)mCompaniesListView.Items[mCompaniesListView.SelectedIndices[0]].Tag).ID));
+			tempCompany.Visible=true;
+			tempCompany.Activate();//tvingar över fokus till denna form
+			this.Close();
+		}
+	}
+	
+	/// <summary>
+	/// Opens the detail form with no company, for entering a new one.
+	/// </summary>
+	private void OnLaggaTillPressed(object sender, System.EventArgs e)
+	{
+		CompanyDetailForm tempSiteMainMenuForm1=new CompanyDetailForm(UserClass,MainMenuForm,GetPositionAndSize());
+		tempSiteMainMenuForm1.Visible=true;
+		tempSiteMainMenuForm1.Activate();//tvingar över fokus till denna form
+		this.Close();
+	}
+	
+	private void OnTillbaka3Pressed(object sender, System.EventArgs e)
+	{
+		ToGoWhenBackButtonPressed();
+		this.Close();
+	}
+	
+	public override void OnCrossPressed(FormClosingEventArgs e)
+	{
+		ToGoWhenBackButtonPressed();
+	}
+	
+	/// <summary>
+	/// Back and the window cross both return to CloudMenuForm.
+	/// </summary>
+	public override void ToGoWhenBackButtonPressed()
+	{
+		CloudMenuForm tempMenyform=new CloudMenuForm(UserClass,MainMenuForm,GetPositionAndSize());
+		tempMenyform.Visible=true;
+		tempMenyform.Activate();
+	}
+}

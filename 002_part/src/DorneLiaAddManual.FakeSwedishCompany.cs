@@ -1,0 +1,186 @@
+using System;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using System.Globalization;
+using System.ComponentModel;
+using System.IO;
+
+using ClassDefinitions;
+
+using ObsaLin;
+using ObsaLin.Controls.Forms;
+using ObsaLin.Controls;
+
+using JalvaVel;
+
+using DigPilotLanguage;
+using DigPilotLanguage.Properties;
+
+using DigPilotIOMethods;
+using DigPilotIOMethods.ProgressbarHelper;
+
+using DigPilot.DatabaseOperationsDigPilotCloud;
+
+/// <summary>
+/// Collects the details of a manual file given by its path. Save stores the details and the file,
+/// then returns to a new manuals list.
+/// </summary>
+public sealed class NewManualForm : DorneLiaStandardForm
+{
+    #region Fields
+    private LabelDP labelStandardInfoField1;
+    private LabelDP labelStandardInfoValue1;
+    private LabelDP labelFileType;
+    private LabelDP labelFileTypeValue;
+    private LabelDP labelLanguage;
+    private ComboBoxDP comboBoxLanguage;
+    private LabelDP labelStandardInfoField2;
+    private ComboBoxDP comboBoxStandardInfoField2;
+    private LabelDP labelStandardInfoField3;
+    private ComboBoxDP comboBoxStandardInfoField3;
+    private ButtonDP buttonBack;
+    private ButtonDP buttonSave;
+
+    private String _filePath;
+    private PanelDP panelInfo;
+    private IContainer components;
+    #endregion
+
+    public NewManualForm(UserClass theUser, DorneLiaStandardForm theMenuForm, FormSizeAndLocationInformation theSize, String file)
+        : base(theUser, theMenuForm, theSize)
+    {
+        // Only the path is kept here. All controls are built in Load.
+        this._filePath = file;
+
+        this.Load += new EventHandler(NewManualForm_Load);
+    }
+
+    private void NewManualForm_Load(object sender, EventArgs e)
+    {
+        this.Text = WordsDP.FormNames_NewManual;
+
+        this.panelInfo = new PanelDP(this, LocationAndSizeMethods.GetRectangleAboveButtons());
+
+        // The last argument is the row number in the info panel. Rows 1 to 5 run from top to
+        // bottom.
+        LocationAndSizeMethods.SetInputControls(out this.labelStandardInfoField1, out this.labelStandardInfoValue1, this.panelInfo, 1);
+        LocationAndSizeMethods.SetInputControls(out this.labelFileType, out this.labelFileTypeValue, this.panelInfo, 2);
+        LocationAndSizeMethods.SetInputControls(out this.labelLanguage, out this.comboBoxLanguage, this.panelInfo, 3);
+        LocationAndSizeMethods.SetInputControls(out this.labelStandardInfoField2, out this.comboBoxStandardInfoField2, this.panelInfo, 4);
+        LocationAndSizeMethods.SetInputControls(out this.labelStandardInfoField3, out this.comboBoxStandardInfoField3, this.panelInfo, 5);
+
+        this.labelStandardInfoField1.Text = WordsDP.Name;
+        // Name and type both come from the path. For C:\docs\Guide.pdf the name is "Guide" and the
+        // type is ".pdf", with the dot. A path without an extension gives an empty type.
+        this.labelStandardInfoValue1.Text = Path.GetFileNameWithoutExtension(this._filePath);
+        this.labelFileType.Text = WordsDP.Type;
+        this.labelFileTypeValue.Text = Path.GetExtension(this._filePath);
+
+        this.labelLanguage.Text = WordsDP.Language;
+        CultureInfo[] cultures = LanguageMethods.GetAllCulturesInSystem();
+        // Items are added in the same order as the array, so index i is also the combo index. The
+        // culture whose name equals the current UI culture is preselected. If none matches,
+        // nothing is preselected here.
+        for (int i = 0; i < cultures.Length; i++)
+        {
+            this.comboBoxLanguage.AddItem(cultures[i]);
+            if (cultures[i].Name == Thread.CurrentThread.CurrentUICulture.Name)
+                this.comboBoxLanguage.SelectedIndex = i;
+        }
+
+        this.labelStandardInfoField2.Text = WordsDP.Product;
+        // Enum values are added in declaration order, and the first one is preselected.
+        foreach (ManualClass.ProductType productType in Enum.GetValues(typeof(ManualClass.ProductType)))
+            this.comboBoxStandardInfoField2.AddItem(productType);
+        this.comboBoxStandardInfoField2.SelectedIndex = 0;
+
+        this.labelStandardInfoField3.Text = WordsDP.Type;
+        foreach (ManualClass.TypeOfManual manualType in Enum.GetValues(typeof(ManualClass.TypeOfManual)))
+            this.comboBoxStandardInfoField3.AddItem(manualType);
+        this.comboBoxStandardInfoField3.SelectedIndex = 0;
+
+        this.buttonBack = Buttons.GetBackButton(this);
+        this.buttonBack.Click += new EventHandler(this.buttonBack_Click);
+        // Brings the button to the front so it is drawn over the info panel if the two overlap.
+        this.buttonBack.BringToFront();
+
+        this.buttonSave = Buttons.GetSaveButton(this, Buttons.TypeOfMenuButton.LabelX);
+        this.buttonSave.Click += new EventHandler(this.buttonSave_Click);
+        this.buttonSave.BringToFront();
+    }
+
+    /// <summary>
+    /// Reads each choice from the combo's item array at its SelectedIndex and casts it back to its
+    /// type. Name and file type come from the labels, so they still match the path that StoreManual
+    /// reads.
+    /// </summary>
+    private void buttonSave_Click(object sender, EventArgs e)
+    {
+        ManualClass mC = new ManualClass();
+        // Only the culture name, such as "sv-SE", is stored, not the CultureInfo.
+        mC.CultureName = ((CultureInfo)((Object[])this.comboBoxLanguage.ObjectArrayOfItems)[this.comboBoxLanguage.SelectedIndex]).Name;
+        mC.DigPilotProductType = (ManualClass.ProductType)(((Object[])this.comboBoxStandardInfoField2.ObjectArrayOfItems)[this.comboBoxStandardInfoField2.SelectedIndex]);
+        mC.FileName = this.labelStandardInfoValue1.Text;
+        mC.FileType = this.labelFileTypeValue.Text;
+        mC.ManualType = (ManualClass.TypeOfManual)(((Object[])this.comboBoxStandardInfoField3.ObjectArrayOfItems)[this.comboBoxStandardInfoField3.SelectedIndex]);
+        mC.UserIDOfUploader = this.UserClass.ID;
+        ManualOperations.StoreManual(mC, this._filePath);
+        // After storing, a new manuals list is opened at this position before this form closes.
+        ToGoWhenBackButtonPressed();
+        this.Close();
+    }
+
+    private void buttonBack_Click(object sender, EventArgs e)
+    {
+        ToGoWhenBackButtonPressed();
+        this.Close();
+    }
+
+    public override void ToGoWhenBackButtonPressed()
+    {
+        ManualsForm frm = new ManualsForm(
+            this.UserClass,
+            this.MainMenuForm,
+            this.GetPositionAndSize());
+        frm.Visible = true;
+        frm.Activate();
+    }
+
+    public override void OnCrossPressed(FormClosingEventArgs e)
+    {
+        this.ToGoWhenBackButtonPressed();
+    }
+
+    #region Dispose
+    /// <summary>
+    /// Clean up any resources being used.
+    /// </summary>
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing)
+        {
+            if (components != null)
+                components.Dispose();
+        }
+        base.Dispose(disposing);
+    }
+    #endregion
+
+    private void InitializeComponent()
+    {
+        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ManualsForm));
+        this.SuspendLayout();
+        // 
+        // NewManualForm
+        // 
+        this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+        this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+        this.ClientSize = new System.Drawing.Size(1325, 741);
+        this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
+        this.Name = StringDecoder.GetString(65833714);
+        this.ShowIcon = false;
+        this.Text = StringDecoder.GetString(65833714);
+        this.ResumeLayout(false);
+    }
+}

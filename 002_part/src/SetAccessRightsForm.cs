@@ -1,0 +1,121 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using ClassDefinitions;
+using DigPilot.DatabaseOperationsDigPilotCloud;
+using ObsaLin;
+using ObsaLin.Controls;
+using ObsaLin.Controls.Forms;
+using ObsaLin.Fonts;
+using DigPilotLanguage.Properties;
+
+
+/// <summary>
+/// This form contains the selection of an access point for a user or a company.
+/// </summary>
+public sealed partial class SetAccessRightsForm : SetAccessParametersStandardFormMenu
+{
+    AccessParameters2 _accessUserAndCompanyRegistry;
+    IContainer components;
+    /// <summary>
+    /// This is the constructor for the SetAccessRightsForm form.
+    /// This form contains the selection of access rights for a user or company.
+    /// </summary>
+    /// <param name="user">Holds information of the current user.</param>
+    /// <param name="formFromWhichThisFormWasCalled">The form from which this form was called.</param>
+    /// <param name="formSizeAndLocationInformation">Location and size information for the form about to be called.</param>
+    /// <param name="accessUserAndCompanyRegistry">The registry that contains the information on the user and the company whose access access points is to be determined.</param>
+    public SetAccessRightsForm(UserClass user, DorneLiaStandardForm formFromWhichThisFormWasCalled,
+        FormSizeAndLocationInformation formSizeAndLocationInformation, AccessParameters2 accessUserAndCompanyRegistry)
+        : base(user, formFromWhichThisFormWasCalled, formSizeAndLocationInformation)
+    {
+        _accessUserAndCompanyRegistry = accessUserAndCompanyRegistry;
+        Text = WordsDP.FormNames_AccessUserOrCompany;
+        buttonDPBack.Click += buttonDPBack_Click;
+        buttonDPNext.Click += buttonDPNext_Click;
+        listViewDP.PopulateListViewMenu(_accessUserAndCompanyRegistry.AccessUserOrCompany);
+    }
+
+    void buttonDPNext_Click(object sender, EventArgs e)
+    {
+        _accessUserAndCompanyRegistry.AccessRights = listViewDP.AccessRights;
+        switch (_accessUserAndCompanyRegistry.AccessUserOrCompany)
+        {
+            case AccessParameters2.AccessTargetType.OnlyUser:
+                {
+                    AccessOperations.CreateNewAccessRightsUser(_accessUserAndCompanyRegistry.UserAccessPointName, _accessUserAndCompanyRegistry.User,
+                        listViewDP.AccessRights);
+                    break;
+                }
+            case AccessParameters2.AccessTargetType.OnlyCompany:
+                AccessOperations.CreateNewAccessRightsCompany(_accessUserAndCompanyRegistry.UserAccessPointName, _accessUserAndCompanyRegistry.Companies,
+                        listViewDP.AccessRights);
+                break;
+        }
+        var formMenu = new CompanyAccessForm(UserClass, MainMenuForm, GetPositionAndSize());
+        formMenu.Visible = true;
+        formMenu.Activate();
+        Close();
+    }
+
+    void buttonDPBack_Click(object sender, EventArgs e)
+    {
+        ToGoWhenBackButtonPressed();
+        Close();
+    }
+
+    /// <summary>
+    /// This method designates what should happen when the back button is pressed.
+    /// </summary>
+    public override void ToGoWhenBackButtonPressed()
+    {
+        var formMenu = new CompanyAccessForm(UserClass, MainMenuForm, GetPositionAndSize());
+        formMenu.Visible = true;
+        formMenu.Activate();
+    }
+
+    public override void OnCrossPressed(FormClosingEventArgs e)
+    {
+        ToGoWhenBackButtonPressed();
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing && (components != null))
+        {
+            components.Dispose();
+        }
+        base.Dispose(disposing);
+    }
+    
+    void InitializeComponent()
+    {
+        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SetAccessRightsForm));
+        SuspendLayout();
+        //
+        // FormAccessPoint
+        //
+        AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+        AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+        ClientSize = new System.Drawing.Size(1325, 741);
+        FormBorderStyle = FormBorderStyle.FixedSingle;
+        Name = @"FormAccessPoint";
+        ShowIcon = false;
+        Text = @"FormAccessPoint";
+        ResumeLayout(false);
+    }
+
+    /// <summary>
+    /// Holds the information on the user and the companies whose access rights are to be set.
+    /// </summary>
+    public partial struct AccessParameters2
+    {
+        CompanyClass[] _companies;
+        long _userAccessPointName;
+        long _user;
+        long _companyId;
+        AccessTargetType _accessUserOrCompany;
+        AccessRightsClass _accessRights;
+    }
+}

@@ -1,0 +1,228 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using System.ComponentModel;
+using System.Data.SqlClient;
+using ClassDefinitions;
+using ObsaLin;
+using ObsaLin.Controls;
+using ObsaLin.Controls.Forms;
+using JalvaVel;
+using DigPilotLanguage.Properties;
+using DigPilot.DatabaseOperationsDigPilotCloud;
+
+/// <summary>
+/// Summary description for SiteForm.
+/// </summary>
+public sealed class SiteForm : ObsaLin.Controls.Forms.SitesStandardForm
+{
+	private ObsaLin.Controls.ButtonDP mBorrningsplanButton;
+	private ObsaLin.Controls.ButtonDP mDokumenterButton;
+	private ObsaLin.Controls.ButtonDP mPersonalButton;
+	private ObsaLin.Controls.ButtonDP mSprakupplasningButton;
+	private ObsaLin.Controls.ButtonDP mInstallningarButton;
+	private ObsaLin.Controls.ButtonDP mPunktdetaljerButton;
+	private ObsaLin.Controls.ButtonDP mBenchmarksButton12;
+	private ObsaLin.Controls.ButtonDP mNavigeringenssystemButton;
+	private ObsaLin.Controls.ButtonDP mTillbakaButton3;
+	private System.ComponentModel.IContainer components = null;
+	
+	/// <summary>
+	/// Each button's position is derived from a button created earlier, so the creation order fixes
+	/// the grid. Plans and documentation form row one, users and localisation row two, accuracy and
+	/// preferences row three, and benchmarks and navigation row four.
+	/// </summary>
+	public SiteForm(UserClass pUC,DorneLiaStandardForm pForm,FormSizeAndLocationInformation pFSAI,SiteClass pSC,AccessRightsClass pSARCPAS)
+		: base(pUC,pForm,pFSAI,pSC,pSARCPAS)
+	{
+                this.Text = DigPilotLanguage.Properties.WordsDP.FormNames_SiteForm;
+		#region Tillbaka
+		mTillbakaButton3=ObsaLin.Controls.Buttons.GetBackButton(this);
+		mTillbakaButton3.Click += new EventHandler(this.mTillbaka3Pressed);
+		#endregion
+		#region Övergripandeöversiktsplanerna
+		mBorrningsplanButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl,DigPilotPictures.SitePlan(),WordsDP.Plans,this);
+		mBorrningsplanButton.Click += new EventHandler(this.mBorrningsplanPressed);
+		#endregion	
+		#region DOKUMENTERNA
+		mDokumenterButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(mBorrningsplanButton),DigPilotPictures.Documentation(),WordsDP.Documentation_Documentation,this);
+		mDokumenterButton.Click += new EventHandler(this.mDokumenterPressed);
+		#endregion
+		#region Personalverksamheter
+		mPersonalButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mBorrningsplanButton),DigPilotPictures.Users(),WordsDP.Users,this);
+		mPersonalButton.Click += new EventHandler(this.mPersonalPressed);
+		#endregion
+		#region Språkupplasningarna
+		mSprakupplasningButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(mPersonalButton),DigPilotPictures.Localisation(),WordsDP.Localisation,this);
+		mSprakupplasningButton.Click += new EventHandler(this.mSprakupplasningPressed);
+		#endregion
+		#region Positioneringsverksamheter
+                // This button is labelled Accuracy and opens BenchmarkTestsForm.
+                mInstallningarButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mPersonalButton),DigPilotPictures.CoordinateControl(),WordsDP.Accuracy,this);
+		mInstallningarButton.Click += new EventHandler(this.mInstallningarPressed);
+		#endregion
+		#region InformationomLSD
+		// This button is labelled Preferences and opens SitePreferencesForm, which receives no
+		// access rights.
+		mPunktdetaljerButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mSprakupplasningButton),DigPilotPictures.Preferences(),WordsDP.Preferences,this);
+		mPunktdetaljerButton.Click += new EventHandler(this.mPunktdetaljerPressed);
+		#endregion
+		#region matchareanåtkomsthanteringen
+		mBenchmarksButton12=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mInstallningarButton),DigPilotPictures.Benchmark(),WordsDP.Benchmarks,this);
+		mBenchmarksButton12.Click += new EventHandler(this.mBenchmarksPressed);
+		#endregion
+		#region NavigationsSystemet
+		mNavigeringenssystemButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(mBenchmarksButton12),DigPilotPictures.NavigationComputer(),WordsDP.NavigationSystem,this);
+		mNavigeringenssystemButton.Click += new EventHandler(this.mNavigeringenssystemPressed);
+		#endregion
+
+		ListViewDPInfoWindow LVIWDPInformation=new ListViewDPInfoWindow(this,ListViewDPInfoWindow.ListViewDPInfoType.basicInformationOfSiteForSiteMainMenu);
+		// If the company name lookup fails, the error handler runs and the form still opens with
+		// the info list unfilled.
+		try
+		{
+                      LVIWDPInformation.PopulateListView(SiteClass,CompanyOperations.GetCompanyNameFromID(SiteClass.CompanyID));
+		}
+		catch(System.Data.SqlClient.SqlException ex1)
+		{
+                    DatabaseExceptionHandling.HandleSqlException(ex1);
+		}
+		
+		// The localisation button stays visible but can never be clicked.
+		mSprakupplasningButton.Enabled=false;
+	}
+	
+	private void mInstallningarPressed(object sender, System.EventArgs e)
+	{
+		BenchmarkTestsForm tempEW1=new BenchmarkTestsForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
+		tempEW1.Visible=true;
+		tempEW1.Activate();//tvingar över fokus till denna form
+		this.Close();
+	}
+	
+	private void mNavigeringenssystemPressed(object sender, System.EventArgs e)
+	{
+		SitePositionSystemsForm tempEW2=new SitePositionSystemsForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
+		tempEW2.Visible=true;
+		tempEW2.Activate();//tvingar över fokus till denna form
+		this.Close();
+	}
+	
+	private void mBenchmarksPressed(object sender, System.EventArgs e)
+	{
+		BenchmarksForm tempEW3=new BenchmarksForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
+		tempEW3.Visible=true;
+		tempEW3.Activate();//tvingar över fokus till denna form
+		this.Close();
+	}
+	
+	private void mPunktdetaljerPressed(object sender, System.EventArgs e)
+	{
+		SitePreferencesForm tempEW4=new SitePreferencesForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass);
+		tempEW4.Visible=true;
+		tempEW4.Activate();//tvingar över fokus till denna form
+		this.Close();
+	}
+	
+	private void mSprakupplasningPressed(object sender, System.EventArgs e)
+	{
+	}
+	
+	/// <summary>
+	/// Sites using a folder structure get PlansForm, opened at the top-level folder. The structure
+	/// is read over its own connection, which is disposed once the form is built. A SqlException
+	/// from Open or the lookup is not caught here, and this form stays open.
+	/// </summary>
+	private void mBorrningsplanPressed(object sender, System.EventArgs e)
+	{
+		if(SiteClass.UseFolderStructure)
+		{
+			using(SqlConnection TempCon1=new SqlConnection(RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
+			{
+				TempCon1.Open();
+				PlansForm tempAPPF10=new PlansForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite,SiteOperations.GetFolderStructureFromID(SiteClass.FolderStructureID,TempCon1),FolderStructureClass.TopLevelID);
+				tempAPPF10.Visible=true;
+				tempAPPF10.Activate();
+			}
+		}
+		else
+		{
+			PlansForm2 tempOSP=new PlansForm2(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
+			tempOSP.Visible=true;
+			tempOSP.Activate();
+		}
+		this.Close();
+	}
+	
+	private void mDokumenterPressed(object sender, System.EventArgs e)
+	{
+		DocumentationsForm tempEW6=new DocumentationsForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
+		tempEW6.Visible=true;
+		tempEW6.Activate();//tvingar över fokus till denna form
+		this.Close();
+	}
+	
+	private void mTillbaka3Pressed(object sender, System.EventArgs e)
+	{
+		ToGoWhenBackButtonPressed();
+		this.Close();
+	}
+	
+	/// <summary>
+	/// Back and the window cross both return to the site list.
+	/// </summary>
+	public override void ToGoWhenBackButtonPressed()
+	{
+		SitesForm tempPMDF2=new SitesForm(UserClass,MainMenuForm,GetPositionAndSize());
+		tempPMDF2.Visible=true;
+		tempPMDF2.Activate();
+	}
+	
+	/// <summary>
+	/// This button is labelled Users and opens CompanyAccessForm2 for this site.
+	/// </summary>
+	private void mPersonalPressed(object sender, System.EventArgs e)
+	{
+		CompanyAccessForm2 tempSDMDF2=new CompanyAccessForm2(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
+		tempSDMDF2.Visible=true;
+		tempSDMDF2.Activate();
+		this.Close();
+	}
+	
+	/// <summary>
+	/// The form is already closing, so only the site list is opened.
+	/// </summary>
+	public override void OnCrossPressed(FormClosingEventArgs e)
+	{
+		ToGoWhenBackButtonPressed();
+	}
+	
+	protected override void Dispose( bool disposing )
+	{
+		if( disposing )
+		{
+			if (components != null) 
+			{
+				components.Dispose();
+			}
+		}
+		base.Dispose( disposing );
+	}
+	
+	private void InitializeComponent()
+	{
+		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SiteForm));
+		this.SuspendLayout();
+		// 
+		// SiteMainToolForm
+		// 
+		this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+		this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+		this.ClientSize = new System.Drawing.Size(1325, 741);
+		this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
+		this.Name = "SiteMainToolForm";
+		this.ShowIcon = false;
+		this.Text = "SiteMainToolForm";
+		this.ResumeLayout(false);
+	}
+}

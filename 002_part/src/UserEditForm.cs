@@ -1,0 +1,517 @@
+using System;
+using System.ComponentModel;
+using System.Data.SqlClient;
+using System.Windows.Forms;
+using ClassDefinitions;
+using DigPilot.DatabaseOperationsDigPilotCloud;
+using ObsaLin;
+using ObsaLin.Controls;
+using ObsaLin.Controls.Forms;
+using DigPilotLanguage.Properties;
+using DigPilotTimeAndPlace.Countries;
+
+public sealed partial class UserEditForm : DorneLiaStandardForm
+{
+    private System.ComponentModel.IContainer components;
+    private PanelDP _inputPanel;
+    private TextBoxDP _userNameTxt;
+    private LabelDP _userNameLable;
+    private TextBoxDP _passwordTxt;
+    private LabelDP _passwordLable;
+    private TextBoxDP _repeatPasswordTxt;
+    private LabelDP _passwordRepeatLable;
+    private TextBoxDP _firstNameTxt;
+    private LabelDP _firstNameLable;
+    private TextBoxDP _familyNameTxt;
+    private LabelDP _familyNameLable;
+    private TextBoxDP _addressLineOneTxt;
+    private LabelDP _addressLineOneLable;
+    private TextBoxDP _addressLineTwoTxt;
+    private LabelDP _addressLineTwoLable;
+    private TextBoxDP _addressLineThreeTxt;
+    private LabelDP _addressLineThreeLable;
+    private LabelDP _countryLable;
+    private TextBoxDP _eMailAdressTxt;
+    private LabelDP _eMailAdressLable;
+    private TextBoxDP _officePhoneNumberTxt;
+    private LabelDP _officePhoneNumberLable;
+    private TextBoxDP _mobileTelephoneNumberTxt;
+    private LabelDP _mobileTelephoneNumberLable;
+    private ComboBoxDP _activeCompanyCmb;
+    private LabelDP _activeCompanyLable;
+    private ComboBoxDP _countryCmb;
+    private LabelDP _userRoleLable;
+    private ComboBoxDP _userType;
+    private CheckBoxDP _administrativeContactPersonChk;
+    private CheckBoxDP _technicalResponsbileChk;
+    private ButtonDP _backButton;
+    private ButtonDP _saveButton;
+    private ErrorProvider _errorProvider;
+    private ListViewDPSingleColumnWithCheckBoxes _rightsListView;
+    private CompanyClass[] _companyClassesArray;
+    private ReturnSource _userFormReturnDestination;
+    private CountryMethods.CountryInformation[] _countryInformationArray;
+    private UserClass _userClassToChange;
+    private bool _newUser;
+    private CompanyClass _companyClassConnectedToNewUser;
+    private bool txtOk = true;
+
+    public UserEditForm(UserClass userClass, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation userRegistrationInformation, ReturnSource userFormReturnDestination, CompanyClass companyClass) : base(userClass, mainMenuForm, userRegistrationInformation)
+    {
+        _newUser = true;
+        _companyClassConnectedToNewUser = companyClass;
+        _userFormReturnDestination = userFormReturnDestination;
+
+        InitializeForm();
+        SetControlLocationAndProperties();
+        _userType.SelectedIndex = 0;
+    }
+
+    public UserEditForm(UserClass userClass, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation userRegistrationInformation, ReturnSource userFormReturnDestination, UserClass userClassForFormInformation, CompanyClass companyClass) : base(userClass, mainMenuForm, userRegistrationInformation)
+    {
+        _newUser = false;
+        _userClassToChange = userClassForFormInformation;
+        _userFormReturnDestination = userFormReturnDestination;
+        _companyClassConnectedToNewUser = companyClass;
+
+        InitializeForm();
+        AddSavedPropertiesToForm();
+        SetControlAccess();
+        SetControlLocationAndProperties();
+    }
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing && (components != null))
+        {
+            components.Dispose();
+        }
+
+        base.Dispose(disposing);
+    }
+    /// <summary>
+    ///     This function initialize the form.
+    /// </summary>
+    private void InitializeComponent()
+    {
+        var resources = new System.ComponentModel.ComponentResourceManager(typeof(UserEditForm));
+        SuspendLayout();
+        AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+        AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+        AutoScroll = true;
+        ClientSize = new System.Drawing.Size(781, 581);
+        FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
+        Name = "Użytkownik";
+        ShowIcon = false;
+        Text = "Użytkownik";
+        ResumeLayout(false);
+
+    }
+    private void SetControlLocationAndProperties()
+    {
+        _userType.SelectedIndexChanged += ComboBoxUsersRolesChanged;
+    }
+    private void SetControlAccess()
+    {
+        if (!UserClass.AccessRightsInOwnCompany.UserAdministration)
+        {
+            for (var i = 0; i < Controls.Count; i++)
+            {
+                Controls[i].Enabled = false;
+            }
+
+            _administrativeContactPersonChk.Enabled = false;
+            _technicalResponsbileChk.Enabled = false;
+        }
+
+        if (UserClass.ID == _userClassToChange.ID)
+        {
+            _rightsListView.Enabled = false;
+            _userType.Enabled = false;
+            _activeCompanyCmb.Enabled = false;
+            _administrativeContactPersonChk.Enabled = false;
+            _technicalResponsbileChk.Enabled = false;
+        }
+
+        _backButton.Enabled = true;
+    }
+    private void AddSavedPropertiesToForm()
+    {
+        _addressLineOneTxt.Text = _userClassToChange.AddressLineOne;
+        _addressLineTwoTxt.Text = _userClassToChange.AddressLineTwo;
+        _addressLineThreeTxt.Text = _userClassToChange.AddressLineThree;
+        _eMailAdressTxt.Text = _userClassToChange.EMailAdress;
+        _familyNameTxt.Text = _userClassToChange.FamilyName;
+        _firstNameTxt.Text = _userClassToChange.FirstName;
+        _passwordTxt.Text = _userClassToChange.Password;
+        _passwordTxt.PasswordChar = '*';
+        _mobileTelephoneNumberTxt.Text = _userClassToChange.CellPhoneNumber;
+        _officePhoneNumberTxt.Text = _userClassToChange.OfficePhoneNumber;
+        _repeatPasswordTxt.Text = _userClassToChange.Password;
+        _repeatPasswordTxt.PasswordChar = '*';
+        _userNameTxt.Text = _userClassToChange.Username;
+        for (var i = 0; i < _companyClassesArray.Length; i++)
+        {
+            if (_companyClassesArray[i].ID == _userClassToChange.CompanyID)
+            {
+                _activeCompanyCmb.SelectedIndex = i;
+            }
+        }
+        for (var index = 0; index < _countryInformationArray.Length; index++)
+        {
+            if (_countryInformationArray[index].TwoLetterISORegionName == _userClassToChange.Country)
+            {
+                _countryCmb.SelectedIndex = index;
+                break;
+            }
+        }
+
+        _userType.SetSelectedIndex(_userClassToChange.UserType);
+        _administrativeContactPersonChk.Checked = _userClassToChange.AdministrativeContactPerson;
+        _technicalResponsbileChk.Checked = _userClassToChange.TechnicalContactPerson;
+    }
+    private void InitializeForm()
+    {
+        if (_newUser == true)
+        {
+            Text = WordsDP.FormNames_NewUserForm;
+        }
+        else
+        {
+            Text = WordsDP.FormNames_UserForm;
+        }
+
+        _inputPanel = ObsaLin.LocationAndSizeMethods.SetPanelInputParameters(this);
+
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _userNameLable, out _userNameTxt, _inputPanel, 1);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _passwordLable, out _passwordTxt, _inputPanel, 2);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _passwordRepeatLable, out _repeatPasswordTxt, _inputPanel, 3);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _firstNameLable, out _firstNameTxt, _inputPanel, 4);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _familyNameLable, out _familyNameTxt, _inputPanel, 5);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _addressLineOneLable, out _addressLineOneTxt, _inputPanel, 6);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _addressLineTwoLable, out _addressLineTwoTxt, _inputPanel, 7);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _addressLineThreeLable, out _addressLineThreeTxt, _inputPanel, 8);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _countryLable, out _countryCmb, _inputPanel, 9);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _eMailAdressLable, out _eMailAdressTxt, _inputPanel, 10);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _officePhoneNumberLable, out _officePhoneNumberTxt, _inputPanel, 11);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _mobileTelephoneNumberLable, out _mobileTelephoneNumberTxt, _inputPanel, 12);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _userRoleLable, out _userType, _inputPanel, 13);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _activeCompanyLable, out _activeCompanyCmb, _inputPanel, 14);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _administrativeContactPersonChk, _inputPanel, 15);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _technicalResponsbileChk, _inputPanel, 16);
+
+        _addressLineOneLable.Text = WordsDP.AdressLineOne;
+        _addressLineTwoLable.Text = WordsDP.AdressLineTwo;
+        _addressLineThreeLable.Text = WordsDP.AdressLineThree;
+        _activeCompanyLable.Text = WordsDP.Company;
+        _countryLable.Text = WordsDP.Country;
+        _eMailAdressLable.Text = WordsDP.EMailAdress;
+        _familyNameLable.Text = WordsDP.FamilyName;
+        _firstNameLable.Text = WordsDP.FirstName;
+        _passwordLable.Text = WordsDP.Password;
+        _mobileTelephoneNumberLable.Text = WordsDP.CellPhoneNumber;
+        _officePhoneNumberLable.Text = WordsDP.OfficePhoneNumber;
+        _passwordRepeatLable.Text = WordsDP.Repeat + " " + WordsDP.Password.ToLower();
+        _userRoleLable.Text = WordsDP.User + " " + WordsDP.Type;
+        _userNameLable.Text = WordsDP.Username;
+        _administrativeContactPersonChk.Text = WordsDP.AdministrativeContactPerson;
+        _technicalResponsbileChk.Text = WordsDP.TechnicalContactPerson;
+        _errorProvider = new ErrorProvider();
+
+        _userNameTxt.Validating += UserNameTxtValidating;
+        _firstNameTxt.Validating += FirstNameTxtValidating;
+        _familyNameTxt.Validating += FamilyNameTxtValidating;
+        _passwordTxt.Validating += PasswordTxtValidating;
+        _repeatPasswordTxt.Validating += RepeatPasswordTxtValidating;
+
+        //Adds Back and save button to form
+        _backButton = ObsaLin.Controls.Buttons.GetBackButton(this);
+        _backButton.Click += BackButtonClick;
+        _saveButton = ObsaLin.Controls.Buttons.GetSaveButton(this, ObsaLin.Controls.Buttons.TypeOfMenuButton.SubMenu);
+        _saveButton.Click += SaveButtonClick;
+
+        PopulateCmbCountries();
+        PopulateRoles();
+
+        try
+        {
+            using (var connection = new SqlConnection(RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
+            {
+                connection.Open();
+                _companyClassesArray = CompanyOperations.GetAllCompaniesWhereCompanyHaveAccessrights(UserClass.CompanyID, connection);
+            }
+        }
+        catch (SqlException ex)
+        {
+            DatabaseExceptionHandling.HandleSqlException(ex);
+        }
+
+        for (var i = 0; i < _companyClassesArray.Length; i++)
+        {
+            _activeCompanyCmb.Items.Add(_companyClassesArray[i].Name);
+        }
+
+        _activeCompanyCmb.SelectedIndex = 0;
+        _firstNameTxt.Focus();
+        AddAccessrightsTobox();
+
+        _administrativeContactPersonChk.Location = ObsaLin.LocationAndSizeMethods.GetLocationBelowControl(_rightsListView);
+        _technicalResponsbileChk.Location = ObsaLin.LocationAndSizeMethods.GetLocationBelowControl(_administrativeContactPersonChk);
+    }
+    private void PopulateCmbCountries()
+    {
+        _countryInformationArray = CountryMethods.GetCountriesToDisplay();
+        int index;
+        for (index = 0; index < _countryInformationArray.Length; index++)
+        {
+            _countryCmb.Items.Add(_countryInformationArray[index].DisplayName);
+        }
+
+        var selectedIndex = _countryCmb.Items.IndexOf(CountryMethods.CurrentRegionInfo.DisplayName);
+        if (selectedIndex >= 0)
+        {
+            _countryCmb.SelectedIndex = selectedIndex;
+            return;
+        }
+
+        _countryCmb.SelectedIndex = 0;
+    }
+    private void ComboBoxUsersRolesChanged(object sender, EventArgs e)
+    {
+        var selectedRole = (UserType)((object[])_userType.ObjectArrayOfItems)[_userType.SelectedIndex];
+
+        switch (selectedRole)
+        {
+            case UserType.RootAdmin:
+                for (var i = 0; i < _rightsListView.Items.Count; i++)
+                {
+                    _rightsListView.Items[i].Checked = true;
+                }
+                break;
+            case UserType.CompanyAdmin:
+                for (var i = 0; i < _rightsListView.Items.Count; i++)
+                {
+                    _rightsListView.Items[i].Checked = true;
+                }
+
+                if (_rightsListView.Items.Count > 4)
+                {
+                    _rightsListView.Items[4].Checked = false;
+                }
+                break;
+            case UserType.User:
+                for (var i = 0; i < _rightsListView.Items.Count; i++)
+                {
+                    _rightsListView.Items[i].Checked = false;
+                }
+                break;
+            case UserType.SjemkManeger:
+                for (var i = 0; i < _rightsListView.Items.Count; i++)
+                {
+                    _rightsListView.Items[i].Checked = false;
+                }
+                _rightsListView.Items[2].Checked = true;
+                _rightsListView.Items[3].Checked = true;
+                break;
+            case UserType.Operator:
+                for (var i = 0; i < _rightsListView.Items.Count; i++)
+                {
+                    _rightsListView.Items[i].Checked = false;
+                }
+                _rightsListView.Items[0].Checked = true;
+                _rightsListView.Items[1].Checked = true;
+                break;
+            case UserType.Guest:
+                for (var i = 0; i < _rightsListView.Items.Count; i++)
+                {
+                    _rightsListView.Items[i].Checked = false;
+                }
+                break;
+        }
+    }
+    private void PopulateRoles()
+    {
+        foreach (UserType userType in Enum.GetValues(typeof(UserType)))
+        {
+            if (userType == UserType.RootAdmin)
+            {
+                _userType.AddItem(userType);
+            }
+            else
+            {
+                _userType.AddItem(userType);
+            }
+        }
+    }
+    private void AddAccessrightsTobox()
+    {
+        if (_newUser)
+        {
+            _rightsListView = new ListViewDPSingleColumnWithCheckBoxes(
+                _inputPanel, LocationAndSizeMethods.GetRectangleRightOfControl(_userNameTxt));
+            _rightsListView.PopulateListView(new AccessRightsClass());
+        }
+        else
+        {
+            _rightsListView = new ListViewDPSingleColumnWithCheckBoxes(
+                _inputPanel, LocationAndSizeMethods.GetRectangleRightOfControl(_userNameTxt));
+            _rightsListView.PopulateListView(_userClassToChange.AccessRightsInOwnCompany);
+        }
+    }
+    private void FamilyNameTxtValidating(object sender, CancelEventArgs e)
+    {
+        if (_familyNameTxt.Text.Length < 1)
+        {
+            _errorProvider.SetError(_familyNameTxt, WordsDP.NameNeedToBeFilledIn);
+            txtOk = false;
+        }
+        else
+        {
+            _errorProvider.SetError(_familyNameTxt, string.Empty);
+        }
+    }
+    private void FirstNameTxtValidating(object sender, CancelEventArgs e)
+    {
+        if(_firstNameTxt.Text.Length < 1)
+        {
+            _errorProvider.SetError(_firstNameTxt, WordsDP.NameNeedToBeFilledIn);
+            txtOk = false;
+        }
+        else
+        {
+            _errorProvider.SetError(_firstNameTxt, string.Empty);
+        }
+    }
+    private void RepeatPasswordTxtValidating(object sender, CancelEventArgs e)
+    {
+        if (_repeatPasswordTxt.Text != _passwordTxt.Text)
+        {
+            _errorProvider.SetError(_repeatPasswordTxt, WordsDP.PasswordNotEqual);
+            txtOk = false;
+        }
+        else
+        {
+            _errorProvider.SetError(_repeatPasswordTxt, string.Empty);
+        }
+    }
+    private void PasswordTxtValidating(object sender, CancelEventArgs e)
+    {
+        if (_passwordTxt.Text.Length < 4)
+        {
+            _errorProvider.SetError(_passwordTxt, WordsDP.MustBeAtLeastFourCharacters);
+            txtOk = false;
+        }
+        else
+        {
+            _errorProvider.SetError(_passwordTxt, string.Empty);
+        }
+    }
+    private void UserNameTxtValidating(object sender, CancelEventArgs e)
+    {
+        try
+        {
+            if (_userNameTxt.Text.Length < 4)
+            {
+                txtOk = false;
+                _errorProvider.SetError(_userNameTxt, WordsDP.MustBeAtLeastFourCharacters);
+            }
+            else if (UserOperations.IsUserNamePresent(_userNameTxt.Text) == true && _newUser == true)
+            {
+                txtOk = false;
+                _errorProvider.SetError(_userNameTxt, WordsDP.UserNameExists);
+            }
+            else
+            {
+                _errorProvider.SetError(_userNameTxt, string.Empty);
+            }
+        }
+        catch (SqlException ex)
+        {
+            DatabaseExceptionHandling.HandleSqlException(ex);
+        }
+    }
+
+    private void SaveButtonClick(object sender, EventArgs e)
+    {
+        Enabled = false;
+        txtOk = true;
+        ValidateChildren(ValidationConstraints.None);
+
+        if (txtOk == true)
+        {
+            UserClass newUser = new UserClass();
+
+            if (_newUser == false)
+            {
+                newUser = new UserClass(_companyClassesArray[_activeCompanyCmb.SelectedIndex].ID, _userClassToChange.ID);
+            }
+            
+            newUser.FirstName = _firstNameTxt.Text;
+            newUser.FamilyName = _familyNameTxt.Text;
+            newUser.AddressLineOne = _addressLineOneTxt.Text;
+            newUser.AddressLineTwo = _addressLineTwoTxt.Text;
+            newUser.AddressLineThree = _addressLineThreeTxt.Text;
+            newUser.Country = _countryInformationArray[_countryCmb.SelectedIndex].TwoLetterISORegionName;
+            newUser.EMailAdress = _eMailAdressTxt.Text;
+            newUser.CellPhoneNumber = _mobileTelephoneNumberTxt.Text;
+            newUser.OfficePhoneNumber = _officePhoneNumberTxt.Text;
+            newUser.CompanyID = _companyClassesArray[_activeCompanyCmb.SelectedIndex].ID;
+            newUser.UserType = (UserType)((object[])_userType.ObjectArrayOfItems)[_userType.SelectedIndex];
+            newUser.TechnicalContactPerson = _technicalResponsbileChk.Checked;
+            newUser.AdministrativeContactPerson = _administrativeContactPersonChk.Checked;
+            newUser.Username = _userNameTxt.Text;
+            newUser.Password = _passwordTxt.Text;
+            newUser.AccessRightsInOwnCompany = _rightsListView.AccessRights;
+
+            try
+            {
+                if (_newUser == true)
+                {
+                    UserOperations.CreateNewUser(newUser);
+                }
+                else
+                {
+                    UserOperations.UpdateUser(newUser);
+                }
+            }
+            catch (SqlException ex)
+            {
+                DatabaseExceptionHandling.HandleSqlException(ex);
+            }
+
+            if (UserClass.ID == newUser.ID)
+            {
+                UserClass = newUser;
+            }
+
+            ToGoWhenBackButtonPressed();
+            Close();
+        }
+        else
+        {
+            Enabled = true;
+        }
+    }
+
+    private void BackButtonClick(object sender, EventArgs e)
+    {
+        ToGoWhenBackButtonPressed();
+        Close();
+    }        
+    /// <summary>
+    /// Return to the form below
+    /// </summary>
+    public override void ToGoWhenBackButtonPressed()
+    {
+        if (_userFormReturnDestination == ReturnSource.UserManagementForm)
+        {
+            UserManagementForm userManagementForm = new UserManagementForm(UserClass, MainMenuForm, GetPositionAndSize());
+            userManagementForm.Visible = true;
+            userManagementForm.Activate();
+        }
+    }
+
+    public override void OnCrossPressed(FormClosingEventArgs e)
+    {
+        ToGoWhenBackButtonPressed();
+    } 
+}
