@@ -4,9 +4,8 @@ using System.Windows.Forms;
 using ClassDefinitions;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
-using ObsaLin.Images;
-using ZalriViaLanguage.Properties;
-using ZalriVia.DatabaseOperationsZalriViaCloud;
+using DigPilotLanguage.Properties;
+using DigPilot.DatabaseOperationsDigPilotCloud;
 
 /// <summary>
 /// Lists the companies that can grant access and preselects the user's own company. Next passes the

@@ -5,9 +5,8 @@ using System.Windows.Forms;
 using ClassDefinitions;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
-using ObsaLin.Images;
-using ZalriViaLanguage.Properties;
-using ZalriVia.DatabaseOperationsZalriViaCloud;
+using DigPilotLanguage.Properties;
+using DigPilot.DatabaseOperationsDigPilotCloud;
 
 /// <summary>
 /// Takes the name of the company or user that receives access. When the name is found, Next opens

@@ -15,11 +15,11 @@ using ClassDefinitions.CommonStructs;
 using ObsaLin;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
-using ZalriViaIOMethods;
-using ZalriViaIOMethods.ProgressbarHelper;
-using ZalriViaLanguage.Properties;
-using ZalriViaStringMethods;
-using ZalriVia.DatabaseOperationsZalriViaCloud;
+using DigPilotIOMethods;
+using DigPilotIOMethods.ProgressbarHelper;
+using DigPilotLanguage.Properties;
+using DigPilotStringMethods;
+using DigPilot.DatabaseOperationsDigPilotCloud;
 
 #endregion
 
@@ -135,7 +135,7 @@ public sealed class BackupMachinesForm : DorneLiaStandardForm
             // on a pool thread.
             BackupSelected = (BackupStruct)(ListViewBackups.Items[ListViewBackups.SelectedIndices[0]].Tag);
             TargetPath = wFolderBrowserDialog.SelectedPath +
-                @"\\" + ConstantStrings.ZalriVia_Backup_ + BackupSelected.CoordinatorSerialNumber.ToString();
+                @"\\" + ConstantStrings.DigPilot_Backup_ + BackupSelected.CoordinatorSerialNumber.ToString();
 
             // The export runs on a pool thread and reports through the watcher. ShowDialog keeps
             // the screen modal meanwhile.

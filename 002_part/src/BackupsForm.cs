@@ -1,4 +1,5 @@
 using System;
+using ProgressbarHelper = DigPilotIOMethods.ProgressbarHelper;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using ClassDefinitions;

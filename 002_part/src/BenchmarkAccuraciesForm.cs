@@ -14,7 +14,7 @@ public sealed partial class BenchmarkAccuraciesForm : DorneLiaStandardForm
         //Form Properties:
 
         //Add Text:
-        Text = ZalriViaLanguage.Properties.WordsDP.FormNames_BenchmarkAccuraciesForm;
+        Text = DigPilotLanguage.Properties.WordsDP.FormNames_BenchmarkAccuraciesForm;
 
         //The Main Operations of the form:
 
@@ -97,7 +97,7 @@ public sealed partial class BenchmarkAccuraciesForm : DorneLiaStandardForm
         // an empty list.
         if (e.KeyData == Keys.Tab)
         {
-            EnterBenchmarkAccuracyForm changeBenchMarkAccuracyForm = new EnterBenchmarkAccuracyForm(UserClass, MainMenuForm, GetPositionAndSize(), new ClassDefinitions.BenchmarkAccuracyClass(ZalriViaLanguage.Properties.WordsDP.StandardMachineControl), EnterBenchmarkAccuracyForm.CallerForm.InitialAssumingFromMenuForm);
+            EnterBenchmarkAccuracyForm changeBenchMarkAccuracyForm = new EnterBenchmarkAccuracyForm(UserClass, MainMenuForm, GetPositionAndSize(), new ClassDefinitions.BenchmarkAccuracyClass(DigPilotLanguage.Properties.WordsDP.StandardMachineControl), EnterBenchmarkAccuracyForm.CallerForm.InitialAssumingFromMenuForm);
             changeBenchMarkAccuracyForm.Visible = true;
             changeBenchMarkAccuracyForm.Activate();
             this.Close();
@@ -131,13 +131,13 @@ public sealed partial class BenchmarkAccuraciesForm : DorneLiaStandardForm
         try
         {
             // On a SqlException the shared handler deals with it and the list stays empty.
-            benchMarkAccuracyClassArray = ZalriVia.DatabaseOperationsZalriViaCloud.DocumentationOperations.GetBenchmarkAccuracys(UserClass.CompanyID);
+            benchMarkAccuracyClassArray = DigPilot.DatabaseOperationsDigPilotCloud.DocumentationOperations.GetBenchmarkAccuracys(UserClass.CompanyID);
             listViewDPBenchMarkAccuracies.AddItems(benchMarkAccuracyClassArray);
             CheckIfToGreyOutEdit();
         }
         catch (System.Data.SqlClient.SqlException ex)
         {
-            ZalriVia.DatabaseOperationsZalriViaCloud.DatabaseExceptionHandling.HandleSqlException(ex);
+            DigPilot.DatabaseOperationsDigPilotCloud.DatabaseExceptionHandling.HandleSqlException(ex);
         }
     }
     private void ButtonDPStandardActivities_FormClosing(object sender, EventArgs e)
@@ -155,7 +155,7 @@ public sealed partial class BenchmarkAccuraciesForm : DorneLiaStandardForm
     {
         // A company's first accuracy gets the default name StandardMachineControl. Any later one
         // starts with an empty name for the user to fill in.
-        string nameOfBenchmarkAccuracy = ZalriViaLanguage.Properties.WordsDP.StandardMachineControl;
+        string nameOfBenchmarkAccuracy = DigPilotLanguage.Properties.WordsDP.StandardMachineControl;
         if (listViewDPBenchMarkAccuracies.Items.Count > 0)
         {
             nameOfBenchmarkAccuracy = string.Empty;

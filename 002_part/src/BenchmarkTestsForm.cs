@@ -6,30 +6,22 @@ using System.Drawing;
 using System.Text;
 using System.ComponentModel;
 
-using ZalriVia.DatabaseOperationsZalriViaCloud;
-using ZalriVia;
-using ZalriVia.GnssPositioning;
+using DigPilot.DatabaseOperationsDigPilotCloud;
+using DigPilot;
+using DigPilot.GnssPositioning;
 
 using ClassDefinitions;
-using ZalriViaConstants;
 
-using ZalriViaIOMethods;
-using ZalriViaIOMethods.DataTransfer;
-using ZalriViaIOMethods.GeoidCalculation;
-using ZalriViaIOMethods.ProgressbarHelper;
-using StringMethods = ZalriViaStringMethods.StringMethods;
-using LocalizationMethods = ZalriViaLanguage.Methods;
+using DigPilotIOMethods;
+using DigPilotIOMethods.ProgressbarHelper;
 
 
 using ObsaLin.Controls;
-using ObsaLin.Controls.Graphics;
 using ObsaLin.Controls.Forms;
-using ObsaLin.Controls.Forms.OperatingSystemMethodsForForms;
 using Buttons = ObsaLin.Controls.Buttons;
-using GraphicalObjects = ObsaLin.Controls.Graphics.GraphicalObjects;
 using System.Windows.Forms;
 
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage.Properties;
 
 /// <summary>
 /// This form is used to display the Coordinate Controls.
@@ -50,7 +42,7 @@ public sealed class BenchmarkTestsForm : SitesStandardForm
         : base(userClass, mainMenuForm, positionAndSize, siteClass, accessRights)
     {
         // The title comes from the coordinate-controls resource, so this form shows that caption.
-        this.Text = ZalriViaLanguage.Properties.WordsDP.FormNames_CoordinateControlsForm;
+        this.Text = DigPilotLanguage.Properties.WordsDP.FormNames_CoordinateControlsForm;
 
         ls = new ListViewDP(this, false);
 

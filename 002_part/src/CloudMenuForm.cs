@@ -10,10 +10,10 @@ using ObsaLin;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
 using JalvaVel;
-using ZalriViaIOMethods;
-using ZalriViaIOMethods.ProgressbarHelper;
-using ZalriViaLanguage.Properties;
-using ZalriViaStringMethods;
+using DigPilotIOMethods;
+using DigPilotIOMethods.ProgressbarHelper;
+using DigPilotLanguage.Properties;
+using DigPilotStringMethods;
 using ClassDefinitions;
 using ClassDefinitions.CommonStructs;
 

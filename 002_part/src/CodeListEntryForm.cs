@@ -32,8 +32,8 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
         companyClass = tempCompany;
         //Form Properties:
         //Add Text:
-        Text = ZalriViaLanguage.Properties.WordsDP.FormNames_EnterCodeListForm;
-        labelDPName.Text = ZalriViaLanguage.Properties.WordsDP.Name;
+        Text = DigPilotLanguage.Properties.WordsDP.FormNames_EnterCodeListForm;
+        labelDPName.Text = DigPilotLanguage.Properties.WordsDP.Name;
         //Add Click event to left cross/back button:
         buttonDPBack.Click += new EventHandler(buttonDPBack_Click);
         buttonDPSave.Click += new EventHandler(ButtonDPSave_FormClosing);
@@ -69,8 +69,8 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
         companyClass = new CompanyClass(tempCompanyId);
         //Form Properties:
         //Add Text:
-        Text = ZalriViaLanguage.Properties.WordsDP.FormNames_EnterCodeListForm;
-        labelDPName.Text = ZalriViaLanguage.Properties.WordsDP.Name;
+        Text = DigPilotLanguage.Properties.WordsDP.FormNames_EnterCodeListForm;
+        labelDPName.Text = DigPilotLanguage.Properties.WordsDP.Name;
         //Add Click event to left cross/back button:
         buttonDPBack.Click += new EventHandler(buttonDPBack_Click);
         buttonDPSave.Click += new EventHandler(ButtonDPSave_FormClosing);
@@ -96,7 +96,7 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
     void ButtonDPExport_Click(object sender, EventArgs e)
     {
         FolderBrowserDialog folderDialog = new FolderBrowserDialog();
-        folderDialog.Description = ZalriViaLanguage.Properties.WordsDP.ChooseFolderToExportTo;
+        folderDialog.Description = DigPilotLanguage.Properties.WordsDP.ChooseFolderToExportTo;
         switch (folderDialog.ShowDialog())
         {
             case DialogResult.Yes:
@@ -104,7 +104,7 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
                 // The file is named after the text in the name box, not the list's stored name,
                 // and goes into the chosen folder; e.g. "Soil" becomes Soil.csv.
                 codeListClass.ExportToCSV(System.IO.Path.Combine(folderDialog.SelectedPath, textBoxDPName.Text + ".csv"));
-                MessageBoxDP temp = new MessageBoxDP(ZalriViaLanguage.Properties.WordsDP.Finished, MessageBoxDP.MessageBoxDPButtons.OK);
+                MessageBoxDP temp = new MessageBoxDP(DigPilotLanguage.Properties.WordsDP.Finished, MessageBoxDP.MessageBoxDPButtons.OK);
                 temp.Show();
                 break;
         }
@@ -131,7 +131,7 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
                 }
                 else
                 {
-                    MessageBoxDP failed = new MessageBoxDP(ZalriViaLanguage.Properties.WordsDP.ImportFailed, MessageBoxDP.MessageBoxDPButtons.OK);
+                    MessageBoxDP failed = new MessageBoxDP(DigPilotLanguage.Properties.WordsDP.ImportFailed, MessageBoxDP.MessageBoxDPButtons.OK);
                     failed.ShowDialog();
                 }
                 break;
@@ -149,7 +149,7 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
         else
         {
             isEverythingOk = false;
-            errorProviderOne.SetError(listViewDPCodeList, ZalriViaLanguage.Properties.WordsDP.NoItemsExist);
+            errorProviderOne.SetError(listViewDPCodeList, DigPilotLanguage.Properties.WordsDP.NoItemsExist);
         }
     }
 
@@ -219,15 +219,15 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
         if (textBoxDPName.Text.Length < 1)
         {
             isEverythingOk = false;
-            errorProviderTwo.SetError(textBoxDPName, ZalriViaLanguage.Properties.WordsDP.MustBeAtLeastFourCharacters);
+            errorProviderTwo.SetError(textBoxDPName, DigPilotLanguage.Properties.WordsDP.MustBeAtLeastFourCharacters);
         }
 
         else if (isNew)
         {
-            if(ZalriVia.DatabaseOperationsZalriViaCloud.DocumentationOperations.DoesNameExist(companyClass.ID,textBoxDPName.Text))
+            if(DigPilot.DatabaseOperationsDigPilotCloud.DocumentationOperations.DoesNameExist(companyClass.ID,textBoxDPName.Text))
             {
                 isEverythingOk = false;
-                errorProviderTwo.SetError(textBoxDPName, ZalriViaLanguage.Properties.WordsDP.NameExists);
+                errorProviderTwo.SetError(textBoxDPName, DigPilotLanguage.Properties.WordsDP.NameExists);
             }
             else
             {
@@ -255,7 +255,7 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
                 {
                     codeListClass.Name = textBoxDPName.Text;
 
-                    MessageBoxDP msgBox = new MessageBoxDP(ZalriViaLanguage.Properties.WordsDP.NameChangedMakeNew, MessageBoxDP.MessageBoxDPButtons.YesNo);
+                    MessageBoxDP msgBox = new MessageBoxDP(DigPilotLanguage.Properties.WordsDP.NameChangedMakeNew, MessageBoxDP.MessageBoxDPButtons.YesNo);
                     DialogResult result = msgBox.ShowDialog();
                     if (result == DialogResult.Yes)
                     {
@@ -276,7 +276,7 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
                     ownerControl.SelectedIndex = ownerControl.Items.Count - 1;
                 }
             }
-            ZalriVia.DatabaseOperationsZalriViaCloud.DocumentationOperations.InsertOrUpdateCodeList(companyClass.ID, codeListClass, isNew);
+            DigPilot.DatabaseOperationsDigPilotCloud.DocumentationOperations.InsertOrUpdateCodeList(companyClass.ID, codeListClass, isNew);
             // Without an owner combo box, the return form's CallableFromOtherForms is called
             // instead.
             if (ownerControl == null)
@@ -303,7 +303,7 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
                     this.ContextMenuStrip.Dispose();
                 }
                 ToolStrip _toolStrip = new ToolStrip();
-                _toolStrip.Items.Add(ZalriViaLanguage.Properties.WordsDP.ChangeCategoryName);
+                _toolStrip.Items.Add(DigPilotLanguage.Properties.WordsDP.ChangeCategoryName);
                 // The clicked subitem travels in the menu item's Tag so the click handler knows
                 // which category text to rename.
                 _toolStrip.Items[0].Tag = clickedTextBox;
@@ -327,7 +327,7 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
         // Every row whose first column equals the old text is renamed, so all codes in that
         // category move to the new name together, both in the view and in each row's
         // SingleCodeList.
-        if (e.ClickedItem.Text == ZalriViaLanguage.Properties.WordsDP.ChangeCategoryName)
+        if (e.ClickedItem.Text == DigPilotLanguage.Properties.WordsDP.ChangeCategoryName)
         {
             string stringToChange = ((ListViewItem.ListViewSubItem)e.ClickedItem.Tag).Text;
             ChangeTextForm changeText = new ChangeTextForm(UserClass, MainMenuForm, GetPositionAndSize(), stringToChange);
@@ -381,7 +381,7 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
 
     void buttonDPBack_Click(object sender, EventArgs e)
     {
-        MessageBoxDP saveExitMessage = new MessageBoxDP(ZalriViaLanguage.Properties.WordsDP.SaveBeforeExit, MessageBoxDP.MessageBoxDPButtons.YesNo);
+        MessageBoxDP saveExitMessage = new MessageBoxDP(DigPilotLanguage.Properties.WordsDP.SaveBeforeExit, MessageBoxDP.MessageBoxDPButtons.YesNo);
         DialogResult result = saveExitMessage.ShowDialog();
         if (result == DialogResult.Yes)
         {

@@ -2,8 +2,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows.Forms;
 
-using ZalriVia.DatabaseOperationsZalriViaCloud;
-using ObsaLin.Constants;
+using DigPilot.DatabaseOperationsDigPilotCloud;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
 
@@ -16,14 +15,14 @@ using ObsaLin.Controls.Forms;
     public CompaniesForm(ClassDefinitions.UserClass userClass, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation positionAndSize)
 			: base(userClass, mainMenuForm, positionAndSize)
 		{
-      Text = ZalriViaLanguage.Properties.WordsDP.FormNames_CompaniesForm;
+      Text = DigPilotLanguage.Properties.WordsDP.FormNames_CompaniesForm;
 
 		  // Starts empty so the list view still gets a valid array when the query fails.
 		  var companiesOnServer = new ClassDefinitions.CompanyClass[]{};
       try
 			{
           using (var myConn = new System.Data.SqlClient.SqlConnection
-				(RemoteDatabaseStrings.ConnectionStringZalriViaOfficeDatabase))
+				(RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
 			  {
 			    myConn.Open();
 

@@ -9,9 +9,9 @@ using ClassDefinitions;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
 using JalvaVel;
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage.Properties;
 using ObsaLin;
-using ZalriVia.DatabaseOperationsZalriViaCloud;
+using DigPilot.DatabaseOperationsDigPilotCloud;
 
 #endregion
 

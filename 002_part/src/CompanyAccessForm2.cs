@@ -1,8 +1,8 @@
 using ClassDefinitions;
-using ZalriVia.DatabaseOperationsZalriViaCloud;
+using DigPilot.DatabaseOperationsDigPilotCloud;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage.Properties;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -2,13 +2,13 @@ using System;
 using System.Data.SqlClient;
 using System.Windows.Forms;
 using ClassDefinitions;
-using ZalriVia.DatabaseOperationsZalriViaCloud;
+using DigPilot.DatabaseOperationsDigPilotCloud;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
 using ObsaLin.Fonts;
-using ZalriViaLanguage;
-using ZalriViaLanguage.Properties;
-using ZalriViaTimeAndPlace.Countries;
+using DigPilotLanguage;
+using DigPilotLanguage.Properties;
+using DigPilotTimeAndPlace.Countries;
 using ObsaLin;
 
 /// <summary>
@@ -113,7 +113,7 @@ public sealed class CompanyDetailForm : DorneLiaStandardForm
         }
         // IndexOf gives -1 when the localized type text is not in the list, and that leaves no
         // type selected.
-        Typeofcompany.SelectedIndex = Typeofcompany.Items.IndexOf(ZalriViaLanguage.LanguageMethods.GetString(CompanyClass.CompanyType));
+        Typeofcompany.SelectedIndex = Typeofcompany.Items.IndexOf(DigPilotLanguage.LanguageMethods.GetString(CompanyClass.CompanyType));
     }
 
     private void SetOptionCompanyFieldsReadOnly()
@@ -271,7 +271,7 @@ public sealed class CompanyDetailForm : DorneLiaStandardForm
         catch (SqlException Exception)
         {
             Enabled = true;
-            ZalriVia.DatabaseOperationsZalriViaCloud.DatabaseExceptionHandling.HandleSqlException(Exception);
+            DigPilot.DatabaseOperationsDigPilotCloud.DatabaseExceptionHandling.HandleSqlException(Exception);
         }
     }
 
@@ -288,7 +288,7 @@ public sealed class CompanyDetailForm : DorneLiaStandardForm
             // The lookup runs before the create-mode test, so it queries the database on edits
             // too, but only creation rejects a match. This lets an edited company keep its own
             // name.
-            if (ZalriVia.DatabaseOperationsZalriViaCloud.CompanyOperations.IsCompanyNamePresentInCountry(NameControl.Text, Countries[Country.SelectedIndex].TwoLetterISORegionName) && PreparingCreateCompanyForm)
+            if (DigPilot.DatabaseOperationsDigPilotCloud.CompanyOperations.IsCompanyNamePresentInCountry(NameControl.Text, Countries[Country.SelectedIndex].TwoLetterISORegionName) && PreparingCreateCompanyForm)
             {
                 ErrorProviderField.SetError(NameControl, WordsDP.SystemRequests_CouldNotCreateACompany);
                 return false;
@@ -302,7 +302,7 @@ public sealed class CompanyDetailForm : DorneLiaStandardForm
         catch (SqlException SqlEx)
         {
             // A database error during the check counts as invalid, so Save does not write.
-            ZalriVia.DatabaseOperationsZalriViaCloud.DatabaseExceptionHandling.HandleSqlException(SqlEx);
+            DigPilot.DatabaseOperationsDigPilotCloud.DatabaseExceptionHandling.HandleSqlException(SqlEx);
             return false;
         }
     }

@@ -9,29 +9,21 @@ using ObsaLin;
 using ObsaLin.Controls.Forms;
 
 using ObsaLin.Controls;
-using ObsaLin.Controls.DiaryControls;
-using ObsaLin.Controls.DiaryForm;
-using ObsaLin.Controls.DatabaseOperationForm;
-using ObsaLin.Controls.DatabaseOperation;
-using ObsaLin.Controls.ListViewWindow;
-using ObsaLin.Controls.MapControl;
 
-using ZalriVia.LocalDatabaseOperations;
-
-using ObsaLin.Controls.Drawing;
+using DigPilot.LocalDatabaseOperations;
 
 
-using ZalriViaLanguage.Properties;
 
-using ZalriVia.DatabaseOperationsZalriViaCloud;
+using DigPilotLanguage.Properties;
+
+using DigPilot.DatabaseOperationsDigPilotCloud;
 
 
-using ZalriViaStringMethods;
+using DigPilotStringMethods;
 
-using ZalriViaIOMethods.ProgressbarHelper;
-using ZalriViaStringMethods.CaseChangers;
+using DigPilotIOMethods.ProgressbarHelper;
 
-using ZalriViaIOMethods;
+using DigPilotIOMethods;
 using OperatingSystemMethodsDP;
 
 /// <summary>

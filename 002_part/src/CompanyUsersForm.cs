@@ -4,12 +4,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data.SqlClient;
-using ZalriVia.DatabaseOperationsZalriViaCloud;
+using DigPilot.DatabaseOperationsDigPilotCloud;
 using ClassDefinitions;
 using ObsaLin;
 using ObsaLin.Controls;
-using ZalriViaLanguage;
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage;
+using DigPilotLanguage.Properties;
 using ObsaLin.Controls.Forms;
 
 /// <summary>
@@ -162,7 +162,7 @@ public sealed class CompanyUsersForm : DorneLiaStandardForm
 
             try
             {
-                SqlConnection conn = new SqlConnection(RemoteDatabaseStrings.ConnectionStringZalriViaOfficeDatabase);
+                SqlConnection conn = new SqlConnection(RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase);
                 using (conn)
                 {
                     conn.Open();
@@ -241,7 +241,7 @@ public sealed class CompanyUsersForm : DorneLiaStandardForm
         try
         {
             // A connection is opened and disposed for each load.
-            SqlConnection conn = new SqlConnection(RemoteDatabaseStrings.ConnectionStringZalriViaOfficeDatabase);
+            SqlConnection conn = new SqlConnection(RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase);
             using (conn)
             {
 

@@ -7,7 +7,7 @@ using ObsaLin;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
 using ObsaLin.Fonts;
-using ZalriViaLanguage;
+using DigPilotLanguage;
 
 /// <summary>
 /// Read-only view of one correction log: a heading with the coordinator serial and company name,

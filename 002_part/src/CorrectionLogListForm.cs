@@ -1,4 +1,5 @@
 using System;
+using ProgressbarHelper = DigPilotIOMethods.ProgressbarHelper;
 using System.Windows.Forms;
 using DigPilot.GnssPositioning;
 using ObsaLin;

@@ -1,9 +1,9 @@
 using ClassDefinitions;
-using ZalriVia;
+using DigPilot;
 using ObsaLin;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage.Properties;
 using System;
 using System.Windows.Forms;
 
@@ -58,7 +58,7 @@ public sealed class CorrectionLogSearchForm : DorneLiaStandardForm
         // and negative numbers still go to the database.
         if (long.TryParse(textBoxDPId.Text, out id))
         {
-            CorrectionLogs = DatabaseOperationsZalriViaCloud.SiteOperations.GetCorrectionLogs(id);
+            CorrectionLogs = DatabaseOperationsDigPilotCloud.SiteOperations.GetCorrectionLogs(id);
             // When nothing is found, the dialog stays open so another ID can be tried.
             if (CorrectionLogs.Length < 1)
             {

@@ -3,6 +3,7 @@
 using ClassDefinitions;
 using ClassDefinitions.CommonStructs;
 using ObsaLin;
+using Fonts = ObsaLin.Fonts;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
 using System;

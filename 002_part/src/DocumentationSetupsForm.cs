@@ -3,11 +3,11 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data.SqlClient;
-using ZalriVia.DatabaseOperationsZalriViaCloud;
+using DigPilot.DatabaseOperationsDigPilotCloud;
 using ClassDefinitions;
 using ObsaLin.Controls;
-using ZalriViaLanguage;
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage;
+using DigPilotLanguage.Properties;
 using ObsaLin;
 using ObsaLin.Controls.Forms;
 

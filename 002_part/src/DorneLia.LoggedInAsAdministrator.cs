@@ -47,34 +47,34 @@ public sealed class SoftwareMenuForm : DorneLiaStandardForm
         // its right; hardware below software, with machine to its right; fisk below hardware, with
         // report and log to its right; debug below fisk, with message and country to its right.
         // Creating a button before its anchor would pass an unassigned field.
-        this.buttonSoftware = Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl, DigPilotPictures.Software(), WordsDP.Software, this);
+        this.buttonSoftware = Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl, ZalriViaPictures.Software(), WordsDP.Software, this);
         this.buttonSoftware.Click += new EventHandler(this.buttonSoftware_Click);
 
-        this.buttonHardware = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(this.buttonSoftware), DigPilotPictures.Chip(), WordsDP.Hardware_Firmware, this);
+        this.buttonHardware = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(this.buttonSoftware), ZalriViaPictures.Chip(), WordsDP.Hardware_Firmware, this);
         this.buttonHardware.Click += new EventHandler(this.buttonHardware_Click);
 
-        this.buttonMachine = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonHardware), DigPilotPictures.MachineControlLogo(), WordsDP.MachineName, this);
+        this.buttonMachine = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonHardware), ZalriViaPictures.MachineControlLogo(), WordsDP.MachineName, this);
         this.buttonMachine.Click += new EventHandler(this.buttonMachine_Click);
 
-        this.buttonFisk = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(this.buttonHardware), DigPilotPictures.Error(), StringDecoder.GetString(65834196), this);
+        this.buttonFisk = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(this.buttonHardware), ZalriViaPictures.Error(), StringDecoder.GetString(65834196), this);
         this.buttonFisk.Click += new EventHandler(this.buttonFisk_Click);
 
-        this.buttonDebug = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(this.buttonFisk), DigPilotPictures.Debug(), StringDecoder.GetString(65834180), this);
+        this.buttonDebug = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(this.buttonFisk), ZalriViaPictures.Debug(), StringDecoder.GetString(65834180), this);
         this.buttonDebug.Click += new EventHandler(this.buttonDebug_Click);
 
-        this.buttonMessage = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonDebug), DigPilotPictures.Message(), StringDecoder.GetString(65834036), this);
+        this.buttonMessage = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonDebug), ZalriViaPictures.Message(), StringDecoder.GetString(65834036), this);
         this.buttonMessage.Click += new EventHandler(this.buttonMessage_Click);
 
-        this.buttonCountry = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonMessage), DigPilotPictures.Companies(), StringDecoder.GetString(65834009), this);
+        this.buttonCountry = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonMessage), ZalriViaPictures.Companies(), StringDecoder.GetString(65834009), this);
         this.buttonCountry.Click += new EventHandler(this.buttonCountry_Click);
 
-        this.buttonReport = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonFisk), DigPilotPictures.Report(), StringDecoder.GetString(65833990), this);
+        this.buttonReport = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonFisk), ZalriViaPictures.Report(), StringDecoder.GetString(65833990), this);
         this.buttonReport.Click += new EventHandler(this.buttonReport_Click);
 
-        this.buttonLog = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonReport), DigPilotPictures.CorrectionLog(), WordsDP.CorrectionLog, this);
+        this.buttonLog = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonReport), ZalriViaPictures.CorrectionLog(), WordsDP.CorrectionLog, this);
         this.buttonLog.Click += new EventHandler(this.buttonLog_Click);
 
-        this.buttonReport2 = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonSoftware), DigPilotPictures.Report(), StringDecoder.GetString(65834096), this);
+        this.buttonReport2 = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonSoftware), ZalriViaPictures.Report(), StringDecoder.GetString(65834096), this);
         this.buttonReport2.Click += new EventHandler(this.buttonReport2_Click);
 
         this.buttonBack = Buttons.GetBackButton(this);

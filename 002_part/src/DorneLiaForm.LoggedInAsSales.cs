@@ -29,13 +29,13 @@ public sealed class ToolsMenuForm : DorneLiaStandardForm
     {
         // The row is built left to right, and each button is placed right of the one before it.
         // The creation order has to follow the row order.
-        this.buttonMachineControl = Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl, DigPilotPictures.MachineControlLogo(), WordsDP.MachineControl, this);
+        this.buttonMachineControl = Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl, ZalriViaPictures.MachineControlLogo(), WordsDP.MachineControl, this);
         this.buttonMachineControl.Click += new EventHandler(this.buttonMachineControl_Click);
 
-        this.buttonOffice = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonMachineControl), DigPilotPictures.DigPilotOfficeLogo(), StringDecoder.GetString(65831495), this);
+        this.buttonOffice = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonMachineControl), ZalriViaPictures.ZalriViaOfficeLogo(), StringDecoder.GetString(65831495), this);
         this.buttonOffice.Click += new EventHandler(this.buttonOffice_Click);
 
-        this.buttonDemonstration = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonOffice), DigPilotPictures.DigPilotDemonstrationLogo(), WordsDP.DigPilotDemonstration, this);
+        this.buttonDemonstration = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonOffice), ZalriViaPictures.ZalriViaDemonstrationLogo(), WordsDP.DigPilotDemonstration, this);
         this.buttonDemonstration.Click += new EventHandler(this.buttonDemonstration_Click);
 
         this.buttonBack = Buttons.GetBackButton(this);

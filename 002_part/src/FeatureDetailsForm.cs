@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using DigPilot.DatabaseOperationsDigPilotCloud;
 using ObsaLin;
+using Fonts = ObsaLin.Fonts;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
 using DigPilotLanguage.Properties;

@@ -7,7 +7,6 @@ using ObsaLin;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
 using DigPilotIOMethods;
-using DigPilotLocalisation;
 using DigPilotLanguage.Properties;
 using DigPilotLanguage;
 using DigPilotStringMethods;

@@ -1,5 +1,5 @@
 using ClassDefinitions;
-using ZalriVia;
+using DigPilot;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
 using System;
@@ -25,7 +25,7 @@ public sealed class FirmwaresForm : DorneLiaStandardForm
         buttonDPAdd.Click += new EventHandler(ButtonDPAdd_Click);
 
         listViewDPFirmwares = new ListViewDP(this, false);
-        listViewDPFirmwares.AddItems(DatabaseOperationsZalriViaCloud.AdministratorOperations.GetAllFirmwares());
+        listViewDPFirmwares.AddItems(DatabaseOperationsDigPilotCloud.AdministratorOperations.GetAllFirmwares());
     }
 
     private void ButtonDPAdd_Click(object sender, EventArgs e)

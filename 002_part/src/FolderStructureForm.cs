@@ -9,10 +9,9 @@ using ClassDefinitions;
 using ObsaLin;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
-using ObsaLin.Images;
-using ZalriViaLanguage.Properties;
-using ZalriViaStringMethods;
-using ZalriVia.DatabaseOperationsZalriViaCloud;
+using DigPilotLanguage.Properties;
+using DigPilotStringMethods;
+using DigPilot.DatabaseOperationsDigPilotCloud;
 
 /// <summary>
 /// Edits one level of a folder tree. Opening a subfolder or going back creates a new instance for

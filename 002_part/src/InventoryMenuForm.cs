@@ -13,6 +13,7 @@ using ObsaLin.Controls.Forms;
 using JalvaVel;
 using DigPilotLanguage.Properties;
 using DigPilotTimeAndPlace;
+using TimeDP = DigPilotTimeAndPlace.TimeDP;
 using DigPilot.DatabaseOperationsDigPilotCloud;
 
 /// <summary>
@@ -37,13 +38,13 @@ public sealed class InventoryMenuForm : ObsaLin.Controls.Forms.DorneLiaStandardF
 		mTillbaka.Click += new System.EventHandler(this.mTillbakaPressed);
 		#endregion
 		#region SorteringWederlag
-		mInventarierStandardTidlinjeButton=Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl,DigPilotPictures.Inventory(),WordsDP.Inventory,this);
+		mInventarierStandardTidlinjeButton=Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl,ZalriViaPictures.Inventory(),WordsDP.Inventory,this);
 		mInventarierStandardTidlinjeButton.Click += new System.EventHandler(this.mInventarierStandardTidlinjePressed);
 		#endregion
 		#region SorteringavLSD
                 // The position is taken from mInventarierStandardTidlinjeButton, which must
                 // already exist.
-                mHårdvaruButton=Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(mInventarierStandardTidlinjeButton),DigPilotPictures.HardwareSetup(),"Hardware setup",this);
+                mHårdvaruButton=Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(mInventarierStandardTidlinjeButton),ZalriViaPictures.HardwareSetup(),"Hardware setup",this);
 		mHårdvaruButton.Click += new System.EventHandler(this.mHårdvaruPressed);
 		#endregion
 	}

@@ -5,12 +5,8 @@ using ObsaLin.Controls.Forms;
 using DigPilotLanguage.Properties;
 using ClassDefinitions;
 using ObsaLin;
-using DigPilotLocalisation;
 using DigPilot.DatabaseOperationsDigPilotCloud;
-using ObsaLin.DigPilotDataGridView.User_Interface_Components;
-using DigPilot.DatabaseOperationsMethods;
 using DigPilotIOMethods;
-using RemoteDatabaseOperationsDigPilotWeb;
 using DigPilotStringMethods;
 using System.Data.SqlClient;
 

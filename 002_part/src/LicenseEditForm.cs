@@ -1,15 +1,11 @@
 using DigPilot.DatabaseOperationsDigPilotCloud;
-using DigPilot.DatabaseOperationsMethods;
 using ObsaLin;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
 using DigPilotLanguage.Properties;
 using ClassDefinitions;
-using ObsaLin.DigPilotDataGridView.User_Interface_Components;
-using DigPilotLocalisation;
 using DigPilotIOMethods;
 using DigPilotStringMethods;
-using RemoteDatabaseOperationsDigPilotWeb;
 using System;
 using System.Data.SqlClient;
 using System.Net.Mail;

@@ -12,30 +12,22 @@ using ObsaLin.Controls.Forms;
 
 using ObsaLin.Controls;
 using ObsaLin.Controls.Labels;
-using ObsaLin.Controls.DiaryControls;
-using ObsaLin.Controls.DiaryForm;
-using ObsaLin.Controls.DatabaseOperationForm;
-using ObsaLin.Controls.DatabaseOperation;
-using ObsaLin.Controls.ListViewWindow;
-using ObsaLin.Controls.MapControl;
 
-using ZalriVia.LocalDatabaseOperations;
-
-using ObsaLin.Controls.Drawing;
+using DigPilot.LocalDatabaseOperations;
 
 
-using ZalriViaLanguage.Properties;
 
-using ZalriVia.DatabaseOperationsZalriViaCloud;
+using DigPilotLanguage.Properties;
+
+using DigPilot.DatabaseOperationsDigPilotCloud;
 
 
-using ZalriViaStringMethods;
+using DigPilotStringMethods;
 
-using ZalriViaIOMethods.ProgressbarHelper;
-using ZalriViaStringMethods.CaseChangers;
+using DigPilotIOMethods.ProgressbarHelper;
 
 using System.Text;
-using ZalriViaIOMethods;
+using DigPilotIOMethods;
 using OperatingSystemMethodsDP;
 
 /// <summary>
@@ -63,7 +55,7 @@ public sealed class MachineUpdateForm : DorneLiaStandardForm
         _ButtonExport.Click += new EventHandler(_ButtonExport_Click);
 
         _LabelVersion = LabelMethods.GetLabelMessageWindow(this);
-        _LabelVersion.Text = WordsDP.VersionNumberZalriViaMachineControl + StringDP.EndSentenceWithColonForScreen + SoftwareUpdateOperationsZalriViaMachines.GetVersionNumberForUsbUpdate().ToString();
+        _LabelVersion.Text = WordsDP.VersionNumberZalriViaMachineControl + StringDP.EndSentenceWithColonForScreen + SoftwareUpdateOperationsDigPilotMachines.GetVersionNumberForUsbUpdate().ToString();
         }
 
     private void _ButtonExport_Click(object sender, EventArgs e)
@@ -104,7 +96,7 @@ public sealed class MachineUpdateForm : DorneLiaStandardForm
         ProgressWatcher progressWatcher = (ProgressWatcher)state;
         try
             {
-            SoftwareUpdateOperationsZalriViaMachines.ExportMachineControlUpdate(_ExportPath, progressWatcher);
+            SoftwareUpdateOperationsDigPilotMachines.ExportMachineControlUpdate(_ExportPath, progressWatcher);
             progressWatcher.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Success));
             }
         catch (SqlException sqlException)

@@ -13,21 +13,21 @@ using ObsaLin.Controls.Forms;
 using ObsaLin.Controls;
 
 using System.Reflection;
-using ZalriVia.LocalDatabaseOperations;
+using DigPilot.LocalDatabaseOperations;
 
 
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage.Properties;
 
-using ZalriVia.DatabaseOperationsZalriViaCloud;
+using DigPilot.DatabaseOperationsDigPilotCloud;
 
 using System.Globalization;
 
-using ZalriViaStringMethods;
+using DigPilotStringMethods;
 
-using ZalriViaIOMethods.ProgressbarHelper;
+using DigPilotIOMethods.ProgressbarHelper;
 
 using System.Text;
-using ZalriViaIOMethods;
+using DigPilotIOMethods;
 using OperatingSystemMethodsDP;
 
 /// <summary>
@@ -222,7 +222,7 @@ public sealed class MainForm : DorneLiaStandardForm
         // Removes any earlier update folder first, so an installer left from a previous download
         // is not taken as the new one.
         UpdateMethods.DeleteUpdateFolder();
-        if (SoftwareUpdateOperationsZalriViaOffice.IsThereANewerVersion(Assembly.GetExecutingAssembly().GetName().Version))
+        if (SoftwareUpdateOperationsDigPilotOffice.IsThereANewerVersion(Assembly.GetExecutingAssembly().GetName().Version))
             {
             // Only an administrator is offered the download. Other users just get a notice.
             if (OperatingSystemMethods.IsAdministrator())
@@ -268,7 +268,7 @@ public sealed class MainForm : DorneLiaStandardForm
         ProgressWatcher progressWatcher = (ProgressWatcher)state;
         try
             {
-            SoftwareUpdateOperationsZalriViaOffice.DownloadMSIUpdater(progressWatcher);
+            SoftwareUpdateOperationsDigPilotOffice.DownloadMSIUpdater(progressWatcher);
             progressWatcher.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Success));
             }
         catch (SqlException sqlException)

@@ -1,10 +1,11 @@
 using ClassDefinitions;
-using ZalriVia;
+using DigPilot;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
-using ZalriViaIOMethods;
-using ZalriViaLanguage.Properties;
+using DigPilotIOMethods;
+using DigPilotLanguage.Properties;
 using System;
+using ProgressbarHelper = DigPilotIOMethods.ProgressbarHelper;
 using System.Data.SqlClient;
 using System.IO;
 using System.Threading;
@@ -41,7 +42,7 @@ public sealed class ManualsForm : DorneLiaStandardForm
         buttonDPExport.Click += new EventHandler(ButtonDPExport_Click);
 
         listViewDPManuals = new ListViewDP(this, true);
-        listViewDPManuals.AddItems(DatabaseOperationsZalriViaCloud.ManualOperations.GetAllManuals());
+        listViewDPManuals.AddItems(DatabaseOperationsDigPilotCloud.ManualOperations.GetAllManuals());
 
         buttonDPAdd = Buttons.GetAddButton(this);
         buttonDPAdd.Click += new EventHandler(ButtonDPAdd_Click);
@@ -50,7 +51,7 @@ public sealed class ManualsForm : DorneLiaStandardForm
         buttonDPDelete.Click += new EventHandler(ButtonDPDelete_Click);
 
         // Users who cannot add manuals lose both Add and Delete. Export stays available to them.
-        if (!DatabaseOperationsZalriViaCloud.ManualOperations.CanUserAddManual(UserClass))
+        if (!DatabaseOperationsDigPilotCloud.ManualOperations.CanUserAddManual(UserClass))
         {
             buttonDPAdd.Visible = false;
             buttonDPDelete.Visible = false;
@@ -130,13 +131,13 @@ public sealed class ManualsForm : DorneLiaStandardForm
         ProgressbarHelper.ProgressWatcher progressWatcher = (ProgressbarHelper.ProgressWatcher)state;
         try
         {
-            DatabaseOperationsZalriViaCloud.ManualOperations.ExportManuals(folderBrowserDialog.SelectedPath, selectedManuals, progressWatcher);
+            DatabaseOperationsDigPilotCloud.ManualOperations.ExportManuals(folderBrowserDialog.SelectedPath, selectedManuals, progressWatcher);
             // Succeeded is reported only after ExportManuals has returned.
             progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Succeeded));
         }
         catch (SqlException ex)
         {
-            DatabaseOperationsZalriViaCloud.DatabaseExceptionHandling.HandleSqlException(ex);
+            DatabaseOperationsDigPilotCloud.DatabaseExceptionHandling.HandleSqlException(ex);
             // The SQL error is handled first, and Failed is reported afterwards so the wait box
             // still gets a result.
             progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed));

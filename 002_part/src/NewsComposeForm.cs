@@ -3,13 +3,13 @@ using System.Drawing;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using ZalriVia.DatabaseOperationsZalriViaCloud;
+using DigPilot.DatabaseOperationsDigPilotCloud;
 using ClassDefinitions;
-using ZalriViaStringMethods;
+using DigPilotStringMethods;
 using ObsaLin;
 using ObsaLin.Controls;
-using ZalriViaLanguage;
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage;
+using DigPilotLanguage.Properties;
 using ObsaLin.Controls.Forms;
 
 public sealed class NewsComposeForm : SendMessageForm

@@ -31,18 +31,18 @@ public sealed class OptionsMenuForm : DorneLiaStandardForm
         // Creation order matters because each later button is placed relative to an earlier one.
         // Features goes right of this button and licences below it. Copy e-mail goes right of
         // licences, and sensors right of copy e-mail.
-        buttonDPAfmPocket = Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl, DigPilotPictures.Translations(), WordsDP.Translations, this);
-        buttonDPDownloadMusse = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetRectangleRightOfControl(buttonDPAfmPocket).Location, DigPilotPictures.Features(), WordsDP.Features, this);
+        buttonDPAfmPocket = Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl, ZalriViaPictures.Translations(), WordsDP.Translations, this);
+        buttonDPDownloadMusse = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetRectangleRightOfControl(buttonDPAfmPocket).Location, ZalriViaPictures.Features(), WordsDP.Features, this);
         buttonDPDownloadMusse.Click += new EventHandler(buttonDPDownloadMusse_Click);
-        buttonDPEMails = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(buttonDPAfmPocket), DigPilotPictures.Licenses(), WordsDP.Licenses, this);
+        buttonDPEMails = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(buttonDPAfmPocket), ZalriViaPictures.Licenses(), WordsDP.Licenses, this);
         buttonDPEMails.Click += new EventHandler(buttonDPEMails_Click);
         buttonDPAfmPocket.Click += new EventHandler(buttonDPAfmPocket_Click);
         buttonDPAfmPocket.Enabled = false;
         buttonDPBack = Buttons.GetBackButton(this);
         buttonDPBack.Click += new EventHandler(buttonDPBack_Click);
-        buttonDPCopyEmail = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetRectangleRightOfControl(buttonDPEMails).Location, DigPilotPictures.Message(), WordsDP.EMailAdress + " " + WordsDP.Copy, this);
+        buttonDPCopyEmail = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetRectangleRightOfControl(buttonDPEMails).Location, ZalriViaPictures.Message(), WordsDP.EMailAdress + " " + WordsDP.Copy, this);
         buttonDPCopyEmail.Click += new EventHandler(buttonDPCopyEmailAdress_Click);
-        buttonDPSensors = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(buttonDPCopyEmail), DigPilotPictures.Sensors(), WordsDP.Sensors, this);
+        buttonDPSensors = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(buttonDPCopyEmail), ZalriViaPictures.Sensors(), WordsDP.Sensors, this);
         buttonDPSensors.Click += new EventHandler(buttonDPSensors_Click);
         // The sensors entry is shown only to users whose company ID is 2 or 3.
         if (UserClass.CompanyID != 2 && UserClass.CompanyID != 3)

@@ -1,4 +1,5 @@
 using System;
+using ProgressbarHelper = DigPilotIOMethods.ProgressbarHelper;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
@@ -8,29 +9,21 @@ using System.IO;
 using System.Text;
 using System.ComponentModel;
 
-using ZalriVia.DatabaseOperationsZalriViaCloud;
-using ZalriVia;
-using ZalriVia.GnssPositioning;
+using DigPilot.DatabaseOperationsDigPilotCloud;
+using DigPilot;
+using DigPilot.GnssPositioning;
 
 using ClassDefinitions;
-using ZalriViaConstants;
 
-using ZalriViaIOMethods;
-using ZalriViaIOMethods.DataTransfer;
-using ZalriViaIOMethods.GeoidCalculation;
-using ZalriViaIOMethods.ProgressbarHelper;
-using StringMethods = ZalriViaStringMethods.StringMethods;
-using LocalizationMethods = ZalriViaLanguage.Methods;
+using DigPilotIOMethods;
+using DigPilotIOMethods.ProgressbarHelper;
 
 
 using ObsaLin.Controls;
-using ObsaLin.Controls.Graphics;
 using ObsaLin.Controls.Forms;
-using ObsaLin.Controls.Forms.OperatingSystemMethodsForForms;
 using Buttons = ObsaLin.Controls.Buttons;
-using GraphicalObjects = ObsaLin.Controls.Graphics.GraphicalObjects;
 
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage.Properties;
 
 /// <summary>
 /// This form is used to display the plans.
@@ -51,7 +44,7 @@ public sealed class PlansForm2 : SitesStandardForm
         : base(userClass, mainMenuForm, positionAndSize, siteClass, accessRights)
     {
         // The title comes from the plans-form resource.
-        this.Text = ZalriViaLanguage.Properties.WordsDP.FormNames_PlansForm;
+        this.Text = DigPilotLanguage.Properties.WordsDP.FormNames_PlansForm;
 
         ls = new ListViewDP(this, false);
 
@@ -124,7 +117,7 @@ public sealed class PlansForm2 : SitesStandardForm
         if (ls.SelectedIndices.Count > 0)
         {
             FolderBrowserDialog openFolder = new FolderBrowserDialog();
-            openFolder.Description = ZalriViaLanguage.Properties.WordsDP.ChooseFolderToExportTo;
+            openFolder.Description = DigPilotLanguage.Properties.WordsDP.ChooseFolderToExportTo;
             // Yes is accepted as well as OK.
             switch (openFolder.ShowDialog())
             {
@@ -135,7 +128,7 @@ public sealed class PlansForm2 : SitesStandardForm
                         // reads them after this handler returns.
                         planClasses = ls.GetSelectedPlanClasses();
                         selFolder = openFolder.SelectedPath;
-                        SQLWaitMessageBoxDP downloadWindow = new SQLWaitMessageBoxDP(ZalriViaLanguage.Properties.WordsDP.Downloading, planClasses.Length, PlanClass.GetStringArray(planClasses));
+                        SQLWaitMessageBoxDP downloadWindow = new SQLWaitMessageBoxDP(DigPilotLanguage.Properties.WordsDP.Downloading, planClasses.Length, PlanClass.GetStringArray(planClasses));
                         ProgressbarHelper.ProgressWatcher progressWatcher = downloadWindow.ProgressWatcher;
                         // The work is queued before ShowDialog, because ShowDialog blocks this
                         // handler while the download runs on a thread-pool thread.
@@ -192,7 +185,7 @@ public sealed class PlansForm2 : SitesStandardForm
     private void buttonDelete_Click(object obj, EventArgs ea)
     {
         // Every selected plan is deleted after one confirmation.
-        MessageBoxDP confirmation = new MessageBoxDP(ZalriViaLanguage.Properties.WordsDP.AreYouSureYouWantToDelete + StringDecoder.GetString(65832968), MessageBoxDP.MessageBoxDPButtons.YesNo);
+        MessageBoxDP confirmation = new MessageBoxDP(DigPilotLanguage.Properties.WordsDP.AreYouSureYouWantToDelete + StringDecoder.GetString(65832968), MessageBoxDP.MessageBoxDPButtons.YesNo);
 
         if (confirmation.ShowDialog() == DialogResult.Yes)
         {
@@ -276,7 +269,7 @@ public sealed class PlansForm2 : SitesStandardForm
                     // Once a to-all answer is given, no further prompts are shown.
                     if (existBoolArray[j] && !overwriteExist)
                     {
-                        MessageBoxDP overwriteWindow = new MessageBoxDP(Path.GetFileNameWithoutExtension(openFile.FileNames[j]) + ZalriViaLanguage.Properties.WordsDP.AlreadyExistOverwrite + StringDecoder.GetString(65832968), MessageBoxDP.MessageBoxDPButtons.YesNoAllAbortCancel, MessageBoxDP.CheckBoxDPTypes.ShowCheckBox);
+                        MessageBoxDP overwriteWindow = new MessageBoxDP(Path.GetFileNameWithoutExtension(openFile.FileNames[j]) + DigPilotLanguage.Properties.WordsDP.AlreadyExistOverwrite + StringDecoder.GetString(65832968), MessageBoxDP.MessageBoxDPButtons.YesNoAllAbortCancel, MessageBoxDP.CheckBoxDPTypes.ShowCheckBox);
                         result = overwriteWindow.ShowDialog();
                         switch (result)
                         {
@@ -307,7 +300,7 @@ public sealed class PlansForm2 : SitesStandardForm
                                 }
                                 break;
                             case DialogResult.Cancel: // -> cancel was chosen, no file will be imported
-                                MessageBoxDP cancelWindow = new MessageBoxDP(ZalriViaLanguage.Properties.WordsDP.NoFilesWillBeImported, MessageBoxDP.MessageBoxDPButtons.NoYes);
+                                MessageBoxDP cancelWindow = new MessageBoxDP(DigPilotLanguage.Properties.WordsDP.NoFilesWillBeImported, MessageBoxDP.MessageBoxDPButtons.NoYes);
                                 cancelWindow.ShowDialog();
                                 // Setting j to the length ends the loop. result stays Cancel, so
                                 // nothing is sent below.

@@ -1,9 +1,9 @@
 using ClassDefinitions;
-using ZalriVia;
+using DigPilot;
 using ObsaLin;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage.Properties;
 using System;
 using System.Data.SqlClient;
 using System.Windows.Forms;
@@ -31,10 +31,10 @@ public sealed class SendMessageToSiteForm : SendMessageForm
 
         // The connection is used only for the site query and is disposed when the using block
         // ends.
-        using (SqlConnection connection = new SqlConnection(DatabaseOperationsZalriViaCloud.RemoteDatabaseStrings.ConnectionStringZalriViaOfficeDatabase))
+        using (SqlConnection connection = new SqlConnection(DatabaseOperationsDigPilotCloud.RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
         {
             connection.Open();
-            comboBoxDPSite.AddItems(DatabaseOperationsZalriViaCloud.SiteOperations.GetAllSitesWhereUserHaveAccessrights(UserClass, connection));
+            comboBoxDPSite.AddItems(DatabaseOperationsDigPilotCloud.SiteOperations.GetAllSitesWhereUserHaveAccessrights(UserClass, connection));
         }
         // The first accessible site is preselected.
         comboBoxDPSite.SelectedIndex = 0;
@@ -49,7 +49,7 @@ public sealed class SendMessageToSiteForm : SendMessageForm
         message.Body = textBoxDPBody.Text;
         // The site is taken from ObjectArrayOfItems at SelectedIndex, so that array must stay in
         // the same order as the displayed items.
-        DatabaseOperationsZalriViaCloud.MessageOperations.StoreNewMessageToSite(message, (SiteClass)((object[])comboBoxDPSite.ObjectArrayOfItems)[comboBoxDPSite.SelectedIndex]);
+        DatabaseOperationsDigPilotCloud.MessageOperations.StoreNewMessageToSite(message, (SiteClass)((object[])comboBoxDPSite.ObjectArrayOfItems)[comboBoxDPSite.SelectedIndex]);
         // After the message is stored, the user goes back to MessagesForm.
         ToGoWhenBackButtonPressed();
         Close();

@@ -1,8 +1,8 @@
 using ClassDefinitions;
-using ZalriVia;
+using DigPilot;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage.Properties;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -68,7 +68,7 @@ public sealed class SensorsForm : DorneLiaStandardForm
     {
         // Sensors are loaded only once, at construction. The list is kept in the field as well as
         // in the list view.
-        sensors = DatabaseOperationsZalriViaCloud.HardwareOperations.GetAllSensors();
+        sensors = DatabaseOperationsDigPilotCloud.HardwareOperations.GetAllSensors();
         listViewDPSensors.AddItems(sensors);
     }
 

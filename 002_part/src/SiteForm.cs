@@ -41,38 +41,38 @@ public sealed class SiteForm : ObsaLin.Controls.Forms.SitesStandardForm
 		mTillbakaButton3.Click += new EventHandler(this.mTillbaka3Pressed);
 		#endregion
 		#region Övergripandeöversiktsplanerna
-		mBorrningsplanButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl,DigPilotPictures.SitePlan(),WordsDP.Plans,this);
+		mBorrningsplanButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl,ZalriViaPictures.SitePlan(),WordsDP.Plans,this);
 		mBorrningsplanButton.Click += new EventHandler(this.mBorrningsplanPressed);
 		#endregion	
 		#region DOKUMENTERNA
-		mDokumenterButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(mBorrningsplanButton),DigPilotPictures.Documentation(),WordsDP.Documentation_Documentation,this);
+		mDokumenterButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(mBorrningsplanButton),ZalriViaPictures.Documentation(),WordsDP.Documentation_Documentation,this);
 		mDokumenterButton.Click += new EventHandler(this.mDokumenterPressed);
 		#endregion
 		#region Personalverksamheter
-		mPersonalButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mBorrningsplanButton),DigPilotPictures.Users(),WordsDP.Users,this);
+		mPersonalButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mBorrningsplanButton),ZalriViaPictures.Users(),WordsDP.Users,this);
 		mPersonalButton.Click += new EventHandler(this.mPersonalPressed);
 		#endregion
 		#region Språkupplasningarna
-		mSprakupplasningButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(mPersonalButton),DigPilotPictures.Localisation(),WordsDP.Localisation,this);
+		mSprakupplasningButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(mPersonalButton),ZalriViaPictures.Localisation(),WordsDP.Localisation,this);
 		mSprakupplasningButton.Click += new EventHandler(this.mSprakupplasningPressed);
 		#endregion
 		#region Positioneringsverksamheter
                 // This button is labelled Accuracy and opens BenchmarkTestsForm.
-                mInstallningarButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mPersonalButton),DigPilotPictures.CoordinateControl(),WordsDP.Accuracy,this);
+                mInstallningarButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mPersonalButton),ZalriViaPictures.CoordinateControl(),WordsDP.Accuracy,this);
 		mInstallningarButton.Click += new EventHandler(this.mInstallningarPressed);
 		#endregion
 		#region InformationomLSD
 		// This button is labelled Preferences and opens SitePreferencesForm, which receives no
 		// access rights.
-		mPunktdetaljerButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mSprakupplasningButton),DigPilotPictures.Preferences(),WordsDP.Preferences,this);
+		mPunktdetaljerButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mSprakupplasningButton),ZalriViaPictures.Preferences(),WordsDP.Preferences,this);
 		mPunktdetaljerButton.Click += new EventHandler(this.mPunktdetaljerPressed);
 		#endregion
 		#region matchareanåtkomsthanteringen
-		mBenchmarksButton12=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mInstallningarButton),DigPilotPictures.Benchmark(),WordsDP.Benchmarks,this);
+		mBenchmarksButton12=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mInstallningarButton),ZalriViaPictures.Benchmark(),WordsDP.Benchmarks,this);
 		mBenchmarksButton12.Click += new EventHandler(this.mBenchmarksPressed);
 		#endregion
 		#region NavigationsSystemet
-		mNavigeringenssystemButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(mBenchmarksButton12),DigPilotPictures.NavigationComputer(),WordsDP.NavigationSystem,this);
+		mNavigeringenssystemButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(mBenchmarksButton12),ZalriViaPictures.NavigationComputer(),WordsDP.NavigationSystem,this);
 		mNavigeringenssystemButton.Click += new EventHandler(this.mNavigeringenssystemPressed);
 		#endregion
 

@@ -2,12 +2,12 @@ using System;
 using System.Data.SqlClient;
 using System.Windows.Forms;
 using ClassDefinitions;
-using ZalriVia.DatabaseOperationsZalriViaCloud;
+using DigPilot.DatabaseOperationsDigPilotCloud;
 using ObsaLin.Controls.FormExtensions;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
 using ObsaLin.Fonts;
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage.Properties;
 using ObsaLin;
 
 /// <summary>
@@ -145,7 +145,7 @@ public sealed class SitePositionSystemsForm : SitesStandardForm
     {
         try
         {
-            using (SqlConnection Connection = new SqlConnection(ZalriVia.DatabaseOperationsZalriViaCloud.RemoteDatabaseStrings.ConnectionStringZalriViaOfficeDatabase))
+            using (SqlConnection Connection = new SqlConnection(DigPilot.DatabaseOperationsDigPilotCloud.RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
             {
                 Connection.Open();                    
                 PositionSystemsToDisplay = SiteOperations.GetAllPositionSystemsOnSite(SiteClass, WordsDP.StandardMachineControl, Connection);

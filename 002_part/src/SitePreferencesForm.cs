@@ -8,8 +8,6 @@ using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
 using DigPilotStringMethods;
 using DigPilotIOMethods;
-using JalvaVel.Global;
-using DigPilotLocalisation;
 using DigPilot.Global;
 using DigPilot.DatabaseOperationsDigPilotCloud;
 using DigPilotLanguage;

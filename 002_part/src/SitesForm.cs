@@ -1,8 +1,7 @@
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows.Forms;
-using ZalriVia.DatabaseOperationsZalriViaCloud;
-using ObsaLin.Constants;
+using DigPilot.DatabaseOperationsDigPilotCloud;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
 
@@ -17,7 +16,7 @@ using ObsaLin.Controls.Forms;
     public SitesForm(ClassDefinitions.UserClass userClass, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation posSizeInfo)
       : base(userClass, mainMenuForm, posSizeInfo)
     {
-      Text = ZalriViaLanguage.Properties.WordsDP.FormNames_SitesForm;
+      Text = DigPilotLanguage.Properties.WordsDP.FormNames_SitesForm;
 
       // Starts empty so the list view still gets a valid array when the query fails and the SQL
       // error has been handled.
@@ -25,7 +24,7 @@ using ObsaLin.Controls.Forms;
       try
       {
         using (var myConn = new System.Data.SqlClient.SqlConnection
-          (RemoteDatabaseStrings.ConnectionStringZalriViaOfficeDatabase))
+          (RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
         {
           myConn.Open();
 
@@ -129,7 +128,7 @@ using ObsaLin.Controls.Forms;
 
         int numberOfBenchmarks = 0;
         using (var myConn = new System.Data.SqlClient.SqlConnection
-          (RemoteDatabaseStrings.ConnectionStringZalriViaOfficeDatabase))
+          (RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
         {
           myConn.Open();
 

@@ -1,4 +1,5 @@
 using System;
+using ProgressbarHelper = DigPilotIOMethods.ProgressbarHelper;
 using System.ComponentModel;
 using System.Data.SqlClient;
 using System.Threading;

@@ -2,15 +2,15 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using ZalriVia.DatabaseOperationsZalriViaCloud;
+using DigPilot.DatabaseOperationsDigPilotCloud;
 using ClassDefinitions;
 using ObsaLin.Controls;
-using ZalriViaLanguage;
-using ZalriViaLanguage.Properties;
-using ZalriViaStringMethods;
+using DigPilotLanguage;
+using DigPilotLanguage.Properties;
+using DigPilotStringMethods;
 using ObsaLin;
 using ObsaLin.Controls.Forms;
-using ZalriViaIOMethods;
+using DigPilotIOMethods;
 using System.Data.SqlClient;
 using System.IO;
 
@@ -103,7 +103,7 @@ public sealed class SoftwareUpdateFilesForm : DorneLiaStandardForm
                     FileStruct[] selectedFileStructs = SoftwareUpdates.GetSelectedFiles();
                     foreach (FileStruct selectedFileStruct in selectedFileStructs)
                     {
-                        SoftwareUpdateOperationsZalriViaMachines.DeleteFileFromSoftwareUpdateMachineControl(selectedFileStruct);
+                        SoftwareUpdateOperationsDigPilotMachines.DeleteFileFromSoftwareUpdateMachineControl(selectedFileStruct);
                     }
                     SoftwareUpdates.Items.Clear();
                     SetListViewSoftwareUpdate();
@@ -122,7 +122,7 @@ public sealed class SoftwareUpdateFilesForm : DorneLiaStandardForm
         try
         {
             FileStruct[] InfoOnSoftwareUpdatesFilesStructs = new FileStruct[0];
-            SoftwareUpdateOperationsZalriViaMachines.GetAllSoftwareUpdateZalriViaMachineControlFiles(ref InfoOnSoftwareUpdatesFilesStructs);
+            SoftwareUpdateOperationsDigPilotMachines.GetAllSoftwareUpdateZalriViaMachineControlFiles(ref InfoOnSoftwareUpdatesFilesStructs);
 
 
             SoftwareUpdates.AddItems(InfoOnSoftwareUpdatesFilesStructs);
@@ -201,7 +201,7 @@ public sealed class SoftwareUpdateFilesForm : DorneLiaStandardForm
                     bool DoesExist;
                     bool[] doesFilesExist = new bool[FilesToBeStored.Length];
 
-                    SoftwareUpdateOperationsZalriViaMachines.DoesFilesExistZalriViaMachineControl(
+                    SoftwareUpdateOperationsDigPilotMachines.DoesFilesExistZalriViaMachineControl(
                         Files,
                         ref doesFilesExist);
 
@@ -226,13 +226,13 @@ public sealed class SoftwareUpdateFilesForm : DorneLiaStandardForm
 
 
 
-                            SoftwareUpdateOperationsZalriViaMachines.UpdateSoftwareUpdateZalriViaMachineControlFiles(
+                            SoftwareUpdateOperationsDigPilotMachines.UpdateSoftwareUpdateZalriViaMachineControlFiles(
                                 Files[i],
                                 DoesExist);
                         }
                         else
                         {
-                            SoftwareUpdateOperationsZalriViaMachines.InsertSoftwareUpdateMachineControlFiles(Files[i]);
+                            SoftwareUpdateOperationsDigPilotMachines.InsertSoftwareUpdateMachineControlFiles(Files[i]);
                         }
                     }
 

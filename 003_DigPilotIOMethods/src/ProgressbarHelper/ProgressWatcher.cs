@@ -1,0 +1,40 @@
+using System;
+
+namespace DigPilotIOMethods.ProgressbarHelper
+{
+    /// <summary>
+    /// Carries the progress of a long operation from the thread that does the work to whoever
+    /// shows it, e.g. the wait window SQLWaitMessageBoxDP. The events are raised on the working
+    /// thread.
+    /// </summary>
+    public class ProgressWatcher
+    {
+        public event EventHandler<ProgressWathcerEventArgs> ProgressChanged;
+
+        public event EventHandler<OperationFinishedEventArgs> OperationFinished;
+
+        /// <summary>
+        /// Reports how far the operation has come; does nothing when no one listens.
+        /// </summary>
+        public void OnProgressChanged(ProgressWathcerEventArgs progressWathcerEventArgs)
+        {
+            EventHandler<ProgressWathcerEventArgs> progressChanged = ProgressChanged;
+            if (progressChanged != null)
+            {
+                progressChanged(this, progressWathcerEventArgs);
+            }
+        }
+
+        /// <summary>
+        /// Reports that the operation has ended and how; does nothing when no one listens.
+        /// </summary>
+        public void OnOperationFinished(OperationFinishedEventArgs operationFinishedEventArgs)
+        {
+            EventHandler<OperationFinishedEventArgs> operationFinished = OperationFinished;
+            if (operationFinished != null)
+            {
+                operationFinished(this, operationFinishedEventArgs);
+            }
+        }
+    }
+}
