@@ -82,7 +82,7 @@ public sealed class AccessEntryKeyboardForm : KeyBoardMenuStandardForm
 		// When nothing is found, the user stays on this form to correct the entry.
 		if (!found)
 		{
-			MessageBoxDP messageBox = new MessageBoxDP(message, MessageBoxDP.MessageBoxDPButtons.Ok);
+			MessageBoxDP messageBox = new MessageBoxDP(message, MessageBoxDP.MessageBoxDPButtons.OK);
 			messageBox.ShowDialog();
 			return;
 		}

@@ -78,7 +78,7 @@ public sealed class BackupListForm : DorneLiaStandardForm
             byte[][] Log4Net__ByteArrayAttachment = BackupOperations.GetXMLFromBackUp(this.backupStruct);
 
             ViewDataBackupForm _ViewDataBackupForm = new ViewDataBackupForm(UserClass, MainMenuForm, GetPositionAndSize(),
-                Log4Net__ByteArrayAttachment, ViewDataBackupForm.BackupOpenMode.Database, new CompanyClass(UserClass.CompanyID), ViewDataBackupForm.BackupSource.import_, _MachineSerialNumber);
+                Log4Net__ByteArrayAttachment, ViewDataBackupForm.BackupOpenMode.ShowBackup, new CompanyClass(UserClass.CompanyID), ViewDataBackupForm.BackupSource.GenerateAndSendViaMail, _MachineSerialNumber);
             _ViewDataBackupForm.Visible = true;
             _ViewDataBackupForm.Activate();
 
@@ -153,7 +153,7 @@ public sealed class BackupListForm : DorneLiaStandardForm
         catch (SqlException Log4Net__SQlException)
         {
             DatabaseExceptionHandling.HandleSqlException(Log4Net__SQlException);
-            ProgressWatcher_.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Error));
+            ProgressWatcher_.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
         }
     }
 

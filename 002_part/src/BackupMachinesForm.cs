@@ -170,7 +170,7 @@ public sealed class BackupMachinesForm : DorneLiaStandardForm
         try
         {
             BackupOperations.ExportBackup(TargetPath, BackupSelected.ID, pPwSQLOperations);
-            pPwSQLOperations.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Succeeded));
+            pPwSQLOperations.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Success));
         }
         catch (SqlException Ex)
         {

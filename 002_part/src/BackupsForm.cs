@@ -101,7 +101,7 @@ public sealed partial class BackupsForm : DorneLiaStandardForm
             if (exportedFile.GetLength(0) > 0)
             {
                 ViewDataBackupForm importFromXMLForm = new ViewDataBackupForm(this.UserClass, this.MainMenuForm, this.GetPositionAndSize(),
-                    exportedFile, ViewDataBackupForm.BackupOpenMode.H_N_Deviation, new CompanyClass(this.UserClass.CompanyID), ViewDataBackupForm.BackupSource.BackUp,
+                    exportedFile, ViewDataBackupForm.BackupOpenMode.ShowBackup, new CompanyClass(this.UserClass.CompanyID), ViewDataBackupForm.BackupSource.OnlyBackup,
                     string.Empty);
                 importFromXMLForm.Visible = true;
                 importFromXMLForm.Activate();
@@ -111,13 +111,13 @@ public sealed partial class BackupsForm : DorneLiaStandardForm
             }
             else
             {
-                MessageBoxDP messageBoxDP = new MessageBoxDP(WordsDP.ContainsNoXMLExport, MessageBoxDP.MessageBoxDPButtons.Ok);
+                MessageBoxDP messageBoxDP = new MessageBoxDP(WordsDP.ContainsNoXMLExport, MessageBoxDP.MessageBoxDPButtons.OK);
                 messageBoxDP.ShowDialog();
             }
         }
         else
         {
-            MessageBoxDP messageBoxDP = new MessageBoxDP(WordsDP.NothingSelected, MessageBoxDP.MessageBoxDPButtons.Ok);
+            MessageBoxDP messageBoxDP = new MessageBoxDP(WordsDP.NothingSelected, MessageBoxDP.MessageBoxDPButtons.OK);
             messageBoxDP.ShowDialog();
         }
     }
@@ -206,7 +206,7 @@ public sealed partial class BackupsForm : DorneLiaStandardForm
         try
         {
             BackupOperations.ExportBackup(directoryToExportTo, selectedBackup.ID, progressWatcher);
-            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Successful));
+            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Success));
         }
         catch (SqlException sqlException)
         {
@@ -357,7 +357,7 @@ public sealed partial class BackupsForm : DorneLiaStandardForm
                 }
                 else
                 {
-                    MessageBoxDP messageBoxDP = new MessageBoxDP(WordsDP.FolderNameMustStartWith + ConstantStrings.SpacedColon + ConstantStrings.DigPilot_Backup, ObsaLin.Controls.MessageBoxDP.MessageBoxDPButtons.Ok);
+                    MessageBoxDP messageBoxDP = new MessageBoxDP(WordsDP.FolderNameMustStartWith + ConstantStrings.SpacedColon + ConstantStrings.DigPilot_Backup, ObsaLin.Controls.MessageBoxDP.MessageBoxDPButtons.OK);
                     messageBoxDP.ShowDialog();
                     this.Enabled = true;
                 }
@@ -379,7 +379,7 @@ public sealed partial class BackupsForm : DorneLiaStandardForm
     /// </summary>
     private void ShowMessageAboutWrongSerialNumberInBackup()
     {
-        MessageBoxDP messageBoxDP = new MessageBoxDP(WordsDP.FolderNameMustStartWith + ConstantStrings.SpacedColon + ConstantStrings.DigPilot_Backup_ + WordsDP.MachineControID, ObsaLin.Controls.MessageBoxDP.MessageBoxDPButtons.Ok);
+        MessageBoxDP messageBoxDP = new MessageBoxDP(WordsDP.FolderNameMustStartWith + ConstantStrings.SpacedColon + ConstantStrings.DigPilot_Backup_ + WordsDP.MachineControID, ObsaLin.Controls.MessageBoxDP.MessageBoxDPButtons.OK);
         messageBoxDP.ShowDialog();
         this.Enabled = true;
     }

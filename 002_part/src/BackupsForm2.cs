@@ -116,7 +116,7 @@ public sealed class BackupsForm2 : DorneLiaStandardForm
         if (toshow.GetLength(0) > 0)
         {
             ViewDataBackupForm _Form = new ViewDataBackupForm(base.UserClass, base.MainMenuForm, base.GetPositionAndSize(), toshow,
-                ViewDataBackupForm.BackupOpenMode.SelectedBackup, this.MyCompany, ViewDataBackupForm.BackupSource.RedirectToBackupsForm, string.Empty);
+                ViewDataBackupForm.BackupOpenMode.ShowBackup, this.MyCompany, ViewDataBackupForm.BackupSource.Import, string.Empty);
             _Form.Visible = true;
             _Form.Activate();
             this.Close();
@@ -207,14 +207,14 @@ public sealed class BackupsForm2 : DorneLiaStandardForm
         {
 
             BackupOperations.ExportBackup(exportbackupat, this.RequestedBackup.ID, _ProgressWatcher);
-            _ProgressWatcher.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Successfull));
+            _ProgressWatcher.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Success));
         }
         catch (SqlException e)
         {
             // The watcher is told Fail after the exception is handled, so the wait box learns that
             // the export ended.
             DatabaseExceptionHandling.HandleSqlException(e);
-            _ProgressWatcher.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Fail));
+            _ProgressWatcher.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
             return;
         }
     }

@@ -93,7 +93,7 @@ public sealed class CorrectionLogListForm : DorneLiaStandardForm
 	{
 
 		// Single selection, because details and export both act on SelectedIndices[0] only.
-		listViewDP = new ListViewDP( (Control)this, multiSelect: false );
+		listViewDP = new ListViewDP( (Control)this, multiselect: false );
 
 		buttonDPBack = Buttons.GetBackButton( (Form)this );
 		buttonDPBack.Click += new EventHandler( buttonDPBack_Click );
@@ -233,14 +233,14 @@ public sealed class CorrectionLogListForm : DorneLiaStandardForm
 		{
 			SiteOperations.ExportCorrectionLog( folderToExportTo, correctionLogClass, pw );
 
-			pw.OnOperationFinished( new ProgressbarHelper.OperationFinishedEventArgs( ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Succeeded ) );
+			pw.OnOperationFinished( new ProgressbarHelper.OperationFinishedEventArgs( ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Success ) );
 
 		}
 		catch( SqlException ex )
 		{
 			DatabaseExceptionHandling.HandleSqlException( ex );
 
-			pw.OnOperationFinished( new ProgressbarHelper.OperationFinishedEventArgs( ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Aborted ) );
+			pw.OnOperationFinished( new ProgressbarHelper.OperationFinishedEventArgs( ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed ) );
 		}
 	}
 	#endregion

@@ -62,7 +62,7 @@ public sealed class CorrectionLogSearchForm : DorneLiaStandardForm
             // When nothing is found, the dialog stays open so another ID can be tried.
             if (CorrectionLogs.Length < 1)
             {
-                MessageBoxDP notFoundMessageBox = new MessageBoxDP(WordsDP.NotFound, MessageBoxDP.MessageBoxDPButtons.Ok);
+                MessageBoxDP notFoundMessageBox = new MessageBoxDP(WordsDP.NotFound, MessageBoxDP.MessageBoxDPButtons.OK);
                 notFoundMessageBox.ShowDialog();
                 return;
             }
@@ -70,7 +70,7 @@ public sealed class CorrectionLogSearchForm : DorneLiaStandardForm
             DialogResult = DialogResult.OK;
             return;
         }
-        MessageBoxDP notANumberMessageBox = new MessageBoxDP(WordsDP.NotANumber, MessageBoxDP.MessageBoxDPButtons.Ok);
+        MessageBoxDP notANumberMessageBox = new MessageBoxDP(WordsDP.NotANumber, MessageBoxDP.MessageBoxDPButtons.OK);
         notANumberMessageBox.ShowDialog();
     }
 

@@ -87,14 +87,14 @@ public sealed class DebugLogListForm : DorneLiaStandardForm
             // that type's IComparable.
             this.dls.Sort();
           }
-            pw.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.OK));
+            pw.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Success));
   }
         catch (SqlException ex)
         {
             // After the error is handled, NotOK still closes the wait dialog, and the list is
             // shown without the failed download.
             DatabaseExceptionHandling.HandleSqlException(ex);
-            pw.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.NotOK));
+            pw.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
         }
     }
     #region EventHandlers

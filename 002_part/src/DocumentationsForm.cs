@@ -208,12 +208,12 @@ public sealed class DocumentationsForm : SitesStandardForm
         try
         {
             SiteOperations.ExportDocumentation(_documentationsToExport, _exportPath, progressWatcher);
-            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.FinishedWithSuccess));
+            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Success));
         }
         catch (SqlException ex)
         {
             DatabaseExceptionHandling.HandleSqlException(ex);
-            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.FinishedWithErrors));
+            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed));
         }
     }
 

@@ -42,7 +42,8 @@ public sealed class EnterBenchmarkAccuracyForm : DorneLiaStandardForm
         AddFromBenchmarkAccuracyForm,
         UpdatingProjectInformation,
         ChangeWhenProjectLoaded,
-        ChangeFromBenchmarkAccuracyForm
+        ChangeFromBenchmarkAccuracyForm,
+        InitialAssumingFromMenuForm
     }
     #endregion
 
@@ -252,7 +253,7 @@ public sealed class EnterBenchmarkAccuracyForm : DorneLiaStandardForm
             {
                 benchmarkAccuracyClass.Name = textBoxDPName.Text;
 
-                MessageBoxDP MessageBoxDP = new MessageBoxDP(Properties.WordsDP.NameChangedMakeNew, MessageBoxDP.MessageBoxDPButtons.OkCancel);
+                MessageBoxDP MessageBoxDP = new MessageBoxDP(Properties.WordsDP.NameChangedMakeNew, MessageBoxDP.MessageBoxDPButtons.OKCancel);
                 DialogResult DialogResult = MessageBoxDP.ShowDialog();
 
                 if (DialogResult == DialogResult.Yes)

@@ -140,7 +140,7 @@ public sealed class FeatureDetailsForm : DorneLiaStandardForm
         }
         else
         {
-            ObsaLin.Controls.MessageBoxDP messageBoxDPError = new ObsaLin.Controls.MessageBoxDP(WordsDP.NothingSelected, MessageBoxDP.MessageBoxDPButtons.Okay);
+            ObsaLin.Controls.MessageBoxDP messageBoxDPError = new ObsaLin.Controls.MessageBoxDP(WordsDP.NothingSelected, MessageBoxDP.MessageBoxDPButtons.OK);
             messageBoxDPError.ShowDialog();
         }
     }
@@ -167,7 +167,7 @@ public sealed class FeatureDetailsForm : DorneLiaStandardForm
         }
         else
         {
-            ObsaLin.Controls.MessageBoxDP messageBoxDPError = new ObsaLin.Controls.MessageBoxDP(WordsDP.NothingSelected, MessageBoxDP.MessageBoxDPButtons.Okay);
+            ObsaLin.Controls.MessageBoxDP messageBoxDPError = new ObsaLin.Controls.MessageBoxDP(WordsDP.NothingSelected, MessageBoxDP.MessageBoxDPButtons.OK);
             messageBoxDPError.ShowDialog();
         }
     }

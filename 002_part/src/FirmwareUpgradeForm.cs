@@ -84,6 +84,22 @@ public sealed partial class FirmwareUpgradeForm : DorneLiaStandardForm
 		public ComboBoxDP comboBoxDP;
 		int numberOfFile;
 		public LabelDP labelDP;
+
+		/// <summary>
+		/// Stores the position chosen for this file.
+		/// </summary>
+		public void SetValue( int value )
+		{
+			numberOfFile = value;
+		}
+
+		/// <summary>
+		/// The position stored for this file.
+		/// </summary>
+		public int GetValue()
+		{
+			return numberOfFile;
+		}
 	}
 	FilesGroup[] filesGroupArray;
 	#endregion

@@ -47,7 +47,7 @@ public sealed class FolderSetupsForm : DorneLiaStandardForm
             this.Close();
             return;
         }
-        ObsaLin.Controls.MessageBoxDP messageBoxDPError = new ObsaLin.Controls.MessageBoxDP(WordsDP.NothingSelected, MessageBoxDP.MessageBoxDPButtons.Okay);
+        ObsaLin.Controls.MessageBoxDP messageBoxDPError = new ObsaLin.Controls.MessageBoxDP(WordsDP.NothingSelected, MessageBoxDP.MessageBoxDPButtons.OK);
         messageBoxDPError.ShowDialog();
     }
 

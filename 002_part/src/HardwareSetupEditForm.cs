@@ -661,7 +661,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
 
         if (!atLeastOnePartNumberSelected)
         {
-            InfoBoxClass InfoBox = new InfoBoxClass(WordsDP.PartNumberMissing, InfoBoxClass.MessageBoxDPButtons.Ok);
+            InfoBoxClass InfoBox = new InfoBoxClass(WordsDP.PartNumberMissing, InfoBoxClass.MessageBoxDPButtons.OK);
             InfoBox.ShowDialog();
         }
 
@@ -758,7 +758,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
 
         if (!atLeastOneNameSelected)
         {
-            InfoBoxClass InfoBox = new InfoBoxClass(WordsDP.NameNeedToBeFilledIn, InfoBoxClass.MessageBoxDPButtons.Ok);
+            InfoBoxClass InfoBox = new InfoBoxClass(WordsDP.NameNeedToBeFilledIn, InfoBoxClass.MessageBoxDPButtons.OK);
             InfoBox.ShowDialog();
         }
 

@@ -133,7 +133,7 @@ public sealed class ManualsForm : DorneLiaStandardForm
         {
             DatabaseOperationsDigPilotCloud.ManualOperations.ExportManuals(folderBrowserDialog.SelectedPath, selectedManuals, progressWatcher);
             // Succeeded is reported only after ExportManuals has returned.
-            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Succeeded));
+            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Success));
         }
         catch (SqlException ex)
         {

@@ -341,13 +341,13 @@ public sealed class PlansForm : SitesStandardForm
                                                     _folderStructureClass, _exportPath, progressWatcher);
             }
 
-            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.FinishedWithSuccess));
+            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Success));
         }
         catch (SqlException ex)
         {
             DatabaseExceptionHandling.HandleSqlException(ex);
 
-            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.FinishedWithErrors));
+            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed));
         }
     }
 

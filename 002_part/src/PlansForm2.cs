@@ -149,12 +149,12 @@ public sealed class PlansForm2 : SitesStandardForm
         try
         {
             SiteOperations.ExportPlan(planClasses, selFolder, progressWatcher);
-            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Successful));
+            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Success));
         }
         catch (SqlException ex)
         {
             DatabaseExceptionHandling.HandleSqlException(ex);
-            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.FailedDatabaseConnection));
+            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed));
         }
     }
 

@@ -69,12 +69,12 @@ public sealed class SelectAccessTypeForm : SelectFromListViewStandardForm
         if (listViewDP.Items[0].Selected) //Indexing from 0. First value, 0, then entry value, 1
         {
             _accessUserAndCompanyRegistry.AccessUserOrCompany =
-                SetAccessRightsForm.AccessParameters2.AccessTargetType.OnlyCompany;
+                SetAccessRightsForm.AccessParameters2.AccessTargetType.Company;
         }
         else
         {
             _accessUserAndCompanyRegistry.AccessUserOrCompany =
-                SetAccessRightsForm.AccessParameters2.AccessTargetType.OnlyUser;
+                SetAccessRightsForm.AccessParameters2.AccessTargetType.User;
         }
         var formAccessPoint = new AccessEntryKeyboardForm(UserClass, MainMenuForm, GetPositionAndSize(), _accessUserAndCompanyRegistry);
         formAccessPoint.Visible = true;

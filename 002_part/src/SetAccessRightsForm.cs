@@ -34,7 +34,7 @@ public sealed partial class SetAccessRightsForm : SetAccessParametersStandardFor
         Text = WordsDP.FormNames_AccessUserOrCompany;
         buttonDPBack.Click += buttonDPBack_Click;
         buttonDPNext.Click += buttonDPNext_Click;
-        listViewDP.PopulateListViewMenu(_accessUserAndCompanyRegistry.AccessUserOrCompany);
+        listViewDP.PopulateListViewMenu(_accessUserAndCompanyRegistry.AccessRights);
     }
 
     void buttonDPNext_Click(object sender, EventArgs e)
@@ -42,13 +42,13 @@ public sealed partial class SetAccessRightsForm : SetAccessParametersStandardFor
         _accessUserAndCompanyRegistry.AccessRights = listViewDP.AccessRights;
         switch (_accessUserAndCompanyRegistry.AccessUserOrCompany)
         {
-            case AccessParameters2.AccessTargetType.OnlyUser:
+            case AccessParameters2.AccessTargetType.User:
                 {
                     AccessOperations.CreateNewAccessRightsUser(_accessUserAndCompanyRegistry.UserAccessPointName, _accessUserAndCompanyRegistry.User,
                         listViewDP.AccessRights);
                     break;
                 }
-            case AccessParameters2.AccessTargetType.OnlyCompany:
+            case AccessParameters2.AccessTargetType.Company:
                 AccessOperations.CreateNewAccessRightsCompany(_accessUserAndCompanyRegistry.UserAccessPointName, _accessUserAndCompanyRegistry.Companies,
                         listViewDP.AccessRights);
                 break;
@@ -117,5 +117,106 @@ public sealed partial class SetAccessRightsForm : SetAccessParametersStandardFor
         long _companyId;
         AccessTargetType _accessUserOrCompany;
         AccessRightsClass _accessRights;
+
+        /// <summary>
+        /// Whether the rights go to one user or to a company.
+        /// </summary>
+        public enum AccessTargetType { User, Company }
+
+        /// <summary>
+        /// The rights to give.
+        /// </summary>
+        public AccessRightsClass AccessRights
+        {
+            get { return _accessRights; }
+            set { _accessRights = value; }
+        }
+
+        /// <summary>
+        /// Whether the rights go to one user or to a company.
+        /// </summary>
+        public AccessTargetType AccessUserOrCompany
+        {
+            get { return _accessUserOrCompany; }
+            set { _accessUserOrCompany = value; }
+        }
+
+        /// <summary>
+        /// The ID of the company that gives the rights.
+        /// </summary>
+        public long UserAccessPointName
+        {
+            get { return _userAccessPointName; }
+        }
+
+        /// <summary>
+        /// The ID of the user who gets the rights.
+        /// </summary>
+        public long User
+        {
+            get { return _user; }
+        }
+
+        /// <summary>
+        /// The company that gets the rights.
+        /// </summary>
+        public CompanyClass[] Companies
+        {
+            get { return new CompanyClass[] { new CompanyClass(_companyId) }; }
+        }
+
+        /// <summary>
+        /// The IDs of the companies that the user may give rights from.
+        /// </summary>
+        public long[] Users
+        {
+            get { return System.Array.ConvertAll(_companies, company => company.ID); }
+        }
+
+        public CompanyClass[] GetCompanies()
+        {
+            return _companies;
+        }
+
+        public AccessTargetType GetTargetType()
+        {
+            return _accessUserOrCompany;
+        }
+
+        public void SetAccessRights(AccessRightsClass accessRights)
+        {
+            _accessRights = accessRights;
+        }
+
+        public void SetCompanies(CompanyClass[] companies)
+        {
+            _companies = companies;
+        }
+
+        /// <summary>
+        /// Sets the company that gives the rights when the user may give from one company only.
+        /// </summary>
+        public void SetCompanyId(long companyId)
+        {
+            _userAccessPointName = companyId;
+        }
+
+        /// <summary>
+        /// Sets the company that gives the rights, as chosen from the list.
+        /// </summary>
+        public void SetGivingCompanyId(long companyId)
+        {
+            _userAccessPointName = companyId;
+        }
+
+        public void SetTargetCompanyId(long companyId)
+        {
+            _companyId = companyId;
+        }
+
+        public void SetTargetUserId(long userId)
+        {
+            _user = userId;
+        }
     }
 }

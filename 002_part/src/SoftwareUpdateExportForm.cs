@@ -88,13 +88,13 @@ public sealed class SoftwareUpdateExportForm : ExportSingleFileStandardForm
 																		   InstallationFileType.UserGuide,
 																		   pw );
 
-			pw.OnOperationFinished( new OperationFinishedEventArgs( OperationFinishedEventArgs.ResultEnum.Succeeded ) );
+			pw.OnOperationFinished( new OperationFinishedEventArgs( OperationFinishedEventArgs.ResultEnum.Success ) );
 		}
 		catch( SqlException ex )
 		{
 			DatabaseExceptionHandling.HandleSqlException( ex );
 
-			pw.OnOperationFinished( new ProgressbarHelper.OperationFinishedEventArgs( ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Aborted ) );
+			pw.OnOperationFinished( new ProgressbarHelper.OperationFinishedEventArgs( ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed ) );
 		}
 	}
 	#endregion

@@ -54,12 +54,12 @@ public sealed class SoftwareUpdateForm2 : ExportSingleFileStandardForm
         try
         {
             SoftwareUpdateOperationsDigPilotOffice.ExportInstallationFile(folderBrowserDialog.SelectedPath, InstallationFileType.DemonstrationVersion, Progressbar);
-            Progressbar.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Successfull));
+            Progressbar.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Success));
         }
         catch (SqlException ParameterSqlException)
         {
             DatabaseExceptionHandling.HandleSqlException(ParameterSqlException);
-            Progressbar.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.NotSuccessfull));
+            Progressbar.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
         }
     }
 

@@ -12,6 +12,11 @@ using DigPilotTimeAndPlace.Countries;
 
 public sealed partial class UserEditForm : DorneLiaStandardForm
 {
+    /// <summary>
+    /// The list that the Back button returns to.
+    /// </summary>
+    public enum ReturnSource { UserManagementForm, CompanyUsersForm }
+
     private System.ComponentModel.IContainer components;
     private PanelDP _inputPanel;
     private TextBoxDP _userNameTxt;

@@ -97,7 +97,7 @@ public sealed class UserManagementForm : DorneLiaStandardForm
         // With no selection a notice is shown and no message form is opened.
         if (usersListView.SelectedIndices.Count < 1)
         {
-            MessageBoxDP messageBox = new MessageBoxDP(DigPilotLanguage.Properties.WordsDP.NoUsersSelected, MessageBoxDP.MessageBoxDPButtons.Ok);
+            MessageBoxDP messageBox = new MessageBoxDP(DigPilotLanguage.Properties.WordsDP.NoUsersSelected, MessageBoxDP.MessageBoxDPButtons.OK);
             messageBox.ShowDialog();
             return;
         }
@@ -157,7 +157,7 @@ public sealed class UserManagementForm : DorneLiaStandardForm
                     // rather than the copy held in the list item.
                     currentUserClass = UserOperations.GetUserFromID(((UserClass)usersListView.Items[usersListView.SelectedIndices[0]].Tag).ID, con);
 
-                    UserEditForm userView = new UserEditForm(base.UserClass, base.MainMenuForm, base.GetPositionAndSize(), UserEditForm.ReturnSource.UserManagement, currentUserClass, new CompanyClass(currentUserClass.CompanyID));
+                    UserEditForm userView = new UserEditForm(base.UserClass, base.MainMenuForm, base.GetPositionAndSize(), UserEditForm.ReturnSource.UserManagementForm, currentUserClass, new CompanyClass(currentUserClass.CompanyID));
 					userView.Visible = true;
 					userView.Activate();
                 }
@@ -187,7 +187,7 @@ public sealed class UserManagementForm : DorneLiaStandardForm
                 // message and never deleted.
                 if (userClassInList.ID == base.UserClass.ID) //Deleting yourself is not possible
                 {
-                    MessageBoxDP messageBox = new MessageBoxDP(DigPilotLanguage.Properties.WordsDP.YouAreNotAllowedToDeleteYourSelf, MessageBoxDP.MessageBoxDPButtons.Ok);
+                    MessageBoxDP messageBox = new MessageBoxDP(DigPilotLanguage.Properties.WordsDP.YouAreNotAllowedToDeleteYourSelf, MessageBoxDP.MessageBoxDPButtons.OK);
                     messageBox.ShowDialog();
                 }
                 else //All other users
@@ -217,7 +217,7 @@ public sealed class UserManagementForm : DorneLiaStandardForm
 	private void addUserButton_Click(object sender, System.EventArgs e)
 	{
         // A new user is created in the logged-in user's company.
-        UserEditForm userView = new UserEditForm(base.UserClass, base.MainMenuForm, base.GetPositionAndSize(), UserEditForm.ReturnSource.UserManagement, new CompanyClass(base.UserClass.CompanyID));
+        UserEditForm userView = new UserEditForm(base.UserClass, base.MainMenuForm, base.GetPositionAndSize(), UserEditForm.ReturnSource.UserManagementForm, new CompanyClass(base.UserClass.CompanyID));
 		userView.Visible = true;
 		userView.Activate();
 		this.Close();

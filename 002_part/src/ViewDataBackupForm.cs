@@ -13,6 +13,16 @@ using DigPilotLanguage.Properties;
 
 public sealed partial class ViewDataBackupForm : DorneLiaStandardForm
 {
+    /// <summary>
+    /// What the form shows: the machines and sensors of a backup, one machine, or one machine's coordinate control.
+    /// </summary>
+    public enum BackupOpenMode { ShowBackup, ShowMachine, ShowMachineCoordinateControl }
+
+    /// <summary>
+    /// The list that the Back button of the backup view returns to.
+    /// </summary>
+    public enum BackupSource { OnlyBackup, Default, GenerateAndSendViaMail, Import }
+
     IContainer components;
     ListViewDP listViewDPBackupCode;
     ButtonDP buttonDPBack;

@@ -1943,6 +1943,22 @@ namespace DigPilotLanguage.Properties
             }
         }
         
+        public static string FormNames_LoginForm
+        {
+            get
+            {
+                return ResourceManager.GetString("FormNames_LoginForm", resourceCulture);
+            }
+        }
+        
+        public static string RememberUsernameAndPassword
+        {
+            get
+            {
+                return ResourceManager.GetString("RememberUsernameAndPassword", resourceCulture);
+            }
+        }
+        
         public static string Username
         {
             get
