@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using ObsaLin.Controls;
-using ClassDefinitions.GeographicalStuff;
 using ObsaLin.Fonts;
 using System.Drawing;
 using BrightIdeasSoftware;
@@ -491,7 +490,7 @@ namespace ObsaLin
 
            // The button is square, with a side equal to the label height, and sits one spacing to
            // the right of the combo box.
-           button = new ButtonDPList(new Rectangle(comboBoxLocation.X, comboBoxLocation.Y, label.Height, label.Height), panelDP, label.Font, DigPilotPictures.Add());
+           button = new ButtonDPList(new Rectangle(comboBoxLocation.X, comboBoxLocation.Y, label.Height, label.Height), panelDP, label.Font, ZalriViaPictures.Add());
            button.BringToFront();
        }
 
@@ -518,7 +517,7 @@ namespace ObsaLin
 
            Point comboBoxLocation = GetLocationRightOfControl(textBox);
 
-           button = new ButtonDPList(new Rectangle(comboBoxLocation.X, comboBoxLocation.Y, label.Height, label.Height), control, label.Font, DigPilotPictures.Add());
+           button = new ButtonDPList(new Rectangle(comboBoxLocation.X, comboBoxLocation.Y, label.Height, label.Height), control, label.Font, ZalriViaPictures.Add());
            button.BringToFront();
        }
        public static void SetInputControls(out LabelDP label, out ComboBoxDP comboBox, out ButtonDPList button, out ButtonDPList button2, Control control, int numberFromTop)
@@ -540,12 +539,12 @@ namespace ObsaLin
 
            Point comboBoxLocation = GetLocationRightOfControl(comboBox);
 
-           button = new ButtonDPList(new Rectangle(comboBoxLocation.X, comboBoxLocation.Y, label.Height, label.Height), panelDP, label.Font,DigPilotPictures.Add());
+           button = new ButtonDPList(new Rectangle(comboBoxLocation.X, comboBoxLocation.Y, label.Height, label.Height), panelDP, label.Font,ZalriViaPictures.Add());
            button.BringToFront();
 
            Point button1Location = GetLocationRightOfControl(button);
 
-           button2 = new ButtonDPList(new Rectangle(button1Location.X, button1Location.Y, label.Height, label.Height), panelDP, label.Font, DigPilotPictures.Edit());
+           button2 = new ButtonDPList(new Rectangle(button1Location.X, button1Location.Y, label.Height, label.Height), panelDP, label.Font, ZalriViaPictures.Edit());
            button2.BringToFront();
        }
 
@@ -748,6 +747,15 @@ namespace ObsaLin
            textBoxDPBody.Multiline = true;
 
            textBoxDPBody.BringToFront();
+       }
+
+       /// <summary>
+       /// Where a control below the given number of input rows starts: the location of the next
+       /// row.
+       /// </summary>
+       public static Point NumberOfInputControelAboveAdjusted(int numberOfInputControlAbove)
+       {
+           return GetLocationInput(numberOfInputControlAbove);
        }
 
        internal static Point GetLocationInput(int numberFromTop)

@@ -1,5 +1,5 @@
 using ClassDefinitions;
-using DigPilot;
+using DatabaseOperationsDigPilotCloud = DigPilot.DatabaseOperationsDigPilotCloud;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
 using System;

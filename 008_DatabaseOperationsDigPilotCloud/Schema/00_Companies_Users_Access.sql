@@ -75,6 +75,21 @@ CREATE VIEW UserVisibleCompanies AS
     UNION SELECT UserID, CompanyID FROM AccessRights WHERE UserID IS NOT NULL
 GO
 
+-- The rights a user holds in a company: in the own company and in the companies the own company
+-- created the user's own rights; in a company that granted rights, those granted to the user or to
+-- the user's company. A user holding several rows in a company holds each right that one of them grants.
+CREATE VIEW UserCompanyAccessRights AS
+    SELECT Users.ID AS UserID, Companies.ID AS CompanyID, Users.ReadFiles AS ReadFiles,
+        Users.UpLoadDocumentation AS UpLoadDocumentation, Users.UpLoadPlanFiles AS UpLoadPlanFiles,
+        Users.SiteAdministration AS SiteAdministration, Users.UserAdministration AS UserAdministration,
+        Users.CompanyAdministration AS CompanyAdministration
+        FROM Users JOIN Companies ON Companies.ID = Users.CompanyID OR Companies.CreatedByCompanyID = Users.CompanyID
+    UNION ALL SELECT Users.ID, AccessRights.CompanyID, AccessRights.ReadFiles, AccessRights.UpLoadDocumentation,
+        AccessRights.UpLoadPlanFiles, AccessRights.SiteAdministration, AccessRights.UserAdministration,
+        AccessRights.CompanyAdministration
+        FROM Users JOIN AccessRights ON AccessRights.UserID = Users.ID OR AccessRights.GrantedCompanyID = Users.CompanyID
+GO
+
 -- A first installation: one dealer company (CompanyType 2) and user 1, its root administrator
 -- (UserType 0) with every right.
 INSERT INTO Companies (Name, Country, CompanyType) VALUES (N'DigPilot Dealer', N'NO', 2)

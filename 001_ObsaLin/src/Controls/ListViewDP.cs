@@ -4,8 +4,8 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
-using ZalriViaLanguage;
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage;
+using DigPilotLanguage.Properties;
 using ClassDefinitions;
 using JalvaVel;
 using ObsaLin;
@@ -14,8 +14,8 @@ using ObsaLin.Drawing;
 using ObsaLin.Controls;
 using ObsaLin.Controls.ListViews;
 using ObsaLin.Fonts;
-using ZalriViaIOMethods;
-using ZalriViaTimeAndPlace.Countries;
+using DigPilotIOMethods;
+using DigPilotTimeAndPlace.Countries;
 using ClassDefinitions.CommonStructs;
 
 namespace ObsaLin.Controls
@@ -698,6 +698,21 @@ namespace ObsaLin.Controls
                 item[0] = items[i].Name;
                 item[1] = CountryMethods.GetDisplayName(items[i].Country);
                 ListViewItem Item = new ListViewItem(item);
+                Item.Tag = items[i];
+                this.Items.Add(Item);
+            }
+        }
+        /// <summary>
+        /// One column with the name of each accuracy, in the menu font. Like AddItemsForMenu it
+        /// ignores _itemsHasBeenAdded.
+        /// </summary>
+        public void PopulateListViewForMenu(string heading, BenchmarkAccuracyClass[] items)
+        {
+            this.Font = FontsDP.ListViewDPMenuFont;
+            this.Columns.Add(heading, -2, HorizontalAlignment.Left);
+            for (int i = 0; i < items.Length; i++)
+            {
+                ListViewItem Item = new ListViewItem(items[i].Name);
                 Item.Tag = items[i];
                 this.Items.Add(Item);
             }
@@ -1417,7 +1432,7 @@ namespace ObsaLin.Controls
                 string[] strAccuracyReportRules = new string[5];
                 strAccuracyReportRules[0] = accuracyReportRules[i].UserName;
                 strAccuracyReportRules[1] = LanguageMethods.GetString(accuracyReportRules[i].WhenToSendReport);
-                strAccuracyReportRules[2] = LanguageMethods.GetString(accuracyReportRules[i].SendByZalriViaOffice);
+                strAccuracyReportRules[2] = LanguageMethods.GetString(accuracyReportRules[i].SendByDigPilotOffice);
                 strAccuracyReportRules[3] = LanguageMethods.GetString(accuracyReportRules[i].SendByEmail);
                 strAccuracyReportRules[4] = LanguageMethods.GetString(accuracyReportRules[i].WarnIfFailed);
                 ListViewItem Item = new ListViewItem(strAccuracyReportRules);
@@ -1452,7 +1467,7 @@ namespace ObsaLin.Controls
                 // If AccuracyReportRules is a struct, the cast copies it, and the changes are
                 // returned without altering the Tag; if it is a class, the Tag itself is changed.
                 tempReturnValue = (AccuracyReportRules)this.Items[i].Tag;
-                tempReturnValue.SendByZalriViaOffice = (LanguageMethods.GetString(true) == this.Items[i].SubItems[2].Text);
+                tempReturnValue.SendByDigPilotOffice = (LanguageMethods.GetString(true) == this.Items[i].SubItems[2].Text);
                 tempReturnValue.SendByEmail = (LanguageMethods.GetString(true) == this.Items[i].SubItems[3].Text);
                 tempReturnValue.WarnIfFailed = (LanguageMethods.GetString(true) == this.Items[i].SubItems[4].Text);
                 foreach (object whenToSendReport in Enum.GetValues(typeof(AccuracyReportRules.WhenToSendReportEnum)))

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage.Properties;
 using ObsaLin.Colors;
 using ObsaLin.Fonts;
 using ObsaLin.Controls.Forms;
@@ -21,7 +21,9 @@ namespace ObsaLin.Controls
     {
         public enum ListViewDPInfoType
         {
-            UpperRightCorner
+            UpperRightCorner,
+            UserInformation,
+            basicInformationOfSiteForSiteMainMenu
         };
 
         FormDP formDP;

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage.Properties;
 using ObsaLin.Colors;
 using ObsaLin.Fonts;
 using ObsaLin.Drawing;

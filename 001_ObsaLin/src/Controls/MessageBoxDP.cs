@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage.Properties;
 using ObsaLin.Colors;
 using ObsaLin.Controls.Labels;
 using ClassDefinitions;
@@ -10,7 +10,7 @@ namespace ObsaLin.Controls
 {
     /// <summary>
     /// Custom message box form; its result is read through DialogResult, and with the checkbox
-    /// ticked Yes returns OK and No returns None.
+    /// ticked Yes returns OK and No returns Abort.
     /// </summary>
     public class MessageBoxDP:Form
     {
@@ -21,13 +21,19 @@ namespace ObsaLin.Controls
         public enum CheckBoxDPTypes
         {
             None,
-            DoThisForAllConflicts
+            DoThisForAllConflicts,
+            YesForAll,
+            ShowCheckBox
         }
         public enum MessageBoxDPButtons
         {
             YesNo,
             YesNoCancel,
-            OK
+            OK,
+            OKCancel,
+            NoYes,
+            Explanation,
+            YesNoAllAbortCancel
         }
         ButtonDP buttonYesMessageBoxDP;
         ButtonDP buttonNoMessageBoxDP;
@@ -39,7 +45,8 @@ namespace ObsaLin.Controls
         public enum MessageBoxTypes
         {
             Standard,
-            StartupWithLogo
+            StartupWithLogo,
+            Splash
         }
 
         MessageBoxTypes messageBoxType;
@@ -207,6 +214,8 @@ namespace ObsaLin.Controls
                     checkBoxDP.Visible = false;
                     break;
                 case CheckBoxDPTypes.DoThisForAllConflicts:
+                case CheckBoxDPTypes.YesForAll:
+                case CheckBoxDPTypes.ShowCheckBox:
                     checkBoxDP.Text = WordsDP.DoThisForAllConflicts;
                     break;
             }
@@ -218,18 +227,27 @@ namespace ObsaLin.Controls
             {
 
                 case MessageBoxDPButtons.OK:
+                case MessageBoxDPButtons.Explanation:
                     buttonOKMessageBoxDP.Visible = true;
                     buttonNoMessageBoxDP.Visible = false;
                     buttonYesMessageBoxDP.Visible = false;
                     buttonCancelMessageBoxDP.Visible = false;
                     break;
+                case MessageBoxDPButtons.OKCancel:
+                    buttonOKMessageBoxDP.Visible = true;
+                    buttonNoMessageBoxDP.Visible = false;
+                    buttonYesMessageBoxDP.Visible = false;
+                    buttonCancelMessageBoxDP.Visible = true;
+                    break;
                 case MessageBoxDPButtons.YesNo:
+                case MessageBoxDPButtons.NoYes:
                     buttonOKMessageBoxDP.Visible = false;
                     buttonNoMessageBoxDP.Visible = true;
                     buttonYesMessageBoxDP.Visible = true;
                     buttonCancelMessageBoxDP.Visible = false;
                     break;
                 case MessageBoxDPButtons.YesNoCancel:
+                case MessageBoxDPButtons.YesNoAllAbortCancel:
                     buttonOKMessageBoxDP.Visible = false;
                     buttonNoMessageBoxDP.Visible = true;
                     buttonYesMessageBoxDP.Visible = true;
@@ -246,7 +264,7 @@ namespace ObsaLin.Controls
         private void buttonNoMessageBoxDP_Click(object sender, EventArgs e)
         {
             if (checkBoxDP.Checked)
-                DialogResult = System.Windows.Forms.DialogResult.None;
+                DialogResult = System.Windows.Forms.DialogResult.Abort;
             else
                 DialogResult = System.Windows.Forms.DialogResult.No;
         }

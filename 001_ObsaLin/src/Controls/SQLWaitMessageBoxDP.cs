@@ -3,11 +3,10 @@ using System.Threading;
 using System.Windows.Forms.VisualStyles;
 using ObsaLin.Colors;
 using ObsaLin.DrawingMethods;
-using ProgressbarHelper = ZalriViaIOMethods.ProgressbarHelper;
-using ZalriViaLanguage.Pronouns;
-using ZalriViaLanguage.Properties;
-using ZalriViaLocalisation;
-using ZalriViaMath.Algebra;
+using ProgressbarHelper = DigPilotIOMethods.ProgressbarHelper;
+using DigPilotLanguage.Pronouns;
+using DigPilotLanguage.Properties;
+using DigPilotMath.Algebra;
 using ObsaLin.Drawing;
 
 namespace ObsaLin.Controls
@@ -45,6 +44,16 @@ namespace ObsaLin.Controls
         /// is drawn.
         /// </summary>
         private int _countWithOut = 0;
+
+        public SQLWaitMessageBoxDP(string message)
+            : this(message, 1)
+        {
+        }
+
+        public SQLWaitMessageBoxDP(string textFirstInDescription, int numberOfSequences)
+            : this(textFirstInDescription, numberOfSequences, new string[0])
+        {
+        }
 
         public SQLWaitMessageBoxDP(string textFirstInDescription, int numberOfSequences,
             string[] textWithSequence)

@@ -1,4 +1,4 @@
-using ZalriViaMath.Algebra;
+using DigPilotMath.Algebra;
 using System;
 using System.Drawing;
 using System.Linq;

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using ObsaLin.Colors;
-using ZalriViaMath.Algebra;
+using DigPilotMath.Algebra;
 
 namespace ObsaLin.Drawing
 {

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using ObsaLin.Colors;
 using ObsaLin.Fonts;
-using ProgressbarHelper = ZalriViaIOMethods.ProgressbarHelper;
+using ProgressbarHelper = DigPilotIOMethods.ProgressbarHelper;
 
 namespace ObsaLin.DrawingMethods
 {

@@ -24,8 +24,6 @@ namespace ClassDefinitions
 
         public bool SendByDigPilotOffice { get; set; }
 
-        public bool SendByZalriViaOffice { get; set; }
-
         public bool WarnIfFailed { get; set; }
     }
 }

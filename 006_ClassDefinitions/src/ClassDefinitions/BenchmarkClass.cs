@@ -5,6 +5,8 @@ namespace ClassDefinitions
     /// </summary>
     public class BenchmarkClass
     {
+        public long ID { get; set; }
+
         public long SiteID { get; set; }
 
         public string Name { get; set; }

@@ -7,6 +7,8 @@ namespace ClassDefinitions
     /// </summary>
     public class CorrectionLogClass
     {
+        public long ID { get; set; }
+
         public string CompanyName { get; set; }
 
         public int CoordinatorSerial { get; set; }

@@ -7,6 +7,8 @@ namespace ClassDefinitions
     /// </summary>
     public class DocumentationClass
     {
+        public long ID { get; set; }
+
         public string Name { get; set; }
 
         /// <summary>

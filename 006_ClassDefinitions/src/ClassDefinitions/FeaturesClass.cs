@@ -7,6 +7,8 @@ namespace ClassDefinitions
     /// </summary>
     public class FeaturesClass
     {
+        public long ID { get; set; }
+
         public string Subject { get; set; }
 
         public string Body { get; set; }

@@ -7,6 +7,8 @@ namespace ClassDefinitions
     /// </summary>
     public class MessageClass
     {
+        public long ID { get; set; }
+
         public TypeOfMessage MessageType { get; set; }
 
         public string Subject { get; set; }
@@ -16,6 +18,11 @@ namespace ClassDefinitions
         public long UserIDUploadeder { get; set; }
 
         public string UserNameOfSender { get; set; }
+
+        /// <summary>
+        /// The user whose copy of the message this is; its read flag is that user's.
+        /// </summary>
+        public long UserIDRecipient { get; set; }
 
         public DateTimeDP TimeSent { get; set; }
 

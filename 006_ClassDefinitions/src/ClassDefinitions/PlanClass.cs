@@ -7,6 +7,8 @@ namespace ClassDefinitions
     /// </summary>
     public class PlanClass
     {
+        public long ID { get; set; }
+
         public long SiteID { get; set; }
 
         public long FolderSetupID { get; set; }

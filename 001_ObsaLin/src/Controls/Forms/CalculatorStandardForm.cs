@@ -1,8 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using ZalriViaLanguage;
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage;
+using DigPilotLanguage.Properties;
 using ObsaLin.Fonts;
 using ObsaLin.Colors;
 using System.Drawing;

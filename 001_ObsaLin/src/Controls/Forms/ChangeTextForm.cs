@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using ObsaLin.Colors;
 using ObsaLin.Controls;
 using ObsaLin.Fonts;
-using ZalriViaLanguage;
+using DigPilotLanguage;
 using ClassDefinitions;
 
 namespace ObsaLin.Controls.Forms

@@ -4,8 +4,8 @@ using ObsaLin.Colors;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using ZalriViaLanguage;
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage;
+using DigPilotLanguage.Properties;
 
 namespace ObsaLin.Controls.Forms
 {

@@ -1,5 +1,5 @@
 using System.ComponentModel;
-using ZalriViaLanguage;
+using DigPilotLanguage;
 using ObsaLin.Controls.Labels;
 using ClassDefinitions;
 

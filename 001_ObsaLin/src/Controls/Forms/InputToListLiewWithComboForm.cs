@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using ZalriViaLanguage;
+using DigPilotLanguage;
 using ObsaLin.Colors;
 using ObsaLin.Fonts;
 using ClassDefinitions;

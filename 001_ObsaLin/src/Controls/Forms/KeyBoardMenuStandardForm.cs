@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using System.Windows.Forms;
-using ZalriViaLanguage;
+using DigPilotLanguage;
 using ClassDefinitions;
 
 namespace ObsaLin.Controls.Forms

@@ -2,16 +2,14 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
-using ZalriViaMath;
-using ZalriViaLanguage.Properties;
+using DigPilotMath;
+using DigPilotLanguage.Properties;
 using ObsaLin.Fonts;
-using ZalriViaLanguage;
+using DigPilotLanguage;
 using ObsaLin.Controls.Labels;
-using ZalriViaIOMethods;
+using DigPilotIOMethods;
 using ClassDefinitions;
-using ClassDefinitions.Computer;
 using System.Threading;
-using JalvaVel.Properties;
 using ObsaLin.Colors;
 
 namespace ObsaLin.Controls.Forms
@@ -82,7 +80,7 @@ namespace ObsaLin.Controls.Forms
 		/// </summary>
 		private bool paintedOnType;
 
-		public enum TypeOfKeyBoard {Name}
+		public enum TypeOfKeyBoard {Name, KeyboardWithSpaceCharactersAndNumbers}
 
 		public KeyBoardStandardForm(UserClass userClass, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation formSizeAndLocationInformation, TypeOfKeyBoard typeOfKeyBoard) : base(userClass, mainMenuForm, formSizeAndLocationInformation)
 		{

@@ -2,9 +2,9 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
-using ZalriViaMath;
-using ZalriViaLanguage.Properties;
-using ZalriViaIOMethods;
+using DigPilotMath;
+using DigPilotLanguage.Properties;
+using DigPilotIOMethods;
 using ClassDefinitions;
 
 namespace ObsaLin.Controls.Forms

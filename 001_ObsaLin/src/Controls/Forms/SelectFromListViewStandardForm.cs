@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage.Properties;
 using ClassDefinitions;
 
 namespace ObsaLin.Controls.Forms

@@ -1,11 +1,11 @@
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
-using ZalriViaMath;
+using DigPilotMath;
 using ObsaLin.Controls.Labels;
-using ZalriViaIOMethods;
+using DigPilotIOMethods;
 using ClassDefinitions;
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage.Properties;
 using ObsaLin.Colors;
 
 namespace ObsaLin.Controls.Forms

@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
-using ZalriViaMath;
+using DigPilotMath;
 using ClassDefinitions;
 
 namespace ObsaLin.Controls.Forms

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using ObsaLin.Fonts;
 using ClassDefinitions;
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage.Properties;
 
 namespace ObsaLin.Controls.Forms
 {

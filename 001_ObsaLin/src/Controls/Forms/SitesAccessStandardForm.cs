@@ -1,9 +1,9 @@
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
-using ZalriViaLanguage.Properties;
+using DigPilotLanguage.Properties;
 using ObsaLin.Fonts;
-using ZalriViaLanguage;
+using DigPilotLanguage;
 using ClassDefinitions;
 
 namespace ObsaLin.Controls.Forms

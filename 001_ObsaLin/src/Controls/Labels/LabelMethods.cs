@@ -1,8 +1,8 @@
 using System.Drawing;
 using System.Windows.Forms;
 using ObsaLin.Fonts;
-using ZalriViaMath;
-using ZalriViaLanguage.Properties;
+using DigPilotMath;
+using DigPilotLanguage.Properties;
 using ClassDefinitions;
 using ObsaLin.Colors;
 

@@ -1,0 +1,150 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ClassDefinitions;
+using DigPilotLanguage;
+using DigPilotLanguage.Properties;
+using DigPilotTimeAndPlace.TimeDP;
+using ObsaLin.Controls;
+using ObsaLin.Controls.ListViews;
+using PdfSharp.Pdf.IO;
+using Xunit;
+
+[Collection("Windows Forms")]
+public class ObsaLinTests
+{
+    [Theory]
+    [InlineData(MessageBoxDP.MessageBoxDPButtons.OK, MessageBoxDP.CheckBoxDPTypes.None, "OK", DialogResult.OK, false, DialogResult.OK)]
+    [InlineData(MessageBoxDP.MessageBoxDPButtons.Explanation, MessageBoxDP.CheckBoxDPTypes.None, "OK", DialogResult.OK, false, DialogResult.OK)]
+    [InlineData(MessageBoxDP.MessageBoxDPButtons.OKCancel, MessageBoxDP.CheckBoxDPTypes.None, "Cancel,OK", DialogResult.Cancel, false, DialogResult.Cancel)]
+    [InlineData(MessageBoxDP.MessageBoxDPButtons.YesNo, MessageBoxDP.CheckBoxDPTypes.None, "No,Yes", DialogResult.No, false, DialogResult.No)]
+    [InlineData(MessageBoxDP.MessageBoxDPButtons.NoYes, MessageBoxDP.CheckBoxDPTypes.None, "No,Yes", DialogResult.Yes, false, DialogResult.Yes)]
+    [InlineData(MessageBoxDP.MessageBoxDPButtons.YesNoCancel, MessageBoxDP.CheckBoxDPTypes.None, "Cancel,No,Yes", DialogResult.Cancel, false, DialogResult.Cancel)]
+    [InlineData(MessageBoxDP.MessageBoxDPButtons.YesNo, MessageBoxDP.CheckBoxDPTypes.YesForAll, "No,Yes", DialogResult.Yes, true, DialogResult.OK)]
+    [InlineData(MessageBoxDP.MessageBoxDPButtons.YesNoAllAbortCancel, MessageBoxDP.CheckBoxDPTypes.ShowCheckBox, "Cancel,No,Yes", DialogResult.No, true, DialogResult.Abort)]
+    public void MessageBoxDPShowsTheButtonsOfItsSetAndReturnsTheResultOfTheClickedOne(
+        MessageBoxDP.MessageBoxDPButtons buttons, MessageBoxDP.CheckBoxDPTypes checkBoxType, string expectedButtons,
+        DialogResult clicked, bool forAll, DialogResult expected)
+    {
+        MessageBoxDP messageBox = new MessageBoxDP("?", buttons, checkBoxType);
+        string[] shownButtons = null;
+        Exception error = null;
+        messageBox.Shown += (sender, e) =>
+        {
+            try
+            {
+                ButtonDP[] visible = messageBox.Controls.OfType<ButtonDP>().Where(b => b.Visible).ToArray();
+                shownButtons = visible.Select(b => b.ButtonText).OrderBy(t => t).ToArray();
+                messageBox.Controls.OfType<CheckBoxDP>().Single().Checked = forAll;
+                ButtonDP button = visible.Single(b => b.ButtonText == LanguageMethods.GetString(clicked));
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(button, new object[] { EventArgs.Empty });
+            }
+            catch (Exception exception)
+            {
+                error = exception;
+                messageBox.Close();
+            }
+        };
+
+        DialogResult result = messageBox.ShowDialog();
+
+        Assert.Null(error);
+        Assert.Equal(expected, result);
+        string[] expectedTexts = expectedButtons.Split(',')
+            .Select(name => LanguageMethods.GetString((DialogResult)Enum.Parse(typeof(DialogResult), name))).OrderBy(t => t).ToArray();
+        Assert.Equal(expectedTexts, shownButtons);
+    }
+
+    [Fact]
+    public void AddItemsOfSitesFillsOneRowPerSiteWithTheSiteInItsTag()
+    {
+        using (Form form = new Form())
+        {
+            ListViewDP listViewDP = new ListViewDP(form, false);
+            SiteClass[] sites = GetSites(2);
+
+            listViewDP.AddItems(sites);
+
+            Assert.Equal(2, listViewDP.Items.Count);
+            Assert.Equal(5, listViewDP.Columns.Count);
+            ListViewItem row = listViewDP.Items.Cast<ListViewItem>().Single(item => item.Tag == sites[1]);
+            Assert.Equal("Site 1", row.SubItems[0].Text);
+            Assert.Equal("Company", row.SubItems[1].Text);
+        }
+    }
+
+    [Fact]
+    public void AddItemsOfUsersFillsOneRowPerUserWithTheUserInItsTag()
+    {
+        using (Form form = new Form())
+        {
+            ListViewDP listViewDP = new ListViewDP(form, false);
+            UserClass[] users =
+            {
+                new UserClass { ID = 7, Username = "anna", CompanyName = "Company", FirstName = "Anna", FamilyName = "Berg" },
+                new UserClass { ID = 8, Username = "ola", CompanyName = "Company", FirstName = "Ola", FamilyName = "Dahl" }
+            };
+
+            listViewDP.AddItems(users);
+
+            Assert.Equal(2, listViewDP.Items.Count);
+            ListViewItem row = listViewDP.Items.Cast<ListViewItem>().Single(item => item.Tag == users[0]);
+            Assert.Equal(new[] { "7", "anna", "Company" }, row.SubItems.Cast<ListViewItem.ListViewSubItem>().Take(3).Select(s => s.Text));
+            Assert.Equal("Berg", row.SubItems[5].Text);
+        }
+    }
+
+    [Fact]
+    public void ListViewColumnSorterSortsNumbersAsNumbersAndTextAsText()
+    {
+        ListViewColumnSorter sorter = new ListViewColumnSorter();
+        sorter.SortColumn = 0;
+        sorter.Order = SortOrder.Ascending;
+        ListViewItem[] numbers = { new ListViewItem("100"), new ListViewItem("9"), new ListViewItem("25") };
+        ListViewItem[] texts = { new ListViewItem("cedar"), new ListViewItem("Birch"), new ListViewItem("ash") };
+
+        Array.Sort(numbers, sorter);
+        Array.Sort(texts, sorter);
+
+        Assert.Equal(new[] { "9", "25", "100" }, numbers.Select(item => item.Text));
+        Assert.Equal(new[] { "ash", "Birch", "cedar" }, texts.Select(item => item.Text));
+    }
+
+    [Fact]
+    public void PrintWritesTheRowsToAPdfThatGoesOnToASecondPage()
+    {
+        string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), Words.SitePlan + ".pdf");
+        File.Delete(path);
+        try
+        {
+            using (Form form = new Form())
+            {
+                ListViewDP listViewDP = new ListViewDP(form, false);
+                listViewDP.AddItems(GetSites(60));
+
+                listViewDP.Print();
+            }
+
+            Assert.Equal(2, PdfReader.Open(path, PdfDocumentOpenMode.Import).PageCount);
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+
+    private static SiteClass[] GetSites(int number)
+    {
+        return Enumerable.Range(0, number).Select(i => new SiteClass
+        {
+            ID = i,
+            Name = "Site " + i,
+            CompanyName = "Company",
+            SiteStatus = default(SiteStatus),
+            LastChanged = new DateTimeDP(new DateTime(2026, 1, 2, 3, 4, 5)),
+            TimeCreated = new DateTimeDP(new DateTime(2025, 1, 2, 3, 4, 5))
+        }).ToArray();
+    }
+}
