@@ -4,6 +4,9 @@ using System.IO;
 using DigPilot.DatabaseOperationsDigPilotCloud;
 using Xunit;
 
+// Windows Forms tests share one display; running the collections one after another keeps their windows apart.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// Starts the SQL Server stand-in on a free loopback port with a new cloud database made from the
 /// schema scripts, points the program's connection setting at it, and stops it at the end.

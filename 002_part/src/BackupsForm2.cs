@@ -191,7 +191,7 @@ public sealed class BackupsForm2 : DorneLiaStandardForm
         {
             // Exact serial match. The full Backups array is left intact, so each search starts
             // from all backups.
-            if (_Form.GetSelectedSerialNumber() == this.Backups[i].CoordinatorSerialNumber)
+            if (_Form.GetCoordinatorSerialNumber() == this.Backups[i].CoordinatorSerialNumber)
             {
                 PassedItems.Add(this.Backups[i]);
             }

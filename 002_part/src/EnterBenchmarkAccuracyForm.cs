@@ -256,7 +256,7 @@ public sealed class EnterBenchmarkAccuracyForm : DorneLiaStandardForm
                 MessageBoxDP MessageBoxDP = new MessageBoxDP(Properties.WordsDP.NameChangedMakeNew, MessageBoxDP.MessageBoxDPButtons.OKCancel);
                 DialogResult DialogResult = MessageBoxDP.ShowDialog();
 
-                if (DialogResult == DialogResult.Yes)
+                if (DialogResult == DialogResult.OK)
                     StoreAsNew = true;
             }
 

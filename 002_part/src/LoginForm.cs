@@ -51,7 +51,6 @@ public sealed class LoginForm : DorneLiaStandardForm
         buttonDPCancel.Click += new EventHandler(ButtonDPCancel_Click);
         buttonDPOk = Buttons.GetCheckButton(this);
         buttonDPOk.Click += new EventHandler(ButtonDPOk_Click);
-        AcceptButton = buttonDPOk;
     }
 
     private void ButtonDPOk_Click(object sender, EventArgs e)

@@ -59,7 +59,8 @@ CREATE TABLE Plans (
     FolderID BIGINT NOT NULL DEFAULT 0,
     FileData VARBINARY(MAX) NOT NULL,
     UploadedByUserID BIGINT NOT NULL REFERENCES Users(ID),
-    TimeUploaded DATETIME NOT NULL
+    TimeUploaded DATETIME NOT NULL,
+    Comment NVARCHAR(MAX) NULL
 )
 GO
 

@@ -31,6 +31,8 @@ namespace ClassDefinitions
 
         public DateTimeDP TimeUploaded { get; set; }
 
+        public string Comment { get; set; }
+
         /// <summary>
         /// The file name (name and extension) of each plan, in the same order.
         /// </summary>

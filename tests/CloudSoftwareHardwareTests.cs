@@ -1,0 +1,283 @@
+using System;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
+using ClassDefinitions;
+using DigPilot.DatabaseOperationsDigPilotCloud;
+using DigPilot.Global;
+using DigPilot.GnssPositioning;
+using DigPilotIOMethods;
+using DigPilotIOMethods.ProgressbarHelper;
+using Xunit;
+
+/// <summary>
+/// Software updates, manuals, firmware, hardware setups, licences and the administrator views in
+/// the cloud database (jobs J2, J28, J30, J33–J37, J39, J40).
+/// </summary>
+[Collection("CloudDatabase")]
+public class CloudSoftwareHardwareTests
+{
+    private readonly CloudDatabaseFixture fixture;
+
+    public CloudSoftwareHardwareTests(CloudDatabaseFixture fixture)
+    {
+        this.fixture = fixture;
+    }
+
+    private long Insert(string sql)
+    {
+        using (SqlConnection connection = new SqlConnection(fixture.ConnectionString))
+        using (SqlCommand command = new SqlCommand(sql + "; SELECT SCOPE_IDENTITY()", connection))
+        {
+            connection.Open();
+            return Convert.ToInt64(command.ExecuteScalar());
+        }
+    }
+
+    private static string NewFolder()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        return folder;
+    }
+
+    private static FileStruct NewFile(string folder, string name, byte[] content, Version version)
+    {
+        FileStruct file = new FileStruct();
+        file.Name = name;
+        file.FullPath = Path.Combine(folder, name);
+        file.LocalPathWithFileName = Path.DirectorySeparatorChar + Path.GetFileName(folder) + Path.DirectorySeparatorChar + name;
+        file.VersionNumber = version;
+        file.VersionNumberMainFile = version;
+        File.WriteAllBytes(file.FullPath, content);
+        return file;
+    }
+
+    [Fact]
+    public void J2_J36_UploadedReleaseIsNewerThanTheRunningVersionAndDownloadsIntoTheUpdateFolder()
+    {
+        Version running = new Version(3, 1, 0, 0);
+        Assert.False(SoftwareUpdateOperationsDigPilotOffice.IsThereANewerVersion(running));
+        string folder = NewFolder();
+        byte[] msi = { 1, 2, 3, 4 };
+        File.WriteAllBytes(Path.Combine(folder, Constants.NameOfMSIFile), msi);
+        File.WriteAllBytes(Path.Combine(folder, Constants.SetupExeName), new byte[] { 9 });
+
+        SoftwareUpdateOperationsDigPilotOffice.UploadNewDigPilotOfficeMSIUpdate(new Version(3, 10, 0, 0), Path.Combine(folder, Constants.SetupExeName));
+
+        Version inDatabase;
+        SoftwareUpdateOperationsDigPilotOffice.GetVersionNumbersDigPilotOfficeUpdateMSI(out inDatabase);
+        Assert.Equal(new Version(3, 10, 0, 0), inDatabase);
+        Assert.True(SoftwareUpdateOperationsDigPilotOffice.IsThereANewerVersion(running));
+        Assert.False(SoftwareUpdateOperationsDigPilotOffice.IsThereANewerVersion(new Version(3, 11)));
+        UpdateMethods.DeleteUpdateFolder();
+        SoftwareUpdateOperationsDigPilotOffice.DownloadMSIUpdater(new ProgressWatcher());
+        Assert.True(UpdateMethods.IsMSIINUpdateFolder());
+        Assert.Equal(msi, File.ReadAllBytes(Path.Combine(UpdateMethods.UpdateFolder, Constants.NameOfMSIFile)));
+        UpdateMethods.DeleteUpdateFolder();
+    }
+
+    [Fact]
+    public void J35_UpdateFilesAreInsertedFoundUpdatedAndDeleted()
+    {
+        string folder = NewFolder();
+        FileStruct file = NewFile(folder, "a.dll", new byte[] { 1 }, new Version(1, 0));
+        FileStruct other = NewFile(folder, "b.dll", new byte[] { 2 }, new Version(1, 0));
+        SoftwareUpdateOperationsDigPilotMachines.InsertSoftwareUpdateMachineControlFiles(file);
+
+        bool[] exist = new bool[2];
+        SoftwareUpdateOperationsDigPilotMachines.DoesFilesExistZalriViaMachineControl(new[] { file, other }, ref exist);
+        Assert.Equal(new[] { true, false }, exist);
+
+        file.VersionNumber = new Version(2, 0);
+        SoftwareUpdateOperationsDigPilotMachines.UpdateSoftwareUpdateZalriViaMachineControlFiles(file, true);
+        FileStruct[] stored = new FileStruct[0];
+        SoftwareUpdateOperationsDigPilotMachines.GetAllSoftwareUpdateZalriViaMachineControlFiles(ref stored);
+        Assert.Equal(new Version(2, 0), stored.Single(f => f.LocalPathWithFileName == file.LocalPathWithFileName).VersionNumber);
+
+        SoftwareUpdateOperationsDigPilotMachines.DeleteFileFromSoftwareUpdateMachineControl(file);
+        SoftwareUpdateOperationsDigPilotMachines.DoesFilesExistZalriViaMachineControl(new[] { file, other }, ref exist);
+        Assert.Equal(new[] { false, false }, exist);
+    }
+
+    [Fact]
+    public void J35_FileNotOverwrittenKeepsItsContentAndTakesTheNewMainVersion()
+    {
+        string folder = NewFolder();
+        FileStruct file = NewFile(folder, "c.dll", new byte[] { 1 }, new Version(1, 0));
+        SoftwareUpdateOperationsDigPilotOffice.InsertSoftwareUpdateDigPilotOfficeFiles(file);
+        file.VersionNumber = new Version(5, 0);
+        file.VersionNumberMainFile = new Version(5, 0);
+
+        SoftwareUpdateOperationsDigPilotOffice.UpdateSoftwareUpdateDigPilotOfficeFiles(file, false);
+
+        FileStruct[] stored = new FileStruct[0];
+        SoftwareUpdateOperationsDigPilotOffice.GetAllSoftwareUpdateDigPilotOfficeFiles(ref stored);
+        FileStruct result = stored.Single(f => f.LocalPathWithFileName == file.LocalPathWithFileName);
+        Assert.Equal(new Version(1, 0), result.VersionNumber);
+        Assert.Equal(new Version(5, 0), result.VersionNumberMainFile);
+    }
+
+    [Fact]
+    public void J34_MachineControlUpdateIsExportedAtItsPaths()
+    {
+        string folder = NewFolder();
+        FileStruct file = NewFile(folder, "main.exe", new byte[] { 7, 8 }, new Version(40, 2));
+        SoftwareUpdateOperationsDigPilotMachines.InsertSoftwareUpdateMachineControlFiles(file);
+        string exportFolder = NewFolder();
+
+        SoftwareUpdateOperationsDigPilotMachines.ExportMachineControlUpdate(exportFolder, new ProgressWatcher());
+
+        Assert.Equal(new byte[] { 7, 8 }, File.ReadAllBytes(Path.Combine(exportFolder, Path.GetFileName(folder), "main.exe")));
+        Assert.True(SoftwareUpdateOperationsDigPilotMachines.GetVersionNumberForUsbUpdate() >= new Version(40, 2));
+    }
+
+    [Fact]
+    public void J33_StoredUserGuideIsExported()
+    {
+        string name = Guid.NewGuid().ToString("N") + ".pdf";
+        Insert("INSERT INTO InstallationFiles (FileType, FileName, FileData, TimeUploaded) VALUES (" + (int)InstallationFileType.UserGuide +
+            ", '" + name + "', 0x0506, GETUTCDATE())");
+        string folder = NewFolder();
+
+        SoftwareUpdateOperationsDigPilotOffice.ExportInstallationFile(folder, InstallationFileType.UserGuide, new ProgressWatcher());
+
+        Assert.Equal(new byte[] { 5, 6 }, File.ReadAllBytes(Path.Combine(folder, name)));
+    }
+
+    [Fact]
+    public void J28_ManualIsStoredListedAndExported()
+    {
+        string folder = NewFolder();
+        string path = Path.Combine(folder, "Guide.pdf");
+        File.WriteAllBytes(path, new byte[] { 3, 1, 4 });
+        ManualClass manual = new ManualClass();
+        manual.FileName = Guid.NewGuid().ToString("N");
+        manual.FileType = ".pdf";
+        manual.CultureName = "sv-SE";
+        manual.ManualType = ManualClass.TypeOfManual.QuickGuide;
+        manual.UserIDOfUploader = 1;
+
+        ManualOperations.StoreManual(manual, path);
+        ManualClass listed = ManualOperations.GetAllManuals().Single(m => m.FileName == manual.FileName);
+        string exportFolder = NewFolder();
+        ManualOperations.ExportManuals(exportFolder, new[] { listed }, new ProgressWatcher());
+
+        Assert.Equal(ManualClass.TypeOfManual.QuickGuide, listed.ManualType);
+        Assert.Equal(new byte[] { 3, 1, 4 }, File.ReadAllBytes(Path.Combine(exportFolder, manual.FileName + ".pdf")));
+        Assert.True(ManualOperations.CanUserAddManual(new UserClass(1, 1)));
+    }
+
+    [Fact]
+    public void J28_PlainUserMayNotAddManuals()
+    {
+        long userID = Insert("INSERT INTO Users (Username, Password, UserType, CompanyID) VALUES ('user" + Guid.NewGuid().ToString("N") + "', 'x', " +
+            (int)UserType.User + ", 1)");
+
+        Assert.False(ManualOperations.CanUserAddManual(new UserClass(1, userID)));
+    }
+
+    [Fact]
+    public void J30_OwnerChangeOfLicenceIsStoredAndRecorded()
+    {
+        string uniqueID = Guid.NewGuid().ToString("N").Substring(0, 12);
+        long newOwner = Insert("INSERT INTO Companies (Name, CompanyType, CreatedByCompanyID) VALUES ('Owner " + uniqueID + "', 1, 1)");
+        Insert("INSERT INTO PositionSystemComputers (Uniqueidentifier, CompanyOwner, CompanyRenter, DealerCompanyID, CurrentLicense) VALUES ('" +
+            uniqueID + "', 1, 1, 1, 0)");
+        PositionSystemComputerLicenseClass computer = HardwareOperations.GetLicensesForCompany(1).Single(c => c.Uniqueidentifier == uniqueID);
+
+        HardwareOperations.InsertOwnerChangeWhenChaningLicense(newOwner, computer, new UserClass(1, 1));
+        computer.CompanyOwner = newOwner;
+        computer.CurrentLicense = PositionSystemComputerLicenseClass.LicenseTypes.Company;
+        HardwareOperations.ChangeLicense(computer, new UserClass(1, 1));
+
+        PositionSystemComputerLicenseClass changed = HardwareOperations.GetLicensesForCompany(newOwner).Single();
+        Assert.Equal("Owner " + uniqueID, changed.CompanyOwnerName);
+        Assert.Equal(PositionSystemComputerLicenseClass.LicenseTypes.Company, changed.CurrentLicense);
+        using (SqlConnection connection = new SqlConnection(fixture.ConnectionString))
+        using (SqlCommand command = new SqlCommand("SELECT OldCompanyOwner FROM LicenseOwnerChanges WHERE Uniqueidentifier = '" + uniqueID + "'", connection))
+        {
+            connection.Open();
+            Assert.Equal(1L, Convert.ToInt64(command.ExecuteScalar()));
+        }
+    }
+
+    [Fact]
+    public void J40_HardwareSetupIsStoredListedAndReplaced()
+    {
+        string name = Guid.NewGuid().ToString("N");
+        HardwareSetupClass setup = new HardwareSetupClass();
+        setup.CompanyOwner = new CompanyClass(1);
+        setup.CreatedByUserID = 1;
+        setup.NameCulture.Add("sv-SE", name);
+        setup.PartNumbers.Add(1, "P-1");
+        setup.ContactPersons.Add(new UserClass(1, 1));
+        FileInfoClass document = new FileInfoClass();
+        document.FileName = "spec.txt";
+        document.ByteArray = new byte[] { 6 };
+        setup.SupportingDocuments.Add(document);
+
+        HardwareOperations.InsertOrUpdateHardwareSetup(setup);
+        setup.NameCulture["sv-SE"] = name + " 2";
+        HardwareOperations.InsertOrUpdateHardwareSetup(setup);
+
+        using (SqlConnection connection = new SqlConnection(fixture.ConnectionString))
+        {
+            HardwareSetupClass listed = HardwareOperations.GetAllHardwareSetupsWhereCompanyHaveAccessrights("sv-SE", 1, connection)
+                .Single(s => s.ID == setup.ID);
+            Assert.Equal(name + " 2", listed.DisplayName);
+            Assert.Equal("P-1", listed.PartNumbers[1]);
+            Assert.Equal("admin", listed.ContactPersons.Single().Username);
+            Assert.Equal(new byte[] { 6 }, listed.SupportingDocuments.Single().ByteArray);
+        }
+    }
+
+    [Fact]
+    public void J37_FirmwareUpgradeWithTwoFilesIsListed()
+    {
+        string folder = NewFolder();
+        string version = Guid.NewGuid().ToString("N");
+        FileStruct first = NewFile(folder, "1.bin", new byte[] { 1 }, new Version());
+        FileStruct second = NewFile(folder, "2.bin", new byte[] { 2 }, new Version());
+        second.NumberInSequence = 1;
+
+        AdministratorOperations.AddNewFirmwareUpgrade(GnssRoverComponentId.Radio, version, new[] { first, second }, FirmwareClass.ImportanceEnum.Critical);
+
+        FirmwareClass firmware = AdministratorOperations.GetAllFirmwares().Single(f => f.VersionNumber == version);
+        Assert.Equal(GnssRoverComponentId.Radio, firmware.HardwareModel);
+        using (SqlConnection connection = new SqlConnection(fixture.ConnectionString))
+        using (SqlCommand command = new SqlCommand("SELECT COUNT(*) FROM FirmwareFiles WHERE FirmwareID = " + firmware.ID, connection))
+        {
+            connection.Open();
+            Assert.Equal(2, Convert.ToInt32(command.ExecuteScalar()));
+        }
+    }
+
+    [Fact]
+    public void J32_SensorIsRegisteredOnceAndTakesTheNewType()
+    {
+        long serialNumber = DateTime.UtcNow.Ticks;
+        HardwareOperations.InsertOrUpdateSensor(serialNumber, new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Utc), 1);
+        HardwareOperations.InsertOrUpdateSensor(serialNumber, new DateTime(2021, 1, 2, 3, 4, 5, DateTimeKind.Utc), 4);
+
+        SensorClass sensor = HardwareOperations.GetAllSensors().Single(s => s.SerialNumber == serialNumber);
+
+        Assert.Equal((short)4, sensor.SensorType);
+        Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Utc), sensor.FirstRegistered.LocalDateTime.ToUniversalTime());
+    }
+
+    [Fact]
+    public void J38_J39_LogsAndServerFactsAreRead()
+    {
+        string message = Guid.NewGuid().ToString("N");
+        Insert("INSERT INTO ErrorLogs (CoordinatorSerial, Version, Message, StackTrace, TimeUploaded) VALUES (7, '1.0', '" + message + "', 'at X', GETUTCDATE())");
+        Insert("INSERT INTO DebugLogs (MachineID, Message, TimeUploaded) VALUES (8, '" + message + "', GETUTCDATE())");
+
+        Assert.Equal(7, AdministratorOperations.GetAllErrorLogs().Single(e => e.Message == message).CoordinatorSerial);
+        using (SqlConnection connection = new SqlConnection(fixture.ConnectionString))
+        {
+            Assert.Equal(8L, AdministratorOperations.GetDebugLogsHarvester(new ProgressWatcher(), connection).Single(d => d.Message == message).MachineID);
+            Assert.Contains(AdministratorOperations.GetDataBaseAndServerInfo(connection), row => row[1] == "DatabaseName" && row[2] == "DigPilotOffice");
+        }
+    }
+}
