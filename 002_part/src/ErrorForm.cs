@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Windows.Forms;
 using ClassDefinitions;
 using DigPilot.DatabaseOperationsDigPilotCloud;
-using ObsaLin;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
 using DigPilotLanguage.Properties;

@@ -5,7 +5,6 @@ using System.Threading;
 using System.Windows.Forms;
 using ClassDefinitions;
 using DigPilot.DatabaseOperationsDigPilotCloud;
-using ObsaLin;
 using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
 using DigPilotLanguage.Properties;

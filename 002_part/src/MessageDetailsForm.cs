@@ -20,8 +20,7 @@ public sealed class MessageDetailsForm : DorneLiaStandardForm
 
     LabelDPText labelDPSubject;
     LabelDPText labelDPBody;
-    LabelDPText labelDPFrom;
-    LabelDPText labelDPTimeSent;
+    LabelDPText labelDPFromAndTimeSent;
 
     PanelDP panel;
 
@@ -39,8 +38,7 @@ public sealed class MessageDetailsForm : DorneLiaStandardForm
 
         labelDPSubject = new LabelDPText(panel);
         labelDPBody = new LabelDPText(panel);
-        labelDPFrom = new LabelDPText(panel);
-        labelDPTimeSent = new LabelDPText(panel);
+        labelDPFromAndTimeSent = new LabelDPText(panel);
 
         // The subject lines up with the back button; the panel's X is subtracted because the label
         // is placed inside the panel.
@@ -56,17 +54,11 @@ public sealed class MessageDetailsForm : DorneLiaStandardForm
         labelDPBody.ScrollBars = LocationAndSizeMethods.GetVerticalScrollBarsIfNeeded(labelDPBody);
 
         // Sender and send time sit right-aligned under the body, the time in this machine's zone.
-        labelDPFrom.Text = WordsDP.From + ": " + message.UserNameOfSender;
-        labelDPFrom.Font = FontsDP.DescribingFontsForLabelsBeforeTextBoxes;
-        labelDPFrom.Size = LocationAndSizeMethods.GetSizeAdjustedForFontAndText(labelDPFrom);
-        labelDPFrom.Location = LocationAndSizeMethods.GetLocationAlignedRightUnderControl(labelDPFrom, labelDPBody);
-        labelDPFrom.ScrollBars = ScrollBars.None;
-
-        labelDPTimeSent.Text = WordsDP.Sent + ": " + message.TimeSent.LocalDateTime.ToString();
-        labelDPTimeSent.Font = FontsDP.DescribingFontsForLabelsBeforeTextBoxes;
-        labelDPTimeSent.Size = LocationAndSizeMethods.GetSizeAdjustedForFontAndText(labelDPTimeSent);
-        labelDPTimeSent.Location = LocationAndSizeMethods.GetLocationAlignedRightUnderControl(labelDPTimeSent, labelDPFrom);
-        labelDPTimeSent.ScrollBars = ScrollBars.None;
+        labelDPFromAndTimeSent.Text = WordsDP.From + ": " + message.UserNameOfSender + "   " + WordsDP.Sent + ": " + message.TimeSent.LocalDateTime.ToString();
+        labelDPFromAndTimeSent.Font = FontsDP.DescribingFontsForLabelsBeforeTextBoxes;
+        labelDPFromAndTimeSent.Size = LocationAndSizeMethods.GetSizeAdjustedForFontAndText(labelDPFromAndTimeSent);
+        labelDPFromAndTimeSent.Location = LocationAndSizeMethods.GetLocationAlignedRightUnderControl(labelDPFromAndTimeSent, labelDPBody);
+        labelDPFromAndTimeSent.ScrollBars = ScrollBars.None;
 
         buttonDPBack.Focus();
         labelDPSubject.GotFocus += labelDPSubject_GotFocus;

@@ -1,0 +1,333 @@
+using System;
+using System.Data.SqlClient;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ClassDefinitions;
+using ClassDefinitions.CommonStructs;
+using DigPilot.DatabaseOperationsDigPilotCloud;
+using ObsaLin.Controls;
+using ObsaLin.Controls.Forms;
+using Xunit;
+
+/// <summary>
+/// The screens of the program that callers open (jobs J5, J8, J11, J12–J14, J15, J24, J38, J40):
+/// each is opened from its caller's button with records made in the test. Forms run on the test
+/// thread under the display.
+/// </summary>
+[Collection("CloudDatabase")]
+public class ScreensTests : IDisposable
+{
+    private readonly CloudDatabaseFixture fixture;
+    private readonly UserClass admin;
+    private readonly string folder = Path.Combine(Path.GetTempPath(), "screens-" + Guid.NewGuid().ToString("N"));
+    private readonly FormSizeAndLocationInformation position = new FormSizeAndLocationInformation { WindowState = FormWindowState.Normal, Size = new Size(1024, 768), Location = new Point(0, 0) };
+
+    public ScreensTests(CloudDatabaseFixture fixture)
+    {
+        this.fixture = fixture;
+        admin = UserOperations.GetUserFromUsernameAndPassword("admin", "admin");
+        Directory.CreateDirectory(folder);
+    }
+
+    public void Dispose()
+    {
+        foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+        {
+            form.Dispose();
+        }
+        Directory.Delete(folder, true);
+    }
+
+    private static T Field<T>(object form, string name)
+    {
+        return (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form);
+    }
+
+    private static void Press(object form, string buttonField)
+    {
+        typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Field<ButtonDP>(form, buttonField), new object[] { EventArgs.Empty });
+    }
+
+    private static T Opened<T>() where T : Form
+    {
+        return Application.OpenForms.OfType<T>().Single(form => !form.IsDisposed);
+    }
+
+    private static void Select(ListViewDP list, Func<ListViewItem, bool> row)
+    {
+        list.Items.Cast<ListViewItem>().Single(row).Selected = true;
+    }
+
+    /// <summary>
+    /// Runs the action on the dialog of type T once the modal loop shows it; an exception closes
+    /// the dialog and is thrown after ShowDialog has returned.
+    /// </summary>
+    private static Action WhenShown<T>(Action<T> action) where T : Form
+    {
+        Exception error = null;
+        Timer timer = new Timer { Interval = 50 };
+        timer.Tick += (sender, e) =>
+        {
+            T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(form => form.Visible);
+            if (dialog == null)
+            {
+                return;
+            }
+            timer.Stop();
+            try
+            {
+                action(dialog);
+            }
+            catch (Exception exception)
+            {
+                error = exception;
+                dialog.DialogResult = DialogResult.Abort;
+            }
+        };
+        timer.Start();
+        return () =>
+        {
+            timer.Dispose();
+            if (error != null)
+            {
+                throw new InvalidOperationException("The dialog failed.", error);
+            }
+        };
+    }
+
+    private long Scalar(string sql, params object[] values)
+    {
+        using (SqlConnection connection = new SqlConnection(fixture.ConnectionString))
+        using (SqlCommand command = new SqlCommand(sql, connection))
+        {
+            for (int i = 0; i < values.Length; i++)
+            {
+                command.Parameters.AddWithValue("@p" + i, values[i]);
+            }
+            connection.Open();
+            return (long)command.ExecuteScalar();
+        }
+    }
+
+    private SiteClass NewSite()
+    {
+        SiteClass site = new SiteClass();
+        site.CompanyID = admin.CompanyID;
+        site.Name = "Site " + Guid.NewGuid().ToString("N");
+        site.SiteStatus = SiteStatus.Active;
+        site.NorthIsX = true;
+        site.FolderStructureID = FolderStructureClass.TopLevelID;
+        SiteOperations.CreateNewSite(site);
+        return site;
+    }
+
+    private string NewFile(string relativePath, string content)
+    {
+        string path = Path.Combine(folder, Guid.NewGuid().ToString("N"), relativePath);
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+        File.WriteAllText(path, content);
+        return path;
+    }
+
+    [Fact]
+    public void J11_BenchmarksOfTheSiteAreListedFromSiteFormAndAddOpensBenchmarkForm()
+    {
+        SiteClass site = NewSite();
+        DocumentationOperations.InsertBenchMark(new BenchmarkClass { SiteID = site.ID, Name = "BM1", Northing = 1, Easting = 2, Height = 3, Official = true, CreatedByUserID = admin.ID });
+        DocumentationOperations.InsertBenchMark(new BenchmarkClass { SiteID = site.ID, Name = "BM2", Northing = 4, Easting = 5, Height = 6, Official = true, CreatedByUserID = admin.ID });
+        SiteForm siteForm = new SiteForm(admin, null, position, site, AccessOperations.GetAccessRightsOfUserOnParticularSite(admin, site));
+        siteForm.Visible = true;
+
+        Press(siteForm, "mBenchmarksButton12");
+
+        BenchmarksForm benchmarksForm = Opened<BenchmarksForm>();
+        ListViewDP list = Field<ListViewDP>(benchmarksForm, "_itemListView");
+        Assert.Equal(new[] { "BM1", "BM2" }, list.Items.Cast<ListViewItem>().Select(item => item.Text).OrderBy(name => name));
+        Press(benchmarksForm, "_addButton");
+        Assert.Equal(site.ID, Opened<BenchmarkForm>().SiteClass.ID);
+    }
+
+    [Fact]
+    public void J24_BackupFilterNarrowsTheCompanyBackupsToThePickedSerial()
+    {
+        CompanyClass company = new CompanyClass(0) { Name = "Company " + Guid.NewGuid().ToString("N"), Country = "NO", CompanyType = CompanyType.Customer };
+        CompanyOperations.CreateNewCompany(company);
+        company = CompanyOperations.GetCompaniesFromName(company.Name).Single();
+        int picked = new Random().Next(1000000, 9999999);
+        foreach (int serialNumber in new[] { picked, picked + 1, picked })
+        {
+            string file = NewFile(Path.Combine("sub", "data.bin"), "data");
+            BackupOperations.TakeBackup(company.ID, admin.ID, serialNumber, new[] { file }, new[] { Path.Combine("sub", "data.bin") },
+                new SqlConnection(fixture.ConnectionString), true);
+        }
+        BackupsForm2 backupsForm = new BackupsForm2(admin, null, position, company);
+        backupsForm.Visible = true;
+        ListViewDP list = Field<ListViewDP>(backupsForm, "Backuplistview");
+        Assert.Equal(3, list.Items.Count);
+
+        Action done = WhenShown<BackupFilterForm>(filter =>
+        {
+            ListViewDP serials = Field<ListViewDP>(filter, "listViewDPSerialNumbers");
+            Assert.Equal(2, serials.Items.Count);
+            serials.Items.Cast<ListViewItem>().Single(item => item.Text == picked.ToString()).Selected = true;
+            Press(filter, "buttonDPOk");
+        });
+        Press(backupsForm, "SearchButton");
+        done();
+
+        Assert.Equal(2, list.Items.Count);
+        Assert.All(list.Items.Cast<ListViewItem>(), item => Assert.Equal(picked.ToString(), item.Text));
+    }
+
+    [Fact]
+    public void J8_MessageFromTheBenchmarkTestIsStoredForItsUnit()
+    {
+        SiteClass site = NewSite();
+        BenchmarkClass benchmark = new BenchmarkClass { SiteID = site.ID, Name = "BM1", Official = true, CreatedByUserID = admin.ID };
+        DocumentationOperations.InsertBenchMark(benchmark);
+        long unitID = new Random().Next(100000, 999999);
+        Scalar("INSERT INTO BenchmarkTests (SiteID, BenchmarkID, AccuracyResult, LastUnitID, UserID, MachineControlMachineName, OffsetHorisontalInMeters, OffsetVerticalInMeters, TimeTaken) " +
+            "OUTPUT INSERTED.ID VALUES (@p0, @p1, @p2, @p3, @p4, N'Excavator', 0.01, 0.01, GETUTCDATE())",
+            site.ID, benchmark.ID, (int)BenchmarkTestClass.AccuracyResultEnum.Approved, unitID, admin.ID);
+        BenchmarkTestsForm testsForm = new BenchmarkTestsForm(admin, null, position, site, AccessOperations.GetAccessRightsOfUserOnParticularSite(admin, site));
+        testsForm.Visible = true;
+        Field<ListViewDP>(testsForm, "ls").Items[0].Selected = true;
+        string subject = "Check " + Guid.NewGuid().ToString("N");
+
+        Action done = WhenShown<MessageForm>(messageForm =>
+        {
+            messageForm.textBoxDPSubject.Text = subject;
+            messageForm.textBoxDPBody.Text = "Please check the rover.";
+            Press(messageForm, "buttonDPSend");
+        });
+        Press(testsForm, "buttonMessage");
+        done();
+
+        Assert.Equal(unitID, Scalar("SELECT MessageUnitRecipients.UnitID FROM MessageUnitRecipients JOIN Messages ON Messages.ID = MessageUnitRecipients.MessageID " +
+            "WHERE Messages.Subject = @p0 AND Messages.UserIDUploadeder = @p1", subject, admin.ID));
+    }
+
+    [Fact]
+    public void J5_PlanCommentIsSavedFromThePlansList()
+    {
+        SiteClass site = NewSite();
+        PlanClass plan = new PlanClass { SiteID = site.ID, Name = "A", FileExtension = ".dxf" };
+        SiteOperations.UpdateAndInsertPlans(new[] { plan }, new[] { NewFile("A.dxf", "a") }, new[] { false }, new[] { true }, admin.ID);
+        PlansForm2 plansForm = new PlansForm2(admin, null, position, site, AccessOperations.GetAccessRightsOfUserOnParticularSite(admin, site));
+        plansForm.Visible = true;
+        Field<ListViewDP>(plansForm, "ls").Items[0].Selected = true;
+
+        Action done = WhenShown<PlanCommentForm>(commentForm =>
+        {
+            Field<TextBoxDP>(commentForm, "textBoxComment").Text = "Use revision B";
+            Press(commentForm, "buttonDPSave");
+        });
+        Press(plansForm, "buttonComment");
+        done();
+
+        Assert.Equal("Use revision B", SiteOperations.GetAllPlans(site.ID, false).Single().Comment);
+    }
+
+    [Theory]
+    [InlineData("buttonDPAccuracies", typeof(BenchmarkAccuraciesForm))]
+    [InlineData("buttonDPFolderSetups", typeof(FolderSetupsForm))]
+    [InlineData("buttonDPDocumentationSetups", typeof(DocumentationSetupsForm))]
+    public void J12_PreferencesOfTheCloudMenuOpenTheMenuOfTheCompanySetups(string button, Type setupsForm)
+    {
+        CloudMenuForm cloudMenuForm = new CloudMenuForm(admin, null, position);
+        cloudMenuForm.Visible = true;
+
+        Press(cloudMenuForm, "ButtonSites");
+        Press(Opened<BenchmarkMenuForm>(), button);
+
+        Assert.Single(Application.OpenForms.Cast<Form>(), form => form.GetType() == setupsForm && !form.IsDisposed);
+    }
+
+    [Fact]
+    public void J40_KitsAreListedFromTheCloudMenuAndDetailsOpensTheKit()
+    {
+        int serialNumber = new Random().Next(1000000, 9999999);
+        BackupOperations.InsertDigPilotKitIfNeeded(new KitStruct { CoordinatorSerialNumber = serialNumber, CompanyID = admin.CompanyID, Comments = "Rental" });
+        CloudMenuForm cloudMenuForm = new CloudMenuForm(admin, null, position);
+        cloudMenuForm.Visible = true;
+
+        Press(cloudMenuForm, "ButtonKits");
+        KitsForm kitsForm = Opened<KitsForm>();
+        Select(Field<ListViewDP>(kitsForm, "listViewDPKits"), item => item.SubItems[1].Text == serialNumber.ToString());
+        Press(kitsForm, "buttonDPDetails");
+
+        Assert.Equal("Rental", Field<TextBoxDP>(Opened<KitEditForm>(), "commentsTextBox").Text);
+    }
+
+    [Fact]
+    public void J38_ErrorLogsAreListedFromTheAdministratorMenuAndDetailsOpensTheLog()
+    {
+        string message = "Error " + Guid.NewGuid().ToString("N");
+        Scalar("INSERT INTO ErrorLogs (CoordinatorSerial, Version, Message, StackTrace, TimeUploaded) OUTPUT INSERTED.ID VALUES (1234567, N'2.1', @p0, N'at Rover.Read()', GETUTCDATE())", message);
+        SoftwareMenuForm softwareMenuForm = new SoftwareMenuForm(admin, null, position);
+        softwareMenuForm.Visible = true;
+
+        Press(softwareMenuForm, "buttonFisk");
+        ErrorForm errorForm = Opened<ErrorForm>();
+        Select(Field<ListViewDP>(errorForm, "listViewDPErrorLogs"), item => item.SubItems[2].Text == message);
+        Press(errorForm, "buttonDPDetails");
+
+        Assert.Equal(message, Field<LabelDPText>(Opened<ErrorLogForm>(), "labelMessage").Text);
+    }
+
+    [Fact]
+    public void J40_HardwareSetupsAreListedFromTheInventoryMenuAndDetailsOpensTheSetup()
+    {
+        string name = "Setup " + Guid.NewGuid().ToString("N");
+        HardwareSetupClass setup = new HardwareSetupClass();
+        setup.CompanyOwner = new CompanyClass(admin.CompanyID);
+        setup.CreatedByUserID = admin.ID;
+        setup.NameCulture.Add(System.Threading.Thread.CurrentThread.CurrentUICulture.Name, name);
+        setup.PartNumbers.Add(admin.CompanyID, "P-1");
+        HardwareOperations.InsertOrUpdateHardwareSetup(setup);
+        InventoryMenuForm inventoryMenuForm = new InventoryMenuForm(admin, null, position);
+        inventoryMenuForm.Visible = true;
+
+        Press(inventoryMenuForm, "mHårdvaruButton");
+        HardwareSetupListForm listForm = Opened<HardwareSetupListForm>();
+        Select(Field<ListViewDP>(listForm, "listViewDPHardwareSetups"), item => item.Text == name);
+        Press(listForm, "buttonDPDetails");
+
+        Opened<HardwareSetupEditForm>();
+    }
+
+    [Fact]
+    public void J15_DetailsOfTheMessagesListShowTheBodyOfTheMessage()
+    {
+        string subject = "Hello " + Guid.NewGuid().ToString("N");
+        MessageOperations.StoreNewMessageToUsers(new MessageClass { MessageType = TypeOfMessage.Grade, Subject = subject, Body = "See the new plan.", UserIDUploadeder = admin.ID }, new[] { admin });
+        MessagesForm messagesForm = new MessagesForm(admin, null, position);
+        messagesForm.Visible = true;
+
+        Select(Field<ListViewDP>(messagesForm, "listViewDPDigPilotAntennaMessages"), item => item.SubItems[1].Text == subject);
+        Press(messagesForm, "buttonDPDetails");
+
+        MessageDetailsForm detailsForm = Opened<MessageDetailsForm>();
+        Assert.Equal(subject, Field<LabelDPText>(detailsForm, "labelDPSubject").Text);
+        Assert.Equal("See the new plan.", Field<LabelDPText>(detailsForm, "labelDPBody").Text);
+    }
+
+    [Fact]
+    public void CompaniesOfTheAdministratorSoftwareMenuAreListedAndDetailsOpensTheCompanyMenu()
+    {
+        CompanyClass company = new CompanyClass(0) { Name = "Company " + Guid.NewGuid().ToString("N"), Country = "NO", CompanyType = CompanyType.Customer, CreatedByCompanyID = admin.CompanyID };
+        CompanyOperations.CreateNewCompany(company);
+        MainMenuForm mainMenuForm = new MainMenuForm(admin, null, position);
+        mainMenuForm.Visible = true;
+
+        Press(mainMenuForm, "CompanyButton");
+        CompanyForm companyForm = Opened<CompanyForm>();
+        Select(Field<ListViewDP>(companyForm, "listViewDPCompanies"), item => item.SubItems[1].Text == company.Name);
+        Press(companyForm, "buttonDPDetails");
+
+        Assert.EndsWith(company.Name, Opened<CompanyForm2>().Text);
+    }
+}
