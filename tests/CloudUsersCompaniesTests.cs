@@ -92,6 +92,18 @@ public class CloudUsersCompaniesTests
     }
 
     [Fact]
+    public void J21_AUserWhoWasSentAMessageCanBeDeleted()
+    {
+        UserClass admin = UserOperations.GetUserFromUsernameAndPassword("admin", "admin");
+        UserClass user = NewUser(admin.CompanyID, new AccessRightsClass());
+        MessageOperations.StoreNewMessageToUsers(new MessageClass { MessageType = TypeOfMessage.Grade, Subject = "Hello", Body = "Welcome", UserIDUploadeder = admin.ID }, new[] { user });
+
+        UserOperations.DeleteUser(user.ID);
+
+        Assert.False(UserOperations.IsUserNamePresent(user.Username));
+    }
+
+    [Fact]
     public void J22_CreatedCompanyIsPresentInItsCountry()
     {
         CompanyClass company = NewCompany(1L);

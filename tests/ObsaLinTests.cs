@@ -113,6 +113,19 @@ public class ObsaLinTests
     }
 
     [Fact]
+    public void ButtonsOfAMessageBoxTurnGreyWhenTheBoxIsDisabledUnderADialog()
+    {
+        using (MessageBoxDP messageBox = new MessageBoxDP("?", MessageBoxDP.MessageBoxDPButtons.OK))
+        {
+            messageBox.Show();
+
+            messageBox.Enabled = false;
+
+            Assert.All(messageBox.Controls.OfType<ButtonDP>(), button => Assert.False(button.Enabled));
+        }
+    }
+
+    [Fact]
     public void PrintWritesTheRowsToAPdfThatGoesOnToASecondPage()
     {
         string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), Words.SitePlan + ".pdf");

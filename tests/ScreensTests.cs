@@ -98,6 +98,26 @@ public class ScreensTests : IDisposable
         };
     }
 
+    /// <summary>
+    /// Answers each folder dialog (under Mono the dialog form of a FolderBrowserDialog) with the path
+    /// until the timer is disposed.
+    /// </summary>
+    private static IDisposable ChooseFolder(string path)
+    {
+        Timer timer = new Timer { Interval = 50 };
+        timer.Tick += (sender, e) =>
+        {
+            foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(form => form.Visible && form.GetType().FullName == "System.Windows.Forms.CommonDialog+DialogForm").ToArray())
+            {
+                object owner = dialog.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(dialog);
+                typeof(FolderBrowserDialog).GetField("selectedPath", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner, path);
+                dialog.DialogResult = DialogResult.OK;
+            }
+        };
+        timer.Start();
+        return timer;
+    }
+
     private long Scalar(string sql, params object[] values)
     {
         using (SqlConnection connection = new SqlConnection(fixture.ConnectionString))
@@ -329,5 +349,44 @@ public class ScreensTests : IDisposable
         Press(companyForm, "buttonDPDetails");
 
         Assert.EndsWith(company.Name, Opened<CompanyForm2>().Text);
+    }
+
+    [Fact]
+    public void J21_SavingANewUserStoresItAndReturnsToTheUserList()
+    {
+        UserManagementForm usersForm = new UserManagementForm(admin, null, position);
+        usersForm.Visible = true;
+        Press(usersForm, "addUserButton");
+        UserEditForm editForm = Opened<UserEditForm>();
+        string username = "user" + Guid.NewGuid().ToString("N");
+        Field<TextBoxDP>(editForm, "_userNameTxt").Text = username;
+        Field<TextBoxDP>(editForm, "_passwordTxt").Text = "Secret1";
+        Field<TextBoxDP>(editForm, "_repeatPasswordTxt").Text = "Secret1";
+        Field<TextBoxDP>(editForm, "_firstNameTxt").Text = "First";
+        Field<TextBoxDP>(editForm, "_familyNameTxt").Text = "Family";
+
+        Press(editForm, "_saveButton");
+
+        Assert.True(editForm.IsDisposed);
+        Assert.True(UserOperations.IsUserNamePresent(username));
+        Assert.Contains(Field<ListViewDP>(Opened<UserManagementForm>(), "usersListView").Items.Cast<ListViewItem>(), item => ((UserClass)item.Tag).Username == username);
+    }
+
+    [Fact]
+    public void J24_ExportOfACompanyBackupWritesItsFilesIntoTheBackupFolderOfTheChosenFolder()
+    {
+        int serialNumber = new Random().Next(1000000, 9999999);
+        BackupOperations.TakeBackup(admin.CompanyID, admin.ID, serialNumber, new[] { NewFile("data.bin", "data") }, new[] { "data.bin" },
+            new SqlConnection(fixture.ConnectionString), true);
+        BackupsForm2 backupsForm = new BackupsForm2(admin, null, position, CompanyOperations.GetCompanyFromID(admin.CompanyID));
+        backupsForm.Visible = true;
+        Select(Field<ListViewDP>(backupsForm, "Backuplistview"), item => item.Text == serialNumber.ToString());
+
+        using (ChooseFolder(folder))
+        {
+            Press(backupsForm, "ExportButton");
+        }
+
+        Assert.Equal("data", File.ReadAllText(Path.Combine(folder, "DigPilot_Backup_" + serialNumber, "data.bin")));
     }
 }

@@ -283,7 +283,9 @@ namespace ObsaLin.Controls {
         private void SetButtonGray() {
             _grayBitmap = PictureDrawingMethods.MakeGrayscale(_grayBitmap);
             _graphics.DrawImage(_grayBitmap, new Point(0, 0));
-            _fgBitmap = PictureDrawingMethods.MakeGrayscale(_fgBitmap);
+            if (_hasForeGround) {
+                _fgBitmap = PictureDrawingMethods.MakeGrayscale(_fgBitmap);
+            }
             Refresh();
         }
 

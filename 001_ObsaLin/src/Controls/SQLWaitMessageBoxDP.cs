@@ -92,6 +92,8 @@ namespace ObsaLin.Controls
             _timer.Enabled = true;
             this.HandleCreated += OnHandleCreated;
             _progressWatcher.OperationFinished += OnOperationFinished;
+            // The worker may finish before ShowDialog; Invoke needs the handle by then.
+            CreateHandle();
         }
 
             /// <summary>

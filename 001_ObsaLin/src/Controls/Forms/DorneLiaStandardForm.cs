@@ -195,6 +195,12 @@ namespace ObsaLin.Controls.Forms
                     this.click = true;
                 }
             }
+            // Mono drops WM_CLOSE (16) for a disabled form, where Windows closes it; forms that
+            // disable themselves while saving call Close() in that state.
+            if (msg.Msg == 16)
+            {
+                this.Enabled = true;
+            }
             base.WndProc(ref msg);
         }
         #endregion
