@@ -1,7 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Text;
 using ClassDefinitions;
+using DigPilotStringMethods;
 using Xunit;
 
 public class ClassDefinitionsTests
@@ -82,5 +85,37 @@ public class ClassDefinitionsTests
 
         Assert.Equal(new[] { "a", "b" }, PlanClass.GetStringArray(found));
         Assert.Equal(5, structure.GetNewFolderID());
+    }
+
+    /// <summary>
+    /// A Windows Installer package made by msibuild with only a Property table, ProductVersion 2.3.4.0 (gzip, base64).
+    /// </summary>
+    private const string InstallerPackage =
+        "H4sICMmhH2sCA3RpbnkubXNpALtwXvDBwo1SDxnQgB0DM8O//5wMbEhijEDMDOMIMDAwQcX+/f//HyTECsT/R8GQAgFF+QWpRSWVYYk5palATk" +
+        "ppcklYalFxZn6ekZ6xnomeAQNBwAFMFazAlMAHxOzgFEE8+PcflG6YMMRBpjxonf/pp3+GwOqJHAza6ptvgpzyAWwfJO15QNNcBhCzA3EDEHMC" +
+        "8QQg5gPiA0DMD8QnIMmV4QIQCwHxDSCWA2IxIPbMKy5JzMlJLAF6WMElsSQxKbE4FSrPj5BPLdJR8A32hIiD8oS1oYGxMVSdOhBXW5iZGBuaGB" +
+        "roulmYWOiauJgb6TpamLnpGhi4ubkZGDtamrgY1ULyzwmkfASj5aBuzMlMyi3OVADipNLMnBSC4cfMwMJACWAEwQamBkZgiHqsZegnXf8oGMoA" +
+        "VHaDMCgdskDzExuSOAyPguEJghjygbCEQYHBlSEPSBcxVJKUfsQYWBlhZoHSTosAD1j8AETaDZe+BmiR7+Bhb1/umuOSZf3EVcWD9PQrwMAEtp" +
+        "8J2vYgVp8SA5r9dptc9Cmwn5kE+0FlpgyUzcoQzFDKkAuEieCw9wTGQhowRorAIiUMmUB2Hh6zNKD2wwAx9oPCSoER5v9I108uGa7m7uSVHzxQ" +
+        "+xlJ8D87tKyBhr/1J2cLl42ulNnPRoL9HNC6FmJ/vX2Ko76TmQdl9rOQYD8nNA4GA2BEKutZoOy/o8XiiAEAmB9ubQAOAAA=";
+
+    [Fact]
+    public void TheVersionOfAnInstallerPackageIsItsProductVersion()
+    {
+        string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".msi");
+        try
+        {
+            using (GZipStream package = new GZipStream(new MemoryStream(Convert.FromBase64String(InstallerPackage)), CompressionMode.Decompress))
+            using (FileStream file = File.Create(path))
+            {
+                package.CopyTo(file);
+            }
+
+            Assert.Equal(new Version(2, 3, 4, 0), StringDP.GetFileVersion(path));
+        }
+        finally
+        {
+            File.Delete(path);
+        }
     }
 }

@@ -24,4 +24,11 @@ public class LanguageTests
             Thread.CurrentThread.CurrentUICulture = before;
         }
     }
+
+    [Fact]
+    public void TheFeatureRequestConfirmationCarriesTheNewID()
+    {
+        Assert.Contains("4711", string.Format(WordsDP.FeatureRequestAdded, 4711));
+        Assert.Contains("4711", string.Format(WordsDP.FeatureInsertedYouWillBeNotified, 4711));
+    }
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ClassDefinitions;
+using DigPilotIOMethods.ProgressbarHelper;
 using DigPilotLanguage;
 using DigPilotLanguage.Properties;
 using DigPilotTimeAndPlace.TimeDP;
@@ -145,6 +146,36 @@ public class ObsaLinTests
         finally
         {
             File.Delete(path);
+        }
+    }
+
+    [Fact]
+    public void AWaitBoxWhoseWorkFinishedBeforeItWasShownClosesWithOK()
+    {
+        using (SQLWaitMessageBoxDP waitBox = new SQLWaitMessageBoxDP("?"))
+        using (Timer timeout = new Timer { Interval = 10000 })
+        {
+            Exception workerError = null;
+            System.Threading.ManualResetEvent finishing = new System.Threading.ManualResetEvent(false);
+            System.Threading.ThreadPool.QueueUserWorkItem(state =>
+            {
+                finishing.Set();
+                try
+                {
+                    waitBox.ProgressWatcher.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Success));
+                }
+                catch (Exception exception)
+                {
+                    workerError = exception;
+                }
+            });
+            finishing.WaitOne();
+            System.Threading.Thread.Sleep(200);
+            timeout.Tick += (sender, e) => waitBox.DialogResult = DialogResult.Cancel;
+            timeout.Start();
+
+            Assert.Equal(DialogResult.OK, waitBox.ShowDialog());
+            Assert.Null(workerError);
         }
     }
 

@@ -251,6 +251,27 @@ public class ScreensTests : IDisposable
         Assert.Equal("Use revision B", SiteOperations.GetAllPlans(site.ID, false).Single().Comment);
     }
 
+    [Fact]
+    public void J13_EditedCodeIsShownInItsRowOfTheCodeList()
+    {
+        CodeListClass codeList = new CodeListClass(CodeListClass.IdWhenNotSet) { Name = "Codes " + Guid.NewGuid().ToString("N") };
+        codeList.Add(new[] { new CodeListClass.SingleCodeList { Category = "Roads", Description = "Gravel", Code = "G1" } });
+        CodeListEntryForm entryForm = new CodeListEntryForm(admin, null, position, new DocumentationSetupsForm(admin, null, position), codeList, admin.CompanyID, false);
+        entryForm.Visible = true;
+        ListView list = entryForm.listViewDPCodeList;
+        list.Items[0].Selected = true;
+
+        Action done = WhenShown<EditCodeForm>(editForm =>
+        {
+            Field<TextBoxDP>(editForm, "textBoxDPCode").Text = "G2";
+            Press(editForm, "buttonDPSave");
+        });
+        typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { EventArgs.Empty });
+        done();
+
+        Assert.Equal("G2", list.Items[0].SubItems[2].Text);
+    }
+
     [Theory]
     [InlineData("buttonDPAccuracies", typeof(BenchmarkAccuraciesForm))]
     [InlineData("buttonDPFolderSetups", typeof(FolderSetupsForm))]

@@ -173,7 +173,10 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
             {
                 return;
             }
-            listViewDPCodeList.Items[listViewDPCodeList.SelectedIndices[0]] = selectedEditItem;
+            if (listViewDPCodeList.Items[listViewDPCodeList.SelectedIndices[0]] != selectedEditItem)
+            {
+                listViewDPCodeList.Items[listViewDPCodeList.SelectedIndices[0]] = selectedEditItem;
+            }
         }
     }
     void ListViewDPView_SelectedIndexChanged(object sender, EventArgs e)

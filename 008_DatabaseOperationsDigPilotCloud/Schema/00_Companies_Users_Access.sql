@@ -94,8 +94,8 @@ GO
 -- (UserType 0) with every right.
 INSERT INTO Companies (Name, Country, CompanyType) VALUES (N'DigPilot Dealer', N'NO', 2)
 GO
-INSERT INTO Users (Username, Password, FirstName, FamilyName, Country, UserType, CompanyID,
+INSERT INTO Users (Username, Password, FirstName, FamilyName, Country, EMailAdress, UserType, CompanyID,
     AdministrativeContactPerson, TechnicalContactPerson, ReadFiles, UpLoadDocumentation, UpLoadPlanFiles,
     SiteAdministration, UserAdministration, CompanyAdministration)
-    VALUES (N'admin', N'admin', N'Root', N'Administrator', N'NO', 0, 1, 1, 1, 1, 1, 1, 1, 1, 1)
+    VALUES (N'admin', N'admin', N'Root', N'Administrator', N'NO', N'admin@company.example', 0, 1, 1, 1, 1, 1, 1, 1, 1, 1)
 GO

@@ -47,7 +47,7 @@ namespace DigPilotStringMethods
         /// </summary>
         public static Version GetFileVersion(string fileName)
         {
-            string productVersion = GetMsiProperty(File.ReadAllBytes(fileName), "ProductVersion");
+            string productVersion = GetMsiProperty(fileName, "ProductVersion");
             if (productVersion != null)
             {
                 return new Version(productVersion);
@@ -63,12 +63,17 @@ namespace DigPilotStringMethods
         /// after column, references into the string pool (_StringPool lengths, _StringData text).
         /// Null for a file that is no such package or lacks the property.
         /// </summary>
-        private static string GetMsiProperty(byte[] file, string property)
+        private static string GetMsiProperty(string fileName, string property)
         {
-            if (file.Length < 512 || BitConverter.ToUInt64(file, 0) != 0xE11AB1A1E011CFD0)
+            byte[] file = new byte[512];
+            using (FileStream stream = File.OpenRead(fileName))
             {
-                return null;
+                if (stream.Read(file, 0, file.Length) < file.Length || BitConverter.ToUInt64(file, 0) != 0xE11AB1A1E011CFD0)
+                {
+                    return null;
+                }
             }
+            file = File.ReadAllBytes(fileName);
             int sectorSize = 1 << BitConverter.ToUInt16(file, 0x1E);
             List<int> fatSectors = Enumerable.Range(0, 109).Select(i => BitConverter.ToInt32(file, 0x4C + 4 * i)).ToList();
             for (int difat = BitConverter.ToInt32(file, 0x44); difat >= 0; difat = BitConverter.ToInt32(file, (difat + 2) * sectorSize - 4))
