@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Text;
 
 namespace DigPilotStringMethods
@@ -65,71 +64,46 @@ namespace DigPilotStringMethods
         /// </summary>
         private static string GetMsiProperty(string fileName, string property)
         {
-            byte[] file = new byte[512];
-            using (FileStream stream = File.OpenRead(fileName))
+            byte[] pool, data, table;
+            try
             {
-                if (stream.Read(file, 0, file.Length) < file.Length || BitConverter.ToUInt64(file, 0) != 0xE11AB1A1E011CFD0)
+                using (OpenMcdf.RootStorage package = OpenMcdf.RootStorage.OpenRead(fileName))
                 {
-                    return null;
+                    Func<string, byte[]> readTable = tableName =>
+                    {
+                        const string nameCharacters = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz._";
+                        StringBuilder name = new StringBuilder("\u4840");
+                        for (int i = 0; i < tableName.Length; i += 2)
+                        {
+                            name.Append(i + 1 < tableName.Length
+                                ? (char)(0x3800 + nameCharacters.IndexOf(tableName[i]) + (nameCharacters.IndexOf(tableName[i + 1]) << 6))
+                                : (char)(0x4800 + nameCharacters.IndexOf(tableName[i])));
+                        }
+                        OpenMcdf.CfbStream stream;
+                        if (!package.TryOpenStream(name.ToString(), out stream))
+                        {
+                            return null;
+                        }
+                        using (stream)
+                        {
+                            MemoryStream bytes = new MemoryStream();
+                            stream.CopyTo(bytes);
+                            return bytes.ToArray();
+                        }
+                    };
+                    pool = readTable("_StringPool");
+                    data = readTable("_StringData");
+                    table = readTable("Property");
                 }
             }
-            file = File.ReadAllBytes(fileName);
-            int sectorSize = 1 << BitConverter.ToUInt16(file, 0x1E);
-            List<int> fatSectors = Enumerable.Range(0, 109).Select(i => BitConverter.ToInt32(file, 0x4C + 4 * i)).ToList();
-            for (int difat = BitConverter.ToInt32(file, 0x44); difat >= 0; difat = BitConverter.ToInt32(file, (difat + 2) * sectorSize - 4))
-            {
-                fatSectors.AddRange(Enumerable.Range(0, sectorSize / 4 - 1).Select(i => BitConverter.ToInt32(file, (difat + 1) * sectorSize + 4 * i)));
-            }
-            int[] fat = fatSectors.Take(BitConverter.ToInt32(file, 0x2C))
-                .SelectMany(sector => Enumerable.Range(0, sectorSize / 4).Select(i => BitConverter.ToInt32(file, (sector + 1) * sectorSize + 4 * i))).ToArray();
-            Func<byte[], int, int[], int, int, byte[]> readChain = (source, start, chain, size, unit) =>
-            {
-                MemoryStream stream = new MemoryStream();
-                for (int sector = start; sector >= 0 && stream.Length < size; sector = chain[sector])
-                {
-                    int offset = unit == 64 ? sector * 64 : (sector + 1) * sectorSize;
-                    stream.Write(source, offset, Math.Min(size - (int)stream.Length, Math.Min(unit, source.Length - offset)));
-                }
-                return stream.ToArray();
-            };
-            byte[] directory = readChain(file, BitConverter.ToInt32(file, 0x30), fat, int.MaxValue, sectorSize);
-            byte[] miniFatBytes = readChain(file, BitConverter.ToInt32(file, 0x3C), fat, BitConverter.ToInt32(file, 0x40) * sectorSize, sectorSize);
-            int[] miniFat = Enumerable.Range(0, miniFatBytes.Length / 4).Select(i => BitConverter.ToInt32(miniFatBytes, 4 * i)).ToArray();
-            byte[] miniStream = readChain(file, BitConverter.ToInt32(directory, 0x74), fat, BitConverter.ToInt32(directory, 0x78), sectorSize);
-            const string nameCharacters = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz._";
-            Dictionary<string, byte[]> streams = new Dictionary<string, byte[]>();
-            for (int entry = 0; entry + 128 <= directory.Length; entry += 128)
-            {
-                if (directory[entry + 0x42] != 2)
-                {
-                    continue;
-                }
-                StringBuilder name = new StringBuilder();
-                foreach (char c in Encoding.Unicode.GetString(directory, entry, Math.Max(0, BitConverter.ToUInt16(directory, entry + 0x40) - 2)))
-                {
-                    if (c >= 0x3800 && c < 0x4800)
-                    {
-                        name.Append(nameCharacters[(c - 0x3800) & 0x3F]).Append(nameCharacters[((c - 0x3800) >> 6) & 0x3F]);
-                    }
-                    else if (c >= 0x4800 && c <= 0x4840)
-                    {
-                        name.Append(c == 0x4840 ? '!' : nameCharacters[c - 0x4800]);
-                    }
-                    else
-                    {
-                        name.Append(c);
-                    }
-                }
-                int start = BitConverter.ToInt32(directory, entry + 0x74), size = BitConverter.ToInt32(directory, entry + 0x78);
-                streams[name.ToString()] = size < BitConverter.ToInt32(file, 0x38)
-                    ? readChain(miniStream, start, miniFat, size, 64)
-                    : readChain(file, start, fat, size, sectorSize);
-            }
-            if (!streams.ContainsKey("!_StringPool") || !streams.ContainsKey("!_StringData") || !streams.ContainsKey("!Property"))
+            catch (Exception exception) when (exception is OpenMcdf.FileFormatException || exception is EndOfStreamException)
             {
                 return null;
             }
-            byte[] pool = streams["!_StringPool"], data = streams["!_StringData"], table = streams["!Property"];
+            if (pool == null || data == null || table == null)
+            {
+                return null;
+            }
             List<string> strings = new List<string> { null };
             for (int i = 4, offset = 0; i + 4 <= pool.Length; i += 4)
             {
