@@ -154,7 +154,7 @@ namespace DigPilot.DatabaseOperationsDigPilotCloud
                 "SELECT " + UserOperations.UserColumns + " WHERE Users.CompanyID = @CompanyID ORDER BY Users.Username", connection))
             {
                 command.Parameters.AddWithValue("@CompanyID", companyID);
-                UserOperations.OpenIfClosed(connection);
+                GeneralOperations.OpenIfClosed(connection);
                 return UserOperations.ReadUsers(command, withAccessRights);
             }
         }
@@ -197,7 +197,7 @@ namespace DigPilot.DatabaseOperationsDigPilotCloud
                 " ORDER BY CASE WHEN Companies.ID = @CompanyID THEN 0 ELSE 1 END, Companies.Name", connection))
             {
                 command.Parameters.AddWithValue("@CompanyID", companyID);
-                UserOperations.OpenIfClosed(connection);
+                GeneralOperations.OpenIfClosed(connection);
                 return ReadCompanies(command);
             }
         }

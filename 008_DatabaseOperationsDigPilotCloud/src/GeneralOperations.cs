@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Data.SqlClient;
 
 namespace DigPilot.DatabaseOperationsDigPilotCloud
@@ -18,6 +19,17 @@ namespace DigPilot.DatabaseOperationsDigPilotCloud
             {
                 connection.Open();
                 return DateTime.SpecifyKind((DateTime)command.ExecuteScalar(), DateTimeKind.Utc);
+            }
+        }
+
+        /// <summary>
+        /// Opens a connection that a caller handed over closed.
+        /// </summary>
+        internal static void OpenIfClosed(SqlConnection connection)
+        {
+            if (connection.State == ConnectionState.Closed)
+            {
+                connection.Open();
             }
         }
     }
