@@ -1,13 +1,20 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using ClassDefinitions;
+using ClassDefinitions.CommonStructs;
 using DigPilot.DatabaseOperationsDigPilotCloud;
 using DigPilot.Global;
 using DigPilot.GnssPositioning;
 using DigPilotIOMethods;
 using DigPilotIOMethods.ProgressbarHelper;
+using ObsaLin.Controls;
+using ObsaLin.Controls.Forms;
 using Xunit;
 
 /// <summary>
@@ -101,7 +108,7 @@ public class CloudSoftwareHardwareTests
     }
 
     [Fact]
-    public void J35_FileNotOverwrittenKeepsItsContentAndTakesTheNewMainVersion()
+    public void J35_FileNotOverwrittenKeepsItsContentAndTakesTheNewMainVersionAndIsListedWhenTheFilesScreenOpens()
     {
         string folder = NewFolder();
         FileStruct file = NewFile(folder, "c.dll", new byte[] { 1 }, new Version(1, 0));
@@ -116,6 +123,11 @@ public class CloudSoftwareHardwareTests
         FileStruct result = stored.Single(f => f.LocalPathWithFileName == file.LocalPathWithFileName);
         Assert.Equal(new Version(1, 0), result.VersionNumber);
         Assert.Equal(new Version(5, 0), result.VersionNumberMainFile);
+        using (SoftwareUpdateFilesForm2 filesForm = new SoftwareUpdateFilesForm2(null, null, new FormSizeAndLocationInformation { Size = new Size(1024, 768) }))
+        {
+            ListViewDP list = (ListViewDP)typeof(SoftwareUpdateFilesForm2).GetField("listViewDP", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(filesForm);
+            Assert.Contains(list.Items.Cast<ListViewItem>(), item => item.SubItems[2].Text == file.LocalPathWithFileName);
+        }
     }
 
     [Fact]
@@ -267,17 +279,30 @@ public class CloudSoftwareHardwareTests
     }
 
     [Fact]
-    public void J38_J39_LogsAndServerFactsAreRead()
+    public void J38_J39_LogsAreReadNewestFirstAndCompaniesAreCountedWithTheirKitsBackupsAndNavigationSystems()
     {
         string message = Guid.NewGuid().ToString("N");
         Insert("INSERT INTO ErrorLogs (CoordinatorSerial, Version, Message, StackTrace, TimeUploaded) VALUES (7, '1.0', '" + message + "', 'at X', GETUTCDATE())");
-        Insert("INSERT INTO DebugLogs (MachineID, Message, TimeUploaded) VALUES (8, '" + message + "', GETUTCDATE())");
+        Insert("INSERT INTO DebugLogs (MachineID, Message, TimeUploaded) VALUES (8, '" + message + "', '2001-01-01 10:00:00')");
+        Insert("INSERT INTO DebugLogs (MachineID, Message, TimeUploaded) VALUES (9, '" + message + "', '2002-01-01 10:00:00')");
 
         Assert.Equal(7, AdministratorOperations.GetAllErrorLogs().Single(e => e.Message == message).CoordinatorSerial);
         using (SqlConnection connection = new SqlConnection(fixture.ConnectionString))
         {
-            Assert.Equal(8L, AdministratorOperations.GetDebugLogsHarvester(new ProgressWatcher(), connection).Single(d => d.Message == message).MachineID);
+            List<DebugLogStruct> debugLogs = AdministratorOperations.GetDebugLogsHarvester(new ProgressWatcher(), connection);
+            debugLogs.Sort();
+            Assert.Equal(new[] { 9L, 8L }, debugLogs.Where(d => d.Message == message).Select(d => d.MachineID));
             Assert.Contains(AdministratorOperations.GetDataBaseAndServerInfo(connection), row => row[1] == "DatabaseName" && row[2] == "DigPilotOffice");
         }
+
+        long companyID = Insert("INSERT INTO Companies (Name, CompanyType) VALUES ('" + message + "', 2)");
+        long siteID = Insert("INSERT INTO Sites (CompanyID, Name, SiteStatus, TimeCreated, LastChanged) VALUES (" + companyID + ", 'Site', 0, GETUTCDATE(), GETUTCDATE())");
+        Insert("INSERT INTO PositionSystems (SiteID, CurrentDeviceOnUnitName, TypeOfPositionSystem, LastUnitID) VALUES (" + siteID + ", 'Rover', 0, 1)");
+        Insert("INSERT INTO Kits (CoordinatorSerialNumber, CompanyID, Comments) VALUES (" + (companyID + 2000000) + ", " + companyID + ", '')");
+        Insert("INSERT INTO Backups (CompanyID, UserIDUploader, CoordinatorSerialNumber, BackupTaken) VALUES (" + companyID + ", 1, 5, GETUTCDATE())");
+        CompanyClass[] companies = { new CompanyClass(companyID) };
+        CompanyOperations.GetCompanyStats(ref companies);
+        CompanyClass.CompanyStatistics stats = companies[0].CompanyStats;
+        Assert.Equal(new[] { 1, 1, 1, 1, 0 }, new[] { stats.NumberOfSites, stats.NumberOfKits, stats.NumberOfBackups, stats.NumberOfMeasuringDevices, stats.NumberOfUsers });
     }
 }

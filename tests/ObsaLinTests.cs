@@ -114,6 +114,47 @@ public class ObsaLinTests
     }
 
     [Fact]
+    public void SearchLeavesTheSlotLeftOfExportToDetailsSoThatBothShowWholeSideBySide()
+    {
+        using (Form form = new Form { ClientSize = new System.Drawing.Size(1325, 741) })
+        {
+            ButtonDP export = Buttons.GetExportButton(form);
+            ButtonDP search = Buttons.GetSearchButton(form);
+            ButtonDP details = Buttons.GetDetailsButton(form);
+            details.Location = ObsaLin.LocationAndSizeMethods.GetLocationLeftOfControl(export);
+
+            Assert.InRange(details.Left - search.Right, 0, search.Width - 1);
+        }
+    }
+
+    private sealed class BackCountingForm : ObsaLin.Controls.Forms.DorneLiaStandardForm
+    {
+        public int WentBack;
+
+        public override void OnCrossPressed(FormClosingEventArgs e)
+        {
+            ToGoWhenBackButtonPressed();
+        }
+
+        public override void ToGoWhenBackButtonPressed()
+        {
+            WentBack++;
+        }
+    }
+
+    [Fact]
+    public void EscapeClosesAScreenAndGoesBackOnceAsTheCrossDoes()
+    {
+        BackCountingForm form = new BackCountingForm();
+        form.Show();
+
+        typeof(Control).GetMethod("OnKeyUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { new KeyEventArgs(Keys.Escape) });
+
+        Assert.True(form.IsDisposed);
+        Assert.Equal(1, form.WentBack);
+    }
+
+    [Fact]
     public void ButtonsOfAMessageBoxTurnGreyWhenTheBoxIsDisabledUnderADialog()
     {
         using (MessageBoxDP messageBox = new MessageBoxDP("?", MessageBoxDP.MessageBoxDPButtons.OK))

@@ -13,7 +13,7 @@ using ObsaLin.Controls.Forms;
 using Xunit;
 
 /// <summary>
-/// The screens of the program that callers open (jobs J5, J8, J11, J12–J14, J15, J24, J38, J40):
+/// The screens of the program that callers open (jobs J5, J8, J11, J12–J14, J15, J21, J23–J25, J38, J40):
 /// each is opened from its caller's button with records made in the test. Forms run on the test
 /// thread under the display.
 /// </summary>
@@ -99,10 +99,11 @@ public class ScreensTests : IDisposable
     }
 
     /// <summary>
-    /// Answers each folder dialog (under Mono the dialog form of a FolderBrowserDialog) with the path
-    /// until the timer is disposed.
+    /// Answers each file or folder dialog of the given type (under Mono the dialog form of the
+    /// CommonDialog) with OK after setting the dialog's field to the value, until the timer is
+    /// disposed.
     /// </summary>
-    private static IDisposable ChooseFolder(string path)
+    private static IDisposable AnswerDialogs(Type dialogType, string field, object value)
     {
         Timer timer = new Timer { Interval = 50 };
         timer.Tick += (sender, e) =>
@@ -110,7 +111,12 @@ public class ScreensTests : IDisposable
             foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(form => form.Visible && form.GetType().FullName == "System.Windows.Forms.CommonDialog+DialogForm").ToArray())
             {
                 object owner = dialog.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(dialog);
-                typeof(FolderBrowserDialog).GetField("selectedPath", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner, path);
+                dialogType.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner, value);
+                if (owner is FileDialog)
+                {
+                    // Mono's file dialog answers Cancel when its form is closed from outside.
+                    typeof(FileDialog).GetField("disable_form_closed_event", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner, true);
+                }
                 dialog.DialogResult = DialogResult.OK;
             }
         };
@@ -231,15 +237,27 @@ public class ScreensTests : IDisposable
     }
 
     [Fact]
-    public void J5_PlanCommentIsSavedFromThePlansList()
+    public void J5_PlansUploadedWithNoForAllKeepTheExistingOnesAndAPlanCommentIsSaved()
     {
         SiteClass site = NewSite();
-        PlanClass plan = new PlanClass { SiteID = site.ID, Name = "A", FileExtension = ".dxf" };
-        SiteOperations.UpdateAndInsertPlans(new[] { plan }, new[] { NewFile("A.dxf", "a") }, new[] { false }, new[] { true }, admin.ID);
+        PlanClass[] plans = { new PlanClass { SiteID = site.ID, Name = "A", FileExtension = ".dxf" }, new PlanClass { SiteID = site.ID, Name = "B", FileExtension = ".dxf" } };
+        SiteOperations.UpdateAndInsertPlans(plans, new[] { NewFile("A.dxf", "a"), NewFile("B.dxf", "b") }, new[] { false, false }, new[] { true, true }, admin.ID);
         PlansForm2 plansForm = new PlansForm2(admin, null, position, site, AccessOperations.GetAccessRightsOfUserOnParticularSite(admin, site));
         plansForm.Visible = true;
-        Field<ListViewDP>(plansForm, "ls").Items[0].Selected = true;
 
+        Action answered = WhenShown<MessageBoxDP>(messageBox =>
+        {
+            Field<CheckBoxDP>(messageBox, "checkBoxDP").Checked = true;
+            Press(messageBox, "buttonNoMessageBoxDP");
+        });
+        using (AnswerDialogs(typeof(FileDialog), "fileNames", new[] { NewFile("A.pdf", "a2"), NewFile("B.pdf", "b2"), NewFile("C.pdf", "c") }))
+        {
+            Press(plansForm, "buttonAdd");
+        }
+        answered();
+        Assert.Equal(new[] { "A.dxf", "B.dxf", "C.pdf" }, SiteOperations.GetAllPlans(site.ID, false).Select(plan => plan.Name + plan.FileExtension));
+
+        Field<ListViewDP>(plansForm, "ls").Items[0].Selected = true;
         Action done = WhenShown<PlanCommentForm>(commentForm =>
         {
             Field<TextBoxDP>(commentForm, "textBoxComment").Text = "Use revision B";
@@ -248,7 +266,7 @@ public class ScreensTests : IDisposable
         Press(plansForm, "buttonComment");
         done();
 
-        Assert.Equal("Use revision B", SiteOperations.GetAllPlans(site.ID, false).Single().Comment);
+        Assert.Equal("Use revision B", SiteOperations.GetAllPlans(site.ID, false).First().Comment);
     }
 
     [Fact]
@@ -372,25 +390,75 @@ public class ScreensTests : IDisposable
         Assert.EndsWith(company.Name, Opened<CompanyForm2>().Text);
     }
 
-    [Fact]
-    public void J21_SavingANewUserStoresItAndReturnsToTheUserList()
+    /// <summary>
+    /// Fills in the new user's form, saves it and returns the user name.
+    /// </summary>
+    private static string SaveNewUser(UserEditForm editForm)
     {
-        UserManagementForm usersForm = new UserManagementForm(admin, null, position);
-        usersForm.Visible = true;
-        Press(usersForm, "addUserButton");
-        UserEditForm editForm = Opened<UserEditForm>();
         string username = "user" + Guid.NewGuid().ToString("N");
         Field<TextBoxDP>(editForm, "_userNameTxt").Text = username;
         Field<TextBoxDP>(editForm, "_passwordTxt").Text = "Secret1";
         Field<TextBoxDP>(editForm, "_repeatPasswordTxt").Text = "Secret1";
         Field<TextBoxDP>(editForm, "_firstNameTxt").Text = "First";
         Field<TextBoxDP>(editForm, "_familyNameTxt").Text = "Family";
-
         Press(editForm, "_saveButton");
-
         Assert.True(editForm.IsDisposed);
+        return username;
+    }
+
+    [Fact]
+    public void J21_J23_ANewUserIsStoredInTheCompanyOfTheListItWasAddedFromAndSaveAndBackReturnToThatList()
+    {
+        UserManagementForm usersForm = new UserManagementForm(admin, null, position);
+        usersForm.Visible = true;
+        Press(usersForm, "addUserButton");
+        string username = SaveNewUser(Opened<UserEditForm>());
         Assert.True(UserOperations.IsUserNamePresent(username));
         Assert.Contains(Field<ListViewDP>(Opened<UserManagementForm>(), "usersListView").Items.Cast<ListViewItem>(), item => ((UserClass)item.Tag).Username == username);
+
+        CompanyClass company = new CompanyClass(0) { Name = "Company " + Guid.NewGuid().ToString("N"), Country = "SE", CompanyType = CompanyType.Customer, CreatedByCompanyID = admin.CompanyID };
+        CompanyOperations.CreateNewCompany(company);
+        company = CompanyOperations.GetCompaniesFromName(company.Name).Single();
+        CompanyUsersForm companyUsersForm = new CompanyUsersForm(admin, null, position, company);
+        companyUsersForm.Visible = true;
+        Press(companyUsersForm, "ButtonDPAdd");
+        username = SaveNewUser(Opened<UserEditForm>());
+        Assert.Equal(company.ID, UserOperations.GetUserFromUsernameAndPassword(username, "Secret1").CompanyID);
+        Assert.Equal(company.ID, Field<CompanyClass>(Opened<CompanyUsersForm>(), "SelectedCompany").ID);
+
+        Press(Opened<CompanyUsersForm>(), "ButtonDPAdd");
+        Press(Opened<UserEditForm>(), "_backButton");
+        Assert.Equal(company.ID, Field<CompanyClass>(Opened<CompanyUsersForm>(), "SelectedCompany").ID);
+    }
+
+    [Fact]
+    public void J25_BackupOpenedFromAMachinesBackupListShowsItsMachinesSensorsAndChecksAndBackReturnsToThatList()
+    {
+        int serialNumber = new Random().Next(1000000, 9999999);
+        string xml = "<Backup><BucketDefinition><BucketDefinitionName>Excavator</BucketDefinitionName><BucketDefinitionType>Tracked</BucketDefinitionType></BucketDefinition>" +
+            "<BucketDefinition><BucketDefinitionName>Loader</BucketDefinitionName><BucketDefinitionType>Wheeled</BucketDefinitionType></BucketDefinition>" +
+            "<MachineCopyData><BucketDefinitionName>Other</BucketDefinitionName><BucketDefinitionType>Tilt</BucketDefinitionType><MachineTypeCopy>Sensor</MachineTypeCopy></MachineCopyData>" +
+            "<CoordinateControlClass><MachineName>Excavator</MachineName><Time>" + DateTime.UtcNow.ToFileTimeUtc() + "</Time><Username>anna</Username><ID>42</ID>" +
+            "<MeasuredResidual><XDifference>0.01</XDifference><YDifference>-0.02</YDifference><ZDifference>0.5</ZDifference></MeasuredResidual></CoordinateControlClass></Backup>";
+        BackupOperations.TakeBackup(admin.CompanyID, admin.ID, serialNumber, new[] { NewFile("export.xml", xml) }, new[] { "export.xml" },
+            new SqlConnection(fixture.ConnectionString), true);
+        BackupMachinesForm machinesForm = new BackupMachinesForm(admin, null, position);
+        machinesForm.Visible = true;
+        Select(Field<ListViewDP>(machinesForm, "ListViewBackups"), item => item.Text == serialNumber.ToString());
+        Press(machinesForm, "ButtonDelete");
+        BackupListForm backupListForm = Opened<BackupListForm>();
+        Field<ListViewDP>(backupListForm, "_listViewDP").Items[0].Selected = true;
+        Press(backupListForm, "_buttonDPDetails");
+
+        ViewDataBackupForm viewForm = Opened<ViewDataBackupForm>();
+        ListViewDP view = Field<ListViewDP>(viewForm, "listViewDPBackupCode");
+        Assert.Equal(new[] { "Excavator", "Loader", "", "Tilt", "", "Excavator" }, view.Items.Cast<ListViewItem>().Select(item => item.Text));
+        view.Items[5].Selected = true;
+        Press(viewForm, "buttonDPDetails");
+        Assert.Contains(view.Items.Cast<ListViewItem>(), item => item.SubItems[1].Text == "anna");
+
+        Press(viewForm, "buttonDPBack");
+        Assert.Equal(serialNumber.ToString(), Field<string>(Opened<BackupListForm>(), "_MachineSerialNumber"));
     }
 
     [Fact]
@@ -403,7 +471,7 @@ public class ScreensTests : IDisposable
         backupsForm.Visible = true;
         Select(Field<ListViewDP>(backupsForm, "Backuplistview"), item => item.Text == serialNumber.ToString());
 
-        using (ChooseFolder(folder))
+        using (AnswerDialogs(typeof(FolderBrowserDialog), "selectedPath", folder))
         {
             Press(backupsForm, "ExportButton");
         }

@@ -135,5 +135,6 @@ public class StartTests : IDisposable
         string norwegianSites = WordsDP.ResourceManager.GetString("Sites", norwegian);
         Assert.NotEqual(WordsDP.ResourceManager.GetString("Sites", CultureInfo.InvariantCulture), norwegianSites);
         Assert.Equal(norwegianSites, Field<ButtonDP>(mainForm, "_ButtonSites").ButtonText);
+        Assert.Equal(WordsDP.ResourceManager.GetString("News", norwegian), Field<ButtonDP>(mainForm, "_ButtonNews").ButtonText);
     }
 }

@@ -105,7 +105,7 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
                 // and goes into the chosen folder; e.g. "Soil" becomes Soil.csv.
                 codeListClass.ExportToCSV(System.IO.Path.Combine(folderDialog.SelectedPath, textBoxDPName.Text + ".csv"));
                 MessageBoxDP temp = new MessageBoxDP(DigPilotLanguage.Properties.WordsDP.Finished, MessageBoxDP.MessageBoxDPButtons.OK);
-                temp.Show();
+                temp.ShowDialog();
                 break;
         }
     }

@@ -56,7 +56,7 @@ public sealed class LicenseListForm : DorneLiaStandardForm
             if (itemcurrent != null)
             {
                 ListViewHitTestInfo info = this.listViewLicenses.HitTest(e.Location);
-                int tempindex = info.Item.SubItems.IndexOf(info.SubItem);
+                int tempindex = info.Item.Index;
                 Clipboard.SetText(this.listViewLicenses.Items[tempindex].SubItems[0].Text);
 
                 this.ContextMenuStrip = new ContextMenuStripDP();

@@ -314,6 +314,7 @@ public sealed class MainForm : DorneLiaStandardForm
         _ButtonMessages.ChangeText(WordsDP.Messages);
         _ButtonSetup.ChangeText(WordsDP.Setup);
         _ButtonSites.ChangeText(WordsDP.Sites);
+        _ButtonNews.ChangeText(WordsDP.News);
         // _InfoWindow exists only after a successful login.
         PopulateInfoWindow(_InfoWindow);
         SetFormTitle();

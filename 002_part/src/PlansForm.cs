@@ -515,7 +515,7 @@ public sealed class PlansForm : SitesStandardForm
                                 break;
                         }
                     }
-                    else
+                    else if (!existing[i])
                     {
                         overwrite[i] = true;
                     }

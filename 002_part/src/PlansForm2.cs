@@ -308,10 +308,10 @@ public sealed class PlansForm2 : SitesStandardForm
                                 break;
                         }
                     }
-                    else
+                    else if (!existBoolArray[j])
                     {
-                        // Reached for files without a clash and, after a to-all answer, for every
-                        // later file.
+                        // Reached for files without a clash; after a to-all answer the later
+                        // files that clash keep that answer.
                         overwriteBoolArray[j] = true;
                     }
                 }

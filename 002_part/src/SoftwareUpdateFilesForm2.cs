@@ -87,6 +87,8 @@ public sealed class SoftwareUpdateFilesForm2 : DorneLiaStandardForm
 
 		buttonDPDelete = Buttons.GetDeleteButton( (Form)this );
 		buttonDPDelete.Click += new EventHandler( buttonDPDelete_Click );
+
+		FillListView();
 	}
 	#endregion
 

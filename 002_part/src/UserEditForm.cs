@@ -256,6 +256,13 @@ public sealed partial class UserEditForm : DorneLiaStandardForm
         }
 
         _activeCompanyCmb.SelectedIndex = 0;
+        for (var i = 0; i < _companyClassesArray.Length; i++)
+        {
+            if (_companyClassesArray[i].ID == _companyClassConnectedToNewUser.ID)
+            {
+                _activeCompanyCmb.SelectedIndex = i;
+            }
+        }
         _firstNameTxt.Focus();
         AddAccessrightsTobox();
 
@@ -512,6 +519,12 @@ public sealed partial class UserEditForm : DorneLiaStandardForm
             UserManagementForm userManagementForm = new UserManagementForm(UserClass, MainMenuForm, GetPositionAndSize());
             userManagementForm.Visible = true;
             userManagementForm.Activate();
+        }
+        else
+        {
+            CompanyUsersForm companyUsersForm = new CompanyUsersForm(UserClass, MainMenuForm, GetPositionAndSize(), _companyClassConnectedToNewUser);
+            companyUsersForm.Visible = true;
+            companyUsersForm.Activate();
         }
     }
 

@@ -63,10 +63,6 @@ public sealed partial class ViewDataBackupForm : DorneLiaStandardForm
         listViewDPBackupCode.DoubleClick += listView_DoubleClick;
         listViewDPBackupCode.SelectedIndexChanged += ShowItemsListView;
         buttonDPDetails.Enabled = false;
-        if (_filePathAndName != string.Empty)
-        {
-            ShowBackup(_filePathAndName);
-        }
     }
 
     protected override void Dispose(bool disposing)

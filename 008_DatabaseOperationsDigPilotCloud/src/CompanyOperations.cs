@@ -160,7 +160,8 @@ namespace DigPilot.DatabaseOperationsDigPilotCloud
         }
 
         /// <summary>
-        /// Fills in the numbers of users, sites, plan files and documentations of each company.
+        /// Fills in the numbers of users, sites, plan files, documentations, kits, backups and the
+        /// sites' navigation systems of each company.
         /// </summary>
         public static void GetCompanyStats(ref CompanyClass[] companiesOnServer)
         {
@@ -169,7 +170,10 @@ namespace DigPilot.DatabaseOperationsDigPilotCloud
                 "SELECT (SELECT COUNT(*) FROM Users WHERE CompanyID = @CompanyID) AS NumberOfUsers, " +
                 "(SELECT COUNT(*) FROM Sites WHERE CompanyID = @CompanyID) AS NumberOfSites, " +
                 "(SELECT COUNT(*) FROM Plans JOIN Sites ON Sites.ID = Plans.SiteID WHERE Sites.CompanyID = @CompanyID) AS NumberOfPlanFiles, " +
-                "(SELECT COUNT(*) FROM Documentations JOIN Sites ON Sites.ID = Documentations.SiteID WHERE Sites.CompanyID = @CompanyID) AS NumberOfDocumentations",
+                "(SELECT COUNT(*) FROM Documentations JOIN Sites ON Sites.ID = Documentations.SiteID WHERE Sites.CompanyID = @CompanyID) AS NumberOfDocumentations, " +
+                "(SELECT COUNT(*) FROM Kits WHERE CompanyID = @CompanyID) AS NumberOfKits, " +
+                "(SELECT COUNT(*) FROM Backups WHERE CompanyID = @CompanyID) AS NumberOfBackups, " +
+                "(SELECT COUNT(*) FROM PositionSystems JOIN Sites ON Sites.ID = PositionSystems.SiteID WHERE Sites.CompanyID = @CompanyID) AS NumberOfMeasuringDevices",
                 connection))
             {
                 SqlParameter companyID = command.Parameters.Add("@CompanyID", System.Data.SqlDbType.BigInt);
@@ -184,6 +188,9 @@ namespace DigPilot.DatabaseOperationsDigPilotCloud
                         company.CompanyStats.NumberOfSites = Convert.ToInt32(reader["NumberOfSites"]);
                         company.CompanyStats.NumberOfPlanFiles = Convert.ToInt32(reader["NumberOfPlanFiles"]);
                         company.CompanyStats.NumberOfDocumentations = Convert.ToInt32(reader["NumberOfDocumentations"]);
+                        company.CompanyStats.NumberOfKits = Convert.ToInt32(reader["NumberOfKits"]);
+                        company.CompanyStats.NumberOfBackups = Convert.ToInt32(reader["NumberOfBackups"]);
+                        company.CompanyStats.NumberOfMeasuringDevices = Convert.ToInt32(reader["NumberOfMeasuringDevices"]);
                     }
                 }
             }

@@ -10,7 +10,8 @@ namespace ObsaLin.Controls
     /// Makes the program's buttons and adds each to the given form or panel. The regular buttons
     /// of a form sit in one row along its bottom edge: the back-type buttons fill the row from the
     /// left and the buttons that finish an action fill it from the right, each in the first slot
-    /// that no other button of the form takes yet. Sizes are in units of the 640x480 reference
+    /// that no other button of the form takes yet; a Search button leaves the slot at its right
+    /// free for the form's Details button. Sizes are in units of the 640x480 reference
     /// screen and are scaled by LocationAndSizeMethods.AdjustToScreenSize.
     /// </summary>
     public static class Buttons
@@ -94,13 +95,15 @@ namespace ObsaLin.Controls
 
         /// <summary>
         /// The first slot on the bottom row of the form, seen from the given side, that no button
-        /// of the form overlaps.
+        /// of the form overlaps. With keepSlotBeforeFree the slot next to it on the side's edge
+        /// must be free too, and is left for the Details button that the form makes next.
         /// </summary>
-        private static Rectangle GetFreeRectangleRegularButtons(Form form, bool fromLeft)
+        private static Rectangle GetFreeRectangleRegularButtons(Form form, bool fromLeft, bool keepSlotBeforeFree)
         {
-            int numberFromSide = 1;
+            int numberFromSide = keepSlotBeforeFree ? 2 : 1;
             Rectangle rectangle = GetRectangleLocationRegularButtons(form.ClientSize, numberFromSide, 1, fromLeft);
-            while (IsTakenByButton(form, rectangle))
+            while (IsTakenByButton(form, rectangle) ||
+                   (keepSlotBeforeFree && IsTakenByButton(form, GetRectangleLocationRegularButtons(form.ClientSize, numberFromSide - 1, 1, fromLeft))))
             {
                 numberFromSide++;
                 rectangle = GetRectangleLocationRegularButtons(form.ClientSize, numberFromSide, 1, fromLeft);
@@ -120,9 +123,9 @@ namespace ObsaLin.Controls
             return false;
         }
 
-        private static ButtonDP GetRegularButton(Form form, Bitmap image, bool fromLeft)
+        private static ButtonDP GetRegularButton(Form form, Bitmap image, bool fromLeft, bool keepSlotBeforeFree = false)
         {
-            return new ButtonDP(GetFreeRectangleRegularButtons(form, fromLeft), string.Empty, form,
+            return new ButtonDP(GetFreeRectangleRegularButtons(form, fromLeft, keepSlotBeforeFree), string.Empty, form,
                                 FontsDP.BigMenuButtonFont, image, ButtonDP.ButtonType.Regular);
         }
 
@@ -213,7 +216,7 @@ namespace ObsaLin.Controls
 
         public static ButtonDP GetSearchButton(Form form)
         {
-            return GetRegularButton(form, ZalriViaPictures.Search(), false);
+            return GetRegularButton(form, ZalriViaPictures.Search(), false, true);
         }
 
         public static ButtonDP GetInfoButton(Form form)

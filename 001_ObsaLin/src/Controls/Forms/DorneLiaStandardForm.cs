@@ -193,6 +193,10 @@ namespace ObsaLin.Controls.Forms
                 if (msg.WParam.ToInt32() == 61536)
                 {
                     this.click = true;
+                    // Mono's default window procedure ignores SC_CLOSE; Close() sends the WM_CLOSE
+                    // that Windows sends for it.
+                    this.Close();
+                    return;
                 }
             }
             // Mono drops WM_CLOSE (16) for a disabled form, where Windows closes it; forms that

@@ -1,3 +1,4 @@
+using System;
 using DigPilotTimeAndPlace.TimeDP;
 
 namespace ClassDefinitions.CommonStructs
@@ -5,7 +6,7 @@ namespace ClassDefinitions.CommonStructs
     /// <summary>
     /// A debug log uploaded from a machine.
     /// </summary>
-    public struct DebugLogStruct
+    public struct DebugLogStruct : IComparable
     {
         public long ID { get; set; }
 
@@ -14,5 +15,13 @@ namespace ClassDefinitions.CommonStructs
         public string Message { get; set; }
 
         public DateTimeDP TimeUpLoaded { get; set; }
+
+        /// <summary>
+        /// Orders the logs as the program's other log lists are shown: the newest upload first.
+        /// </summary>
+        public int CompareTo(object other)
+        {
+            return ((DebugLogStruct)other).TimeUpLoaded.CompareTo(TimeUpLoaded);
+        }
     }
 }
