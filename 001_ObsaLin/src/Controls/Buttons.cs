@@ -10,9 +10,9 @@ namespace ObsaLin.Controls
     /// Makes the program's buttons and adds each to the given form or panel. The regular buttons
     /// of a form sit in one row along its bottom edge: the back-type buttons fill the row from the
     /// left and the buttons that finish an action fill it from the right, each in the first slot
-    /// that no other button of the form takes yet; a Search button leaves the slot at its right
-    /// free for the form's Details button. Sizes are in units of the 640x480 reference
-    /// screen and are scaled by LocationAndSizeMethods.AdjustToScreenSize.
+    /// that no other button of the form takes yet; a Search button does not take the slot next
+    /// to another button, which is left for the form's Details button. Sizes are in units of the
+    /// 640x480 reference screen and are scaled by LocationAndSizeMethods.AdjustToScreenSize.
     /// </summary>
     public static class Buttons
     {
@@ -95,15 +95,15 @@ namespace ObsaLin.Controls
 
         /// <summary>
         /// The first slot on the bottom row of the form, seen from the given side, that no button
-        /// of the form overlaps. With keepSlotBeforeFree the slot next to it on the side's edge
-        /// must be free too, and is left for the Details button that the form makes next.
+        /// of the form overlaps. With keepSlotBeforeFree the slot next to it towards the side, where
+        /// there is one, must be free too, and is left for the Details button that the form makes next.
         /// </summary>
         private static Rectangle GetFreeRectangleRegularButtons(Form form, bool fromLeft, bool keepSlotBeforeFree)
         {
-            int numberFromSide = keepSlotBeforeFree ? 2 : 1;
+            int numberFromSide = 1;
             Rectangle rectangle = GetRectangleLocationRegularButtons(form.ClientSize, numberFromSide, 1, fromLeft);
             while (IsTakenByButton(form, rectangle) ||
-                   (keepSlotBeforeFree && IsTakenByButton(form, GetRectangleLocationRegularButtons(form.ClientSize, numberFromSide - 1, 1, fromLeft))))
+                   (keepSlotBeforeFree && numberFromSide > 1 && IsTakenByButton(form, GetRectangleLocationRegularButtons(form.ClientSize, numberFromSide - 1, 1, fromLeft))))
             {
                 numberFromSide++;
                 rectangle = GetRectangleLocationRegularButtons(form.ClientSize, numberFromSide, 1, fromLeft);
