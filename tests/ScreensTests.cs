@@ -452,7 +452,7 @@ public class ScreensTests : IDisposable
 
         ViewDataBackupForm viewForm = Opened<ViewDataBackupForm>();
         ListViewDP view = Field<ListViewDP>(viewForm, "listViewDPBackupCode");
-        Assert.Equal(new[] { "Excavator", "Loader", "", "Tilt", "", "Excavator" }, view.Items.Cast<ListViewItem>().Select(item => item.Text));
+        Assert.Equal(new[] { "Excavator", "Loader", "", "Other", "", "Excavator" }, view.Items.Cast<ListViewItem>().Select(item => item.Text));
         view.Items[5].Selected = true;
         Press(viewForm, "buttonDPDetails");
         Assert.Contains(view.Items.Cast<ListViewItem>(), item => item.SubItems[1].Text == "anna");

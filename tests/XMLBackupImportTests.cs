@@ -33,7 +33,7 @@ public class XMLBackupImportTests
 
         Assert.Equal(new[] { "Excavator", "Loader" }, machines);
         Assert.Equal(new[] { "Tracked", "Wheeled" }, machineTypes);
-        Assert.Equal(new[] { "Tilt" }, sensors);
+        Assert.Equal(new[] { "Other" }, sensors);
         Assert.Equal(new[] { "Sensor" }, sensorTypes);
         CoordinateControlClass control = Assert.Single(controls);
         Assert.Equal("Excavator", control.MachineName);

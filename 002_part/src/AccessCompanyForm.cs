@@ -40,7 +40,12 @@ public sealed class AccessCompanyForm : SelectFromListViewStandardForm
 	private void NextButton_Click(object sender, EventArgs e)
 	{
 		// Each item's Tag holds its CompanyClass. The giving company's ID must be set before the
-		// parameters go to the next form.
+		// parameters go to the next form, so a company must be selected.
+		if (listViewDP.SelectedIndices.Count < 1)
+		{
+			new MessageBoxDP(WordsDP.NothingSelected, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
+			return;
+		}
 		accessParameters.SetGivingCompanyId(((CompanyClass) listViewDP.Items[listViewDP.SelectedIndices[0]].Tag).ID);
 		SelectAccessTypeForm form = new SelectAccessTypeForm(UserClass, MainMenuForm, GetPositionAndSize(), accessParameters);
 		form.Visible = true;

@@ -57,7 +57,8 @@ public sealed class AccessEntryKeyboardForm : KeyBoardMenuStandardForm
 			case SetAccessRightsForm.AccessParameters2.AccessTargetType.Company:
 				companies = CompanyOperations.GetCompaniesFromName(base.KeyBoardText);
 				// Exactly one company with that name sets the target directly. Several open a
-				// modal list to pick from. None produces the does-not-exist message.
+				// modal list, and the company picked there becomes the target. None produces the
+				// does-not-exist message.
 				if (companies.Length == 1)
 				{
 					accessParameters.SetTargetCompanyId(companies[0].ID);
@@ -69,7 +70,12 @@ public sealed class AccessEntryKeyboardForm : KeyBoardMenuStandardForm
 					{
 						SelectFromListInCurrentWindowForm selectForm = new SelectFromListInCurrentWindowForm(UserClass, MainMenuForm, GetPositionAndSize());
 						selectForm.PopulateListViewForMenu(WordsDP.Companies, companies);
-						selectForm.ShowDialog();
+						if (selectForm.ShowDialog() != DialogResult.OK)
+						{
+							return;
+						}
+						accessParameters.SetTargetCompanyId(((CompanyClass)selectForm.listViewDP.SelectedItems[0].Tag).ID);
+						found = true;
 					}
 					else
 					{

@@ -200,8 +200,8 @@ public sealed partial class BackupsForm : DorneLiaStandardForm
     /// <param name="progressWatcherAsObject"></param>
     private void ExportBackupSaga(object progressWatcherAsObject)
     {
-        // Runs on a thread-pool thread. Only SqlException is caught here, and it is the only
-        // exception reported as Failed.
+        // Runs on a thread-pool thread. A SqlException or any other error, such as a folder that
+        // can't be written, is shown and reported as Failed.
         ProgressbarHelper.ProgressWatcher progressWatcher = (ProgressbarHelper.ProgressWatcher)progressWatcherAsObject;
         try
         {
@@ -211,6 +211,11 @@ public sealed partial class BackupsForm : DorneLiaStandardForm
         catch (SqlException sqlException)
         {
             DatabaseExceptionHandling.HandleSqlException(sqlException);
+            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed));
+        }
+        catch (Exception exception)
+        {
+            new MessageBoxDP(exception.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
             progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed));
         }
     }
@@ -370,6 +375,11 @@ public sealed partial class BackupsForm : DorneLiaStandardForm
         catch (SqlException sqlException)
         {
             DatabaseExceptionHandling.HandleSqlException(sqlException);
+            this.Enabled = true;
+        }
+        catch (Exception exception) when (exception is IOException || exception is UnauthorizedAccessException)
+        {
+            new MessageBoxDP(exception.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
             this.Enabled = true;
         }
     }

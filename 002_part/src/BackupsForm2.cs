@@ -217,6 +217,13 @@ public sealed class BackupsForm2 : DorneLiaStandardForm
             _ProgressWatcher.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
             return;
         }
+        catch (Exception e)
+        {
+            // A file error, such as a folder that can't be written, is shown and ends the wait
+            // box the same way; on this pool thread it would otherwise end the program.
+            new MessageBoxDP(e.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
+            _ProgressWatcher.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
+        }
     }
 
     private void PopulateList()
@@ -352,6 +359,11 @@ public sealed class BackupsForm2 : DorneLiaStandardForm
             DatabaseExceptionHandling.HandleSqlException(E);
             this.Enabled = true;
             return;
+        }
+        catch (Exception E) when (E is System.IO.IOException || E is UnauthorizedAccessException)
+        {
+            new MessageBoxDP(E.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
+            this.Enabled = true;
         }
     }
 

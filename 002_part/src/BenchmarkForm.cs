@@ -27,8 +27,8 @@ public sealed class BenchmarkForm : SitesStandardForm
     /// </summary>
     private ErrorProvider errorProvider = new ErrorProvider();
     /// <summary>
-    /// Only the edit constructor clears this. It switches save from insert to update and turns off
-    /// the duplicate-name check.
+    /// Only the edit constructor clears this. It switches save from insert to update, and the
+    /// duplicate-name check then applies only to a changed name.
     /// </summary>
     private bool newBenchmark = true;
     /// <summary>
@@ -182,11 +182,11 @@ public sealed class BenchmarkForm : SitesStandardForm
     private void InitialInformation()
     {
         this.nameTextBox.Text = this.benchmarkClass.Name;
-        // Values are written with invariant culture and the unit abbreviation appended, for
-        // example 1234.5 followed by that abbreviation.
-        this.eastTextBox.Text = this.benchmarkClass.Easting.ToString(CultureInfo.InvariantCulture) + LanguageMethods.GetShortForLengthMeasuringUnit();
-        this.northTextBox.Text = this.benchmarkClass.Northing.ToString(CultureInfo.InvariantCulture) + LanguageMethods.GetShortForLengthMeasuringUnit();
-        this.heightTextBox.Text = this.benchmarkClass.Height.ToString(CultureInfo.InvariantCulture) + LanguageMethods.GetShortForLengthMeasuringUnit();
+        // Values are written with the current culture, which validation and save parse with, and
+        // the unit abbreviation appended, for example 1234.5 followed by that abbreviation.
+        this.eastTextBox.Text = this.benchmarkClass.Easting.ToString(CultureInfo.CurrentCulture) + LanguageMethods.GetShortForLengthMeasuringUnit();
+        this.northTextBox.Text = this.benchmarkClass.Northing.ToString(CultureInfo.CurrentCulture) + LanguageMethods.GetShortForLengthMeasuringUnit();
+        this.heightTextBox.Text = this.benchmarkClass.Height.ToString(CultureInfo.CurrentCulture) + LanguageMethods.GetShortForLengthMeasuringUnit();
     }
 
     /// <summary>
@@ -239,10 +239,10 @@ public sealed class BenchmarkForm : SitesStandardForm
                 this.errorProvider.SetError(this.nameTextBox, WordsDP.NameNeedToBeFilledIn);
                 this.variablesFilledInCorrect = false;
             }
-            else if (this.BenchmarkExists(this.nameTextBox.Text, this.benchmarkClasses) && this.newBenchmark)
+            else if (this.BenchmarkExists(this.nameTextBox.Text, this.benchmarkClasses) && (this.newBenchmark || this.nameTextBox.Text != this.benchmarkClass.Name))
             {
-                // A duplicate is rejected only for a new point. An edited point keeps its own
-                // name, which is also in benchmarkClasses.
+                // A duplicate is rejected for a new point and for a renamed one. An edited point
+                // that keeps its own name, which is also in benchmarkClasses, passes.
                 this.errorProvider.SetError(this.nameTextBox, WordsDP.NameExists);
                 this.variablesFilledInCorrect = false;
             }

@@ -118,18 +118,26 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
         {
             case DialogResult.Yes:
             case DialogResult.OK:
-                // The list is emptied before reading. If the import fails, codeListClass stays
-                // empty while the view keeps its old rows, and saving refills the list from the
-                // view.
+                // The list is emptied before reading. If the import fails, or the file can't be
+                // read, codeListClass stays empty while the view keeps its old rows, and saving
+                // refills the list from the view.
                 codeListClass.ClearCodeList();
-                // Encoding.Default reads the file in the system's ANSI code page.
-                if (codeListClass.ImportFromCSV(System.IO.File.ReadAllLines(openFileDialog.FileName, System.Text.Encoding.Default)))
+                try
                 {
-                    //Remove current:
-                    listViewDPCodeList.Items.Clear();
-                    listViewDPCodeList.AddSingleCode(codeListClass);
+                    // Encoding.Default reads the file in the system's ANSI code page.
+                    if (codeListClass.ImportFromCSV(System.IO.File.ReadAllLines(openFileDialog.FileName, System.Text.Encoding.Default)))
+                    {
+                        //Remove current:
+                        listViewDPCodeList.Items.Clear();
+                        listViewDPCodeList.AddSingleCode(codeListClass);
+                    }
+                    else
+                    {
+                        MessageBoxDP failed = new MessageBoxDP(DigPilotLanguage.Properties.WordsDP.ImportFailed, MessageBoxDP.MessageBoxDPButtons.OK);
+                        failed.ShowDialog();
+                    }
                 }
-                else
+                catch (Exception exception) when (exception is System.IO.IOException || exception is UnauthorizedAccessException)
                 {
                     MessageBoxDP failed = new MessageBoxDP(DigPilotLanguage.Properties.WordsDP.ImportFailed, MessageBoxDP.MessageBoxDPButtons.OK);
                     failed.ShowDialog();
@@ -218,14 +226,15 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
     void TextBoxDPName_Validating(object sender, System.ComponentModel.CancelEventArgs e)
     {
         // An empty name fails. The name is checked against the company's names in the database
-        // only for a new list; existing lists skip that check.
+        // for a new list and for a renamed one; an existing list that keeps its name skips that
+        // check.
         if (textBoxDPName.Text.Length < 1)
         {
             isEverythingOk = false;
             errorProviderTwo.SetError(textBoxDPName, DigPilotLanguage.Properties.WordsDP.MustBeAtLeastFourCharacters);
         }
 
-        else if (isNew)
+        else if (isNew || codeListClass.Name != textBoxDPName.Text)
         {
             if(DigPilot.DatabaseOperationsDigPilotCloud.DocumentationOperations.DoesNameExist(companyClass.ID,textBoxDPName.Text))
             {
@@ -312,7 +321,7 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
                 _toolStrip.Items[0].Tag = clickedTextBox;
                 this.ContextMenuStrip = new ObsaLin.Controls.FormExtensions.ContextMenuStripDP();
                 this.ContextMenuStrip.Items.AddRange(_toolStrip.Items);
-                this.ContextMenuStrip.Show(clickedMouseButton.Location);
+                this.ContextMenuStrip.Show(listViewDPCodeList, clickedMouseButton.Location);
                 this.ContextMenuStrip.ItemClicked += ContextMenuStrip_ItemClicked;
 
             }

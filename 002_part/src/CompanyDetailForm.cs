@@ -240,7 +240,7 @@ public sealed class CompanyDetailForm : DorneLiaStandardForm
                 Company.AddressLineOne = Addresslineone.Text;
                 Company.AddressLineTwo = Addresslinetwo.Text;
                 Company.AddressLineThree = Addresslinethree.Text;
-                Company.Deleted = true;
+                Company.Deleted = false;
                 Company.Country = Countries[Country.SelectedIndex].TwoLetterISORegionName;
                 Company.EMailAddress = Email.Text;
                 Company.PhoneNumber = Telephone.Text;

@@ -130,7 +130,12 @@ public sealed class CorrectionLogListForm : DorneLiaStandardForm
 	#region Details
 	private void buttonDPDetails_Click( object sender, EventArgs e )
 	{
-		// Expects a selected item. With multiSelect off it is the only one.
+		// Opens the selected item. With multiSelect off it is the only one; with none selected
+		// the click does nothing, as for export.
+		if( listViewDP.SelectedIndices.Count != 1 )
+		{
+			return;
+		}
 		CorrectionLogClass correctionLogClass = (CorrectionLogClass)listViewDP.Items[listViewDP.SelectedIndices[0]].Tag;
 
 		// The log file is downloaded here, on the UI thread, before the detail form opens.
@@ -223,7 +228,8 @@ public sealed class CorrectionLogListForm : DorneLiaStandardForm
 
 	#region Threadpool
 	/// <summary>
-	/// Runs on a thread-pool thread. Only SqlException is caught and reported as Aborted.
+	/// Runs on a thread-pool thread. A SqlException or any other error is shown and reported as
+	/// Failed.
 	/// </summary>
 	private void ExportFile_ThreadPool( object o )
 	{
@@ -239,6 +245,12 @@ public sealed class CorrectionLogListForm : DorneLiaStandardForm
 		catch( SqlException ex )
 		{
 			DatabaseExceptionHandling.HandleSqlException( ex );
+
+			pw.OnOperationFinished( new ProgressbarHelper.OperationFinishedEventArgs( ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed ) );
+		}
+		catch( Exception ex )
+		{
+			new MessageBoxDP( ex.Message, MessageBoxDP.MessageBoxDPButtons.OK ).ShowDialog();
 
 			pw.OnOperationFinished( new ProgressbarHelper.OperationFinishedEventArgs( ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed ) );
 		}

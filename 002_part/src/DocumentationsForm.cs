@@ -159,6 +159,11 @@ public sealed class DocumentationsForm : SitesStandardForm
             {
                 DatabaseExceptionHandling.HandleSqlException(ex);
             }
+            catch (Exception ex) when (ex is System.IO.IOException || ex is UnauthorizedAccessException)
+            {
+                // A locked or unreadable file is shown, and the form is enabled again below.
+                new MessageBoxDP(ex.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
+            }
         }
 
         _itemListView.Items.Clear();
@@ -213,6 +218,11 @@ public sealed class DocumentationsForm : SitesStandardForm
         catch (SqlException ex)
         {
             DatabaseExceptionHandling.HandleSqlException(ex);
+            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed));
+        }
+        catch (Exception ex)
+        {
+            new MessageBoxDP(ex.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
             progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed));
         }
     }

@@ -117,6 +117,12 @@ public sealed class NewManualForm : DorneLiaStandardForm
     /// </summary>
     private void buttonSave_Click(object sender, EventArgs e)
     {
+        // Without a picked language there is nothing to store the manual under.
+        if (this.comboBoxLanguage.SelectedIndex < 0)
+        {
+            new MessageBoxDP(WordsDP.NothingSelected, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
+            return;
+        }
         ManualClass mC = new ManualClass();
         // Only the culture name, such as "sv-SE", is stored, not the CultureInfo.
         mC.CultureName = ((CultureInfo)((Object[])this.comboBoxLanguage.ObjectArrayOfItems)[this.comboBoxLanguage.SelectedIndex]).Name;

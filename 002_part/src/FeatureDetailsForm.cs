@@ -132,7 +132,16 @@ public sealed class FeatureDetailsForm : DorneLiaStandardForm
                 byte[] fileData = FeaturesOperations.GetAttachmentData(this.featuresClass, this.listViewDPAttachments.Items[index].SubItems[0].Text);
                 string tempDir = Path.GetTempPath();
                 string fileName = Path.Combine(tempDir, Path.GetFileName(this.listViewDPAttachments.Items[index].SubItems[0].Text));
-                File.WriteAllBytes(fileName, fileData);
+                try
+                {
+                    File.WriteAllBytes(fileName, fileData);
+                }
+                catch (IOException exception)
+                {
+                    // A viewer may still hold the copy from an earlier read open.
+                    new MessageBoxDP(exception.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
+                    continue;
+                }
 
                 // Open the file using the default associated application
                 Process.Start(fileName);

@@ -276,7 +276,7 @@ public sealed class FolderStructureForm : DorneLiaStandardForm
 			return;
 		}
 		isValid = true;
-		errorProvider.SetError(nameTextBox, string.Empty);
+		errorProvider.SetError(folderListView, string.Empty);
 	}
 	private void AddButton_Click(object sender, EventArgs e)
 	{

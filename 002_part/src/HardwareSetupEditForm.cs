@@ -409,7 +409,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
                     this.ContextMenuStrip.Items.Add(ToolStrip.Items[ToolStrip.Items.Count - 1]);
                 }
 
-                this.ContextMenuStrip.Show(e.Location);
+                this.ContextMenuStrip.Show(this.lvProductInformation, e.Location);
                 this.ContextMenuStrip.ItemClicked +=
                     new ToolStripItemClickedEventHandler(this.cmsItemClicked);
                 break;
@@ -437,7 +437,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
                     this.ContextMenuStrip.Items.Add(TypeToolStrip.Items[TypeToolStrip.Items.Count - 1]);
                 }
 
-                this.ContextMenuStrip.Show(e.Location);
+                this.ContextMenuStrip.Show(this.lvProductInformation, e.Location);
                 this.ContextMenuStrip.ItemClicked +=
                     new ToolStripItemClickedEventHandler(this.cmsItemClicked);
                 break;
@@ -463,7 +463,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
                     this.ContextMenuStrip.Items.Add(ToolStrip.Items[ToolStrip.Items.Count - 1]);
                 }
 
-                this.ContextMenuStrip.Show(e.Location);
+                this.ContextMenuStrip.Show(this.lvProductInformation, e.Location);
                 this.ContextMenuStrip.ItemClicked +=
                     new ToolStripItemClickedEventHandler(this.cmsItemClicked);
                 break;
@@ -486,7 +486,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
                     this.ContextMenuStrip.Items.Add(ToolStrip.Items[ToolStrip.Items.Count - 1]);
                 }
 
-                this.ContextMenuStrip.Show(e.Location);
+                this.ContextMenuStrip.Show(this.lvProductInformation, e.Location);
                 this.ContextMenuStrip.ItemClicked +=
                     new ToolStripItemClickedEventHandler(this.cmsItemClicked);
                 break;
@@ -504,8 +504,9 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
     private void NameInCultureSubItemClick()
     {
         this.TextBoxDP.BringToFront();
-        this.TextBoxDP.Focus();
+        // A hidden box can't take the focus, so it is shown first.
         this.TextBoxDP.Visible = true;
+        this.TextBoxDP.Focus();
         this.TextBoxDP.Text = this.SelectedListViewItem.SubItems[this.SelectedSubItemwIndext].Text;
         // Sub-item bounds are relative to the list view, so the list's location is added to get
         // form coordinates. For example, a cell at (200, 40) in a list at (10, 50) puts the box at

@@ -159,7 +159,7 @@ public sealed class InventoryMenuForm : ObsaLin.Controls.Forms.DorneLiaStandardF
 		Int64[] tempmKomprimeringDuration=new Int64[tempSDKomprimeringDuration.Count];
 		tempSDKomprimeringDuration.Values.CopyTo(tempmKomprimeringDuration,0);
 
-		TimeDP.DateTimeDP[] tempSDkommnaennyaLSD=new TimeDP.DateTimeDP[tempSDKonuscentriska.Count];
+		TimeDP.DateTimeDP[] tempSDkommnaennyaLSD=new TimeDP.DateTimeDP[tempSDKomprimeringDuration.Count];
 		tempSDKomprimeringDuration.Keys.CopyTo(tempSDkommnaennyaLSD,0);
 		// The loop is bounded by the Kören count. Each other array must hold at least that many
 		// entries, or the indexing throws.

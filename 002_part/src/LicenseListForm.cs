@@ -64,7 +64,7 @@ public sealed class LicenseListForm : DorneLiaStandardForm
                 toolStrip.Items.Add(WordsDP.No);
                 this.ContextMenuStrip.Items.Add(WordsDP.Copied);
 
-                this.ContextMenuStrip.Show(e.Location);
+                this.ContextMenuStrip.Show(this.listViewLicenses, e.Location);
             }
         }
     }

@@ -89,7 +89,8 @@ public sealed class MachineUpdateForm : DorneLiaStandardForm
 
     /// <summary>
     /// Runs on the thread pool. It reads _ExportPath, which is set before the work item is queued.
-    /// Only SqlException is turned into a Failed result.
+    /// A SqlException or any other error, such as a full disk, is shown and turned into a Failed
+    /// result.
     /// </summary>
     private void ExportMachineControlUpdate(object state)
         {
@@ -102,6 +103,11 @@ public sealed class MachineUpdateForm : DorneLiaStandardForm
         catch (SqlException sqlException)
             {
             DatabaseExceptionHandling.HandleSqlException(sqlException);
+            progressWatcher.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
+            }
+        catch (Exception exception)
+            {
+            new MessageBoxDP(exception.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
             progressWatcher.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
             }
         }

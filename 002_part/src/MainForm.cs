@@ -147,7 +147,11 @@ public sealed class MainForm : DorneLiaStandardForm
             _ButtonNews.SetMessageNumber(numberOfNewNews);
             }
         // Attached only after the login has made the form visible, so that first show does not
-        // trigger a second count query.
+        // trigger a second count query. That first show still hides News from manufacturers.
+        if (UserClass.CompanyType == CompanyType.Manufacturer)
+            {
+            _ButtonNews.Visible = false;
+            }
         this.VisibleChanged += new EventHandler(MainForm_VisibleChanged);
         CheckForNewVersion();
         }
@@ -274,6 +278,12 @@ public sealed class MainForm : DorneLiaStandardForm
         catch (SqlException sqlException)
             {
             DatabaseExceptionHandling.HandleSqlException(sqlException);
+            progressWatcher.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
+            }
+        catch (Exception)
+            {
+            // A network or file error ends the wait box too; the missing installer then brings
+            // the update-failed message.
             progressWatcher.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
             }
         }

@@ -123,9 +123,9 @@ public sealed class PlansForm : SitesStandardForm
     }
 
     /// <summary>
-    /// Enabled only when at least one item is selected and every selected item is a plan. Any
-    /// selected folder disables it. With nothing selected the loop does not run and the result is
-    /// false.
+    /// Enabled only when at least one item is selected, every selected item is a plan and the user
+    /// has site administration rights. Any selected folder disables it. With nothing selected the
+    /// loop does not run and the result is false.
     /// </summary>
     private void SetDeleteButtonEnabled()
     {
@@ -143,7 +143,7 @@ public sealed class PlansForm : SitesStandardForm
                 break;
             }
         }
-        _deleteButton.Enabled = deleteEnabled;
+        _deleteButton.Enabled = deleteEnabled && AccessRightsOfUserOnParticularSite.SiteAdministration;
     }
 
     /// <summary>
@@ -349,6 +349,12 @@ public sealed class PlansForm : SitesStandardForm
 
             progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed));
         }
+        catch (Exception ex)
+        {
+            new MessageBoxDP(ex.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
+
+            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed));
+        }
     }
 
 
@@ -527,11 +533,14 @@ public sealed class PlansForm : SitesStandardForm
                     for (int i = 0; i < plans.Length; i++)
                     {
                         // Existing plans are looked up again so their stored record is reused,
-                        // then moved to this folder and folder setup.
+                        // then moved to this folder and folder setup. A file that only repeats
+                        // the name of an earlier file of the selection shares that file's plan,
+                        // which its insert gives an ID.
                         if (existing[i])
                         {
                             PlanClass existingPlan = new PlanClass();
-                            CheckIfPlanAlreadyExist(ref existingPlan, Path.GetFileNameWithoutExtension(_openPlansDialog.FileNames[i]));
+                            if (!CheckIfPlanAlreadyExist(ref existingPlan, Path.GetFileNameWithoutExtension(_openPlansDialog.FileNames[i])))
+                                existingPlan = plans[Array.FindIndex(_openPlansDialog.FileNames, file => Path.GetFileNameWithoutExtension(file) == Path.GetFileNameWithoutExtension(_openPlansDialog.FileNames[i]))];
                             existingPlan.FolderID = _folderID;
                             existingPlan.FolderSetupID = _folderStructureClass.ID;
                             plans[i] = existingPlan;

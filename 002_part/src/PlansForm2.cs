@@ -74,9 +74,13 @@ public sealed class PlansForm2 : SitesStandardForm
     /// </summary>
     private void buttonComment_Click(object obj, EventArgs ea)
     {        
-        // At least one row must be selected. Only the first selected plan is commented.
-        PlanCommentForm commentWindow = new PlanCommentForm(UserClass, MainMenuForm, GetPositionAndSize(), (PlanClass)ls.SelectedItems[0].Tag);
-        commentWindow.ShowDialog();
+        // The button follows the row count, so the click does nothing with no row selected. Only
+        // the first selected plan is commented.
+        if (ls.SelectedItems.Count > 0)
+        {
+            PlanCommentForm commentWindow = new PlanCommentForm(UserClass, MainMenuForm, GetPositionAndSize(), (PlanClass)ls.SelectedItems[0].Tag);
+            commentWindow.ShowDialog();
+        }
     }
 
     /// <summary>
@@ -141,8 +145,8 @@ public sealed class PlansForm2 : SitesStandardForm
     }
 
     /// <summary>
-    /// Runs off the UI thread and reports its outcome through progressWatcher. Both the success
-    /// path and the SqlException path signal a finished result.
+    /// Runs off the UI thread and reports its outcome through progressWatcher. The success path,
+    /// the SqlException path and the path of any other error all signal a finished result.
     /// </summary>
     void Download(ProgressbarHelper.ProgressWatcher progressWatcher)
     {
@@ -154,6 +158,11 @@ public sealed class PlansForm2 : SitesStandardForm
         catch (SqlException ex)
         {
             DatabaseExceptionHandling.HandleSqlException(ex);
+            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed));
+        }
+        catch (Exception ex)
+        {
+            new MessageBoxDP(ex.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
             progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed));
         }
     }
@@ -324,8 +333,11 @@ public sealed class PlansForm2 : SitesStandardForm
                         {
                             PlanClass planClass = new PlanClass();
                             // An existing plan reuses its cached PlanClass so the update targets
-                            // that record. New files get site, name and extension from the path.
-                            CheckPlanExistence(ref planClass, Path.GetFileNameWithoutExtension(openFile.FileNames[j]));
+                            // that record; a file that only repeats the name of an earlier file
+                            // of the selection shares that file's plan, which its insert gives an
+                            // ID. New files get site, name and extension from the path.
+                            if (!CheckPlanExistence(ref planClass, Path.GetFileNameWithoutExtension(openFile.FileNames[j])))
+                                planClass = sitePlanClasses[Array.FindIndex(openFile.FileNames, file => Path.GetFileNameWithoutExtension(file) == Path.GetFileNameWithoutExtension(openFile.FileNames[j]))];
                             sitePlanClasses[j] = planClass;
                         }
                         else

@@ -36,8 +36,12 @@ public sealed class SendMessageToSiteForm : SendMessageForm
             connection.Open();
             comboBoxDPSite.AddItems(DatabaseOperationsDigPilotCloud.SiteOperations.GetAllSitesWhereUserHaveAccessrights(UserClass, connection));
         }
-        // The first accessible site is preselected.
-        comboBoxDPSite.SelectedIndex = 0;
+        // The first accessible site is preselected. A user with no accessible site has nowhere to
+        // send to.
+        if (comboBoxDPSite.Items.Count > 0)
+            comboBoxDPSite.SelectedIndex = 0;
+        else
+            buttonDPSend.Enabled = false;
     }
 
     private void ButtonDPSend_Click(object sender, EventArgs e)

@@ -123,12 +123,12 @@ public sealed class SendReportToUsersForm : SitesStandardForm
     {
         try
         {
-            // If loading fails, the error is handled and the list stays empty. Saving an empty
-            // list then passes the check above with no rules.
+            // If loading fails, the error is handled and the list stays empty. Save is then
+            // disabled, so the empty list can't replace the site's stored rules.
             listViewDP.AddItems(SiteOperations.GetAccuracyReportRules(SiteClass.ID));
         }
         catch (System.Data.SqlClient.SqlException SqlException)
-        { DatabaseExceptionHandling.HandleSqlException(SqlException); }
+        { DatabaseExceptionHandling.HandleSqlException(SqlException); buttonDPSave.Enabled = false; }
     }
     #endregion
 
@@ -158,7 +158,7 @@ public sealed class SendReportToUsersForm : SitesStandardForm
                     this.ContextMenuStrip.Items.Add(ToolStrip.Items[ToolStrip.Items.Count - 1]);
                 }
 
-                this.ContextMenuStrip.Show(EventArgs.Location);
+                this.ContextMenuStrip.Show(listViewDP, EventArgs.Location);
                 // The menu does not block, so a click arrives after this subscription even though
                 // Show comes first.
                 this.ContextMenuStrip.ItemClicked += ContextMenuStrip_ItemClicked;
@@ -180,7 +180,7 @@ public sealed class SendReportToUsersForm : SitesStandardForm
                 ToolStrip.Items[ToolStrip.Items.Count - 1].Tag = false;
                 this.ContextMenuStrip.Items.Add(ToolStrip.Items[ToolStrip.Items.Count - 1]);
 
-                this.ContextMenuStrip.Show(EventArgs.Location);
+                this.ContextMenuStrip.Show(listViewDP, EventArgs.Location);
                 this.ContextMenuStrip.ItemClicked += ContextMenuStrip_ItemClicked;
             }
             else if (ColumnIndex == 3)
@@ -200,7 +200,7 @@ public sealed class SendReportToUsersForm : SitesStandardForm
                 ToolStrip.Items[ToolStrip.Items.Count - 1].Tag = false;
                 this.ContextMenuStrip.Items.Add(ToolStrip.Items[ToolStrip.Items.Count - 1]);
 
-                this.ContextMenuStrip.Show(EventArgs.Location);
+                this.ContextMenuStrip.Show(listViewDP, EventArgs.Location);
                 this.ContextMenuStrip.ItemClicked += ContextMenuStrip_ItemClicked;
             }
             else if (ColumnIndex == 4)
@@ -220,7 +220,7 @@ public sealed class SendReportToUsersForm : SitesStandardForm
                 ToolStrip.Items[ToolStrip.Items.Count - 1].Tag = false;
                 this.ContextMenuStrip.Items.Add(ToolStrip.Items[ToolStrip.Items.Count - 1]);
 
-                this.ContextMenuStrip.Show(EventArgs.Location);
+                this.ContextMenuStrip.Show(listViewDP, EventArgs.Location);
                 this.ContextMenuStrip.ItemClicked += ContextMenuStrip_ItemClicked;
             }
 

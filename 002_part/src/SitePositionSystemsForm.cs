@@ -108,6 +108,11 @@ public sealed class SitePositionSystemsForm : SitesStandardForm
         // over from an earlier click.
         if (Index == 4)
         {
+            // The menu of an earlier click is disposed before the new one replaces it.
+            if (ContextMenuStrip != null)
+            {
+                ContextMenuStrip.Dispose();
+            }
             ContextMenuStrip = new ContextMenuStripDP();
             // The clicked cell travels on the menu's Tag so the click handler knows which cell
             // text to replace.
@@ -122,7 +127,7 @@ public sealed class SitePositionSystemsForm : SitesStandardForm
                 Temp.Items[Temp.Items.Count - 1].Tag = BenchmarkAccuracysToDisplay[Nr];
                 ContextMenuStrip.Items.Add(Temp.Items[Temp.Items.Count - 1]);
             }
-            ContextMenuStrip.Show(EventArg.Location);
+            ContextMenuStrip.Show(ItemsControl, EventArg.Location);
             ContextMenuStrip.ItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(ContextMenu_Click);
         }
         else

@@ -300,8 +300,11 @@ public sealed class SitePreferencesForm : DorneLiaStandardForm
 			cbOwnerCompany.SelectedIndex = 0;
 		}
 
-		UpdateDocumentsListComboBox(conn);
-		UpdateFolderStructureComboBox(conn);
+		if (cbOwnerCompany.Items.Count > 0)
+		{
+			UpdateDocumentsListComboBox(conn);
+			UpdateFolderStructureComboBox(conn);
+		}
 		cbOwnerCompany.SelectedIndexChanged += new EventHandler(cbCompany_SelectedIndexChanged);
 		// The name check runs when the name box loses focus and again through ValidateChildren in
 		// btnSave_Click.
@@ -542,8 +545,10 @@ public sealed class SitePreferencesForm : DorneLiaStandardForm
 				}
 				catch(SqlException excp)
 				{
+					// Nothing was stored, so the form stays open with the user's input.
 					this.Enabled = true;
 					DatabaseExceptionHandling.HandleSqlException(excp);
+					return;
 				}
 			}
 			else

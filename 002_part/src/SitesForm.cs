@@ -121,26 +121,33 @@ using ObsaLin.Controls.Forms;
       // No selection or a multi-selection is ignored.
       if (_sitesListView.SelectedIndices.Count == 1)
       {
-        var site = (ClassDefinitions.SiteClass) _sitesListView.Items[_sitesListView.SelectedIndices[0]].Tag;
-
-        // Access rights are read for the site as stored in the list row, before it is reloaded.
-        var userSiteAccessRights = AccessOperations.GetAccessRightsOfUserOnParticularSite(UserClass, site);
-
-        int numberOfBenchmarks = 0;
-        using (var myConn = new System.Data.SqlClient.SqlConnection
-          (RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
+        try
         {
-          myConn.Open();
+          var site = (ClassDefinitions.SiteClass) _sitesListView.Items[_sitesListView.SelectedIndices[0]].Tag;
 
-          // Replaces the list's copy with a freshly loaded site, so the details form sees current
-          // data.
-          site = SiteOperations.GetSiteWithNumberOfBenchmarks(site.ID, ref numberOfBenchmarks, myConn);
+          // Access rights are read for the site as stored in the list row, before it is reloaded.
+          var userSiteAccessRights = AccessOperations.GetAccessRightsOfUserOnParticularSite(UserClass, site);
+
+          int numberOfBenchmarks = 0;
+          using (var myConn = new System.Data.SqlClient.SqlConnection
+            (RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
+          {
+            myConn.Open();
+
+            // Replaces the list's copy with a freshly loaded site, so the details form sees current
+            // data.
+            site = SiteOperations.GetSiteWithNumberOfBenchmarks(site.ID, ref numberOfBenchmarks, myConn);
+          }
+
+          var siteDetailsForm = new SiteForm(UserClass, MainMenuForm, GetPositionAndSize(), site, userSiteAccessRights);
+          siteDetailsForm.Visible = true;
+          siteDetailsForm.Activate();
+          Close();
         }
-
-        var siteDetailsForm = new SiteForm(UserClass, MainMenuForm, GetPositionAndSize(), site, userSiteAccessRights);
-        siteDetailsForm.Visible = true;
-        siteDetailsForm.Activate();
-        Close();
+        catch (System.Data.SqlClient.SqlException exception)
+        {
+          DatabaseExceptionHandling.HandleSqlException(exception);
+        }
       }
     }
 

@@ -75,8 +75,8 @@ public sealed class SoftwareUpdateExportForm : ExportSingleFileStandardForm
 
 	#region ThreadPoolDownLoadFile
 	/// <summary>
-	/// Runs on a pool thread. It reads the folder from the dialog after the dialog has closed. Only
-	/// SqlException is caught, and it is reported as Aborted.
+	/// Runs on a pool thread. It reads the folder from the dialog after the dialog has closed. A
+	/// SqlException or any other error is shown and reported as Failed.
 	/// </summary>
 	private void ExportFile_ThreadPool( object o )
 	{
@@ -85,7 +85,7 @@ public sealed class SoftwareUpdateExportForm : ExportSingleFileStandardForm
 		try
 		{
 			SoftwareUpdateOperationsDigPilotOffice.ExportInstallationFile( folderBrowserDialog.SelectedPath,
-																		   InstallationFileType.UserGuide,
+																		   InstallationFileType.DigPilotOffice,
 																		   pw );
 
 			pw.OnOperationFinished( new OperationFinishedEventArgs( OperationFinishedEventArgs.ResultEnum.Success ) );
@@ -93,6 +93,12 @@ public sealed class SoftwareUpdateExportForm : ExportSingleFileStandardForm
 		catch( SqlException ex )
 		{
 			DatabaseExceptionHandling.HandleSqlException( ex );
+
+			pw.OnOperationFinished( new ProgressbarHelper.OperationFinishedEventArgs( ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed ) );
+		}
+		catch( Exception ex )
+		{
+			new MessageBoxDP( ex.Message, MessageBoxDP.MessageBoxDPButtons.OK ).ShowDialog();
 
 			pw.OnOperationFinished( new ProgressbarHelper.OperationFinishedEventArgs( ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed ) );
 		}

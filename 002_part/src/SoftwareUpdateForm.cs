@@ -43,7 +43,15 @@ public sealed class SoftwareUpdateForm : DorneLiaStandardForm
 	private void btnSaveNewArticles_Click(object sender, EventArgs e)
 	{
 		Version DigPilotOfficeMSIVersionInDatabase;
-		SoftwareUpdateOperationsDigPilotOffice.GetVersionNumbersDigPilotOfficeUpdateMSI(out DigPilotOfficeMSIVersionInDatabase);
+		try
+		{
+			SoftwareUpdateOperationsDigPilotOffice.GetVersionNumbersDigPilotOfficeUpdateMSI(out DigPilotOfficeMSIVersionInDatabase);
+		}
+		catch (SqlException ex)
+		{
+			DatabaseExceptionHandling.HandleSqlException(ex);
+			return;
+		}
 		DialogResult gbc = fbUpdateFolder.ShowDialog();
 
 		// Any result other than Yes or OK, such as Cancel, does nothing.

@@ -45,8 +45,8 @@ public sealed class SoftwareUpdateForm2 : ExportSingleFileStandardForm
     }
 
     /// <summary>
-    /// Runs on a thread-pool thread. Success and an SqlException both end with OnOperationFinished,
-    /// so the wait dialog is told that the operation ended.
+    /// Runs on a thread-pool thread. Success, an SqlException and any other error all end with
+    /// OnOperationFinished, so the wait dialog is told that the operation ended.
     /// </summary>
     private void Export(object TProgress)
     {
@@ -59,6 +59,11 @@ public sealed class SoftwareUpdateForm2 : ExportSingleFileStandardForm
         catch (SqlException ParameterSqlException)
         {
             DatabaseExceptionHandling.HandleSqlException(ParameterSqlException);
+            Progressbar.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
+        }
+        catch (Exception ParameterException)
+        {
+            new MessageBoxDP(ParameterException.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
             Progressbar.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
         }
     }

@@ -247,6 +247,8 @@ public sealed partial class UserEditForm : DorneLiaStandardForm
         }
         catch (SqlException ex)
         {
+            // An empty array lets the loops below add and select no company instead of failing.
+            _companyClassesArray = new CompanyClass[0];
             DatabaseExceptionHandling.HandleSqlException(ex);
         }
 
@@ -255,7 +257,8 @@ public sealed partial class UserEditForm : DorneLiaStandardForm
             _activeCompanyCmb.Items.Add(_companyClassesArray[i].Name);
         }
 
-        _activeCompanyCmb.SelectedIndex = 0;
+        if (_activeCompanyCmb.Items.Count > 0)
+            _activeCompanyCmb.SelectedIndex = 0;
         for (var i = 0; i < _companyClassesArray.Length; i++)
         {
             if (_companyClassesArray[i].ID == _companyClassConnectedToNewUser.ID)
@@ -426,7 +429,7 @@ public sealed partial class UserEditForm : DorneLiaStandardForm
                 txtOk = false;
                 _errorProvider.SetError(_userNameTxt, WordsDP.MustBeAtLeastFourCharacters);
             }
-            else if (UserOperations.IsUserNamePresent(_userNameTxt.Text) == true && _newUser == true)
+            else if (UserOperations.IsUserNamePresent(_userNameTxt.Text) == true && (_newUser == true || _userNameTxt.Text != _userClassToChange.Username))
             {
                 txtOk = false;
                 _errorProvider.SetError(_userNameTxt, WordsDP.UserNameExists);
@@ -487,7 +490,10 @@ public sealed partial class UserEditForm : DorneLiaStandardForm
             }
             catch (SqlException ex)
             {
+                // Nothing was stored, so the form stays open with the user's input.
                 DatabaseExceptionHandling.HandleSqlException(ex);
+                Enabled = true;
+                return;
             }
 
             if (UserClass.ID == newUser.ID)

@@ -178,10 +178,16 @@ public sealed class UserManagementForm : DorneLiaStandardForm
         if (usersListView.SelectedIndices.Count > 0)
         {
             // Each selected user in turn is checked against the logged-in user and, if different,
-            // asked about before deletion.
+            // asked about before deletion. The selection is copied first, because reloading the
+            // list after a deletion clears it.
+            List<UserClass> selectedUsers = new List<UserClass>();
             for (int i = 0; i < usersListView.SelectedIndices.Count; i++)
             {
-                UserClass userClassInList = (UserClass)usersListView.Items[usersListView.SelectedIndices[i]].Tag;
+                selectedUsers.Add((UserClass)usersListView.Items[usersListView.SelectedIndices[i]].Tag);
+            }
+            for (int i = 0; i < selectedUsers.Count; i++)
+            {
+                UserClass userClassInList = selectedUsers[i];
 
                 // Users are matched by ID, so the logged-in user's own entry is refused with a
                 // message and never deleted.

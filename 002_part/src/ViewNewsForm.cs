@@ -139,7 +139,16 @@ public sealed class ViewNewsForm : DorneLiaStandardForm
 
                 string tempFolder = System.IO.Path.GetTempPath();
                 string combine = System.IO.Path.Combine(tempFolder, System.IO.Path.GetFileName(attachmentName));
-                System.IO.File.WriteAllBytes(combine, file);
+                try
+                {
+                    System.IO.File.WriteAllBytes(combine, file);
+                }
+                catch (System.IO.IOException exception)
+                {
+                    // A viewer may still hold the copy from an earlier read open.
+                    new MessageBoxDP(exception.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
+                    continue;
+                }
                 System.Diagnostics.Process.Start(combine);
             }
         }

@@ -47,10 +47,9 @@ namespace DigPilotIOMethods
                 bucketNodes = doc.SelectNodes(".//MachineCopyData");
                 foreach (XmlNode node in bucketNodes)
                 {
-                    // The sensor's name is read from BucketDefinitionType and its type from
-                    // MachineTypeCopy; keep this pairing, because the bucket loop above reads the
-                    // type from the same element name.
-                    XmlNode sensorName = node.SelectSingleNode("BucketDefinitionType");
+                    // The sensor's name is read from BucketDefinitionName, as in the bucket loop
+                    // above, and its type from MachineTypeCopy.
+                    XmlNode sensorName = node.SelectSingleNode("BucketDefinitionName");
                     XmlNode sensorType = node.SelectSingleNode("MachineTypeCopy");
                     if (sensorName != null && sensorType != null)
                     {

@@ -74,6 +74,7 @@ namespace DigPilot.LocalDatabaseOperations
                 {
                     exists = true;
                 }
+                row.Close();
 
                 if (!exists)
                 {
@@ -109,6 +110,7 @@ namespace DigPilot.LocalDatabaseOperations
                 {
                     exists = true;
                 }
+                row.Close();
 
                 if (!exists)
                 {
@@ -144,6 +146,7 @@ namespace DigPilot.LocalDatabaseOperations
                 {
                     exists = true;
                 }
+                row.Close();
 
                 if (!exists)
                 {

@@ -6,6 +6,7 @@ namespace ClassDefinitions
     public enum InstallationFileType
     {
         UserGuide,
-        DemonstrationVersion
+        DemonstrationVersion,
+        DigPilotOffice
     }
 }
