@@ -477,5 +477,28 @@ public class ScreensTests : IDisposable
         }
 
         Assert.Equal("data", File.ReadAllText(Path.Combine(folder, "DigPilot_Backup_" + serialNumber, "data.bin")));
+
+        // A folder that can't be written to shows its error, and the wait box ends by itself.
+        string error = null;
+        Action shown = WhenShown<MessageBoxDP>(messageBox =>
+        {
+            error = Field<LabelDP>(messageBox, "labelMessageBoxDP").Text;
+            Press(messageBox, "buttonOKMessageBoxDP");
+        });
+        bool waitBoxStuck = false;
+        using (Timer limit = new Timer { Interval = 10000 })
+        using (AnswerDialogs(typeof(FolderBrowserDialog), "selectedPath", NewFile("file", "not a folder")))
+        {
+            limit.Tick += (sender, e) =>
+            {
+                waitBoxStuck = true;
+                Application.OpenForms.OfType<SQLWaitMessageBoxDP>().ToList().ForEach(wait => wait.DialogResult = DialogResult.Abort);
+            };
+            limit.Start();
+            Press(backupsForm, "ExportButton");
+        }
+        shown();
+        Assert.False(waitBoxStuck);
+        Assert.NotEmpty(error);
     }
 }
