@@ -220,6 +220,25 @@ public class ObsaLinTests
         }
     }
 
+    [Fact]
+    public void ADisabledButtonGreysItsTextAsItIsNowAndNotAsItWasAtAnEarlierDisable()
+    {
+        using (Form form = new Form())
+        {
+            ButtonDP button = new ButtonDP(new System.Drawing.Rectangle(0, 0, 120, 60), "Old", form,
+                new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 14), ButtonDP.ButtonType.Regular);
+            button.Enabled = false;
+            button.Enabled = true;
+            button.ChangeText("New");
+            System.Drawing.Bitmap expected = ObsaLin.Drawing.PictureDrawingMethods.MakeGrayscale(new System.Drawing.Bitmap(button.Image));
+
+            button.Enabled = false;
+
+            System.Drawing.Bitmap shown = (System.Drawing.Bitmap)button.Image;
+            Assert.True(Enumerable.Range(0, shown.Width * shown.Height).All(i => shown.GetPixel(i % shown.Width, i / shown.Width) == expected.GetPixel(i % shown.Width, i / shown.Width)));
+        }
+    }
+
     private static SiteClass[] GetSites(int number)
     {
         return Enumerable.Range(0, number).Select(i => new SiteClass

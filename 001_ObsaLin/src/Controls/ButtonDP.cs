@@ -142,11 +142,11 @@ namespace ObsaLin.Controls {
 
         /// <summary>
         /// Assigning here does not redraw, and the new image shows only at the next repaint.
-        /// Re-enabling the control replaces it with the bitmap given to the constructor.
+        /// Re-enabling the control shows the bitmap last assigned here or given to the constructor.
         /// </summary>
         public Bitmap ForeGroundBitmap {
             get { return _fgBitmap; }
-            set { _fgBitmap = (Bitmap) value; }
+            set { _fgBitmap = _fgBitmapBlack = (Bitmap) value; }
         }
 
         public string ButtonText {
@@ -268,6 +268,9 @@ namespace ObsaLin.Controls {
         /// </summary>
         private void ButtonPictureBoxSelectionChanged(object sender, EventArgs e) {
             if (Enabled) {
+                if (_fgBitmap != _fgBitmapBlack) {
+                    _fgBitmap.Dispose();
+                }
                 _fgBitmap = _fgBitmapBlack;
                 SetButton(false);
             }
@@ -281,8 +284,9 @@ namespace ObsaLin.Controls {
         /// is already grey.
         /// </summary>
         private void SetButtonGray() {
-            _grayBitmap = PictureDrawingMethods.MakeGrayscale(_grayBitmap);
-            _graphics.DrawImage(_grayBitmap, new Point(0, 0));
+            using (Bitmap grayCopy = PictureDrawingMethods.MakeGrayscale(_grayBitmap)) {
+                _graphics.DrawImage(grayCopy, new Point(0, 0));
+            }
             if (_hasForeGround) {
                 _fgBitmap = PictureDrawingMethods.MakeGrayscale(_fgBitmap);
             }
@@ -511,6 +515,7 @@ namespace ObsaLin.Controls {
 
         public void ChangeText(string text) {
             _text = text;
+            _addText = _text == string.Empty ? false : true;
             SetButton(false);
         }
 

@@ -51,7 +51,8 @@ namespace ObsaLin.Controls {
                 return this.fgBitmap;
             }
             set {
-                this.fgBitmap = (Bitmap)value;
+                this.fgBitmap = this.fgBitmapBlack = (Bitmap)value;
+                this.SetButton(false);
             }
         }
         private void ButtonMouseDown(object sender, MouseEventArgs e) {
@@ -87,6 +88,9 @@ namespace ObsaLin.Controls {
         }
         private void ButtonPictureBoxSelectionChanged(object sender, EventArgs e) {
             if(this.Enabled) {
+                if(this.fgBitmap != this.fgBitmapBlack) {
+                    this.fgBitmap.Dispose();
+                }
                 this.fgBitmap = this.fgBitmapBlack;
                 this.SetButton(false);
             } else {
@@ -94,8 +98,9 @@ namespace ObsaLin.Controls {
             }
         }
         private void SetButtonGray() {
-            this.grayBitmap = PictureDrawingMethods.MakeGrayscale(this.grayBitmap);
-            this.graphics.DrawImage(this.grayBitmap, new Point(0, 0));
+            using(Bitmap grayCopy = PictureDrawingMethods.MakeGrayscale(this.grayBitmap)) {
+                this.graphics.DrawImage(grayCopy, new Point(0, 0));
+            }
             this.fgBitmap = PictureDrawingMethods.MakeGrayscale(this.fgBitmap);
             this.Refresh();
         }
