@@ -9,6 +9,7 @@ using DigPilotLanguage;
 using DigPilotLanguage.Properties;
 using DigPilotTimeAndPlace.TimeDP;
 using ObsaLin.Controls;
+using ObsaLin.Controls.Forms;
 using ObsaLin.Controls.ListViews;
 using PdfSharp.Pdf.IO;
 using Xunit;
@@ -236,6 +237,24 @@ public class ObsaLinTests
 
             System.Drawing.Bitmap shown = (System.Drawing.Bitmap)button.Image;
             Assert.True(Enumerable.Range(0, shown.Width * shown.Height).All(i => shown.GetPixel(i % shown.Width, i / shown.Width) == expected.GetPixel(i % shown.Width, i / shown.Width)));
+        }
+    }
+
+    private sealed class Calculator : CalculatorStandardForm
+    {
+        public Calculator() : base(null, null, new FormSizeAndLocationInformation { Size = new System.Drawing.Size(1024, 768) }, TypeOfCalculator.OnlyNumbers) { }
+        public override void OnCrossPressed(FormClosingEventArgs e) { }
+        public override void ToGoWhenBackButtonPressed() { }
+    }
+
+    [Fact]
+    public void TheCalculatorKeypadHasAKeyForEveryDigit()
+    {
+        using (Calculator calculator = new Calculator())
+        {
+            string[] keys = calculator.Controls.OfType<PanelDP>().SelectMany(panel => panel.Controls.OfType<ButtonDP>()).Select(key => key.ButtonText).ToArray();
+
+            Assert.All("0123456789".Select(digit => digit.ToString()), digit => Assert.Contains(digit, keys));
         }
     }
 

@@ -327,6 +327,22 @@ namespace DigPilotLanguage.Properties
             }
         }
         
+        public static string CalculatorButton8
+        {
+            get
+            {
+                return ResourceManager.GetString("CalculatorButton8", resourceCulture);
+            }
+        }
+        
+        public static string CalculatorButton8SendKey
+        {
+            get
+            {
+                return ResourceManager.GetString("CalculatorButton8SendKey", resourceCulture);
+            }
+        }
+        
         public static string CalculatorButton9
         {
             get

@@ -51,8 +51,10 @@ namespace ObsaLin.Controls.Forms
         ButtonDP buttonDPFive;
         ButtonDP buttonDPSix;
         ButtonDP buttonDPSeven;
+        ButtonDP buttonDPEight;
         ButtonDP buttonDPNine;
         TextBoxDP textBoxDPCalculatorDisplay;
+        ErrorProvider errorProvider = new ErrorProvider();
 
         LabelDP labelDescribingText;
 
@@ -124,6 +126,9 @@ namespace ObsaLin.Controls.Forms
             // The fourth row
             buttonDPSeven = Buttons.GetCalculatorButton(panelDP, LocationAndSizeMethods.GetLocationBelowControl(buttonDPFour), WordsDP.CalculatorButton7);
             buttonDPSeven.Click += new EventHandler(ButtonDPCalculatorSeven_Click);
+
+            buttonDPEight = Buttons.GetCalculatorButton(panelDP, LocationAndSizeMethods.GetLocationRightOfControl(buttonDPSeven), WordsDP.CalculatorButton8);
+            buttonDPEight.Click += new EventHandler(ButtonDPCalculatorEight_Click);
 
             // Placed below buttonDPSix, so it lines up in the third column of the row.
             buttonDPNine = Buttons.GetCalculatorButton(panelDP, LocationAndSizeMethods.GetLocationBelowControl(buttonDPSix), WordsDP.CalculatorButton9);
@@ -231,6 +236,11 @@ namespace ObsaLin.Controls.Forms
             SendKeys.Send(WordsDP.CalculatorButton7SendKey);
         }
 
+        void ButtonDPCalculatorEight_Click(object sender, EventArgs e)
+        {
+            SendKeys.Send(WordsDP.CalculatorButton8SendKey);
+        }
+
         void ButtonDPCalculatorNine_Click(object sender, EventArgs e)
         {
             SendKeys.Send(WordsDP.CalculatorButton9SendKey);
@@ -254,22 +264,20 @@ namespace ObsaLin.Controls.Forms
 
         /// <summary>
         /// Returns false for any validation type without a case here. On failure an error mark is
-        /// set on the display box.
+        /// set on the display box, and a passing validation clears it.
         /// </summary>
         public bool Validate(TypeOfValidation typeOfValidation)
         {
-            ErrorProvider errorProvider;
-
             switch (typeOfValidation)
             {
                 case TypeOfValidation.IsInt:
                     if (IsInt())
                     {
+                        errorProvider.SetError(textBoxDPCalculatorDisplay, string.Empty);
                         return true;
                     }
                     else
                     {
-                        errorProvider = new ErrorProvider();
                         errorProvider.SetError(textBoxDPCalculatorDisplay, WordsDP.Errors_NotAnInt);
                         return false;
                     }
