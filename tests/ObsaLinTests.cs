@@ -258,6 +258,37 @@ public class ObsaLinTests
         }
     }
 
+    [Fact]
+    public void DeleteInAnInputBoxOfTheCodeEditorDeletesTextAndKeepsTheCodeInItsList()
+    {
+        using (ListView list = new ListView())
+        {
+            ListViewItem item = ListViewDPCodeList.GetSingleCodeListViewItem(new CodeListClass.SingleCodeList { Category = "Roads", Description = "Gravel", Code = "G1" });
+            list.Items.Add(item);
+            using (EditCodeForm editForm = new EditCodeForm(null, null,
+                new FormSizeAndLocationInformation { Size = new System.Drawing.Size(1024, 768) }, new[] { "Roads" }, ref item))
+            {
+                editForm.Show();
+                editForm.ActiveControl = Field<TextBoxDP>(typeof(EditCodeForm), editForm, "textBoxDPCode");
+
+                typeof(Control).GetMethod("OnKeyUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(editForm, new object[] { new KeyEventArgs(Keys.Delete) });
+
+                Assert.Single(list.Items.Cast<ListViewItem>());
+                Assert.Equal(DialogResult.None, editForm.DialogResult);
+            }
+        }
+    }
+
+    private static T Field<T>(Type type, object owner, string name)
+    {
+        return (T)type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+    }
+
+    private static void Click(Control control)
+    {
+        typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
+    }
+
     private static SiteClass[] GetSites(int number)
     {
         return Enumerable.Range(0, number).Select(i => new SiteClass

@@ -67,9 +67,9 @@ namespace ObsaLin.Controls.Forms
                 ButtonDPSave_Click(this, new EventArgs());
             }
 
-            // Delete removes the item from its list straight away and sets the No result. The form
-            // is not closed here.
-            if (e.KeyData == Keys.Delete)
+            // Delete outside an input box removes the item from its list straight away and sets the
+            // No result, which ends the dialog. In an input box it only deletes text.
+            if (e.KeyData == Keys.Delete && !(ActiveControl is TextBoxBase || ActiveControl is ComboBox))
             {
                 listViewItem.Remove();
                 this.OnCrossPressed(new FormClosingEventArgs(CloseReason.UserClosing, false));
@@ -256,11 +256,11 @@ namespace ObsaLin.Controls.Forms
 
 
         /// <summary>
-        /// Private and hides the virtual base method, so base-class calls do not reach it. AddRange
-        /// appends, so it adds the categories again.
+        /// Fills the category box again from the categories and selects the row's category.
         /// </summary>
-        private void CultureChanged()
+        public override void CultureChanged()
         {
+            comboBoxDPCategoryText.Items.Clear();
             comboBoxDPCategoryText.Items.AddRange(allCategories);
             int index = comboBoxDPCategoryText.Items.IndexOf(listViewItem.SubItems[0].Text);
             if (index >= 0)
