@@ -258,6 +258,28 @@ public class ObsaLinTests
         }
     }
 
+    private sealed class Keyboard : KeyBoardStandardForm
+    {
+        public Keyboard() : base(null, null, new FormSizeAndLocationInformation { Size = new System.Drawing.Size(1024, 768) }, TypeOfKeyBoard.KeyboardWithSpaceCharactersAndNumbers) { }
+        public override void OnCrossPressed(FormClosingEventArgs e) { }
+        public override void ToGoWhenBackButtonPressed() { }
+    }
+
+    [Fact]
+    public void BackspaceOnTheScreenKeyboardDeletesOnlyTheSelectedText()
+    {
+        using (Keyboard keyboard = new Keyboard())
+        {
+            TextBoxDP textBox = Field<TextBoxDP>(typeof(KeyBoardStandardForm), keyboard, "textBoxDP");
+            textBox.Text = "abcdef";
+            textBox.Select(2, 2);
+
+            Click(Field<ButtonDP>(typeof(KeyBoardStandardForm), keyboard, "back"));
+
+            Assert.Equal("abef", textBox.Text);
+        }
+    }
+
     [Fact]
     public void DeleteInAnInputBoxOfTheCodeEditorDeletesTextAndKeepsTheCodeInItsList()
     {

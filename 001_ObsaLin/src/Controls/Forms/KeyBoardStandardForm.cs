@@ -111,18 +111,19 @@ namespace ObsaLin.Controls.Forms
 			}
 			else
             {
-				// The three Norwegian keys are still created but hidden, so p becomes the
-				// right-most key that has to fit.
-				this.æButton.Visible = false;
-				this.åButton.Visible = false;
-				this.øButton.Visible = false;
-
 				int r = 0;
 				while (LocationAndSizeMethods.IsOutsideScreen(this.pButton))
 				{
 					r++;
 					SetButtons(r);
 				}
+
+				// The three Norwegian keys are still created but hidden, so p becomes the
+				// right-most key that has to fit. They are hidden after the last rebuild, which
+				// makes new keys.
+				this.æButton.Visible = false;
+				this.åButton.Visible = false;
+				this.øButton.Visible = false;
 			}
 			
 			// Handlers are attached only after the final rebuild, because each rebuild creates new
@@ -361,12 +362,13 @@ namespace ObsaLin.Controls.Forms
 		}
 
 		/// <summary>
-		/// Deletes the character before the caret. The caret is saved first, because replacing Text
-		/// moves it.
+		/// Deletes the selected text, or else the character before the caret. The caret is saved
+		/// first, because replacing Text moves it.
 		/// </summary>
 		private void back_Click(object sender, System.EventArgs e)
 		{
 			int selectionStart = textBoxDP.SelectionStart;
+			int selectionLength = textBoxDP.SelectionLength;
 
 			// Pasting an empty string removes any selected text first, and also ends the Name
 			// auto-capital.
@@ -375,14 +377,14 @@ namespace ObsaLin.Controls.Forms
 				PasteText(string.Empty);
 			}
 
-			if (textBoxDP.SelectionStart > 0)
+			if (textBoxDP.SelectionStart > 0 && selectionLength == 0)
 			{
 				// Example: text "abc" with the caret at 2 gives "a" + "c" = "ac".
 				textBoxDP.Text = textBoxDP.Text.Substring(0, textBoxDP.SelectionStart - 1) + textBoxDP.Text.Substring(textBoxDP.SelectionStart, textBoxDP.Text.Length - textBoxDP.SelectionStart);
 			}
 
 			// Backspace at the start of the text changes nothing.
-			if (selectionStart > 0)
+			if (selectionStart > 0 && selectionLength == 0)
 			{
 				textBoxDP.SelectionStart = selectionStart - 1;
 			}
