@@ -106,12 +106,15 @@ public class ObsaLinTests
         sorter.Order = SortOrder.Ascending;
         ListViewItem[] numbers = { new ListViewItem("100"), new ListViewItem("9"), new ListViewItem("25") };
         ListViewItem[] texts = { new ListViewItem("cedar"), new ListViewItem("Birch"), new ListViewItem("ash") };
+        ListViewItem[] decimals = { new ListViewItem("1.5"), new ListViewItem("2.25"), new ListViewItem("1.12") };
 
         Array.Sort(numbers, sorter);
         Array.Sort(texts, sorter);
+        Array.Sort(decimals, sorter);
 
         Assert.Equal(new[] { "9", "25", "100" }, numbers.Select(item => item.Text));
         Assert.Equal(new[] { "ash", "Birch", "cedar" }, texts.Select(item => item.Text));
+        Assert.Equal(new[] { "1.12", "1.5", "2.25" }, decimals.Select(item => item.Text));
     }
 
     [Fact]
@@ -298,6 +301,16 @@ public class ObsaLinTests
                 Assert.Single(list.Items.Cast<ListViewItem>());
                 Assert.Equal(DialogResult.None, editForm.DialogResult);
             }
+        }
+    }
+
+    [Fact]
+    public void TheSelectionListFillsTheDialogDownToItsButtons()
+    {
+        using (SelectFromListInCurrentWindowForm selectForm = new SelectFromListInCurrentWindowForm(null, null,
+            new FormSizeAndLocationInformation { Size = new System.Drawing.Size(1024, 768) }))
+        {
+            Assert.InRange(selectForm.buttonDPUseButton.Top - selectForm.listViewDP.Bottom, 0, selectForm.buttonDPUseButton.Height);
         }
     }
 

@@ -60,9 +60,8 @@ namespace ObsaLin.Controls.Forms
             buttonDPUseButton.Location = new Point(size.Width - buttonDPUseButton.Width - 10, y);
             buttonDPCloseButton.Location = new Point(buttonDPCloseButton.Location.X, y);
 
-			// The list height is the space below the buttons minus a scaled margin, not the space
-			// above them.
-			listViewDP.Size = new Size(size.Width - 40, size.Height - y - LocationAndSizeMethods.AdjustToScreenSize(10));
+			// The list height is the space above the buttons minus a scaled margin.
+			listViewDP.Size = new Size(size.Width - 40, y - listViewDP.Location.Y - LocationAndSizeMethods.AdjustToScreenSize(10));
         }
 
 		private void buttonUseButton_Click(object sender, EventArgs e)

@@ -61,8 +61,9 @@ namespace ObsaLin.Controls.ListViews
             listviewX = (ListViewItem)x;
             listviewY = (ListViewItem)y;
             // Order of attempts: date, then int, then double, then case-insensitive text; a type
-            // is used only when both cells parse as it.
-            if (DateTime.TryParse(listviewX.SubItems[ColumnToSort].Text, out x_Date) && DateTime.TryParse(listviewY.SubItems[ColumnToSort].Text, out y_Date) )
+            // is used only when both cells parse as it. Two numbers such as 1.5 are never taken
+            // as dates.
+            if (!(double.TryParse(listviewX.SubItems[ColumnToSort].Text, out x_dbl) && double.TryParse(listviewY.SubItems[ColumnToSort].Text, out y_dbl)) && DateTime.TryParse(listviewX.SubItems[ColumnToSort].Text, out x_Date) && DateTime.TryParse(listviewY.SubItems[ColumnToSort].Text, out y_Date) )
             {
                 compareResult = DateTime.Compare(x_Date, y_Date);
             }
