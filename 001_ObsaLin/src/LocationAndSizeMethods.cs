@@ -64,9 +64,11 @@ namespace ObsaLin
        /// </summary>
        public static Size GetSizeFromText(Font font, string text)
        {
-           Graphics g = Graphics.FromImage(
-           new Bitmap(2, 2));
-           return g.MeasureString(text, font).ToSize();
+           using (Bitmap bitmap = new Bitmap(2, 2))
+           using (Graphics g = Graphics.FromImage(bitmap))
+           {
+               return g.MeasureString(text, font).ToSize();
+           }
        }
    
       
@@ -703,11 +705,14 @@ namespace ObsaLin
 
        public static Size GetSizeAdjustedForFontAndText(Control labelDPText)
        {
-           Graphics graphics = Graphics.FromImage(new Bitmap(10, 10));
-           SizeF sizeOfString = graphics.MeasureString(labelDPText.Text, labelDPText.Font);
-           // The text is measured twice, and the second measurement is used for the height. Each
-           // dimension gets 5 extra pixels of padding.
-           return new Size((int)Math.Round( sizeOfString.Width,0)+5, (int)Math.Round( graphics.MeasureString(labelDPText.Text, labelDPText.Font).Height,0)+5);
+           using (Bitmap bitmap = new Bitmap(10, 10))
+           using (Graphics graphics = Graphics.FromImage(bitmap))
+           {
+               SizeF sizeOfString = graphics.MeasureString(labelDPText.Text, labelDPText.Font);
+               // The text is measured twice, and the second measurement is used for the height.
+               // Each dimension gets 5 extra pixels of padding.
+               return new Size((int)Math.Round( sizeOfString.Width,0)+5, (int)Math.Round( graphics.MeasureString(labelDPText.Text, labelDPText.Font).Height,0)+5);
+           }
        }
 
        public static Point GetLocationAlignedRightUnderControl(Control controlToBeAligned, Control controlToReference)
@@ -720,14 +725,17 @@ namespace ObsaLin
 
        public static ScrollBars GetVerticalScrollBarsIfNeeded(Control control)
        {
-           Graphics graphics = Graphics.FromImage(new Bitmap(10, 10));
-          // Vertical scrolling is turned on once the measured text height reaches the control
-          // height. Width is not considered.
-          if ( graphics.MeasureString(control.Text, control.Font).Height >= control.Height)
-          {
-              return ScrollBars.Vertical;
-          }
-          return ScrollBars.None;
+           using (Bitmap bitmap = new Bitmap(10, 10))
+           using (Graphics graphics = Graphics.FromImage(bitmap))
+           {
+              // Vertical scrolling is turned on once the measured text height reaches the control
+              // height. Width is not considered.
+              if ( graphics.MeasureString(control.Text, control.Font).Height >= control.Height)
+              {
+                  return ScrollBars.Vertical;
+              }
+              return ScrollBars.None;
+           }
            
        }
 

@@ -88,12 +88,11 @@ namespace ObsaLin.Controls
             this.LocationChanged += new EventHandler(ListViewDP_LocationChanged);
         }
         /// <summary>
-        /// The frame follows the list, but after a move it is placed at the list's own location,
-        /// not offset by 5 like the constructor does.
+        /// The frame follows the list, 5 pixels up and left of it as the constructor places it.
         /// </summary>
         void ListViewDP_LocationChanged(object sender, EventArgs e)
         {
-            pictureBoxDP.Location = this.Location;
+            pictureBoxDP.Location = new Point(this.Location.X - 5, this.Location.Y - 5);
         }
         /// <summary>
         /// Ctrl+A across two KeyDown events: the first event notes that Control is held, and the
@@ -127,8 +126,8 @@ namespace ObsaLin.Controls
 
         /// <summary>
         /// Rebuilds the background bitmap at the list size plus 10 in each direction. It is called
-        /// on every resize, and each call makes a new Bitmap and Graphics without disposing the
-        /// previous ones.
+        /// on every resize; the Graphics is disposed once the frame is drawn, and the resize
+        /// handler disposes the previous bitmap.
         /// </summary>
         private void CreatePicture()
         {
@@ -139,14 +138,18 @@ namespace ObsaLin.Controls
             // The frame is drawn inset 5 pixels so it lines up with the list edge beneath the
             // 5-pixel margin. Example: a 1010x610 bitmap gets a 1000x600 frame at (5,5).
             ObsaLin.Drawing.FrameDrawingMethods.DrawGreenFrame(graphics, new Point(5, 5), new Size(bitmap.Width - 10, bitmap.Height - 10), false);
+            graphics.Dispose();
         }
         /// <summary>
-        /// Keeps the background in step with the list size. The new bitmap is not reassigned to
-        /// pictureBoxDP.Image here.
+        /// Keeps the background in step with the list size: the new bitmap replaces the shown one,
+        /// which is then disposed.
         /// </summary>
         void _ListViewDP_SizeChanged(object sender, EventArgs e)
         {
+            Bitmap previousBitmap = bitmap;
             CreatePicture();
+            pictureBoxDP.Image = bitmap;
+            previousBitmap.Dispose();
             pictureBoxDP.Refresh();
         }
         #endregion

@@ -86,6 +86,8 @@ namespace ObsaLin.Controls
             // Both lists must be the same length; only the label count sets the rows, and a
             // shorter value list throws while drawing.
             this.Height = ((int)Math.Round(RequiredHeight, 0)*(inputControlString[0].Length))+10;
+            gr.Dispose();
+            bmp.Dispose();
             bmp = new Bitmap(this.Width, this.Height); ;
             gr = Graphics.FromImage(bmp);
             gr.Clear(ColorDP.ZalriViaGreen);
@@ -93,14 +95,18 @@ namespace ObsaLin.Controls
             // Values start at half the width, so long labels run into the value column.
             int horizontalPlacementOfValues = (int)Math.Round((double)this.Width / 2, 0);
 
+            Pen pen = new Pen(ForeColor, 1);
+            SolidBrush brush = new SolidBrush(ForeColor);
             for (int i = 0; i < inputControlString[0].Length; i++)
             {
                 // A separator goes above every row except the first.
                 if (i != 0)
-                    gr.DrawLine(new Pen(ForeColor, 1), new Point(5, (int)Math.Round(RequiredHeight, 0)*i), new Point(this.Width - 5, (int)Math.Round(RequiredHeight, 0) * i));
-                gr.DrawString(inputControlString[0][i], this.Font, new SolidBrush(ForeColor), new PointF(5, RequiredHeight * i + 5));
-                gr.DrawString(inputControlString[1][i], this.Font, new SolidBrush(ForeColor), new PointF(5 + horizontalPlacementOfValues, RequiredHeight * i + 5));
+                    gr.DrawLine(pen, new Point(5, (int)Math.Round(RequiredHeight, 0)*i), new Point(this.Width - 5, (int)Math.Round(RequiredHeight, 0) * i));
+                gr.DrawString(inputControlString[0][i], this.Font, brush, new PointF(5, RequiredHeight * i + 5));
+                gr.DrawString(inputControlString[1][i], this.Font, brush, new PointF(5 + horizontalPlacementOfValues, RequiredHeight * i + 5));
             }
+            pen.Dispose();
+            brush.Dispose();
 
             FrameDrawingMethods.DrawGreenFrame(gr, new Point(5, 5), new Size(this.Width - 10, this.Height - 10), false);
             this.Image = (Image)bmp;

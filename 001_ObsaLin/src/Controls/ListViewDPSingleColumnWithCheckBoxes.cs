@@ -141,11 +141,13 @@ namespace ObsaLin.Controls
             this.Height = (Items[0].Bounds.Height * (Items.Count + 1));
 
             pictureBoxDP.Size = new Size(this.Size.Width + 10, this.Height + 10);
+            bmp?.Dispose();
             bmp = new Bitmap(pictureBoxDP.Size.Width, pictureBoxDP.Size.Height);
             gr = Graphics.FromImage(bmp);
             gr.Clear(ColorDP.ZalriViaGreen);
 
             FrameDrawingMethods.DrawGreenFrame(gr, new Point(5, 5), new Size(bmp.Width - 10, bmp.Height - 10), false);
+            gr.Dispose();
             pictureBoxDP.Image = (Image)bmp;
 
             ItemCheck += new ItemCheckEventHandler(Event_ItemCheck);

@@ -88,8 +88,9 @@ namespace ObsaLin.Controls
             _timer = new System.Windows.Forms.Timer();
             _timer.Interval = 1000;
             // The timer runs from construction, but ticks do nothing until OnHandleCreated
-            // attaches the handler.
+            // attaches the handler. It stops while the window is hidden, as after it closes.
             _timer.Enabled = true;
+            this.VisibleChanged += (sender, e) => _timer.Enabled = Visible;
             this.HandleCreated += OnHandleCreated;
             _progressWatcher.OperationFinished += OnOperationFinished;
             // The worker may finish before ShowDialog; Invoke needs the handle by then.

@@ -15,7 +15,7 @@ namespace ObsaLin.Drawing
         /// </summary>
         public static void DrawGreenFrame(System.Drawing.Graphics graphics, System.Drawing.Point location, System.Drawing.Size size, bool withFill)
         {
-            // Pens and the brush are created on every call and are not disposed here.
+            // Pens and the brush are created on every call and disposed at its end.
             var pen1 = new System.Drawing.Pen(System.Drawing.Color.FromArgb(193, 213, 167), 1);
             var pen2 = new System.Drawing.Pen(System.Drawing.Color.FromArgb(193, 213, 167), 1);
             var pen3 = new System.Drawing.Pen(System.Drawing.Color.FromArgb(189, 211, 161), 1);
@@ -82,6 +82,11 @@ namespace ObsaLin.Drawing
             graphics.DrawLine(pen14, location.X - 2, location.Y - 2, location.X - 2, location.Y + size.Height + 2);
             graphics.DrawLine(pen15, location.X - 1, location.Y - 1, location.X - 1, location.Y + size.Height + 1);
             #endregion
+            foreach (System.IDisposable drawingTool in new System.IDisposable[] { pen1, pen2, pen3, pen4, pen5, pen6, pen7, pen8, pen9, pen10,
+                pen11, pen12, pen13, pen14, pen15, pen16, pen17, pen18, pen19, pen20, frameBackgroundColor })
+            {
+                drawingTool.Dispose();
+            }
         }
 
     }

@@ -15,15 +15,17 @@ namespace ObsaLin.DrawingMethods
         public static void DrawProgress(System.Drawing.Graphics g, ProgressbarHelper.ProgressWathcerEventArgs e,
             System.Drawing.Rectangle rectangleToDrawIn, int numberOfSequences, string describingTextFirst,int numberOfWithout)
         {
+            Font font = FontsDP.ProgressWindowFont;
+            SolidBrush brush = new SolidBrush(ColorDP.ZalriViaWhite);
             // The counter starts 50 scaled units from the right edge, so long counts can run past
             // the edge.
-            g.DrawString(e.CurrentSequence + @" / " + numberOfSequences, FontsDP.ProgressWindowFont,
-                new System.Drawing.SolidBrush(ColorDP.ZalriViaWhite), rectangleToDrawIn.Width - LocationAndSizeMethods.AdjustToScreenSize(50f), LocationAndSizeMethods.AdjustToScreenSize(20f));
+            g.DrawString(e.CurrentSequence + @" / " + numberOfSequences, font,
+                brush, rectangleToDrawIn.Width - LocationAndSizeMethods.AdjustToScreenSize(50f), LocationAndSizeMethods.AdjustToScreenSize(20f));
 
             // e.TextToAdd is appended after a comma even when it is empty, which leaves a trailing
             // ", ".
-            g.DrawString(describingTextFirst + @", " + e.TextToAdd, FontsDP.ProgressWindowFont,
-                new System.Drawing.SolidBrush(ColorDP.ZalriViaWhite), LocationAndSizeMethods.AdjustToScreenSize(30f), LocationAndSizeMethods.AdjustToScreenSize(20f));
+            g.DrawString(describingTextFirst + @", " + e.TextToAdd, font,
+                brush, LocationAndSizeMethods.AdjustToScreenSize(30f), LocationAndSizeMethods.AdjustToScreenSize(20f));
 
             int xoffset = LocationAndSizeMethods.AdjustToScreenSize(30);
             int width = LocationAndSizeMethods.AdjustToScreenSize(50);
@@ -31,28 +33,32 @@ namespace ObsaLin.DrawingMethods
 
             if (e.TypeOfSequence == ProgressbarHelper.ProgressWathcerEventArgs.TypeOfSequenceEnum.Sequence)
             {
-                g.DrawRectangle(new Pen(ColorDP.ZalriViaWhite),
-                    new System.Drawing.Rectangle(xoffset, yoffset, rectangleToDrawIn.Width - 2*xoffset, width));
+                using (Pen pen = new Pen(ColorDP.ZalriViaWhite))
+                {
+                    g.DrawRectangle(pen, new System.Drawing.Rectangle(xoffset, yoffset, rectangleToDrawIn.Width - 2*xoffset, width));
+                }
                 // The fill width is the inner width times the percentage, e.g. 900 px at 40 gives
                 // 360 px; values over 100 overflow the frame.
-                g.FillRectangle(new System.Drawing.SolidBrush(ColorDP.ZalriViaWhite),
+                g.FillRectangle(brush,
                     new System.Drawing.Rectangle(xoffset, yoffset,
                                                                    (int)
                                                                        Math.Round(
                                                                            (((float) (rectangleToDrawIn.Width - 2*xoffset)
                                                                             )*e.PercentageDoneCurrentSequence/100), 0),
                         width));
-                g.DrawString(e.PercentageDoneCurrentSequence + "%", FontsDP.ProgressWindowFont,
-                    new System.Drawing.SolidBrush(ColorDP.ZalriViaWhite),
+                g.DrawString(e.PercentageDoneCurrentSequence + "%", font,
+                    brush,
                     LocationAndSizeMethods.AdjustToScreenSize(30f), yoffset + width + LocationAndSizeMethods.AdjustToScreenSize(10));
             }
             else
             {
-                g.DrawString(e.PercentageDoneCurrentSequence + @"%", FontsDP.ProgressWindowFont,
-                    new System.Drawing.SolidBrush(ColorDP.ZalriViaWhite),
+                g.DrawString(e.PercentageDoneCurrentSequence + @"%", font,
+                    brush,
                     new RectangleF(LocationAndSizeMethods.AdjustToScreenSize(30f), yoffset,
                         rectangleToDrawIn.Width - 2 * LocationAndSizeMethods.AdjustToScreenSize(30f), rectangleToDrawIn.Height));
             }
+            font.Dispose();
+            brush.Dispose();
         }
     }
 }
