@@ -22,12 +22,12 @@ namespace ObsaLin.Controls
         }
 
         /// <summary>
-        /// This constructor adds the box to the given parent but does not attach EnabledChanged, so
-        /// disabled colours are not applied for boxes created this way.
+        /// This constructor also adds the box to the given parent.
         /// </summary>
         public TextBoxDP(System.Windows.Forms.Control control, Rectangle rectangle, Font font)
         {
             SetBackColor();
+            EnabledChanged += SetBackColor;
 
             control.Controls.Add(this);
             this.Location = rectangle.Location;

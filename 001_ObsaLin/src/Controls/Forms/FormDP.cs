@@ -18,15 +18,15 @@ namespace ObsaLin.Controls.Forms
 
         /// <summary>
         /// Captures the current state so the next form can open with the same window state, size
-        /// and position.
+        /// and position. A maximized or minimized form gives its restore bounds.
         /// </summary>
         public FormSizeAndLocationInformation GetPositionAndSize()
         {
             return new FormSizeAndLocationInformation()
             {
                 WindowState = this.WindowState,
-                Size = this.Size,
-                Location = this.Location,
+                Size = this.WindowState == System.Windows.Forms.FormWindowState.Normal ? this.Size : this.RestoreBounds.Size,
+                Location = this.WindowState == System.Windows.Forms.FormWindowState.Normal ? this.Location : this.RestoreBounds.Location,
             };
         }
 
