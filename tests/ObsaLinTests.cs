@@ -9,6 +9,7 @@ using DigPilotLanguage;
 using DigPilotLanguage.Properties;
 using DigPilotTimeAndPlace.TimeDP;
 using ObsaLin.Controls;
+using ObsaLin.Controls.Forms;
 using ObsaLin.Controls.ListViews;
 using PdfSharp.Pdf.IO;
 using Xunit;
@@ -105,12 +106,15 @@ public class ObsaLinTests
         sorter.Order = SortOrder.Ascending;
         ListViewItem[] numbers = { new ListViewItem("100"), new ListViewItem("9"), new ListViewItem("25") };
         ListViewItem[] texts = { new ListViewItem("cedar"), new ListViewItem("Birch"), new ListViewItem("ash") };
+        ListViewItem[] decimals = { new ListViewItem("1.5"), new ListViewItem("2.25"), new ListViewItem("1.12") };
 
         Array.Sort(numbers, sorter);
         Array.Sort(texts, sorter);
+        Array.Sort(decimals, sorter);
 
         Assert.Equal(new[] { "9", "25", "100" }, numbers.Select(item => item.Text));
         Assert.Equal(new[] { "ash", "Birch", "cedar" }, texts.Select(item => item.Text));
+        Assert.Equal(new[] { "1.12", "1.5", "2.25" }, decimals.Select(item => item.Text));
     }
 
     [Fact]
@@ -218,6 +222,106 @@ public class ObsaLinTests
             Assert.Equal(DialogResult.OK, waitBox.ShowDialog());
             Assert.Null(workerError);
         }
+    }
+
+    [Fact]
+    public void ADisabledButtonGreysItsTextAsItIsNowAndNotAsItWasAtAnEarlierDisable()
+    {
+        using (Form form = new Form())
+        {
+            ButtonDP button = new ButtonDP(new System.Drawing.Rectangle(0, 0, 120, 60), "Old", form,
+                new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 14), ButtonDP.ButtonType.Regular);
+            button.Enabled = false;
+            button.Enabled = true;
+            button.ChangeText("New");
+            System.Drawing.Bitmap expected = ObsaLin.Drawing.PictureDrawingMethods.MakeGrayscale(new System.Drawing.Bitmap(button.Image));
+
+            button.Enabled = false;
+
+            System.Drawing.Bitmap shown = (System.Drawing.Bitmap)button.Image;
+            Assert.True(Enumerable.Range(0, shown.Width * shown.Height).All(i => shown.GetPixel(i % shown.Width, i / shown.Width) == expected.GetPixel(i % shown.Width, i / shown.Width)));
+        }
+    }
+
+    private sealed class Calculator : CalculatorStandardForm
+    {
+        public Calculator() : base(null, null, new FormSizeAndLocationInformation { Size = new System.Drawing.Size(1024, 768) }, TypeOfCalculator.OnlyNumbers) { }
+        public override void OnCrossPressed(FormClosingEventArgs e) { }
+        public override void ToGoWhenBackButtonPressed() { }
+    }
+
+    [Fact]
+    public void TheCalculatorKeypadHasAKeyForEveryDigit()
+    {
+        using (Calculator calculator = new Calculator())
+        {
+            string[] keys = calculator.Controls.OfType<PanelDP>().SelectMany(panel => panel.Controls.OfType<ButtonDP>()).Select(key => key.ButtonText).ToArray();
+
+            Assert.All("0123456789".Select(digit => digit.ToString()), digit => Assert.Contains(digit, keys));
+        }
+    }
+
+    private sealed class Keyboard : KeyBoardStandardForm
+    {
+        public Keyboard() : base(null, null, new FormSizeAndLocationInformation { Size = new System.Drawing.Size(1024, 768) }, TypeOfKeyBoard.KeyboardWithSpaceCharactersAndNumbers) { }
+        public override void OnCrossPressed(FormClosingEventArgs e) { }
+        public override void ToGoWhenBackButtonPressed() { }
+    }
+
+    [Fact]
+    public void BackspaceOnTheScreenKeyboardDeletesOnlyTheSelectedText()
+    {
+        using (Keyboard keyboard = new Keyboard())
+        {
+            TextBoxDP textBox = Field<TextBoxDP>(typeof(KeyBoardStandardForm), keyboard, "textBoxDP");
+            textBox.Text = "abcdef";
+            textBox.Select(2, 2);
+
+            Click(Field<ButtonDP>(typeof(KeyBoardStandardForm), keyboard, "back"));
+
+            Assert.Equal("abef", textBox.Text);
+        }
+    }
+
+    [Fact]
+    public void DeleteInAnInputBoxOfTheCodeEditorDeletesTextAndKeepsTheCodeInItsList()
+    {
+        using (ListView list = new ListView())
+        {
+            ListViewItem item = ListViewDPCodeList.GetSingleCodeListViewItem(new CodeListClass.SingleCodeList { Category = "Roads", Description = "Gravel", Code = "G1" });
+            list.Items.Add(item);
+            using (EditCodeForm editForm = new EditCodeForm(null, null,
+                new FormSizeAndLocationInformation { Size = new System.Drawing.Size(1024, 768) }, new[] { "Roads" }, ref item))
+            {
+                editForm.Show();
+                editForm.ActiveControl = Field<TextBoxDP>(typeof(EditCodeForm), editForm, "textBoxDPCode");
+
+                typeof(Control).GetMethod("OnKeyUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(editForm, new object[] { new KeyEventArgs(Keys.Delete) });
+
+                Assert.Single(list.Items.Cast<ListViewItem>());
+                Assert.Equal(DialogResult.None, editForm.DialogResult);
+            }
+        }
+    }
+
+    [Fact]
+    public void TheSelectionListFillsTheDialogDownToItsButtons()
+    {
+        using (SelectFromListInCurrentWindowForm selectForm = new SelectFromListInCurrentWindowForm(null, null,
+            new FormSizeAndLocationInformation { Size = new System.Drawing.Size(1024, 768) }))
+        {
+            Assert.InRange(selectForm.buttonDPUseButton.Top - selectForm.listViewDP.Bottom, 0, selectForm.buttonDPUseButton.Height);
+        }
+    }
+
+    private static T Field<T>(Type type, object owner, string name)
+    {
+        return (T)type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+    }
+
+    private static void Click(Control control)
+    {
+        typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
     }
 
     private static SiteClass[] GetSites(int number)
