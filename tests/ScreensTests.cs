@@ -124,6 +124,35 @@ public class ScreensTests : IDisposable
         return timer;
     }
 
+    /// <summary>
+    /// Presses the given button of each message box that is shown, until the timer is disposed.
+    /// </summary>
+    private static IDisposable AnswerMessageBoxes(string button)
+    {
+        Timer timer = new Timer { Interval = 50 };
+        timer.Tick += (sender, e) =>
+        {
+            foreach (MessageBoxDP messageBox in Application.OpenForms.OfType<MessageBoxDP>().Where(form => form.Visible && form.DialogResult == DialogResult.None).ToArray())
+            {
+                Press(messageBox, button);
+            }
+        };
+        timer.Start();
+        return timer;
+    }
+
+    /// <summary>
+    /// A connection string to a port where no database answers, as when the network is down.
+    /// </summary>
+    private const string UnreachableDatabase = "Data Source=127.0.0.1,1;Initial Catalog=DigPilotOffice;User ID=digpilot;Password=digpilot;Connect Timeout=2";
+
+    private UserClass NewUser(long companyID)
+    {
+        UserClass user = new UserClass { Username = "user" + Guid.NewGuid().ToString("N"), Password = "Secret1", FirstName = "First", FamilyName = "Family", CompanyID = companyID, UserType = UserType.User, AccessRightsInOwnCompany = new AccessRightsClass() };
+        UserOperations.CreateNewUser(user);
+        return UserOperations.GetUserFromUsernameAndPassword(user.Username, "Secret1");
+    }
+
     private long Scalar(string sql, params object[] values)
     {
         using (SqlConnection connection = new SqlConnection(fixture.ConnectionString))
@@ -267,6 +296,46 @@ public class ScreensTests : IDisposable
         done();
 
         Assert.Equal("Use revision B", SiteOperations.GetAllPlans(site.ID, false).First().Comment);
+
+        // With rows but none selected, Comment does nothing.
+        Field<ListViewDP>(plansForm, "ls").SelectedItems.Clear();
+        Press(plansForm, "buttonComment");
+
+        // A name repeated within one upload, answered Yes, replaces the plan its first file makes.
+        Action replaced = WhenShown<MessageBoxDP>(messageBox => Press(messageBox, "buttonYesMessageBoxDP"));
+        using (AnswerDialogs(typeof(FileDialog), "fileNames", new[] { NewFile("D.txt", "d"), NewFile("D.csv", "d2") }))
+        {
+            Press(plansForm, "buttonAdd");
+        }
+        replaced();
+        Assert.Equal(".csv", SiteOperations.GetAllPlans(site.ID, false).Single(plan => plan.Name == "D").FileExtension);
+    }
+
+    [Fact]
+    public void J5_PlansOfAFolderAreDeletedOnlyWithSiteAdministrationAndANameRepeatedInOneUploadReplacesItsFirstFile()
+    {
+        FolderStructureClass structure = new FolderStructureClass(FolderStructureClass.TopLevelID) { Name = "Structure " + Guid.NewGuid().ToString("N"), UserIdChanged = admin.ID };
+        structure.Folders.Add(new FolderStructureClass.FolderStructure { ID = 1, ParentID = FolderStructureClass.TopLevelID, Name = "Drawings" });
+        SiteOperations.SaveNewFolderStruct(structure, admin.CompanyID);
+        SiteClass site = NewSite();
+        PlansForm plansForm = new PlansForm(admin, null, position, site, new AccessRightsClass { SiteAdministration = true }, structure, 1);
+        plansForm.Visible = true;
+
+        Action replaced = WhenShown<MessageBoxDP>(messageBox => Press(messageBox, "buttonYesMessageBoxDP"));
+        using (AnswerDialogs(typeof(FileDialog), "fileNames", new[] { NewFile("D.txt", "d"), NewFile("D.csv", "d2") }))
+        {
+            Press(plansForm, "_uploadButtons");
+        }
+        replaced();
+        Assert.Equal(".csv", SiteOperations.GetAllPlans(site.ID, true).Single(plan => plan.Name == "D").FileExtension);
+
+        foreach (bool siteAdministration in new[] { true, false })
+        {
+            PlansForm form = new PlansForm(admin, null, position, site, new AccessRightsClass { SiteAdministration = siteAdministration }, structure, 1);
+            form.Visible = true;
+            Field<ListViewDP>(form, "_itemListView").Items[0].Selected = true;
+            Assert.Equal(siteAdministration, Field<ButtonDP>(form, "_deleteButton").Enabled);
+        }
     }
 
     [Fact]
@@ -500,5 +569,201 @@ public class ScreensTests : IDisposable
         shown();
         Assert.False(waitBoxStuck);
         Assert.NotEmpty(error);
+    }
+
+    [Fact]
+    public void J11_AnEditedBenchmarkKeepsItsDecimalsUnderACommaCultureAndCantTakeTheNameOfAnother()
+    {
+        SiteClass site = NewSite();
+        DocumentationOperations.InsertBenchMark(new BenchmarkClass { SiteID = site.ID, Name = "BM1", Northing = 1, Easting = 1234.5, Height = 3, Official = true, CreatedByUserID = admin.ID });
+        DocumentationOperations.InsertBenchMark(new BenchmarkClass { SiteID = site.ID, Name = "BM2", Northing = 4, Easting = 5, Height = 6, Official = true, CreatedByUserID = admin.ID });
+        BenchmarkClass[] benchmarks = DocumentationOperations.GetAllBenchmarks(site.ID);
+        System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            BenchmarkForm editForm = new BenchmarkForm(admin, null, position, site, new AccessRightsClass(), benchmarks.Single(b => b.Name == "BM1"), benchmarks);
+            editForm.Visible = true;
+
+            Field<TextBoxDP>(editForm, "nameTextBox").Text = "BM2";
+            Press(editForm, "saveButton");
+            Assert.False(editForm.IsDisposed);
+
+            Field<TextBoxDP>(editForm, "nameTextBox").Text = "BM1";
+            Press(editForm, "saveButton");
+            Assert.True(editForm.IsDisposed);
+        }
+        finally
+        {
+            System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+        }
+        Assert.Equal(new[] { "BM1", "BM2" }, DocumentationOperations.GetAllBenchmarks(site.ID).Select(b => b.Name).OrderBy(name => name));
+        Assert.Equal(1234.5, DocumentationOperations.GetAllBenchmarks(site.ID).Single(b => b.Name == "BM1").Easting);
+    }
+
+    [Fact]
+    public void J22_ACompanySavedFromItsDetailsFormIsNotStoredAsDeleted()
+    {
+        string name = "Company " + Guid.NewGuid().ToString("N");
+        CompanyDetailForm detailForm = new CompanyDetailForm(admin, null, position);
+        detailForm.Visible = true;
+        Field<TextBoxDP>(detailForm, "NameControl").Text = name;
+
+        Press(detailForm, "SaveButton");
+
+        Assert.False(CompanyOperations.GetCompaniesFromName(name).Single().Deleted);
+    }
+
+    [Fact]
+    public void J26_ACompanyPickedAmongSeveralOfTheNameGetsTheRightsAndNextWithoutAGivingCompanyAsksForOne()
+    {
+        string name = "Twin " + Guid.NewGuid().ToString("N");
+        foreach (string country in new[] { "NO", "SE" })
+        {
+            CompanyOperations.CreateNewCompany(new CompanyClass(0) { Name = name, Country = country, CompanyType = CompanyType.Customer, CreatedByCompanyID = admin.CompanyID });
+        }
+        CompanyClass swedish = CompanyOperations.GetCompaniesFromName(name).Single(company => company.Country == "SE");
+        SetAccessRightsForm.AccessParameters2 parameters = new SetAccessRightsForm.AccessParameters2 { AccessUserOrCompany = SetAccessRightsForm.AccessParameters2.AccessTargetType.Company, AccessRights = new AccessRightsClass() };
+        AccessEntryKeyboardForm entryForm = new AccessEntryKeyboardForm(admin, null, position, parameters);
+        entryForm.Visible = true;
+        entryForm.KeyBoardText = name;
+
+        Action picked = WhenShown<SelectFromListInCurrentWindowForm>(selectForm =>
+        {
+            Select(selectForm.listViewDP, item => ((CompanyClass)item.Tag).ID == swedish.ID);
+            Press(selectForm, "buttonDPUseButton");
+        });
+        using (AnswerMessageBoxes("buttonOKMessageBoxDP"))
+        {
+            Press(entryForm, "buttonDPNextButton");
+        }
+        picked();
+
+        Assert.Equal(swedish.ID, Field<SetAccessRightsForm.AccessParameters2>(Opened<SetAccessRightsForm>(), "_accessUserAndCompanyRegistry").Companies.Single().ID);
+
+        parameters.SetCompanies(new[] { swedish });
+        AccessCompanyForm companyForm = new AccessCompanyForm(admin, null, position, parameters);
+        companyForm.Visible = true;
+        using (AnswerMessageBoxes("buttonOKMessageBoxDP"))
+        {
+            Press(companyForm, "buttonDPNextButton");
+        }
+        Assert.False(companyForm.IsDisposed);
+    }
+
+    [Fact]
+    public void J38_DetailsOfTheCorrectionLogListWithNothingSelectedDoesNothing()
+    {
+        CorrectionLogListForm listForm = new CorrectionLogListForm(admin, null, position);
+        listForm.Visible = true;
+
+        Press(listForm, "buttonDPDetails");
+
+        Assert.False(listForm.IsDisposed);
+    }
+
+    [Fact]
+    public void J28_AManualSavedWithoutALanguageAsksForOne()
+    {
+        System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentUICulture;
+        System.Threading.Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.InvariantCulture;
+        try
+        {
+            NewManualForm manualForm = new NewManualForm(admin, null, position, NewFile("Guide.pdf", "guide"));
+            manualForm.Visible = true;
+            using (AnswerMessageBoxes("buttonOKMessageBoxDP"))
+            {
+                Press(manualForm, "buttonSave");
+            }
+            Assert.False(manualForm.IsDisposed);
+        }
+        finally
+        {
+            System.Threading.Thread.CurrentThread.CurrentUICulture = culture;
+        }
+    }
+
+    [Fact]
+    public void J16_AUserWithoutSitesGetsTheSiteMessageFormWithSendOff()
+    {
+        CompanyClass company = new CompanyClass(0) { Name = "Company " + Guid.NewGuid().ToString("N"), Country = "NO", CompanyType = CompanyType.Customer, CreatedByCompanyID = admin.CompanyID };
+        CompanyOperations.CreateNewCompany(company);
+        UserClass user = NewUser(CompanyOperations.GetCompaniesFromName(company.Name).Single().ID);
+
+        SendMessageToSiteForm messageForm = new SendMessageToSiteForm(user, null, position);
+
+        Assert.False(Field<ButtonDP>(messageForm, "buttonDPSend").Enabled);
+    }
+
+    [Fact]
+    public void J33_TheOfficeDownloadExportsTheOfficeInstallationFile()
+    {
+        Scalar("INSERT INTO InstallationFiles (FileType, FileName, FileData, TimeUploaded) OUTPUT INSERTED.ID VALUES (@p0, N'guide.pdf', @p1, GETUTCDATE())", (int)InstallationFileType.UserGuide, new byte[] { 1 });
+        Scalar("INSERT INTO InstallationFiles (FileType, FileName, FileData, TimeUploaded) OUTPUT INSERTED.ID VALUES (@p0, N'setup.msi', @p1, GETUTCDATE())", (int)InstallationFileType.DigPilotOffice, new byte[] { 2 });
+        SoftwareUpdateExportForm exportForm = new SoftwareUpdateExportForm(admin, null, position);
+        exportForm.Visible = true;
+
+        using (AnswerDialogs(typeof(FolderBrowserDialog), "selectedPath", folder))
+        {
+            Press(exportForm, "buttonDPExport");
+        }
+
+        Assert.Equal(new[] { "setup.msi" }, Directory.GetFiles(folder).Select(Path.GetFileName));
+    }
+
+    [Fact]
+    public void J21_SelectedUsersAreAllDeletedAndAUserCantBeRenamedToTheNameOfAnother()
+    {
+        UserClass[] users = { NewUser(admin.CompanyID), NewUser(admin.CompanyID), NewUser(admin.CompanyID) };
+        UserEditForm editForm = new UserEditForm(admin, null, position, UserEditForm.ReturnSource.UserManagementForm, users[2], new CompanyClass(admin.CompanyID));
+        editForm.Visible = true;
+        Field<TextBoxDP>(editForm, "_userNameTxt").Text = users[0].Username;
+        using (AnswerMessageBoxes("buttonOKMessageBoxDP"))
+        {
+            Press(editForm, "_saveButton");
+        }
+        Assert.False(editForm.IsDisposed);
+        Assert.True(UserOperations.IsUserNamePresent(users[2].Username));
+
+        UserManagementForm usersForm = new UserManagementForm(admin, null, position);
+        usersForm.Visible = true;
+        foreach (ListViewItem item in Field<ListViewDP>(usersForm, "usersListView").Items)
+        {
+            item.Selected = users.Take(2).Any(user => user.ID == ((UserClass)item.Tag).ID);
+        }
+        using (AnswerMessageBoxes("buttonYesMessageBoxDP"))
+        {
+            Press(usersForm, "deleteUserButton");
+        }
+
+        Assert.False(UserOperations.IsUserNamePresent(users[0].Username));
+        Assert.False(UserOperations.IsUserNamePresent(users[1].Username));
+    }
+
+    [Fact]
+    public void J21_UserFormsStayOpenWhenTheDatabaseCantBeReached()
+    {
+        UserEditForm editForm = new UserEditForm(admin, null, position, UserEditForm.ReturnSource.UserManagementForm, new CompanyClass(admin.CompanyID));
+        editForm.Visible = true;
+        using (AnswerMessageBoxes("buttonOKMessageBoxDP"))
+        {
+            RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase = UnreachableDatabase;
+            try
+            {
+                new UserEditForm(admin, null, position, UserEditForm.ReturnSource.UserManagementForm, new CompanyClass(admin.CompanyID)).Dispose();
+                Field<TextBoxDP>(editForm, "_userNameTxt").Text = "user" + Guid.NewGuid().ToString("N");
+                Field<TextBoxDP>(editForm, "_passwordTxt").Text = "Secret1";
+                Field<TextBoxDP>(editForm, "_repeatPasswordTxt").Text = "Secret1";
+                Field<TextBoxDP>(editForm, "_firstNameTxt").Text = "First";
+                Field<TextBoxDP>(editForm, "_familyNameTxt").Text = "Family";
+                Press(editForm, "_saveButton");
+            }
+            finally
+            {
+                RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase = fixture.ConnectionString;
+            }
+        }
+        Assert.False(editForm.IsDisposed);
+        Assert.True(editForm.Enabled);
     }
 }
