@@ -424,7 +424,13 @@ public class ScreensTests : IDisposable
         Select(Field<ListViewDP>(listForm, "listViewDPHardwareSetups"), item => item.Text == name);
         Press(listForm, "buttonDPDetails");
 
-        Opened<HardwareSetupEditForm>();
+        // A click on the value of the name takes the typing into its edit box.
+        HardwareSetupEditForm editForm = Opened<HardwareSetupEditForm>();
+        ListViewDP productList = Field<ListViewDP>(editForm, "lvProductInformation");
+        Rectangle cell = productList.Items.Cast<ListViewItem>().First(item => item.Tag.ToString() == "NameInCulture").SubItems[1].Bounds;
+        editForm.GetType().GetMethod("lvProductInformation_MouseClick", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(object), typeof(MouseEventArgs) }, null)
+            .Invoke(editForm, new object[] { productList, new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0) });
+        Assert.True(Field<TextBoxDP>(editForm, "TextBoxDP").Focused);
     }
 
     [Fact]
@@ -765,5 +771,116 @@ public class ScreensTests : IDisposable
         }
         Assert.False(editForm.IsDisposed);
         Assert.True(editForm.Enabled);
+    }
+
+    [Fact]
+    public void J12_ARenamedAccuracyClassStoredAsNewKeepsTheOldOne()
+    {
+        string name = "Accuracy " + Guid.NewGuid().ToString("N");
+        BenchmarkAccuracyClass accuracy = new BenchmarkAccuracyClass(name) { CompanyID = admin.CompanyID, ApprovedHorisontal = 0.02, ApprovedVertical = 0.03, QuestionableHorisontal = 0.05, QuestionableVertical = 0.06 };
+        DocumentationOperations.InsertBenchMarkAccuracy(accuracy);
+        EnterBenchmarkAccuracyForm accuracyForm = new EnterBenchmarkAccuracyForm(admin, null, position, accuracy, EnterBenchmarkAccuracyForm.CallerForm.AddFromBenchmarkAccuracyForm);
+        accuracyForm.Visible = true;
+        Field<TextBoxDP>(accuracyForm, "textBoxDPName").Text = name + " 2";
+
+        using (AnswerMessageBoxes("buttonOKMessageBoxDP"))
+        {
+            Press(accuracyForm, "buttonDPSave");
+        }
+
+        Assert.Equal(new[] { name, name + " 2" }, DocumentationOperations.GetBenchmarkAccuracys(admin.CompanyID).Select(a => a.Name).Where(n => n.StartsWith(name)).OrderBy(n => n));
+    }
+
+    [Fact]
+    public void J13_ACodeListCantBeRenamedToTheNameOfAnotherAndAFileThatCantBeReadIsAFailedImport()
+    {
+        CodeListClass[] codeLists = new CodeListClass[2];
+        for (int i = 0; i < codeLists.Length; i++)
+        {
+            codeLists[i] = new CodeListClass(CodeListClass.IdWhenNotSet) { Name = "Codes " + Guid.NewGuid().ToString("N") };
+            codeLists[i].Add(new[] { new CodeListClass.SingleCodeList { Category = "Roads", Description = "Gravel", Code = "G" + i } });
+            DocumentationOperations.InsertOrUpdateCodeList(admin.CompanyID, codeLists[i], true);
+        }
+        CodeListEntryForm entryForm = new CodeListEntryForm(admin, null, position, new DocumentationSetupsForm(admin, null, position), codeLists[0], admin.CompanyID, false);
+        entryForm.Visible = true;
+
+        using (AnswerMessageBoxes("buttonOKMessageBoxDP"))
+        {
+            using (AnswerDialogs(typeof(FileDialog), "fileNames", new[] { Path.Combine(folder, "missing.csv") }))
+            {
+                Press(entryForm, "buttonDPImport");
+            }
+            Assert.Equal("G0", entryForm.listViewDPCodeList.Items[0].SubItems[2].Text);
+
+            entryForm.textBoxDPName.Text = codeLists[1].Name;
+            Press(entryForm, "buttonDPSave");
+        }
+
+        Assert.False(entryForm.IsDisposed);
+        Assert.Single(DocumentationOperations.GetAllCodeLists(admin.CompanyID), list => list.Name == codeLists[1].Name);
+    }
+
+    [Fact]
+    public void J6_ADocumentThatCantBeReadLeavesTheDocumentsScreenUsable()
+    {
+        SiteClass site = NewSite();
+        DocumentationsForm documentationsForm = new DocumentationsForm(admin, null, position, site, AccessOperations.GetAccessRightsOfUserOnParticularSite(admin, site));
+        documentationsForm.Visible = true;
+
+        using (AnswerMessageBoxes("buttonOKMessageBoxDP"))
+        using (AnswerDialogs(typeof(FileDialog), "fileNames", new[] { Path.Combine(folder, "missing.pdf") }))
+        {
+            Press(documentationsForm, "_importButton");
+        }
+
+        Assert.True(documentationsForm.Enabled);
+    }
+
+    [Fact]
+    public void J4_J9_J36_ScreensKeepTheirDataWhenTheDatabaseCantBeReached()
+    {
+        SiteClass site = NewSite();
+        SitePreferencesForm preferencesForm = new SitePreferencesForm(admin, null, position);
+        preferencesForm.Visible = true;
+        Field<TextBoxDP>(preferencesForm, "tbName").Text = "Site " + Guid.NewGuid().ToString("N");
+        SoftwareUpdateForm updateForm = new SoftwareUpdateForm(admin, null, position);
+        updateForm.Visible = true;
+        SendReportToUsersForm reportForm;
+        using (AnswerMessageBoxes("buttonOKMessageBoxDP"))
+        {
+            RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase = UnreachableDatabase;
+            try
+            {
+                Press(preferencesForm, "btnSave");
+                Press(updateForm, "btnSaveNewArticles");
+                reportForm = new SendReportToUsersForm(admin, null, position, site, new AccessRightsClass());
+            }
+            finally
+            {
+                RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase = fixture.ConnectionString;
+            }
+        }
+
+        Assert.False(preferencesForm.IsDisposed);
+        Assert.True(preferencesForm.Enabled);
+        Assert.False(Field<ButtonDP>(reportForm, "buttonDPSave").Enabled);
+    }
+
+    [Fact]
+    public void J10_TheAccuracyMenuOfANavigationSystemOpensAtTheClickedCell()
+    {
+        SiteClass site = NewSite();
+        Scalar("INSERT INTO PositionSystems (SiteID, CurrentDeviceOnUnitName, TypeOfPositionSystem, LastUnitID, LastUserID) OUTPUT INSERTED.ID VALUES (@p0, N'Rover', 0, 4711, 1)", site.ID);
+        SitePositionSystemsForm systemsForm = new SitePositionSystemsForm(admin, null, position, site, new AccessRightsClass());
+        systemsForm.Visible = true;
+        ListViewDP list = Field<ListViewDP>(systemsForm, "ItemsControl");
+        ListViewItem row = list.Items[0];
+        Point cell = new Point(row.SubItems[4].Bounds.X + 2, row.SubItems[4].Bounds.Y + 2);
+
+        systemsForm.GetType().GetMethod("ItemsControl_MouseClick", BindingFlags.Instance | BindingFlags.NonPublic, null,
+            new[] { typeof(ListViewItem), typeof(MouseEventArgs), typeof(int), typeof(ListViewItem.ListViewSubItem) }, null)
+            .Invoke(systemsForm, new object[] { row, new MouseEventArgs(MouseButtons.Left, 1, cell.X, cell.Y, 0), 4, row.SubItems[4] });
+
+        Assert.Equal(list.PointToScreen(cell), systemsForm.ContextMenuStrip.Bounds.Location);
     }
 }

@@ -147,11 +147,7 @@ public sealed class MainForm : DorneLiaStandardForm
             _ButtonNews.SetMessageNumber(numberOfNewNews);
             }
         // Attached only after the login has made the form visible, so that first show does not
-        // trigger a second count query. That first show still hides News from manufacturers.
-        if (UserClass.CompanyType == CompanyType.Manufacturer)
-            {
-            _ButtonNews.Visible = false;
-            }
+        // trigger a second count query.
         this.VisibleChanged += new EventHandler(MainForm_VisibleChanged);
         CheckForNewVersion();
         }
