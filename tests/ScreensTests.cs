@@ -881,6 +881,7 @@ public class ScreensTests : IDisposable
             new[] { typeof(ListViewItem), typeof(MouseEventArgs), typeof(int), typeof(ListViewItem.ListViewSubItem) }, null)
             .Invoke(systemsForm, new object[] { row, new MouseEventArgs(MouseButtons.Left, 1, cell.X, cell.Y, 0), 4, row.SubItems[4] });
 
-        Assert.Equal(list.PointToScreen(cell), systemsForm.ContextMenuStrip.Bounds.Location);
+        // The menu may be pushed left to fit the screen, but it opens at the height of the cell.
+        Assert.Equal(list.PointToScreen(cell).Y, systemsForm.ContextMenuStrip.Bounds.Y);
     }
 }
