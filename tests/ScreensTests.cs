@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Drawing;
 using System.IO;
@@ -142,6 +143,41 @@ public class ScreensTests : IDisposable
     }
 
     /// <summary>
+    /// Presses the export button with a file chosen as the folder, which can't be written to, and
+    /// checks that a message box names it and that the wait box ends by itself. Every message box
+    /// is answered with the given button.
+    /// </summary>
+    private void AssertAnExportIntoAFileShowsItsError(Form form, string exportButton, string answer = "buttonOKMessageBoxDP")
+    {
+        string file = NewFile("file", "not a folder");
+        List<string> shown = new List<string>();
+        bool waitBoxStuck = false;
+        using (Timer messageBoxes = new Timer { Interval = 50 })
+        using (Timer limit = new Timer { Interval = 10000 })
+        using (AnswerDialogs(typeof(FolderBrowserDialog), "selectedPath", file))
+        {
+            messageBoxes.Tick += (sender, e) =>
+            {
+                foreach (MessageBoxDP messageBox in Application.OpenForms.OfType<MessageBoxDP>().Where(box => box.Visible && box.DialogResult == DialogResult.None).ToArray())
+                {
+                    shown.Add(Field<LabelDP>(messageBox, "labelMessageBoxDP").Text);
+                    Press(messageBox, answer);
+                }
+            };
+            limit.Tick += (sender, e) =>
+            {
+                waitBoxStuck = true;
+                Application.OpenForms.OfType<SQLWaitMessageBoxDP>().ToList().ForEach(wait => wait.DialogResult = DialogResult.Abort);
+            };
+            messageBoxes.Start();
+            limit.Start();
+            Press(form, exportButton);
+        }
+        Assert.False(waitBoxStuck);
+        Assert.Contains(shown, text => text.Contains(file));
+    }
+
+    /// <summary>
     /// A connection string to a port where no database answers, as when the network is down.
     /// </summary>
     private const string UnreachableDatabase = "Data Source=127.0.0.1,1;Initial Catalog=DigPilotOffice;User ID=digpilot;Password=digpilot;Connect Timeout=2";
@@ -265,6 +301,21 @@ public class ScreensTests : IDisposable
             "WHERE Messages.Subject = @p0 AND Messages.UserIDUploadeder = @p1", subject, admin.ID));
     }
 
+    /// <summary>
+    /// Uploads D.txt and D.csv in one go, answers Yes when D.csv is taken to exist, and returns the
+    /// extension of the site's plan D then.
+    /// </summary>
+    private string UploadOneNameTwice(Form plansForm, string addButton, SiteClass site)
+    {
+        Action answered = WhenShown<MessageBoxDP>(messageBox => Press(messageBox, "buttonYesMessageBoxDP"));
+        using (AnswerDialogs(typeof(FileDialog), "fileNames", new[] { NewFile("D.txt", "d"), NewFile("D.csv", "d2") }))
+        {
+            Press(plansForm, addButton);
+        }
+        answered();
+        return SiteOperations.GetAllPlans(site.ID, true).Single(plan => plan.Name == "D").FileExtension;
+    }
+
     [Fact]
     public void J5_PlansUploadedWithNoForAllKeepTheExistingOnesAndAPlanCommentIsSaved()
     {
@@ -302,13 +353,10 @@ public class ScreensTests : IDisposable
         Press(plansForm, "buttonComment");
 
         // A name repeated within one upload, answered Yes, replaces the plan its first file makes.
-        Action replaced = WhenShown<MessageBoxDP>(messageBox => Press(messageBox, "buttonYesMessageBoxDP"));
-        using (AnswerDialogs(typeof(FileDialog), "fileNames", new[] { NewFile("D.txt", "d"), NewFile("D.csv", "d2") }))
-        {
-            Press(plansForm, "buttonAdd");
-        }
-        replaced();
-        Assert.Equal(".csv", SiteOperations.GetAllPlans(site.ID, false).Single(plan => plan.Name == "D").FileExtension);
+        Assert.Equal(".csv", UploadOneNameTwice(plansForm, "buttonAdd", site));
+
+        Field<ListViewDP>(plansForm, "ls").Items[0].Selected = true;
+        AssertAnExportIntoAFileShowsItsError(plansForm, "buttonExport");
     }
 
     [Fact]
@@ -321,13 +369,9 @@ public class ScreensTests : IDisposable
         PlansForm plansForm = new PlansForm(admin, null, position, site, new AccessRightsClass { SiteAdministration = true }, structure, 1);
         plansForm.Visible = true;
 
-        Action replaced = WhenShown<MessageBoxDP>(messageBox => Press(messageBox, "buttonYesMessageBoxDP"));
-        using (AnswerDialogs(typeof(FileDialog), "fileNames", new[] { NewFile("D.txt", "d"), NewFile("D.csv", "d2") }))
-        {
-            Press(plansForm, "_uploadButtons");
-        }
-        replaced();
-        Assert.Equal(".csv", SiteOperations.GetAllPlans(site.ID, true).Single(plan => plan.Name == "D").FileExtension);
+        Assert.Equal(".csv", UploadOneNameTwice(plansForm, "_uploadButtons", site));
+        Field<ListViewDP>(plansForm, "_itemListView").Items[0].Selected = true;
+        AssertAnExportIntoAFileShowsItsError(plansForm, "_exportButton", "buttonNoMessageBoxDP");
 
         foreach (bool siteAdministration in new[] { true, false })
         {
@@ -553,28 +597,13 @@ public class ScreensTests : IDisposable
 
         Assert.Equal("data", File.ReadAllText(Path.Combine(folder, "DigPilot_Backup_" + serialNumber, "data.bin")));
 
-        // A folder that can't be written to shows its error, and the wait box ends by itself.
-        string error = null;
-        Action shown = WhenShown<MessageBoxDP>(messageBox =>
-        {
-            error = Field<LabelDP>(messageBox, "labelMessageBoxDP").Text;
-            Press(messageBox, "buttonOKMessageBoxDP");
-        });
-        bool waitBoxStuck = false;
-        using (Timer limit = new Timer { Interval = 10000 })
-        using (AnswerDialogs(typeof(FolderBrowserDialog), "selectedPath", NewFile("file", "not a folder")))
-        {
-            limit.Tick += (sender, e) =>
-            {
-                waitBoxStuck = true;
-                Application.OpenForms.OfType<SQLWaitMessageBoxDP>().ToList().ForEach(wait => wait.DialogResult = DialogResult.Abort);
-            };
-            limit.Start();
-            Press(backupsForm, "ExportButton");
-        }
-        shown();
-        Assert.False(waitBoxStuck);
-        Assert.NotEmpty(error);
+        // A folder that can't be written to shows its error, here and in the backups of the
+        // user's own scope, and the wait box ends by itself.
+        AssertAnExportIntoAFileShowsItsError(backupsForm, "ExportButton");
+        BackupsForm ownBackupsForm = new BackupsForm(admin, null, position);
+        ownBackupsForm.Visible = true;
+        Select(Field<ListViewDP>(ownBackupsForm, "listViewBackUps"), item => item.Text == serialNumber.ToString());
+        AssertAnExportIntoAFileShowsItsError(ownBackupsForm, "_ButtonExport");
     }
 
     [Fact]
@@ -658,14 +687,19 @@ public class ScreensTests : IDisposable
     }
 
     [Fact]
-    public void J38_DetailsOfTheCorrectionLogListWithNothingSelectedDoesNothing()
+    public void J38_DetailsOfTheCorrectionLogListWithNothingSelectedDoesNothingAndAnExportThatFailsIsShown()
     {
+        int serial = new Random().Next(100000, int.MaxValue);
+        Scalar("INSERT INTO CorrectionLogs (CompanyID, CoordinatorSerial, TimeTaken, FileName, PhysicalFile) OUTPUT INSERTED.ID VALUES (@p0, @p1, GETUTCDATE(), N'coordinator.log', @p2)",
+            admin.CompanyID, serial, new byte[] { 1 });
         CorrectionLogListForm listForm = new CorrectionLogListForm(admin, null, position);
         listForm.Visible = true;
 
         Press(listForm, "buttonDPDetails");
-
         Assert.False(listForm.IsDisposed);
+
+        Select(Field<ListViewDP>(listForm, "listViewDP"), item => ((CorrectionLogClass)item.Tag).CoordinatorSerial == serial);
+        AssertAnExportIntoAFileShowsItsError(listForm, "buttonDPExport");
     }
 
     [Fact]
@@ -702,7 +736,7 @@ public class ScreensTests : IDisposable
     }
 
     [Fact]
-    public void J33_TheOfficeDownloadExportsTheOfficeInstallationFile()
+    public void J33_TheOfficeDownloadExportsTheOfficeInstallationFileAndDownloadsThatFailAreShown()
     {
         Scalar("INSERT INTO InstallationFiles (FileType, FileName, FileData, TimeUploaded) OUTPUT INSERTED.ID VALUES (@p0, N'guide.pdf', @p1, GETUTCDATE())", (int)InstallationFileType.UserGuide, new byte[] { 1 });
         Scalar("INSERT INTO InstallationFiles (FileType, FileName, FileData, TimeUploaded) OUTPUT INSERTED.ID VALUES (@p0, N'setup.msi', @p1, GETUTCDATE())", (int)InstallationFileType.DigPilotOffice, new byte[] { 2 });
@@ -715,6 +749,12 @@ public class ScreensTests : IDisposable
         }
 
         Assert.Equal(new[] { "setup.msi" }, Directory.GetFiles(folder).Select(Path.GetFileName));
+
+        AssertAnExportIntoAFileShowsItsError(exportForm, "buttonDPExport");
+        Scalar("INSERT INTO InstallationFiles (FileType, FileName, FileData, TimeUploaded) OUTPUT INSERTED.ID VALUES (@p0, N'demo.msi', @p1, GETUTCDATE())", (int)InstallationFileType.DemonstrationVersion, new byte[] { 3 });
+        SoftwareUpdateForm2 demonstrationForm = new SoftwareUpdateForm2(admin, null, position);
+        demonstrationForm.Visible = true;
+        AssertAnExportIntoAFileShowsItsError(demonstrationForm, "buttonDPExport");
     }
 
     [Fact]
@@ -821,9 +861,10 @@ public class ScreensTests : IDisposable
     }
 
     [Fact]
-    public void J6_ADocumentThatCantBeReadLeavesTheDocumentsScreenUsable()
+    public void J6_ADocumentThatCantBeReadLeavesTheDocumentsScreenUsableAndAnExportThatFailsIsShown()
     {
         SiteClass site = NewSite();
+        SiteOperations.CreateDocumentation(new[] { NewFile("report.pdf", "report") }, site, admin);
         DocumentationsForm documentationsForm = new DocumentationsForm(admin, null, position, site, AccessOperations.GetAccessRightsOfUserOnParticularSite(admin, site));
         documentationsForm.Visible = true;
 
@@ -834,6 +875,9 @@ public class ScreensTests : IDisposable
         }
 
         Assert.True(documentationsForm.Enabled);
+
+        Field<ListViewDP>(documentationsForm, "_itemListView").Items[0].Selected = true;
+        AssertAnExportIntoAFileShowsItsError(documentationsForm, "_exportButton");
     }
 
     [Fact]
