@@ -928,4 +928,24 @@ public class ScreensTests : IDisposable
         // The menu may be pushed left to fit the screen, but it opens at the height of the cell.
         Assert.Equal(list.PointToScreen(cell).Y, systemsForm.ContextMenuStrip.Bounds.Y);
     }
+
+    [Fact]
+    public void J30_ARightClickOnALicenceCopiesTheIDOfThatLicence()
+    {
+        string[] ids = { Guid.NewGuid().ToString("N").Substring(0, 12), Guid.NewGuid().ToString("N").Substring(0, 12) };
+        foreach (string id in ids)
+        {
+            Scalar("INSERT INTO PositionSystemComputers (Uniqueidentifier, CompanyOwner, CompanyRenter, DealerCompanyID, CurrentLicense) OUTPUT INSERTED.ID VALUES (@p0, @p1, @p1, @p1, 0)", id, admin.CompanyID);
+        }
+        LicenseListForm licensesForm = new LicenseListForm(admin, null, position);
+        licensesForm.Visible = true;
+        ListViewDP list = Field<ListViewDP>(licensesForm, "listViewLicenses");
+        ListViewItem row = list.Items.Cast<ListViewItem>().Last();
+        Point cell = new Point(row.SubItems[0].Bounds.X + 2, row.SubItems[0].Bounds.Y + 2);
+
+        typeof(LicenseListForm).GetMethod("listViewLicenses_MouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(licensesForm, new object[] { list, new MouseEventArgs(MouseButtons.Right, 1, cell.X, cell.Y, 0) });
+
+        Assert.Equal(row.SubItems[0].Text, Clipboard.GetText());
+    }
 }
