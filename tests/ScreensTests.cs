@@ -567,6 +567,7 @@ public class ScreensTests : IDisposable
         Press(machinesForm, "ButtonDelete");
         BackupListForm backupListForm = Opened<BackupListForm>();
         Field<ListViewDP>(backupListForm, "_listViewDP").Items[0].Selected = true;
+        AssertAnExportIntoAFileShowsItsError(backupListForm, "_buttonDPExport");
         Press(backupListForm, "_buttonDPDetails");
 
         ViewDataBackupForm viewForm = Opened<ViewDataBackupForm>();
@@ -703,8 +704,15 @@ public class ScreensTests : IDisposable
     }
 
     [Fact]
-    public void J28_AManualSavedWithoutALanguageAsksForOne()
+    public void J28_AManualSavedWithoutALanguageAsksForOneAndAnExportThatFailsIsShown()
     {
+        string fileName = Guid.NewGuid().ToString("N");
+        ManualOperations.StoreManual(new ManualClass { FileName = fileName, FileType = ".pdf", CultureName = "sv-SE", ManualType = ManualClass.TypeOfManual.QuickGuide, UserIDOfUploader = admin.ID }, NewFile("Guide.pdf", "guide"));
+        ManualsForm manualsForm = new ManualsForm(admin, null, position);
+        manualsForm.Visible = true;
+        Select(Field<ListViewDP>(manualsForm, "listViewDPManuals"), item => ((ManualClass)item.Tag).FileName == fileName);
+        AssertAnExportIntoAFileShowsItsError(manualsForm, "buttonDPExport");
+
         System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentUICulture;
         System.Threading.Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.InvariantCulture;
         try

@@ -138,8 +138,8 @@ public sealed class BackupListForm : DorneLiaStandardForm
 
     /// <summary>
     /// Runs on a pool thread and reads _PathToExportTo and backupStruct as set by the click
-    /// handler; both the success and the SQL error path report through OnOperationFinished so the
-    /// wait box learns the outcome.
+    /// handler; the success path, the SQL error path and the path of any other error all report
+    /// through OnOperationFinished so the wait box learns the outcome.
     /// </summary>
     void ExecuteMeInThreadPool_(Object state)
     {
@@ -153,6 +153,11 @@ public sealed class BackupListForm : DorneLiaStandardForm
         catch (SqlException Log4Net__SQlException)
         {
             DatabaseExceptionHandling.HandleSqlException(Log4Net__SQlException);
+            ProgressWatcher_.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
+        }
+        catch (Exception exception)
+        {
+            new MessageBoxDP(exception.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
             ProgressWatcher_.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
         }
     }

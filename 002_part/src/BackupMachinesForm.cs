@@ -161,7 +161,8 @@ public sealed class BackupMachinesForm : DorneLiaStandardForm
         AddItemsToListView(wSearchMachines.filteredItems.ToArray());
     }
     /// <summary>
-    /// Reports Succeeded once the export returns, and Failed after a SqlException has been handled.
+    /// Reports Succeeded once the export returns, and Failed after a SqlException or any other
+    /// error has been shown.
     /// </summary>
     private void DoUploadMethod(object pProgressWatcher)
     {
@@ -175,6 +176,11 @@ public sealed class BackupMachinesForm : DorneLiaStandardForm
         catch (SqlException Ex)
         {
             DatabaseExceptionHandling.HandleSqlException(Ex);
+            pPwSQLOperations.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
+        }
+        catch (Exception Ex)
+        {
+            new MessageBoxDP(Ex.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
             pPwSQLOperations.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
         }
     }

@@ -142,6 +142,11 @@ public sealed class ManualsForm : DorneLiaStandardForm
             // still gets a result.
             progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed));
         }
+        catch (Exception ex)
+        {
+            new MessageBoxDP(ex.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
+            progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed));
+        }
     }
 
     private void ButtonDPBack_Click(object sender, EventArgs e)
