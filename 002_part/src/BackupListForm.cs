@@ -157,7 +157,8 @@ public sealed class BackupListForm : DorneLiaStandardForm
         }
         catch (Exception exception)
         {
-            new MessageBoxDP(exception.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
+            // On the window's thread it opens above the wait box and takes the clicks.
+            Invoke(new Action(() => new MessageBoxDP(exception.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog()));
             ProgressWatcher_.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
         }
     }

@@ -180,7 +180,8 @@ public sealed class BackupMachinesForm : DorneLiaStandardForm
         }
         catch (Exception Ex)
         {
-            new MessageBoxDP(Ex.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
+            // On the window's thread it opens above the wait box and takes the clicks.
+            Invoke(new Action(() => new MessageBoxDP(Ex.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog()));
             pPwSQLOperations.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
         }
     }

@@ -215,7 +215,8 @@ public sealed partial class BackupsForm : DorneLiaStandardForm
         }
         catch (Exception exception)
         {
-            new MessageBoxDP(exception.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
+            // On the window's thread it opens above the wait box and takes the clicks.
+            Invoke(new Action(() => new MessageBoxDP(exception.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog()));
             progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed));
         }
     }

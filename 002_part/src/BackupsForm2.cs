@@ -220,8 +220,9 @@ public sealed class BackupsForm2 : DorneLiaStandardForm
         catch (Exception e)
         {
             // A file error, such as a folder that can't be written, is shown and ends the wait
-            // box the same way; on this pool thread it would otherwise end the program.
-            new MessageBoxDP(e.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
+            // box the same way; on this pool thread it would otherwise end the program. On the
+            // window's thread the message opens above the wait box and takes the clicks.
+            Invoke(new Action(() => new MessageBoxDP(e.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog()));
             _ProgressWatcher.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
         }
     }

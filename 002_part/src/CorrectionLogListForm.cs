@@ -250,7 +250,8 @@ public sealed class CorrectionLogListForm : DorneLiaStandardForm
 		}
 		catch( Exception ex )
 		{
-			new MessageBoxDP( ex.Message, MessageBoxDP.MessageBoxDPButtons.OK ).ShowDialog();
+			// On the window's thread it opens above the wait box and takes the clicks.
+			Invoke( new Action( () => new MessageBoxDP( ex.Message, MessageBoxDP.MessageBoxDPButtons.OK ).ShowDialog() ) );
 
 			pw.OnOperationFinished( new ProgressbarHelper.OperationFinishedEventArgs( ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed ) );
 		}

@@ -351,7 +351,8 @@ public sealed class PlansForm : SitesStandardForm
         }
         catch (Exception ex)
         {
-            new MessageBoxDP(ex.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
+            // On the window's thread it opens above the wait box and takes the clicks.
+            Invoke(new Action(() => new MessageBoxDP(ex.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog()));
 
             progressWatcher.OnOperationFinished(new ProgressbarHelper.OperationFinishedEventArgs(ProgressbarHelper.OperationFinishedEventArgs.ResultEnum.Failed));
         }

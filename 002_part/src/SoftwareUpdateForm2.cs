@@ -63,7 +63,8 @@ public sealed class SoftwareUpdateForm2 : ExportSingleFileStandardForm
         }
         catch (Exception ParameterException)
         {
-            new MessageBoxDP(ParameterException.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog();
+            // On the window's thread it opens above the wait box and takes the clicks.
+            Invoke(new Action(() => new MessageBoxDP(ParameterException.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog()));
             Progressbar.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
         }
     }
