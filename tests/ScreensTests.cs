@@ -126,15 +126,20 @@ public class ScreensTests : IDisposable
     }
 
     /// <summary>
-    /// Presses the given button of each message box that is shown, until the timer is disposed.
+    /// Presses the given button of each message box that is shown, until the timer is disposed;
+    /// the texts of the boxes go into shown when it is given.
     /// </summary>
-    private static IDisposable AnswerMessageBoxes(string button)
+    private static IDisposable AnswerMessageBoxes(string button, List<string> shown = null)
     {
         Timer timer = new Timer { Interval = 50 };
         timer.Tick += (sender, e) =>
         {
             foreach (MessageBoxDP messageBox in Application.OpenForms.OfType<MessageBoxDP>().Where(form => form.Visible && form.DialogResult == DialogResult.None).ToArray())
             {
+                if (shown != null)
+                {
+                    shown.Add(Field<LabelDP>(messageBox, "labelMessageBoxDP").Text);
+                }
                 Press(messageBox, button);
             }
         };
@@ -152,24 +157,15 @@ public class ScreensTests : IDisposable
         string file = NewFile("file", "not a folder");
         List<string> shown = new List<string>();
         bool waitBoxStuck = false;
-        using (Timer messageBoxes = new Timer { Interval = 50 })
+        using (AnswerMessageBoxes(answer, shown))
         using (Timer limit = new Timer { Interval = 10000 })
         using (AnswerDialogs(typeof(FolderBrowserDialog), "selectedPath", file))
         {
-            messageBoxes.Tick += (sender, e) =>
-            {
-                foreach (MessageBoxDP messageBox in Application.OpenForms.OfType<MessageBoxDP>().Where(box => box.Visible && box.DialogResult == DialogResult.None).ToArray())
-                {
-                    shown.Add(Field<LabelDP>(messageBox, "labelMessageBoxDP").Text);
-                    Press(messageBox, answer);
-                }
-            };
             limit.Tick += (sender, e) =>
             {
                 waitBoxStuck = true;
                 Application.OpenForms.OfType<SQLWaitMessageBoxDP>().ToList().ForEach(wait => wait.DialogResult = DialogResult.Abort);
             };
-            messageBoxes.Start();
             limit.Start();
             Press(form, exportButton);
         }
