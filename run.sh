@@ -10,7 +10,7 @@ mkdir -p "$data/mail"
 dotnet build -nologo -v q DigPilotOffice.sln
 
 python3 stubs/SqlServer/sqlserver_standin.py --port 14330 --db "$data/cloud.sqlite" \
-    --schema 008_DatabaseOperationsDigPilotCloud/Schema > "$data/sqlserver.log" 2>&1 &
+    --schema DigPilot.DatabaseOperationsDigPilotCloud/Schema > "$data/sqlserver.log" 2>&1 &
 sqlserver=$!
 python3 stubs/SmtpSink/smtp_sink.py 2525 "$data/mail" > "$data/smtp.log" 2>&1 &
 smtp=$!
@@ -21,4 +21,4 @@ for i in $(seq 1 100); do
     sleep 0.1
 done
 
-PATH="$PWD/stubs:$PATH" MSIEXEC_LOG="$data/msiexec.log" MONO_IOMAP=all mono 002_part/bin/Debug/net48/DigPilotOffice.exe
+PATH="$PWD/stubs:$PATH" MSIEXEC_LOG="$data/msiexec.log" MONO_IOMAP=all mono DigPilotOffice/bin/Debug/net48/DigPilotOffice.exe

@@ -28,7 +28,7 @@ public sealed class CloudDatabaseFixture : IDisposable
 
         ProcessStartInfo startInfo = new ProcessStartInfo("python3",
             "\"" + Path.Combine(root, "stubs", "SqlServer", "sqlserver_standin.py") + "\" --port 0 --db \"" + Path.Combine(folder, "cloud.sqlite") +
-            "\" --schema \"" + Path.Combine(root, "008_DatabaseOperationsDigPilotCloud", "Schema") + "\"");
+            "\" --schema \"" + Path.Combine(root, "DigPilot.DatabaseOperationsDigPilotCloud", "Schema") + "\"");
         startInfo.UseShellExecute = false;
         startInfo.RedirectStandardOutput = true;
         server = Process.Start(startInfo);
