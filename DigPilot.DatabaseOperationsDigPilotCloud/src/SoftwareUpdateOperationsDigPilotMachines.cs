@@ -51,8 +51,8 @@ namespace DigPilot.DatabaseOperationsDigPilotCloud
                     string filePath = Path.Combine(exportPath, files[i].LocalPathWithFileName.TrimStart('\\', '/'));
                     Directory.CreateDirectory(Path.GetDirectoryName(filePath));
                     File.WriteAllBytes(filePath, (byte[])command.ExecuteScalar());
-                    progressWatcher.OnProgressChanged(new ProgressWathcerEventArgs(1, (i + 1) * 100 / files.Length, string.Empty,
-                        ProgressWathcerEventArgs.TypeOfSequenceEnum.Sequence));
+                    progressWatcher.OnProgressChanged(new ProgressWatcherEventArgs(1, (i + 1) * 100 / files.Length, string.Empty,
+                        ProgressWatcherEventArgs.TypeOfSequenceEnum.Sequence));
                 }
             }
         }

@@ -9,19 +9,19 @@ namespace DigPilotIOMethods.ProgressbarHelper
     /// </summary>
     public class ProgressWatcher
     {
-        public event EventHandler<ProgressWathcerEventArgs> ProgressChanged;
+        public event EventHandler<ProgressWatcherEventArgs> ProgressChanged;
 
         public event EventHandler<OperationFinishedEventArgs> OperationFinished;
 
         /// <summary>
         /// Reports how far the operation has come; does nothing when no one listens.
         /// </summary>
-        public void OnProgressChanged(ProgressWathcerEventArgs progressWathcerEventArgs)
+        public void OnProgressChanged(ProgressWatcherEventArgs progressWatcherEventArgs)
         {
-            EventHandler<ProgressWathcerEventArgs> progressChanged = ProgressChanged;
+            EventHandler<ProgressWatcherEventArgs> progressChanged = ProgressChanged;
             if (progressChanged != null)
             {
-                progressChanged(this, progressWathcerEventArgs);
+                progressChanged(this, progressWatcherEventArgs);
             }
         }
 

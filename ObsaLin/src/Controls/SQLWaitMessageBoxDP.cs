@@ -37,7 +37,7 @@ namespace ObsaLin.Controls
         /// </summary>
         private bool _isReady = true;
         private readonly System.Windows.Forms.Timer _timer;
-        private ProgressbarHelper.ProgressWathcerEventArgs _eventArgs;
+        private ProgressbarHelper.ProgressWatcherEventArgs _eventArgs;
         private readonly string[] _sequenceTextWithDescription;
         /// <summary>
         /// Counts timer-driven redraws in Time mode and is reset to zero whenever a Sequence update
@@ -62,8 +62,8 @@ namespace ObsaLin.Controls
             _numberOfSequences = numberOfSequences;
             _textFirstInDescription = textFirstInDescription;
             _eventArgs =
-                new ProgressbarHelper.ProgressWathcerEventArgs(0, 0, string.Empty,
-                    ProgressbarHelper.ProgressWathcerEventArgs.TypeOfSequenceEnum.Time);
+                new ProgressbarHelper.ProgressWatcherEventArgs(0, 0, string.Empty,
+                    ProgressbarHelper.ProgressWatcherEventArgs.TypeOfSequenceEnum.Time);
             _progressWatcher = new ProgressbarHelper.ProgressWatcher();
             BackColor = ColorDP.ZalriViaGreen;
             StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
@@ -129,7 +129,7 @@ namespace ObsaLin.Controls
             _progressWatcher.ProgressChanged += OnProgressChanged;
         }
 
-        private void OnProgressChanged(object sender, ProgressbarHelper.ProgressWathcerEventArgs progressChangedEventArgs)
+        private void OnProgressChanged(object sender, ProgressbarHelper.ProgressWatcherEventArgs progressChangedEventArgs)
         {
             _eventArgs = progressChangedEventArgs;
             // Invoke blocks the reporting thread until the redraw has finished on the UI thread.
@@ -146,7 +146,7 @@ namespace ObsaLin.Controls
                 _isReady = false;
                 switch (_eventArgs.TypeOfSequence)
                 {
-                    case ProgressbarHelper.ProgressWathcerEventArgs.TypeOfSequenceEnum.Time:
+                    case ProgressbarHelper.ProgressWatcherEventArgs.TypeOfSequenceEnum.Time:
                         // In Time mode, each draw increments the counter and keeps the one-second
                         // timer running, so the display refreshes even without new progress
                         // events.
@@ -154,7 +154,7 @@ namespace ObsaLin.Controls
                         _timer.Enabled = true;
                         
                         break;
-                    case ProgressbarHelper.ProgressWathcerEventArgs.TypeOfSequenceEnum.Sequence:
+                    case ProgressbarHelper.ProgressWatcherEventArgs.TypeOfSequenceEnum.Sequence:
                         _countWithOut = 0;
                         _timer.Enabled = false;
                         break;

@@ -12,7 +12,7 @@ namespace ObsaLin.DrawingMethods
         /// Draws the counter at the top right, the description at the top left, and below them
         /// either a filled bar with the percentage (Sequence) or the percentage alone (Time).
         /// </summary>
-        public static void DrawProgress(System.Drawing.Graphics g, ProgressbarHelper.ProgressWathcerEventArgs e,
+        public static void DrawProgress(System.Drawing.Graphics g, ProgressbarHelper.ProgressWatcherEventArgs e,
             System.Drawing.Rectangle rectangleToDrawIn, int numberOfSequences, string describingTextFirst,int numberOfWithout)
         {
             Font font = FontsDP.ProgressWindowFont;
@@ -31,7 +31,7 @@ namespace ObsaLin.DrawingMethods
             int width = LocationAndSizeMethods.AdjustToScreenSize(50);
                var yoffset = LocationAndSizeMethods.AdjustToScreenSize(70);
 
-            if (e.TypeOfSequence == ProgressbarHelper.ProgressWathcerEventArgs.TypeOfSequenceEnum.Sequence)
+            if (e.TypeOfSequence == ProgressbarHelper.ProgressWatcherEventArgs.TypeOfSequenceEnum.Sequence)
             {
                 using (Pen pen = new Pen(ColorDP.ZalriViaWhite))
                 {

@@ -6,7 +6,7 @@ namespace DigPilotIOMethods.ProgressbarHelper
     /// One progress report: which step of the operation runs, how far that step is in percent
     /// and a text to show with it.
     /// </summary>
-    public class ProgressWathcerEventArgs : EventArgs
+    public class ProgressWatcherEventArgs : EventArgs
     {
         /// <summary>
         /// Sequence: the operation runs through counted steps and the percentage is drawn as a
@@ -19,7 +19,7 @@ namespace DigPilotIOMethods.ProgressbarHelper
             Time
         }
 
-        public ProgressWathcerEventArgs(int currentSequence, int percentageDoneCurrentSequence, string textToAdd,
+        public ProgressWatcherEventArgs(int currentSequence, int percentageDoneCurrentSequence, string textToAdd,
             TypeOfSequenceEnum typeOfSequence)
         {
             CurrentSequence = currentSequence;
