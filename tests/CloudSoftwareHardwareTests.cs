@@ -79,7 +79,7 @@ public class CloudSoftwareHardwareTests
         Assert.False(SoftwareUpdateOperationsDigPilotOffice.IsThereANewerVersion(new Version(3, 11)));
         UpdateMethods.DeleteUpdateFolder();
         SoftwareUpdateOperationsDigPilotOffice.DownloadMSIUpdater(new ProgressWatcher());
-        Assert.True(UpdateMethods.IsMSIINUpdateFolder());
+        Assert.True(UpdateMethods.IsMSIInUpdateFolder());
         Assert.Equal(msi, File.ReadAllBytes(Path.Combine(UpdateMethods.UpdateFolder, Constants.NameOfMSIFile)));
         UpdateMethods.DeleteUpdateFolder();
     }

@@ -42,7 +42,7 @@ namespace DigPilotIOMethods
             }
         }
 
-        public static bool IsMSIINUpdateFolder()
+        public static bool IsMSIInUpdateFolder()
         {
             return File.Exists(MSIFile);
         }

@@ -240,7 +240,7 @@ public sealed class MainForm : DorneLiaStandardForm
                         waitMessageBox.ShowDialog();
                         // Success is judged by an MSI file being present in the update folder, not
                         // by the worker's result, so a failed download shows the failure message.
-                        if (UpdateMethods.IsMSIINUpdateFolder())
+                        if (UpdateMethods.IsMSIInUpdateFolder())
                             {
                             // The update time is stored in UTC before the installer starts. The
                             // form then closes.
