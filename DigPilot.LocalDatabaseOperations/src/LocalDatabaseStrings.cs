@@ -164,7 +164,7 @@ namespace DigPilot.LocalDatabaseOperations
         /// <summary>
         /// Parameter of a stored location or file name.
         /// </summary>
-        public const string EasternOperationsField = "@Path";
+        public const string PathParameter = "@Path";
 
         /// <summary>
         /// Parameter of a culture name.

@@ -231,7 +231,7 @@ namespace DigPilot.LocalDatabaseOperations
                 {
                     command.Connection = sqlConn;
                     command.CommandType = CommandType.Text;
-                    command.Parameters.Add(LocalDatabaseStrings.EasternOperationsField, SqlDbType.NVarChar).Value = string.Empty;
+                    command.Parameters.Add(LocalDatabaseStrings.PathParameter, SqlDbType.NVarChar).Value = string.Empty;
                     command.ExecuteNonQuery();
                 }
 
@@ -461,7 +461,7 @@ namespace DigPilot.LocalDatabaseOperations
             {
                 using (SqlCeCommand command = new SqlCeCommand(LocalDatabaseStrings.cmdText_UpdateSoftwareUpdatePath))
                 {
-                    command.Parameters.Add(LocalDatabaseStrings.EasternOperationsField, SqlDbType.NVarChar).Value = Path.GetFileName(filePath);
+                    command.Parameters.Add(LocalDatabaseStrings.PathParameter, SqlDbType.NVarChar).Value = Path.GetFileName(filePath);
                     command.Connection = conn;
                     command.CommandType = CommandType.Text;
                     conn.Open();
