@@ -34,7 +34,7 @@ namespace DigPilot.LocalDatabaseOperations
         /// <summary>
         /// End of the connection string used to create the database; the caller closes the empty password with a quote.
         /// </summary>
-        public const string ConnectionStringIfNotExitEnding = "Persist Security Info=False;Password=\"";
+        public const string ConnectionStringIfNotExistEnding = "Persist Security Info=False;Password=\"";
 
         /// <summary>
         /// Start of the query that returns a row if the table named after it exists.

@@ -167,7 +167,7 @@ namespace DigPilot.LocalDatabaseOperations
             StringBuilder sb = new StringBuilder(LocalDatabaseStrings.ConnectionStringIfNotExistBeginning);
             sb.Append(LocalDatabaseStrings.DigPilotProgramSettingsPath);
             sb.Append(LocalDatabaseStrings.DataSourceEnding);
-            sb.Append(LocalDatabaseStrings.ConnectionStringIfNotExitEnding);
+            sb.Append(LocalDatabaseStrings.ConnectionStringIfNotExistEnding);
             sb.Append('"');
 
             string connString = sb.ToString();
