@@ -24,7 +24,7 @@ namespace DigPilot.LocalDatabaseOperations
             {
                 //Create the database manually if it does not exist.
                 CreateIfNot();
-                CreateUserAccountSetupDatabaseVersionTable();
+                CreateUserTablesAndDefaultValues();
             } //End if the database does not exist.
 
             CheckTablesExistAndCreateIfNot();   //If the Database did not exist, then this function will end up adding the needed tables. If it was there, then it will check to see if the tables are there and add them if not.
@@ -193,7 +193,7 @@ namespace DigPilot.LocalDatabaseOperations
         /// <summary>
         /// This private function is used to create the tables and their default values after the database has been created.
         /// </summary>
-        private static void CreateUserAccountSetupDatabaseVersionTable()
+        private static void CreateUserTablesAndDefaultValues()
         {
             CreateTable();
             CreateStorageLocationTable();
