@@ -195,7 +195,7 @@ namespace DigPilot.LocalDatabaseOperations
         /// </summary>
         private static void CreateUserTablesAndDefaultValues()
         {
-            CreateTable();
+            CreateUserProgramSettingsTable();
             CreateStorageLocationTable();
             CreateDefaultValues();
         }
@@ -242,7 +242,7 @@ namespace DigPilot.LocalDatabaseOperations
         /// <summary>
         /// This private function creates the user program settings table in the database.
         /// </summary>
-        private static void CreateTable()
+        private static void CreateUserProgramSettingsTable()
         {
             SqlCeConnection sqlConn = new SqlCeConnection(LocalDatabaseStrings.ConnectionStringDigPilotProgramSettings);
 
