@@ -37,7 +37,7 @@ public class CloudUsersCompaniesTests
         user.Password = "Secret1";
         user.FirstName = "First";
         user.FamilyName = "Family";
-        user.EMailAdress = user.Username + "@example.com";
+        user.EMailAddress = user.Username + "@example.com";
         user.CompanyID = companyID;
         user.UserType = UserType.User;
         user.AccessRightsInOwnCompany = rights;
@@ -122,7 +122,7 @@ public class CloudUsersCompaniesTests
         {
             Assert.Equal(new[] { user.ID }, CompanyOperations.GetAllUsersInCompany(company.ID, true, connection).Select(u => u.ID));
         }
-        Assert.Equal(new[] { user.EMailAdress }, UserOperations.GetEmailAddressesForCompany(company.ID));
+        Assert.Equal(new[] { user.EMailAddress }, UserOperations.GetEmailAddressesForCompany(company.ID));
         CompanyClass[] companies = new[] { company };
         CompanyOperations.GetCompanyStats(ref companies);
         Assert.Equal(1, companies[0].CompanyStats.NumberOfUsers);

@@ -242,7 +242,7 @@ public sealed partial class LicenseEditForm : DorneLiaStandardForm
         // The notice goes to the user who made the change. The body names the new owner company
         // and the unique identifier.
         this.mailMessage = new System.Net.Mail.MailMessage("system@company.example",
-            this.UserClass.EMailAdress);
+            this.UserClass.EMailAddress);
         this.mailMessage.Body = string.Format(this.UserClass.Username + " du har ændret licensen til firmaet: " +
             companies[this.ownerComboBox.SelectedIndex].Name + " med DigPilotID: " + this.computer.Uniqueidentifier);
 

@@ -71,7 +71,7 @@ public sealed class NewMessageForm : SendMessageForm
         // message is built.
         long Log4Net__MessageID = FeaturesOperations.InsertFeatures(Log4Net__FeaturesClass, _addedFilesList, UserClass.ID);
 
-        _mailMessage = new MailMessage("support@vendor.example", UserClass.EMailAdress);
+        _mailMessage = new MailMessage("support@vendor.example", UserClass.EMailAddress);
         _mailMessage.Body = string.Format(WordsDP.FeatureInsertedYouWillBeNotified, Log4Net__MessageID.ToString());
         _mailMessage.ReplyTo = new System.Net.Mail.MailAddress("requests@vendor.example");
         _mailMessage.Subject = string.Format(WordsDP.FeatureRequestAdded, Log4Net__MessageID.ToString());

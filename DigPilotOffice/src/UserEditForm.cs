@@ -144,7 +144,7 @@ public sealed partial class UserEditForm : DorneLiaStandardForm
         _addressLineOneTxt.Text = _userClassToChange.AddressLineOne;
         _addressLineTwoTxt.Text = _userClassToChange.AddressLineTwo;
         _addressLineThreeTxt.Text = _userClassToChange.AddressLineThree;
-        _eMailAdressTxt.Text = _userClassToChange.EMailAdress;
+        _eMailAdressTxt.Text = _userClassToChange.EMailAddress;
         _familyNameTxt.Text = _userClassToChange.FamilyName;
         _firstNameTxt.Text = _userClassToChange.FirstName;
         _passwordTxt.Text = _userClassToChange.Password;
@@ -466,7 +466,7 @@ public sealed partial class UserEditForm : DorneLiaStandardForm
             newUser.AddressLineTwo = _addressLineTwoTxt.Text;
             newUser.AddressLineThree = _addressLineThreeTxt.Text;
             newUser.Country = _countryInformationArray[_countryCmb.SelectedIndex].TwoLetterISORegionName;
-            newUser.EMailAdress = _eMailAdressTxt.Text;
+            newUser.EMailAddress = _eMailAdressTxt.Text;
             newUser.CellPhoneNumber = _mobileTelephoneNumberTxt.Text;
             newUser.OfficePhoneNumber = _officePhoneNumberTxt.Text;
             newUser.CompanyID = _companyClassesArray[_activeCompanyCmb.SelectedIndex].ID;

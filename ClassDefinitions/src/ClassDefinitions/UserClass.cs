@@ -46,7 +46,7 @@ namespace ClassDefinitions
 
         public string Country { get; set; }
 
-        public string EMailAdress { get; set; }
+        public string EMailAddress { get; set; }
 
         public string CellPhoneNumber { get; set; }
 
