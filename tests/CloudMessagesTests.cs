@@ -42,7 +42,7 @@ public class CloudMessagesTests
     {
         MessageClass message = new MessageClass();
         message.MessageType = TypeOfMessage.Grade;
-        message.UserIDUploadeder = 1;
+        message.UserIDUploader = 1;
         message.Subject = subject;
         message.Body = "Body of " + subject;
         return message;

@@ -96,7 +96,7 @@ public class CloudUsersCompaniesTests
     {
         UserClass admin = UserOperations.GetUserFromUsernameAndPassword("admin", "admin");
         UserClass user = NewUser(admin.CompanyID, new AccessRightsClass());
-        MessageOperations.StoreNewMessageToUsers(new MessageClass { MessageType = TypeOfMessage.Grade, Subject = "Hello", Body = "Welcome", UserIDUploadeder = admin.ID }, new[] { user });
+        MessageOperations.StoreNewMessageToUsers(new MessageClass { MessageType = TypeOfMessage.Grade, Subject = "Hello", Body = "Welcome", UserIDUploader = admin.ID }, new[] { user });
 
         UserOperations.DeleteUser(user.ID);
 

@@ -477,7 +477,7 @@ public class ScreensTests : IDisposable
     public void J15_DetailsOfTheMessagesListShowTheBodyOfTheMessage()
     {
         string subject = "Hello " + Guid.NewGuid().ToString("N");
-        MessageOperations.StoreNewMessageToUsers(new MessageClass { MessageType = TypeOfMessage.Grade, Subject = subject, Body = "See the new plan.", UserIDUploadeder = admin.ID }, new[] { admin });
+        MessageOperations.StoreNewMessageToUsers(new MessageClass { MessageType = TypeOfMessage.Grade, Subject = subject, Body = "See the new plan.", UserIDUploader = admin.ID }, new[] { admin });
         MessagesForm messagesForm = new MessagesForm(admin, null, position);
         messagesForm.Visible = true;
 

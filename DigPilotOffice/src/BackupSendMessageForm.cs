@@ -101,7 +101,7 @@ public sealed class BackupSendMessageForm : SendMessageForm
         // A fresh message is built. Subject and body come only from the text boxes, not from
         // MyMessage.
         msg.MessageType = TypeOfMessage.Grade;
-        msg.UserIDUploadeder = this.UserClass.ID;
+        msg.UserIDUploader = this.UserClass.ID;
         msg.Subject = this.textBoxDPSubject.Text;
         msg.Body = this.textBoxDPBody.Text;
         DigPilot.DatabaseOperationsDigPilotCloud.MessageOperations.StoreNewMessageToUsers(msg, this.Users);

@@ -81,7 +81,7 @@ public sealed class MessageComposeForm : ObsaLin.Controls.Forms.SendMessageForm
         // Looks up the type by position in the items, relying on the combo box holding the values
         // in the order they were added.
         MessageClass.MessageType = ((TypeOfMessage)((object[])comboBoxDPType.ObjectArrayOfItems)[comboBoxDPType.SelectedIndex]);
-        MessageClass.UserIDUploadeder = UserClass.ID;
+        MessageClass.UserIDUploader = UserClass.ID;
         MessageClass.Subject = textBoxDPSubject.Text;
         MessageClass.Body = textBoxDPBody.Text;
 

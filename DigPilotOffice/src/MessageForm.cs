@@ -62,7 +62,7 @@ public sealed class MessageForm : SendMessageForm
     {
         MessageClass msg = new MessageClass();
         msg.MessageType = TypeOfMessage.ToSite;
-        msg.UserIDUploadeder = this.UserClass.ID;
+        msg.UserIDUploader = this.UserClass.ID;
         msg.Subject = this.textBoxDPSubject.Text;
         msg.Body = this.textBoxDPBody.Text;
         MessageOperations.StoreNewMessageToMachineUnits(msg, this.unitIds);

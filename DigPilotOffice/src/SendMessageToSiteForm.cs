@@ -48,7 +48,7 @@ public sealed class SendMessageToSiteForm : SendMessageForm
     {
         MessageClass message = new MessageClass();
         message.MessageType = TypeOfMessage.ToSite;
-        message.UserIDUploadeder = UserClass.ID;
+        message.UserIDUploader = UserClass.ID;
         message.Subject = textBoxDPSubject.Text;
         message.Body = textBoxDPBody.Text;
         // The site is taken from ObjectArrayOfItems at SelectedIndex, so that array must stay in

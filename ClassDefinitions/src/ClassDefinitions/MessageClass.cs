@@ -15,7 +15,7 @@ namespace ClassDefinitions
 
         public string Body { get; set; }
 
-        public long UserIDUploadeder { get; set; }
+        public long UserIDUploader { get; set; }
 
         public string UserNameOfSender { get; set; }
 
