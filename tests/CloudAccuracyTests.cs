@@ -119,7 +119,7 @@ public class CloudAccuracyTests
         BenchmarkAccuracyClass accuracy = NewAccuracy();
         accuracy.ApprovedHorisontal = 0.01;
         DocumentationOperations.UpdateBenchMarkAccuracy(accuracy);
-        Assert.Equal(0.01, DocumentationOperations.GetBenchmarkAccuracys(DealerCompanyID).Single(a => a.ID == accuracy.ID).ApprovedHorisontal);
+        Assert.Equal(0.01, DocumentationOperations.GetBenchmarkAccuracies(DealerCompanyID).Single(a => a.ID == accuracy.ID).ApprovedHorisontal);
 
         long positionSystemID = Insert("INSERT INTO PositionSystems (SiteID, CurrentDeviceOnUnitName, TypeOfPositionSystem, LastUnitID, LastUserID) OUTPUT INSERTED.ID VALUES (@p0, N'Rover', 0, 4711, 1)", site.ID);
         using (SqlConnection connection = new SqlConnection(fixture.ConnectionString))

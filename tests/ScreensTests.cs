@@ -832,7 +832,7 @@ public class ScreensTests : IDisposable
             Press(accuracyForm, "buttonDPSave");
         }
 
-        Assert.Equal(new[] { name, name + " 2" }, DocumentationOperations.GetBenchmarkAccuracys(admin.CompanyID).Select(a => a.Name).Where(n => n.StartsWith(name)).OrderBy(n => n));
+        Assert.Equal(new[] { name, name + " 2" }, DocumentationOperations.GetBenchmarkAccuracies(admin.CompanyID).Select(a => a.Name).Where(n => n.StartsWith(name)).OrderBy(n => n));
     }
 
     [Fact]

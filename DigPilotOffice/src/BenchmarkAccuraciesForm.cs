@@ -131,7 +131,7 @@ public sealed partial class BenchmarkAccuraciesForm : DorneLiaStandardForm
         try
         {
             // On a SqlException the shared handler deals with it and the list stays empty.
-            benchMarkAccuracyClassArray = DigPilot.DatabaseOperationsDigPilotCloud.DocumentationOperations.GetBenchmarkAccuracys(UserClass.CompanyID);
+            benchMarkAccuracyClassArray = DigPilot.DatabaseOperationsDigPilotCloud.DocumentationOperations.GetBenchmarkAccuracies(UserClass.CompanyID);
             listViewDPBenchMarkAccuracies.AddItems(benchMarkAccuracyClassArray);
             CheckIfToGreyOutEdit();
         }

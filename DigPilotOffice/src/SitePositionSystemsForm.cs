@@ -43,7 +43,7 @@ public sealed class SitePositionSystemsForm : SitesStandardForm
 
         // This is loaded once per form instance from the site's company, so the menu shows this
         // snapshot until the form is reopened.
-        BenchmarkAccuracysToDisplay = DocumentationOperations.GetBenchmarkAccuracys(SiteClass.CompanyID);
+        BenchmarkAccuracysToDisplay = DocumentationOperations.GetBenchmarkAccuracies(SiteClass.CompanyID);
 
         Fill();
         EditButton.Enabled = false;
