@@ -124,7 +124,7 @@ public sealed class BackupListForm : DorneLiaStandardForm
             backupStruct = (BackupStruct)_listViewDP.Items[_listViewDP.SelectedIndices[0]].Tag;
             // The target is the chosen folder plus the backup prefix and the coordinator serial
             // number of the selected backup.
-            _PathToExportTo = _folderBrowserDialog.SelectedPath + ConstantStrings.Backslash + ConstantStrings.DigPilot_Backup_ + backupStruct.CoordinatorSerialNumber.ToString();
+            _PathToExportTo = _folderBrowserDialog.SelectedPath + ConstantStrings.DirectorySeparator + ConstantStrings.DigPilot_Backup_ + backupStruct.CoordinatorSerialNumber.ToString();
 
             // The wait box is modal, so its ProgressWatcher is handed to the worker before
             // ShowDialog blocks.

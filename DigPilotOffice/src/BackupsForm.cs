@@ -157,7 +157,7 @@ public sealed partial class BackupsForm : DorneLiaStandardForm
                 // The target is SelectedPath, a backslash, the DigPilot_Backup_ prefix and the
                 // serial number. Both fields are set here, before queuing, because the worker
                 // reads them on a pool thread.
-                directoryToExportTo = folderBrowserDialog.SelectedPath + ConstantStrings.Backslash + ConstantStrings.DigPilot_Backup_ + selectedBackup.CoordinatorSerialNumber;
+                directoryToExportTo = folderBrowserDialog.SelectedPath + ConstantStrings.DirectorySeparator + ConstantStrings.DigPilot_Backup_ + selectedBackup.CoordinatorSerialNumber;
                 SQLWaitMessageBoxDP waitMessageBox = new SQLWaitMessageBoxDP(WordsDP.Downloading, 1);
                 // The export is queued before ShowDialog, so the modal wait box blocks this form
                 // while the worker reports through its ProgressWatcher.
@@ -336,7 +336,7 @@ public sealed partial class BackupsForm : DorneLiaStandardForm
                                 fullPathFileList.AddRange(Directory.GetFiles(folderBrowserForBackup.SelectedPath));
                                 for (int i = indexToStart; i < fullPathFileList.Count; i++)
                                 {
-                                    relativePathFileList.Add(fullPathFileList[i].Replace(folderBrowserForBackup.SelectedPath + ConstantStrings.Backslash, string.Empty));
+                                    relativePathFileList.Add(fullPathFileList[i].Replace(folderBrowserForBackup.SelectedPath + ConstantStrings.DirectorySeparator, string.Empty));
                                 }
                                 using (SqlConnection DatabaseConnection = new SqlConnection(RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
                                 {

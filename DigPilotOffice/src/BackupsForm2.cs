@@ -161,7 +161,7 @@ public sealed class BackupsForm2 : DorneLiaStandardForm
                             // AddButton_Click parses on import. For example, serial 1234567 gives
                             // the chosen folder, then a separator, the DigPilot_Backup_ prefix and
                             // 1234567.
-                            this.exportbackupat = ExportFolder.SelectedPath + ConstantStrings.Backslash  + ConstantStrings.DigPilot_Backup_ + this.RequestedBackup.CoordinatorSerialNumber.ToString();
+                            this.exportbackupat = ExportFolder.SelectedPath + ConstantStrings.DirectorySeparator  + ConstantStrings.DigPilot_Backup_ + this.RequestedBackup.CoordinatorSerialNumber.ToString();
                             SQLWaitMessageBoxDP _Form = new SQLWaitMessageBoxDP(WordsDP.Downloading, 1, new string[] { });
                             // The export runs on a pool thread while the modal wait box blocks
                             // this form. The worker reports through the progress watcher.
@@ -315,7 +315,7 @@ public sealed class BackupsForm2 : DorneLiaStandardForm
                                 // index-aligned with AbsolutePaths.
                                 for (int i = NumberOfDBFile; i < AbsolutePaths.Count; i++)
                                 {
-                                    RelativePaths.Add(AbsolutePaths[i].Replace(this.addbackup.SelectedPath + ConstantStrings.Backslash, string.Empty));
+                                    RelativePaths.Add(AbsolutePaths[i].Replace(this.addbackup.SelectedPath + ConstantStrings.DirectorySeparator, string.Empty));
                                 }
 
                                 // The connection is opened here and disposed after TakeBackup,

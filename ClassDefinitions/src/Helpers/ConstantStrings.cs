@@ -11,7 +11,7 @@ namespace DigPilotStringMethods
         /// <summary>
         /// The separator between folders in a path: a backslash on Windows, a slash on Unix.
         /// </summary>
-        public static readonly string Backslash = Path.DirectorySeparatorChar.ToString();
+        public static readonly string DirectorySeparator = Path.DirectorySeparatorChar.ToString();
 
         public const string SpacedColon = ": ";
 
