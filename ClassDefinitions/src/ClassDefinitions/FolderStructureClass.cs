@@ -93,12 +93,12 @@ namespace ClassDefinitions
             return folder == null ? string.Empty : folder.Name;
         }
 
-        public void SetName(long currentFolderId, string nameTextBox)
+        public void SetName(long currentFolderId, string name)
         {
             FolderStructure folder = Find(currentFolderId);
             if (folder != null)
             {
-                folder.Name = nameTextBox;
+                folder.Name = name;
             }
         }
 
@@ -135,11 +135,11 @@ namespace ClassDefinitions
         /// <summary>
         /// The plans that lie in the given folder or in any folder below it.
         /// </summary>
-        public PlanClass[] GetAllPlansInFolderAndSubFolder(FolderStructure folders, PlanClass[] plans)
+        public PlanClass[] GetAllPlansInFolderAndSubFolder(FolderStructure folder, PlanClass[] plans)
         {
             List<long> folderIds = new List<long>();
-            folderIds.Add(folders.ID);
-            GetIdsOfSubFolders(folders.ID, ref folderIds);
+            folderIds.Add(folder.ID);
+            GetIdsOfSubFolders(folder.ID, ref folderIds);
             List<PlanClass> plansInFolders = new List<PlanClass>();
             foreach (PlanClass plan in plans)
             {

@@ -58,10 +58,10 @@ namespace ClassDefinitions
         /// <summary>
         /// The name in the given culture, or an empty string when none is set.
         /// </summary>
-        public string GetNameCulture(string swedishEnglishGermanNorwegianName)
+        public string GetNameCulture(string cultureName)
         {
             string name;
-            if (NameCulture.TryGetValue(swedishEnglishGermanNorwegianName, out name))
+            if (NameCulture.TryGetValue(cultureName, out name))
             {
                 return name;
             }
@@ -71,10 +71,10 @@ namespace ClassDefinitions
         /// <summary>
         /// The part number the given dealer company uses, or an empty string when none is set.
         /// </summary>
-        public string GetPartNumber(CompanyClass dealerCompanies)
+        public string GetPartNumber(CompanyClass dealerCompany)
         {
             string partNumber;
-            if (PartNumbers.TryGetValue(dealerCompanies.ID, out partNumber))
+            if (PartNumbers.TryGetValue(dealerCompany.ID, out partNumber))
             {
                 return partNumber;
             }
