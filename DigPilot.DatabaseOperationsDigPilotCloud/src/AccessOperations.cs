@@ -15,30 +15,30 @@ namespace DigPilot.DatabaseOperationsDigPilotCloud
             "ReadFiles, UpLoadDocumentation, UpLoadPlanFiles, SiteAdministration, UserAdministration, CompanyAdministration";
 
         /// <summary>
-        /// The company userAccessPointName grants the rights to the user, in place of any rights it
+        /// The company grantingCompanyID grants the rights to the user, in place of any rights it
         /// granted the user before.
         /// </summary>
-        public static void CreateNewAccessRightsUser(long userAccessPointName, long user, AccessRightsClass accessRights)
+        public static void CreateNewAccessRightsUser(long grantingCompanyID, long userID, AccessRightsClass accessRights)
         {
             using (SqlConnection connection = new SqlConnection(RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
             {
                 connection.Open();
-                GrantAccessRights(connection, userAccessPointName, "UserID", user, accessRights);
+                GrantAccessRights(connection, grantingCompanyID, "UserID", userID, accessRights);
             }
         }
 
         /// <summary>
-        /// The company userAccessPointName grants the rights to each of the companies, in place of
+        /// The company grantingCompanyID grants the rights to each of the companies, in place of
         /// any rights it granted them before.
         /// </summary>
-        public static void CreateNewAccessRightsCompany(long userAccessPointName, CompanyClass[] companies, AccessRightsClass accessRights)
+        public static void CreateNewAccessRightsCompany(long grantingCompanyID, CompanyClass[] companies, AccessRightsClass accessRights)
         {
             using (SqlConnection connection = new SqlConnection(RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
             {
                 connection.Open();
                 foreach (CompanyClass company in companies)
                 {
-                    GrantAccessRights(connection, userAccessPointName, "GrantedCompanyID", company.ID, accessRights);
+                    GrantAccessRights(connection, grantingCompanyID, "GrantedCompanyID", company.ID, accessRights);
                 }
             }
         }
@@ -79,11 +79,11 @@ namespace DigPilot.DatabaseOperationsDigPilotCloud
         /// The users and the companies to which the company granted rights, each with those rights
         /// at the same index.
         /// </summary>
-        public static void GetUsersAndCompaniesThatHaveAccessToCompany(long companyID, ref UserClass[] userArray, ref AccessRightsClass[] accesRightsUsersArray, ref CompanyClass[] companyArray, ref AccessRightsClass[] accesRightsCompaniesArray)
+        public static void GetUsersAndCompaniesThatHaveAccessToCompany(long companyID, ref UserClass[] userArray, ref AccessRightsClass[] accessRightsUsersArray, ref CompanyClass[] companyArray, ref AccessRightsClass[] accessRightsCompaniesArray)
         {
             CompanyClass[] grantingCompaniesUsers = null;
             CompanyClass[] grantingCompaniesCompanies = null;
-            GetGrants(companyID, false, ref userArray, ref accesRightsUsersArray, ref companyArray, ref accesRightsCompaniesArray,
+            GetGrants(companyID, false, ref userArray, ref accessRightsUsersArray, ref companyArray, ref accessRightsCompaniesArray,
                 ref grantingCompaniesUsers, ref grantingCompaniesCompanies);
         }
 
@@ -92,9 +92,9 @@ namespace DigPilot.DatabaseOperationsDigPilotCloud
         /// created; subCompanyArray and companiesAddArray hold, at the same index, the company that
         /// granted the rights of each user and of each company.
         /// </summary>
-        public static void GetUsersAndCompaniesThatHaveAccessToCompanyAndSubCompanies(long companyID, ref UserClass[] userArray, ref AccessRightsClass[] accesRightsUsersArray, ref CompanyClass[] companyArray, ref AccessRightsClass[] accesRightsCompaniesArray, ref CompanyClass[] subCompanyArray, ref CompanyClass[] companiesAddArray)
+        public static void GetUsersAndCompaniesThatHaveAccessToCompanyAndSubCompanies(long companyID, ref UserClass[] userArray, ref AccessRightsClass[] accessRightsUsersArray, ref CompanyClass[] companyArray, ref AccessRightsClass[] accessRightsCompaniesArray, ref CompanyClass[] subCompanyArray, ref CompanyClass[] companiesAddArray)
         {
-            GetGrants(companyID, true, ref userArray, ref accesRightsUsersArray, ref companyArray, ref accesRightsCompaniesArray,
+            GetGrants(companyID, true, ref userArray, ref accessRightsUsersArray, ref companyArray, ref accessRightsCompaniesArray,
                 ref subCompanyArray, ref companiesAddArray);
         }
 
@@ -113,7 +113,7 @@ namespace DigPilot.DatabaseOperationsDigPilotCloud
             }
         }
 
-        private static void GetGrants(long companyID, bool withSubCompanies, ref UserClass[] userArray, ref AccessRightsClass[] accesRightsUsersArray, ref CompanyClass[] companyArray, ref AccessRightsClass[] accesRightsCompaniesArray, ref CompanyClass[] grantingCompaniesUsers, ref CompanyClass[] grantingCompaniesCompanies)
+        private static void GetGrants(long companyID, bool withSubCompanies, ref UserClass[] userArray, ref AccessRightsClass[] accessRightsUsersArray, ref CompanyClass[] companyArray, ref AccessRightsClass[] accessRightsCompaniesArray, ref CompanyClass[] grantingCompaniesUsers, ref CompanyClass[] grantingCompaniesCompanies)
         {
             string grantingCompanies = withSubCompanies
                 ? "(SELECT ID FROM Companies WHERE ID = @CompanyID OR CreatedByCompanyID = @CompanyID)"
@@ -161,9 +161,9 @@ namespace DigPilot.DatabaseOperationsDigPilotCloud
                 }
             }
             userArray = users.ToArray();
-            accesRightsUsersArray = usersRights.ToArray();
+            accessRightsUsersArray = usersRights.ToArray();
             companyArray = companies.ToArray();
-            accesRightsCompaniesArray = companiesRights.ToArray();
+            accessRightsCompaniesArray = companiesRights.ToArray();
             grantingCompaniesUsers = usersGrantors.ToArray();
             grantingCompaniesCompanies = companiesGrantors.ToArray();
         }

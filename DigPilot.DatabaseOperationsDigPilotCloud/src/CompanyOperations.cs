@@ -92,9 +92,9 @@ namespace DigPilot.DatabaseOperationsDigPilotCloud
         /// <summary>
         /// The companies with the given name, in every country.
         /// </summary>
-        public static CompanyClass[] GetCompaniesFromName(string userName)
+        public static CompanyClass[] GetCompaniesFromName(string companyName)
         {
-            return GetCompanies("WHERE Name = @Value ORDER BY Country", userName);
+            return GetCompanies("WHERE Name = @Value ORDER BY Country", companyName);
         }
 
         public static bool IsCompanyNamePresentInCountry(string companyName, string twoLetterISORegionName)
@@ -114,9 +114,9 @@ namespace DigPilot.DatabaseOperationsDigPilotCloud
         /// The companies that the company may see (CompanyVisibleCompanies): the own company first,
         /// then the others by name.
         /// </summary>
-        public static CompanyClass[] GetAllCompaniesWhereCompanyHaveAccessrights(long companyID, SqlConnection con1)
+        public static CompanyClass[] GetAllCompaniesWhereCompanyHaveAccessrights(long companyID, SqlConnection connection)
         {
-            return GetVisibleCompanies(companyID, string.Empty, con1);
+            return GetVisibleCompanies(companyID, string.Empty, connection);
         }
 
         /// <summary>

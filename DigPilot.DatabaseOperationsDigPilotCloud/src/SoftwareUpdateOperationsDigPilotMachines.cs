@@ -73,19 +73,19 @@ namespace DigPilot.DatabaseOperationsDigPilotCloud
             SoftwareUpdateOperationsDigPilotOffice.DoesFilesExist(MachineControlFilesTable, files, doesFilesExist);
         }
 
-        public static void InsertSoftwareUpdateMachineControlFiles(FileStruct files)
+        public static void InsertSoftwareUpdateMachineControlFiles(FileStruct file)
         {
-            SoftwareUpdateOperationsDigPilotOffice.InsertFile(MachineControlFilesTable, files);
+            SoftwareUpdateOperationsDigPilotOffice.InsertFile(MachineControlFilesTable, file);
         }
 
         /// <summary>
-        /// Replaces the stored file at the file's path with the file when doesExist is set (the
+        /// Replaces the stored file at the file's path with the file when overwrite is set (the
         /// user chose to overwrite); otherwise the stored file is only given the version of the new
         /// main file.
         /// </summary>
-        public static void UpdateSoftwareUpdateZalriViaMachineControlFiles(FileStruct files, bool doesExist)
+        public static void UpdateSoftwareUpdateZalriViaMachineControlFiles(FileStruct file, bool overwrite)
         {
-            SoftwareUpdateOperationsDigPilotOffice.UpdateFile(MachineControlFilesTable, files, doesExist);
+            SoftwareUpdateOperationsDigPilotOffice.UpdateFile(MachineControlFilesTable, file, overwrite);
         }
 
         public static void DeleteFileFromSoftwareUpdateMachineControl(FileStruct selectedFileStruct)
