@@ -37,7 +37,7 @@ public class CloudUsersCompaniesTests
         user.Password = "Secret1";
         user.FirstName = "First";
         user.FamilyName = "Family";
-        user.EMailAdress = user.Username + "@example.com";
+        user.EMailAddress = user.Username + "@example.com";
         user.CompanyID = companyID;
         user.UserType = UserType.User;
         user.AccessRightsInOwnCompany = rights;
@@ -96,7 +96,7 @@ public class CloudUsersCompaniesTests
     {
         UserClass admin = UserOperations.GetUserFromUsernameAndPassword("admin", "admin");
         UserClass user = NewUser(admin.CompanyID, new AccessRightsClass());
-        MessageOperations.StoreNewMessageToUsers(new MessageClass { MessageType = TypeOfMessage.Grade, Subject = "Hello", Body = "Welcome", UserIDUploadeder = admin.ID }, new[] { user });
+        MessageOperations.StoreNewMessageToUsers(new MessageClass { MessageType = TypeOfMessage.Grade, Subject = "Hello", Body = "Welcome", UserIDUploader = admin.ID }, new[] { user });
 
         UserOperations.DeleteUser(user.ID);
 
@@ -122,7 +122,7 @@ public class CloudUsersCompaniesTests
         {
             Assert.Equal(new[] { user.ID }, CompanyOperations.GetAllUsersInCompany(company.ID, true, connection).Select(u => u.ID));
         }
-        Assert.Equal(new[] { user.EMailAdress }, UserOperations.GetEmailAddressesForCompany(company.ID));
+        Assert.Equal(new[] { user.EMailAddress }, UserOperations.GetEmailAddressesForCompany(company.ID));
         CompanyClass[] companies = new[] { company };
         CompanyOperations.GetCompanyStats(ref companies);
         Assert.Equal(1, companies[0].CompanyStats.NumberOfUsers);
