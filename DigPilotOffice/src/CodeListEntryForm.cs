@@ -5,7 +5,7 @@ using ObsaLin.Controls;
 using ClassDefinitions;
 using ObsaLin.Controls.Forms;
 
-public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
+public sealed partial class CodeListEntryForm : InputToListViewWithComboForm
 {
     private bool isNew;
     private CompanyClass companyClass;

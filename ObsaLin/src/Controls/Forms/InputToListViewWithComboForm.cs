@@ -13,7 +13,7 @@ namespace ObsaLin.Controls.Forms
     /// on. It contains three buttons in its standard design, a floating combobox and is made explicit to take in
     /// and present classlists.
     /// </summary>
-    public abstract class InputToListLiewWithComboForm : DorneLiaStandardForm
+    public abstract class InputToListViewWithComboForm : DorneLiaStandardForm
     {
         private System.ComponentModel.IContainer components = null;
         public ButtonDP buttonDPBack;
@@ -39,7 +39,7 @@ namespace ObsaLin.Controls.Forms
         /// The class is abstract, and contains methods that must be overridden. The methods are
         /// called when the list view is clicked.
         /// </summary>
-        public InputToListLiewWithComboForm()
+        public InputToListViewWithComboForm()
             : base()
         {
 
@@ -49,7 +49,7 @@ namespace ObsaLin.Controls.Forms
         /// Parameterless counterpart builds no controls, so the event handlers here would fail on
         /// null fields.
         /// </summary>
-        public InputToListLiewWithComboForm(  UserClass userClass,
+        public InputToListViewWithComboForm(  UserClass userClass,
                                               DorneLiaStandardForm mainMenuForm,
                                               FormSizeAndLocationInformation formSizeAndLocationInformation,
                                               DorneLiaStandardForm formToReturnTo)
