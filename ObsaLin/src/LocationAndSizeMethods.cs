@@ -179,7 +179,7 @@ namespace ObsaLin
                    form.Height - Buttons.RegularButtonSize.Height - AdjustToScreenSize(20));
        }
 
-       public static Rectangle GetRectangleCalulatorText(Control control)
+       public static Rectangle GetRectangleCalculatorText(Control control)
        {
            return new Rectangle(10, 10, control.Width - 20, AdjustToScreenSize(70));
        }
@@ -560,7 +560,7 @@ namespace ObsaLin
 
        public static PointF LocateStringInMiddleOfRectangle(Size sizeOfControl, string text, Font font, Graphics graphics, out string stringToUse)
        {
-           stringToUse = GetStringtoDrawAdjustingWidth(sizeOfControl, text, font, graphics, 0);
+           stringToUse = GetStringToDrawAdjustingWidth(sizeOfControl, text, font, graphics, 0);
            // The text is measured after any wrapping, so the centring uses the height of the
            // multi-line string. The result can be negative when the text is larger than the area.
            return new PointF((sizeOfControl.Width - graphics.MeasureString(stringToUse, font).Width) / 2, (sizeOfControl.Height - graphics.MeasureString(stringToUse, font).Height) / 2);
@@ -594,7 +594,7 @@ namespace ObsaLin
 
        public static PointF LocateStringMiddleHeightToRightOfRectangle(Size sizeOfControl, string text, Font font, Graphics graphics, Rectangle rectangle, out string stringToDraw)
        {
-           stringToDraw = GetStringtoDrawAdjustingWidth(sizeOfControl, text, font, graphics, rectangle.Width);
+           stringToDraw = GetStringToDrawAdjustingWidth(sizeOfControl, text, font, graphics, rectangle.Width);
            // X starts right after the rectangle. Wrapping is triggered against the control width
            // reduced by the rectangle width.
            return new PointF(rectangle.Location.X + rectangle.Width, (sizeOfControl.Height - graphics.MeasureString(stringToDraw, font).Height) / 2 );
@@ -606,7 +606,7 @@ namespace ObsaLin
        /// " \r". A text with no spaces is split into two halves at length/2. For "ABCDE" that gives
        /// "AB " and "CDE". Text that fits is returned unchanged.
        /// </summary>
-       static private string GetStringtoDrawAdjustingWidth(Size sizeOfControl, string text, Font font, Graphics graphics, int correction)
+       static private string GetStringToDrawAdjustingWidth(Size sizeOfControl, string text, Font font, Graphics graphics, int correction)
        {
            string s = text;
            float width = graphics.MeasureString(s, font).Width;

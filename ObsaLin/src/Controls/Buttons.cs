@@ -315,7 +315,7 @@ namespace ObsaLin.Controls
             int height = LocationAndSizeMethods.AdjustToScreenSize(HeightMessageBoxButton);
             int y = form.Height - LocationAndSizeMethods.AdjustToScreenSize(HeightCheckBoxMessageBox) - height - gap;
             return new ButtonDP(new Rectangle(gap + slot * (width + gap), y, width, height), LanguageMethods.GetString(dialogResult), form,
-                                FontsDP.MessageBoxDPDPFont, ButtonDP.ButtonType.YesNoOK);
+                                FontsDP.MessageBoxDPFont, ButtonDP.ButtonType.YesNoOK);
         }
 
         public static ButtonDP GetYesButtonMessageBox(Form form)

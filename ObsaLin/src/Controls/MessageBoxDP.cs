@@ -180,7 +180,7 @@ namespace ObsaLin.Controls
             checkBoxDP.BringToFront();
 
             // Without a matching enum value all four buttons keep their default visibility.
-            SetButtonsVisibiklity();
+            SetButtonsVisibility();
             SetCheckboxText();
         }
 
@@ -221,7 +221,7 @@ namespace ObsaLin.Controls
             }
         }
 
-        private void SetButtonsVisibiklity()
+        private void SetButtonsVisibility()
         {
             switch ( messageBoxDPButtons)
             {

@@ -30,7 +30,7 @@ namespace ObsaLin.Controls
         /// Set only once the finished notice has been shown, so DrawProgressbar stops
         /// re-subscribing to ProgressChanged after that.
         /// </summary>
-        private bool _terminayte;
+        private bool _terminated;
         /// <summary>
         /// Guards against a redraw starting while another is still in progress; it is cleared at
         /// the start of DrawProgressbar and restored at the end.
@@ -170,7 +170,7 @@ namespace ObsaLin.Controls
                 }
                 DrawDP.DrawProgress(_graphics, _eventArgs, this.Bounds, _numberOfSequences, textWithDescription, _countWithOut);
 
-                if (!_terminayte)
+                if (!_terminated)
                 {
                     _progressWatcher.ProgressChanged += OnProgressChanged;
                 }
@@ -180,7 +180,7 @@ namespace ObsaLin.Controls
             }
         }
 
-        private void OnOperationFinished(object sender, ProgressbarHelper.OperationFinishedEventArgs progressFinisheEventArgs)
+        private void OnOperationFinished(object sender, ProgressbarHelper.OperationFinishedEventArgs progressFinishedEventArgs)
         {
             // Invoke runs the finished notice on the UI thread and blocks the caller until the
             // form's DialogResult is set.
@@ -225,7 +225,7 @@ namespace ObsaLin.Controls
             // Blocks the UI thread for one second so the finished notice stays visible before the
             // dialog closes.
             System.Threading.Thread.Sleep(1000);
-            _terminayte = true;
+            _terminated = true;
             // Setting DialogResult closes a modally shown form.
             DialogResult = System.Windows.Forms.DialogResult.OK;
         }

@@ -56,7 +56,7 @@ namespace ObsaLin.Fonts
         {
             get { return  GetRegularFont(20);}
         }
-        public static Font MessageBoxDPDPFont
+        public static Font MessageBoxDPFont
         {
             get { return  GetRegularFont(20);}
         }

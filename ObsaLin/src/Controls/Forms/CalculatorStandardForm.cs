@@ -89,7 +89,7 @@ namespace ObsaLin.Controls.Forms
 
             // The display box is created first because the first keypad row is positioned below
             // it.
-            textBoxDPCalculatorDisplay = new TextBoxDP(panelDP, LocationAndSizeMethods.GetRectangleCalulatorText(panelDP), FontsDP.CalculatorTextFont);
+            textBoxDPCalculatorDisplay = new TextBoxDP(panelDP, LocationAndSizeMethods.GetRectangleCalculatorText(panelDP), FontsDP.CalculatorTextFont);
 
             // The first row
             buttonDPPlus = Buttons.GetCalculatorButton(panelDP, LocationAndSizeMethods.GetLocationBelowControl(textBoxDPCalculatorDisplay), WordsDP.CalculatorButtonPlus);

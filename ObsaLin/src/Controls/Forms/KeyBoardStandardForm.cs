@@ -245,7 +245,7 @@ namespace ObsaLin.Controls.Forms
 			}
 
 			// A new text box is created each time, so any text typed before a rebuild is lost.
-			this.textBoxDP = new TextBoxDP(this.panel, LocationAndSizeMethods.GetRectangleCalulatorText(this.panel), FontsDP.KeyBoardTextFont);
+			this.textBoxDP = new TextBoxDP(this.panel, LocationAndSizeMethods.GetRectangleCalculatorText(this.panel), FontsDP.KeyBoardTextFont);
 
 			// Each row starts below the first key of the row above, and each key sits to the right
 			// of the key before it, so adding or reordering keys changes every later position.

@@ -20,7 +20,7 @@ namespace ObsaLin.Controls.Labels
 		{
 			LabelDP returnValue = new LabelDP(control);
 
-			returnValue.Font = FontsDP.MessageBoxDPDPFont;
+			returnValue.Font = FontsDP.MessageBoxDPFont;
 			returnValue.Size = new System.Drawing.Size(control.Width, LocationAndSizeMethods.AdjustToScreenSize(300));
 			returnValue.Location = LocationAndSizeMethods.AdjustToScreenSize(new Point(10, 10));
 
@@ -36,7 +36,7 @@ namespace ObsaLin.Controls.Labels
 		{
 			LabelDP returnValue = new LabelDP(control);
 
-			returnValue.Font = FontsDP.MessageBoxDPDPFont;
+			returnValue.Font = FontsDP.MessageBoxDPFont;
 			returnValue.Size = new System.Drawing.Size(control.Width - 100, LocationAndSizeMethods.AdjustToScreenSize(300));
 			returnValue.Location = new System.Drawing.Point(50, 20);
 
