@@ -761,11 +761,6 @@ namespace ObsaLin
        /// Where a control below the given number of input rows starts: the location of the next
        /// row.
        /// </summary>
-       public static Point NumberOfInputControelAboveAdjusted(int numberOfInputControlAbove)
-       {
-           return GetLocationInput(numberOfInputControlAbove);
-       }
-
        internal static Point GetLocationInput(int numberFromTop)
        {
            // Returns the location of the row after numberFromTop, so passing 1 gives the position

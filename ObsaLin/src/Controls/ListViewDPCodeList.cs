@@ -33,7 +33,7 @@ namespace ObsaLin.Controls
 
             // Location must be set before Size, because the height is computed from Location.Y so
             // the list ends a fixed margin above the screen bottom.
-            Location = LocationAndSizeMethods.NumberOfInputControelAboveAdjusted(numberOfInputControlAbove);
+            Location = LocationAndSizeMethods.GetLocationInput(numberOfInputControlAbove);
             Size = new Size(Screen.PrimaryScreen.Bounds.Width - 80, Screen.PrimaryScreen.Bounds.Height - LocationAndSizeMethods.AdjustToScreenSize(120) - Location.Y);
 
 
