@@ -133,7 +133,7 @@ namespace ObsaLin.Controls
         {
             _eventArgs = progressChangedEventArgs;
             // Invoke blocks the reporting thread until the redraw has finished on the UI thread.
-            this.Invoke(new ThreadStart(RedrawProgressbar));
+            this.Invoke(new ThreadStart(DrawProgressbar));
         }
 
         private void DrawProgressbar()
@@ -208,11 +208,6 @@ namespace ObsaLin.Controls
         private void CancelButtonOnClick(object sender, EventArgs eventArgs)
         {
             DialogResult = System.Windows.Forms.DialogResult.Cancel;
-        }
-
-        private void RedrawProgressbar()
-        {
-            DrawProgressbar();
         }
 
         private void OperationFinished()
