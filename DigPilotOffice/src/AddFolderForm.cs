@@ -104,7 +104,7 @@ public sealed class AddFolderForm : DorneLiaStandardForm
             {
                 SiteOperations.StoreNewFolder(_folderStructure, folderStructureSingle);
             }
-            _listViewDPCodeList.AddItem(folderStructureSingle);
+            _listViewDPCodeList.AddFolderItem(folderStructureSingle);
             DialogResult = DialogResult.OK;
         }
     }

@@ -197,16 +197,11 @@ namespace ObsaLin.Controls
             }
         }
 
-        private void AddFolderItem(FolderStructureClass.FolderStructure folderStructure)
+        public void AddFolderItem(FolderStructureClass.FolderStructure folderStructure)
         {
             ListViewItem lvItem = new ListViewItem(folderStructure.Name);
             lvItem.Tag = folderStructure;
             this.Items.Add(lvItem);
-        }
-
-        public void AddItem(FolderStructureClass.FolderStructure structure)
-        {
-            this.AddFolderItem(structure);
         }
 
         /// <summary>
