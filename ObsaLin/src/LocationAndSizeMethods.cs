@@ -638,7 +638,7 @@ namespace ObsaLin
        {
            // Scales a reference-pixel value and rounds it to the nearest integer, with
            // Math.Round's default of ties to even. At factor 1.6, the value 5 becomes 8.
-           return (int)Math.Round((double )(ScaleFactorScreenAdjustment() * Convert.ToDouble(number)), 0);
+           return (int)Math.Round(ScaleFactorScreenAdjustment() * Convert.ToDouble(number), 0);
        }
         /// <summary>
        /// All numbers are adjusted

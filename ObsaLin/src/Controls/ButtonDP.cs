@@ -146,7 +146,7 @@ namespace ObsaLin.Controls {
         /// </summary>
         public Bitmap ForeGroundBitmap {
             get { return _fgBitmap; }
-            set { _fgBitmap = _fgBitmapBlack = (Bitmap) value; }
+            set { _fgBitmap = _fgBitmapBlack = value; }
         }
 
         public string ButtonText {

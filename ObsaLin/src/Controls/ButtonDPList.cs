@@ -51,7 +51,7 @@ namespace ObsaLin.Controls {
                 return this.fgBitmap;
             }
             set {
-                this.fgBitmap = this.fgBitmapBlack = (Bitmap)value;
+                this.fgBitmap = this.fgBitmapBlack = value;
                 this.SetButton(false);
             }
         }

@@ -414,7 +414,7 @@ namespace ObsaLin.Controls
             {
                 CreateHeaderBackup();
             }
-            List<System.Windows.Forms.ListViewItem> lstListViewItem = new List<System.Windows.Forms.ListViewItem>((int)backUps.Length);
+            List<System.Windows.Forms.ListViewItem> lstListViewItem = new List<System.Windows.Forms.ListViewItem>(backUps.Length);
             for (int i = 0; i < backUps.Length; i++)
             {
                 string nameUploader = backUps[i].UserNameUploader;

@@ -50,7 +50,7 @@ namespace ObsaLin.Controls
             // The frame is drawn inset by 5 pixels, matching the offset of the backdrop against
             // the list.
             FrameDrawingMethods.DrawGreenFrame(gb, new Point(5, 5), new Size(bitmapBackGround.Width - 10, bitmapBackGround.Height - 10), false);
-            pictureBoxDP.Image = (Image)bitmapBackGround;
+            pictureBoxDP.Image = bitmapBackGround;
             // The backdrop is added before the list and the list is brought to front afterwards,
             // so the list stays drawn on top.
             form.Controls.Add(pictureBoxDP);

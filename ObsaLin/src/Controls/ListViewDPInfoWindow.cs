@@ -109,7 +109,7 @@ namespace ObsaLin.Controls
             brush.Dispose();
 
             FrameDrawingMethods.DrawGreenFrame(gr, new Point(5, 5), new Size(this.Width - 10, this.Height - 10), false);
-            this.Image = (Image)bmp;
+            this.Image = bmp;
             this.Refresh();
             this.BringToFront();
         }

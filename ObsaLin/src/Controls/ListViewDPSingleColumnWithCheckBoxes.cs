@@ -148,7 +148,7 @@ namespace ObsaLin.Controls
 
             FrameDrawingMethods.DrawGreenFrame(gr, new Point(5, 5), new Size(bmp.Width - 10, bmp.Height - 10), false);
             gr.Dispose();
-            pictureBoxDP.Image = (Image)bmp;
+            pictureBoxDP.Image = bmp;
 
             ItemCheck += new ItemCheckEventHandler(Event_ItemCheck);
         }

@@ -98,7 +98,7 @@ namespace ObsaLin.Controls
             pictureBox.BackColor = BackColor;
             pictureBox.Location = new System.Drawing.Point(0, 0);
             pictureBox.Size = Size;
-            pictureBox.Image = (System.Drawing.Image)bmp;
+            pictureBox.Image = bmp;
             pictureBox.Refresh();
             pictureBox.BringToFront();
             tim = new Timer();
