@@ -121,10 +121,9 @@ namespace ObsaLin
        /// </summary>
        public static PanelDP SetPanelInputParameters(Form form)
        {
-           PanelDP panelDPParameters = new PanelDP(form,
+           return new PanelDP(form,
                new Rectangle(0, 0, form.Width - form.AutoScrollMargin.Width - 10,
                    form.Height - Controls.Buttons.RegularButtonSize.Height - AdjustToScreenSize(20)));
-           return panelDPParameters;
        }
 
        /// <summary>

@@ -128,14 +128,12 @@ namespace ObsaLin.Controls
             this.User = user;
             PropertiesLocalHost();
             Components();
-            string userinfo;
             System.Text.StringBuilder userInfoStringBuilder=new System.Text.StringBuilder();
             userInfoStringBuilder.AppendLine(WordsDP.Username + ":" + user.Username);
             userInfoStringBuilder.AppendLine(WordsDP.Name + ":" + user.FirstName + " " + user.FamilyName);
             userInfoStringBuilder.AppendLine(WordsDP.Company + ":" + user.CompanyName);
             userInfoStringBuilder.AppendLine(System.Environment.NewLine +System.Environment.NewLine+ WordsDP.IsThisTheRightUser);
-            userinfo=userInfoStringBuilder.ToString();
-            labelMessageBoxDP.Text = userinfo;
+            labelMessageBoxDP.Text = userInfoStringBuilder.ToString();
         }
 
         private void CordDelay_Tick(object sender, EventArgs e)
