@@ -41,10 +41,10 @@ namespace ObsaLin.Controls {
         private Rectangle _rect;
         private Graphics _graphics;
         /// <summary>
-        /// Despite the name, this is the live drawing surface behind Image, and it is only greyed
-        /// when the control is disabled.
+        /// The live drawing surface behind Image; it is greyed only when the control is
+        /// disabled.
         /// </summary>
-        private Bitmap _grayBitmap;
+        private Bitmap _faceBitmap;
         private Bitmap _fgBitmap;
         /// <summary>
         /// Keeps the first foreground image so that re-enabling can undo the grayscale copy that
@@ -71,20 +71,20 @@ namespace ObsaLin.Controls {
         private Color _dark7 = Color.FromArgb(146, 145, 118);
         private Color _dark8 = Color.FromArgb(231, 229, 186);
         /// <summary>
-        /// The "green" fields hold the pressed-look palette, which is in yellow and orange tones.
+        /// The "pushed" fields hold the pressed-look palette, which is in yellow and orange tones.
         /// </summary>
-        private Color _lightGreen1 = Color.FromArgb(255, 255, 255);
-        private Color _lightGreen2 = Color.FromArgb(254, 214, 50);
-        private Color _lightGreen3 = Color.FromArgb(254, 212, 38);
-        private Color _lightGreen4 = Color.FromArgb(230, 209, 127);
-        private Color _darkGreen1 = Color.FromArgb(205, 164, 0);
-        private Color _darkGreen2 = Color.FromArgb(230, 184, 0);
-        private Color _darkgreen3 = Color.FromArgb(254, 225, 102);
-        private Color _darkgreen4 = Color.FromArgb(254, 225, 102);
-        private Color _darkgreen5 = Color.FromArgb(254, 204, 0);
-        private Color _darkgreen6 = Color.FromArgb(204, 163, 0);
-        private Color _darkgreen7 = Color.FromArgb(153, 122, 0);
-        private Color _darkgreen8 = Color.FromArgb(229, 184, 0);
+        private Color _lightPushed1 = Color.FromArgb(255, 255, 255);
+        private Color _lightPushed2 = Color.FromArgb(254, 214, 50);
+        private Color _lightPushed3 = Color.FromArgb(254, 212, 38);
+        private Color _lightPushed4 = Color.FromArgb(230, 209, 127);
+        private Color _darkPushed1 = Color.FromArgb(205, 164, 0);
+        private Color _darkPushed2 = Color.FromArgb(230, 184, 0);
+        private Color _darkPushed3 = Color.FromArgb(254, 225, 102);
+        private Color _darkPushed4 = Color.FromArgb(254, 225, 102);
+        private Color _darkPushed5 = Color.FromArgb(254, 204, 0);
+        private Color _darkPushed6 = Color.FromArgb(204, 163, 0);
+        private Color _darkPushed7 = Color.FromArgb(153, 122, 0);
+        private Color _darkPushed8 = Color.FromArgb(229, 184, 0);
         private readonly ButtonType _buttonType;
 
         /// <summary>
@@ -193,20 +193,20 @@ namespace ObsaLin.Controls {
             _addText = _text == string.Empty ? false : true;
 
             // A width or height of zero makes this Bitmap constructor throw.
-            _grayBitmap = new Bitmap(Size.Width, Size.Height);
+            _faceBitmap = new Bitmap(Size.Width, Size.Height);
 
-            _graphics = Graphics.FromImage(_grayBitmap);
+            _graphics = Graphics.FromImage(_faceBitmap);
 
             SetButton(false);
 
-            Image = _grayBitmap;
+            Image = _faceBitmap;
             control.Controls.Add(this);
 
             BringToFront();
 
             MouseDown += ButtonMouseDown;
             MouseUp += ButtonMouseUp;
-            EnabledChanged += ButtonPictureBoxSelectionChanged;
+            EnabledChanged += ButtonEnabledChanged;
         }
 
         private void InitializeColors() {
@@ -246,18 +246,18 @@ namespace ObsaLin.Controls {
                     _dark6 = Color.FromArgb(171, 169, 138);
                     _dark7 = Color.FromArgb(146, 145, 118);
                     _dark8 = Color.FromArgb(231, 229, 186);
-                    _lightGreen1 = Color.FromArgb(255, 255, 255);
-                    _lightGreen2 = Color.FromArgb(254, 214, 50);
-                    _lightGreen3 = Color.FromArgb(254, 212, 38);
-                    _lightGreen4 = Color.FromArgb(230, 209, 127);
-                    _darkGreen1 = Color.FromArgb(205, 164, 0);
-                    _darkGreen2 = Color.FromArgb(230, 184, 0);
-                    _darkgreen3 = Color.FromArgb(254, 225, 102);
-                    _darkgreen4 = Color.FromArgb(254, 225, 102);
-                    _darkgreen5 = Color.FromArgb(254, 204, 0);
-                    _darkgreen6 = Color.FromArgb(204, 163, 0);
-                    _darkgreen7 = Color.FromArgb(153, 122, 0);
-                    _darkgreen8 = Color.FromArgb(229, 184, 0);
+                    _lightPushed1 = Color.FromArgb(255, 255, 255);
+                    _lightPushed2 = Color.FromArgb(254, 214, 50);
+                    _lightPushed3 = Color.FromArgb(254, 212, 38);
+                    _lightPushed4 = Color.FromArgb(230, 209, 127);
+                    _darkPushed1 = Color.FromArgb(205, 164, 0);
+                    _darkPushed2 = Color.FromArgb(230, 184, 0);
+                    _darkPushed3 = Color.FromArgb(254, 225, 102);
+                    _darkPushed4 = Color.FromArgb(254, 225, 102);
+                    _darkPushed5 = Color.FromArgb(254, 204, 0);
+                    _darkPushed6 = Color.FromArgb(204, 163, 0);
+                    _darkPushed7 = Color.FromArgb(153, 122, 0);
+                    _darkPushed8 = Color.FromArgb(229, 184, 0);
                     break;
             }
         }
@@ -266,7 +266,7 @@ namespace ObsaLin.Controls {
         /// Disabling greys the bitmap that is already drawn, which includes any pressed look, but
         /// the next redraw while disabled draws in colour again.
         /// </summary>
-        private void ButtonPictureBoxSelectionChanged(object sender, EventArgs e) {
+        private void ButtonEnabledChanged(object sender, EventArgs e) {
             if (Enabled) {
                 if (_fgBitmap != _fgBitmapBlack) {
                     _fgBitmap.Dispose();
@@ -284,7 +284,7 @@ namespace ObsaLin.Controls {
         /// is already grey.
         /// </summary>
         private void SetButtonGray() {
-            using (Bitmap grayCopy = PictureDrawingMethods.MakeGrayscale(_grayBitmap)) {
+            using (Bitmap grayCopy = PictureDrawingMethods.MakeGrayscale(_faceBitmap)) {
                 _graphics.DrawImage(grayCopy, new Point(0, 0));
             }
             if (_hasForeGround) {
@@ -304,63 +304,63 @@ namespace ObsaLin.Controls {
             
             // TOP
             // 1
-            _graphics.FillRectangle(new SolidBrush(_lightGreen1), new Rectangle(0, 0, Width, 1));
+            _graphics.FillRectangle(new SolidBrush(_lightPushed1), new Rectangle(0, 0, Width, 1));
             // 2
-            _graphics.FillRectangle(new SolidBrush(_lightGreen2), new Rectangle(0, 1, Width, 6));
+            _graphics.FillRectangle(new SolidBrush(_lightPushed2), new Rectangle(0, 1, Width, 6));
             // 3
-            _graphics.FillRectangle(new SolidBrush(_lightGreen2), new Rectangle(0, 7, Width, 1));
+            _graphics.FillRectangle(new SolidBrush(_lightPushed2), new Rectangle(0, 7, Width, 1));
             // 4.1
-            _graphics.FillRectangle(new SolidBrush(_lightGreen4), new Rectangle(0, Height - 1, Width, 1));
+            _graphics.FillRectangle(new SolidBrush(_lightPushed4), new Rectangle(0, Height - 1, Width, 1));
             // 4.2
-            _graphics.FillRectangle(new SolidBrush(_darkGreen1), new Rectangle(1, Height - 2, Width - 2, 1));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed1), new Rectangle(1, Height - 2, Width - 2, 1));
             // 5.2
-            _graphics.FillRectangle(new SolidBrush(_darkGreen1), new Rectangle(2, Height - 3, Width - 4, 1));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed1), new Rectangle(2, Height - 3, Width - 4, 1));
             // 6.2
-            _graphics.FillRectangle(new SolidBrush(_darkGreen1), new Rectangle(3, Height - 4, Width - 6, 1));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed1), new Rectangle(3, Height - 4, Width - 6, 1));
             // 7.2
-            _graphics.FillRectangle(new SolidBrush(_darkGreen1), new Rectangle(4, Height - 5, Width - 8, 1));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed1), new Rectangle(4, Height - 5, Width - 8, 1));
             // 8.2
-            _graphics.FillRectangle(new SolidBrush(_darkGreen1), new Rectangle(5, Height - 6, Width - 10, 1));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed1), new Rectangle(5, Height - 6, Width - 10, 1));
             // 9.2
-            _graphics.FillRectangle(new SolidBrush(_darkGreen1), new Rectangle(6, Height - 7, Width - 12, 1));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed1), new Rectangle(6, Height - 7, Width - 12, 1));
             // 10.2
-            _graphics.FillRectangle(new SolidBrush(_darkGreen2), new Rectangle(7, Height - 8, Width - 14, 1));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed2), new Rectangle(7, Height - 8, Width - 14, 1));
 
             // LEFT SIDE
             // 1
-            _graphics.FillRectangle(new SolidBrush(_darkgreen3), new Rectangle(0, 0, 1, Height));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed3), new Rectangle(0, 0, 1, Height));
             // 2
-            _graphics.FillRectangle(new SolidBrush(_darkgreen4), new Rectangle(1, 1, 1, Height - 2));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed4), new Rectangle(1, 1, 1, Height - 2));
             // 3
-            _graphics.FillRectangle(new SolidBrush(_darkgreen4), new Rectangle(2, 2, 1, Height - 4));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed4), new Rectangle(2, 2, 1, Height - 4));
             // 4
-            _graphics.FillRectangle(new SolidBrush(_darkgreen4), new Rectangle(3, 3, 1, Height - 6));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed4), new Rectangle(3, 3, 1, Height - 6));
             // 5
-            _graphics.FillRectangle(new SolidBrush(_darkgreen4), new Rectangle(4, 4, 1, Height - 8));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed4), new Rectangle(4, 4, 1, Height - 8));
             // 6
-            _graphics.FillRectangle(new SolidBrush(_darkgreen4), new Rectangle(5, 5, 1, Height - 10));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed4), new Rectangle(5, 5, 1, Height - 10));
             // 7
-            _graphics.FillRectangle(new SolidBrush(_darkgreen4), new Rectangle(6, 6, 1, Height - 12));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed4), new Rectangle(6, 6, 1, Height - 12));
             // 8
-            _graphics.FillRectangle(new SolidBrush(_darkgreen5), new Rectangle(7, 7, 1, Height - 14));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed5), new Rectangle(7, 7, 1, Height - 14));
 
             // RIGHT SIDE
             // 1
-            _graphics.FillRectangle(new SolidBrush(_darkgreen6), new Rectangle(Width - 1, 0, 1, Height));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed6), new Rectangle(Width - 1, 0, 1, Height));
             // 2
-            _graphics.FillRectangle(new SolidBrush(_darkgreen7), new Rectangle(Width - 2, 1, 1, Height - 2));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed7), new Rectangle(Width - 2, 1, 1, Height - 2));
             // 3
-            _graphics.FillRectangle(new SolidBrush(_darkgreen7), new Rectangle(Width - 3, 2, 1, Height - 4));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed7), new Rectangle(Width - 3, 2, 1, Height - 4));
             // 4
-            _graphics.FillRectangle(new SolidBrush(_darkgreen7), new Rectangle(Width - 4, 3, 1, Height - 6));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed7), new Rectangle(Width - 4, 3, 1, Height - 6));
             // 5
-            _graphics.FillRectangle(new SolidBrush(_darkgreen7), new Rectangle(Width - 5, 4, 1, Height - 8));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed7), new Rectangle(Width - 5, 4, 1, Height - 8));
             // 6
-            _graphics.FillRectangle(new SolidBrush(_darkgreen7), new Rectangle(Width - 6, 5, 1, Height - 10));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed7), new Rectangle(Width - 6, 5, 1, Height - 10));
             // 7
-            _graphics.FillRectangle(new SolidBrush(_darkgreen7), new Rectangle(Width - 7, 6, 1, Height - 12));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed7), new Rectangle(Width - 7, 6, 1, Height - 12));
             // 8
-            _graphics.FillRectangle(new SolidBrush(_darkgreen8), new Rectangle(Width - 8, 7, 1, Height - 14));
+            _graphics.FillRectangle(new SolidBrush(_darkPushed8), new Rectangle(Width - 8, 7, 1, Height - 14));
 
             // SetButton also draws the text after this call, so this method on its own is
             // complete, and through SetButton the text is drawn twice on the same spot.
@@ -441,8 +441,8 @@ namespace ObsaLin.Controls {
         /// The parameter is true only on mouse-down, and then the pushed look shows whatever the
         /// menu flag says.
         /// </summary>
-        private void SetButton(bool stoppedClickingTheButton) {
-            if ((_pressed && _isMenuButton) || (stoppedClickingTheButton)) {
+        private void SetButton(bool buttonHeldDown) {
+            if ((_pressed && _isMenuButton) || (buttonHeldDown)) {
                 DrawMenuButtonWhenPushed();
             }
             else {

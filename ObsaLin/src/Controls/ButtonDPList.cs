@@ -14,7 +14,7 @@ namespace ObsaLin.Controls {
         private bool pressed;
         private Rectangle rect;
         private Graphics graphics;
-        private Bitmap grayBitmap;
+        private Bitmap faceBitmap;
         private Bitmap fgBitmap;
         private Bitmap fgBitmapBlack;
         /// <summary>
@@ -73,20 +73,20 @@ namespace ObsaLin.Controls {
         /// </summary>
         private void SetButton(Control control) {
             this.SetButtonColors();
-            this.grayBitmap = new Bitmap(this.Size.Width, this.Size.Height);
-			this.graphics = Graphics.FromImage(this.grayBitmap);
+            this.faceBitmap = new Bitmap(this.Size.Width, this.Size.Height);
+			this.graphics = Graphics.FromImage(this.faceBitmap);
             this.SetButton(false);
-            this.Image = this.grayBitmap;
+            this.Image = this.faceBitmap;
             control.Controls.Add(this);
             this.BringToFront();
             this.MouseDown += new MouseEventHandler(this.ButtonMouseDown);
             this.MouseUp += new MouseEventHandler(this.ButtonMouseUp);
-            this.EnabledChanged += new EventHandler(this.ButtonPictureBoxSelectionChanged);
+            this.EnabledChanged += new EventHandler(this.ButtonEnabledChanged);
         }
         private void SetButtonColors() {
             this.BackColor = ColorDP.ZalriViaGrey;
         }
-        private void ButtonPictureBoxSelectionChanged(object sender, EventArgs e) {
+        private void ButtonEnabledChanged(object sender, EventArgs e) {
             if(this.Enabled) {
                 if(this.fgBitmap != this.fgBitmapBlack) {
                     this.fgBitmap.Dispose();
@@ -98,7 +98,7 @@ namespace ObsaLin.Controls {
             }
         }
         private void SetButtonGray() {
-            using(Bitmap grayCopy = PictureDrawingMethods.MakeGrayscale(this.grayBitmap)) {
+            using(Bitmap grayCopy = PictureDrawingMethods.MakeGrayscale(this.faceBitmap)) {
                 this.graphics.DrawImage(grayCopy, new Point(0, 0));
             }
             this.fgBitmap = PictureDrawingMethods.MakeGrayscale(this.fgBitmap);
@@ -116,7 +116,7 @@ namespace ObsaLin.Controls {
         private void DrawRegularButton() {
             this.graphics.Clear(this.BackColor);
         }
-        private void SetButton(bool stoppedClickingTheButton) {
+        private void SetButton(bool buttonHeldDown) {
             if(this.pressed) {
                 this.DrawMenuButtonWhenPushed();
             } else {
