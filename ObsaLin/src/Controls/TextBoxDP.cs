@@ -12,8 +12,8 @@ namespace ObsaLin.Controls
         /// Holds the enabled colours captured by the parameterless SetBackColor, so the event
         /// handler can restore them after disabling.
         /// </summary>
-        private Color GrayColor;
-        private Color DisabledColor;
+        private Color EnabledBackColor;
+        private Color EnabledForeColor;
 
         public TextBoxDP()
         {
@@ -39,8 +39,8 @@ namespace ObsaLin.Controls
         {
             if (this.Enabled)
             {
-                this.BackColor = GrayColor;
-                this.ForeColor = DisabledColor;
+                this.BackColor = EnabledBackColor;
+                this.ForeColor = EnabledForeColor;
             }
 
             else
@@ -54,8 +54,8 @@ namespace ObsaLin.Controls
         {
             this.BackColor = ColorDP.ZalriViaWhite;
             this.ForeColor = ColorDP.TextBoxDPForeColor;
-            GrayColor = this.BackColor;
-            DisabledColor = this.ForeColor;
+            EnabledBackColor = this.BackColor;
+            EnabledForeColor = this.ForeColor;
         }
 
 
