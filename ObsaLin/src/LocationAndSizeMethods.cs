@@ -260,9 +260,9 @@ namespace ObsaLin
        {
            SetInputControls(out label, out textBox, control, numberFromTop, false);
        }
-       public static void SetInputControls(out LabelDP label, out CheckBoxDP textBox, Control control, int numberFromTop)
+       public static void SetInputControls(out LabelDP label, out CheckBoxDP checkBox, Control control, int numberFromTop)
        {
-           SetInputControls(out label, out textBox, control, numberFromTop, false);
+           SetInputControls(out label, out checkBox, control, numberFromTop, false);
        }
 
        /// <summary>
@@ -516,9 +516,9 @@ namespace ObsaLin
            textBox = new TextBoxDP(control, new Rectangle (textBoxLocation.X,label.Location.Y, comboBox.Width, comboBox.Height ), comboBox.Font);
            textBox.BringToFront();
 
-           Point comboBoxLocation = GetLocationRightOfControl(textBox);
+           Point buttonLocation = GetLocationRightOfControl(textBox);
 
-           button = new ButtonDPList(new Rectangle(comboBoxLocation.X, comboBoxLocation.Y, label.Height, label.Height), control, label.Font, ZalriViaPictures.Add());
+           button = new ButtonDPList(new Rectangle(buttonLocation.X, buttonLocation.Y, label.Height, label.Height), control, label.Font, ZalriViaPictures.Add());
            button.BringToFront();
        }
        public static void SetInputControls(out LabelDP label, out ComboBoxDP comboBox, out ButtonDPList button, out ButtonDPList button2, Control control, int numberFromTop)

@@ -40,11 +40,11 @@ namespace ObsaLin.Controls
             this.Items.Add(GetText(variable));
         }
 
-        public void AddItems(object[] users)
+        public void AddItems(object[] items)
         {
-            for (int i = 0; i < users.Length; i++)
+            for (int i = 0; i < items.Length; i++)
             {
-                AddItem(users[i]);
+                AddItem(items[i]);
             }
         }
 
@@ -52,9 +52,9 @@ namespace ObsaLin.Controls
         /// Selects the first entry that equals the given object; with none, the selection is
         /// left as it is.
         /// </summary>
-        public void SetSelectedIndex(object userType)
+        public void SetSelectedIndex(object item)
         {
-            int index = _objectsOfItems.IndexOf(userType);
+            int index = _objectsOfItems.IndexOf(item);
             if (index >= 0)
             {
                 this.SelectedIndex = index;

@@ -28,14 +28,14 @@ namespace ObsaLin.DrawingMethods
                 brush, LocationAndSizeMethods.AdjustToScreenSize(30f), LocationAndSizeMethods.AdjustToScreenSize(20f));
 
             int xoffset = LocationAndSizeMethods.AdjustToScreenSize(30);
-            int width = LocationAndSizeMethods.AdjustToScreenSize(50);
+            int height = LocationAndSizeMethods.AdjustToScreenSize(50);
                var yoffset = LocationAndSizeMethods.AdjustToScreenSize(70);
 
             if (e.TypeOfSequence == ProgressbarHelper.ProgressWathcerEventArgs.TypeOfSequenceEnum.Sequence)
             {
                 using (Pen pen = new Pen(ColorDP.ZalriViaWhite))
                 {
-                    g.DrawRectangle(pen, new System.Drawing.Rectangle(xoffset, yoffset, rectangleToDrawIn.Width - 2*xoffset, width));
+                    g.DrawRectangle(pen, new System.Drawing.Rectangle(xoffset, yoffset, rectangleToDrawIn.Width - 2*xoffset, height));
                 }
                 // The fill width is the inner width times the percentage, e.g. 900 px at 40 gives
                 // 360 px; values over 100 overflow the frame.
@@ -45,10 +45,10 @@ namespace ObsaLin.DrawingMethods
                                                                        Math.Round(
                                                                            (((float) (rectangleToDrawIn.Width - 2*xoffset)
                                                                             )*e.PercentageDoneCurrentSequence/100), 0),
-                        width));
+                        height));
                 g.DrawString(e.PercentageDoneCurrentSequence + "%", font,
                     brush,
-                    LocationAndSizeMethods.AdjustToScreenSize(30f), yoffset + width + LocationAndSizeMethods.AdjustToScreenSize(10));
+                    LocationAndSizeMethods.AdjustToScreenSize(30f), yoffset + height + LocationAndSizeMethods.AdjustToScreenSize(10));
             }
             else
             {
