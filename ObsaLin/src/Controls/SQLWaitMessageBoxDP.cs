@@ -197,11 +197,11 @@ namespace ObsaLin.Controls
         /// offsets and is clipped on both sides.
         /// </summary>
         private void DrawPictureInMiddleOfRectangle(System.Drawing.Bitmap pictureToDraw,
-            System.Drawing.Size sizeRectangle, System.Drawing.Graphics rectangleDla)
+            System.Drawing.Size sizeRectangle, System.Drawing.Graphics graphicsToDrawOn)
         {
             int xpos = (int)Math.Round((sizeRectangle.Width - pictureToDraw.Width) / 2d, 0);
             int ypos = (int)Math.Round((sizeRectangle.Height - pictureToDraw.Height) / 2d, 0);
-            rectangleDla.DrawImage(pictureToDraw, xpos, ypos);
+            graphicsToDrawOn.DrawImage(pictureToDraw, xpos, ypos);
         }
 
 

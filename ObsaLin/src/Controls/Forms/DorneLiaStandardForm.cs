@@ -150,9 +150,9 @@ namespace ObsaLin.Controls.Forms
                 // Builds the same message, with the same number and WParam, that WndProc checks
                 // below. Escape therefore sets the click flag and then closes just like the
                 // title-bar cross.
-                IntPtr two = new IntPtr(199129);
-                IntPtr three = new IntPtr(61536);
-                Message msg = Message.Create(this.Handle, 274, three, two);
+                IntPtr lParam = new IntPtr(199129);
+                IntPtr wParam = new IntPtr(61536);
+                Message msg = Message.Create(this.Handle, 274, wParam, lParam);
                 this.WndProc(ref msg);
             }
         }

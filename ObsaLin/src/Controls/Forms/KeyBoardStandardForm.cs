@@ -78,7 +78,7 @@ namespace ObsaLin.Controls.Forms
 		/// Set after the first key press so the Name auto-capital is switched off once and never
 		/// again.
 		/// </summary>
-		private bool paintedOnType;
+		private bool firstKeyTyped;
 
 		public enum TypeOfKeyBoard {Name, KeyboardWithSpaceCharactersAndNumbers}
 
@@ -312,9 +312,9 @@ namespace ObsaLin.Controls.Forms
 
 			// Runs once per form: after the first key (space and backspace count too), later shift
 			// changes are left as the user sets them.
-			if (!paintedOnType)
+			if (!firstKeyTyped)
 			{
-				paintedOnType = true;
+				firstKeyTyped = true;
 
 				switch (this.typeOfKeyBoard)
 				{
