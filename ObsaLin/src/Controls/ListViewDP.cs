@@ -1136,10 +1136,10 @@ namespace ObsaLin.Controls
             item = new ListViewItem(strCoordinateControlTimeUploaded);
             this.Items.Add(item);
             //Add username
-            string[] strMachinCoordinateControlName = new string[2];
-            strMachinCoordinateControlName[0] = WordsDP.Username;
-            strMachinCoordinateControlName[1] = coordinateControl.User.Username;
-            item = new ListViewItem(strMachinCoordinateControlName);
+            string[] strCoordinateControlUserName = new string[2];
+            strCoordinateControlUserName[0] = WordsDP.Username;
+            strCoordinateControlUserName[1] = coordinateControl.User.Username;
+            item = new ListViewItem(strCoordinateControlUserName);
             this.Items.Add(item);
             //Add userid
             string[] strMachineCoordinateUserID = new string[2];
@@ -1307,16 +1307,16 @@ namespace ObsaLin.Controls
         /// A one-column name list with a column nearly as wide as the control. It does not touch
         /// _itemsHasBeenAdded.
         /// </summary>
-        internal void CreateHeaderRandomTextNameList(string headerName, ClassDefinitions.BenchmarkAccuracyClass[] accuracys)
+        internal void CreateHeaderRandomTextNameList(string headerName, ClassDefinitions.BenchmarkAccuracyClass[] accuracies)
         {
             this.Font = FontsDP.ListViewDPMenuFont;
             this.Columns.Add(headerName, this.Width - 10, HorizontalAlignment.Left);
-            for (int i = 0; i < accuracys.Length; i++)
+            for (int i = 0; i < accuracies.Length; i++)
             {
                 string[] strLevel = new string[1];
-                strLevel[0] = accuracys[i].Name;
+                strLevel[0] = accuracies[i].Name;
                 ListViewItem Item = new ListViewItem(strLevel);
-                Item.Tag = accuracys[i];
+                Item.Tag = accuracies[i];
                 this.Items.Add(Item);
             }
         }
