@@ -121,10 +121,9 @@ namespace ObsaLin
        /// </summary>
        public static PanelDP SetPanelInputParameters(Form form)
        {
-           PanelDP panelDPParameters = new PanelDP(form,
+           return new PanelDP(form,
                new Rectangle(0, 0, form.Width - form.AutoScrollMargin.Width - 10,
                    form.Height - Controls.Buttons.RegularButtonSize.Height - AdjustToScreenSize(20)));
-           return panelDPParameters;
        }
 
        /// <summary>
@@ -179,7 +178,7 @@ namespace ObsaLin
                    form.Height - Buttons.RegularButtonSize.Height - AdjustToScreenSize(20));
        }
 
-       public static Rectangle GetRectangleCalulatorText(Control control)
+       public static Rectangle GetRectangleCalculatorText(Control control)
        {
            return new Rectangle(10, 10, control.Width - 20, AdjustToScreenSize(70));
        }
@@ -261,9 +260,9 @@ namespace ObsaLin
        {
            SetInputControls(out label, out textBox, control, numberFromTop, false);
        }
-       public static void SetInputControls(out LabelDP label, out CheckBoxDP textBox, Control control, int numberFromTop)
+       public static void SetInputControls(out LabelDP label, out CheckBoxDP checkBox, Control control, int numberFromTop)
        {
-           SetInputControls(out label, out textBox, control, numberFromTop, false);
+           SetInputControls(out label, out checkBox, control, numberFromTop, false);
        }
 
        /// <summary>
@@ -517,9 +516,9 @@ namespace ObsaLin
            textBox = new TextBoxDP(control, new Rectangle (textBoxLocation.X,label.Location.Y, comboBox.Width, comboBox.Height ), comboBox.Font);
            textBox.BringToFront();
 
-           Point comboBoxLocation = GetLocationRightOfControl(textBox);
+           Point buttonLocation = GetLocationRightOfControl(textBox);
 
-           button = new ButtonDPList(new Rectangle(comboBoxLocation.X, comboBoxLocation.Y, label.Height, label.Height), control, label.Font, ZalriViaPictures.Add());
+           button = new ButtonDPList(new Rectangle(buttonLocation.X, buttonLocation.Y, label.Height, label.Height), control, label.Font, ZalriViaPictures.Add());
            button.BringToFront();
        }
        public static void SetInputControls(out LabelDP label, out ComboBoxDP comboBox, out ButtonDPList button, out ButtonDPList button2, Control control, int numberFromTop)
@@ -560,7 +559,7 @@ namespace ObsaLin
 
        public static PointF LocateStringInMiddleOfRectangle(Size sizeOfControl, string text, Font font, Graphics graphics, out string stringToUse)
        {
-           stringToUse = GetStringtoDrawAdjustingWidth(sizeOfControl, text, font, graphics, 0);
+           stringToUse = GetStringToDrawAdjustingWidth(sizeOfControl, text, font, graphics, 0);
            // The text is measured after any wrapping, so the centring uses the height of the
            // multi-line string. The result can be negative when the text is larger than the area.
            return new PointF((sizeOfControl.Width - graphics.MeasureString(stringToUse, font).Width) / 2, (sizeOfControl.Height - graphics.MeasureString(stringToUse, font).Height) / 2);
@@ -594,7 +593,7 @@ namespace ObsaLin
 
        public static PointF LocateStringMiddleHeightToRightOfRectangle(Size sizeOfControl, string text, Font font, Graphics graphics, Rectangle rectangle, out string stringToDraw)
        {
-           stringToDraw = GetStringtoDrawAdjustingWidth(sizeOfControl, text, font, graphics, rectangle.Width);
+           stringToDraw = GetStringToDrawAdjustingWidth(sizeOfControl, text, font, graphics, rectangle.Width);
            // X starts right after the rectangle. Wrapping is triggered against the control width
            // reduced by the rectangle width.
            return new PointF(rectangle.Location.X + rectangle.Width, (sizeOfControl.Height - graphics.MeasureString(stringToDraw, font).Height) / 2 );
@@ -606,7 +605,7 @@ namespace ObsaLin
        /// " \r". A text with no spaces is split into two halves at length/2. For "ABCDE" that gives
        /// "AB " and "CDE". Text that fits is returned unchanged.
        /// </summary>
-       static private string GetStringtoDrawAdjustingWidth(Size sizeOfControl, string text, Font font, Graphics graphics, int correction)
+       static private string GetStringToDrawAdjustingWidth(Size sizeOfControl, string text, Font font, Graphics graphics, int correction)
        {
            string s = text;
            float width = graphics.MeasureString(s, font).Width;
@@ -638,7 +637,7 @@ namespace ObsaLin
        {
            // Scales a reference-pixel value and rounds it to the nearest integer, with
            // Math.Round's default of ties to even. At factor 1.6, the value 5 becomes 8.
-           return (int)Math.Round((double )(ScaleFactorScreenAdjustment() * Convert.ToDouble(number)), 0);
+           return (int)Math.Round(ScaleFactorScreenAdjustment() * Convert.ToDouble(number), 0);
        }
         /// <summary>
        /// All numbers are adjusted
@@ -761,11 +760,6 @@ namespace ObsaLin
        /// Where a control below the given number of input rows starts: the location of the next
        /// row.
        /// </summary>
-       public static Point NumberOfInputControelAboveAdjusted(int numberOfInputControlAbove)
-       {
-           return GetLocationInput(numberOfInputControlAbove);
-       }
-
        internal static Point GetLocationInput(int numberFromTop)
        {
            // Returns the location of the row after numberFromTop, so passing 1 gives the position

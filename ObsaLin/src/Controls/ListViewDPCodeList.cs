@@ -33,7 +33,7 @@ namespace ObsaLin.Controls
 
             // Location must be set before Size, because the height is computed from Location.Y so
             // the list ends a fixed margin above the screen bottom.
-            Location = LocationAndSizeMethods.NumberOfInputControelAboveAdjusted(numberOfInputControlAbove);
+            Location = LocationAndSizeMethods.GetLocationInput(numberOfInputControlAbove);
             Size = new Size(Screen.PrimaryScreen.Bounds.Width - 80, Screen.PrimaryScreen.Bounds.Height - LocationAndSizeMethods.AdjustToScreenSize(120) - Location.Y);
 
 
@@ -50,7 +50,7 @@ namespace ObsaLin.Controls
             // The frame is drawn inset by 5 pixels, matching the offset of the backdrop against
             // the list.
             FrameDrawingMethods.DrawGreenFrame(gb, new Point(5, 5), new Size(bitmapBackGround.Width - 10, bitmapBackGround.Height - 10), false);
-            pictureBoxDP.Image = (Image)bitmapBackGround;
+            pictureBoxDP.Image = bitmapBackGround;
             // The backdrop is added before the list and the list is brought to front afterwards,
             // so the list stays drawn on top.
             form.Controls.Add(pictureBoxDP);
@@ -197,16 +197,11 @@ namespace ObsaLin.Controls
             }
         }
 
-        private void AddFolderItem(FolderStructureClass.FolderStructure folderStructure)
+        public void AddFolderItem(FolderStructureClass.FolderStructure folderStructure)
         {
             ListViewItem lvItem = new ListViewItem(folderStructure.Name);
             lvItem.Tag = folderStructure;
             this.Items.Add(lvItem);
-        }
-
-        public void AddItem(FolderStructureClass.FolderStructure structure)
-        {
-            this.AddFolderItem(structure);
         }
 
         /// <summary>

@@ -98,7 +98,7 @@ namespace ObsaLin.Controls
             pictureBox.BackColor = BackColor;
             pictureBox.Location = new System.Drawing.Point(0, 0);
             pictureBox.Size = Size;
-            pictureBox.Image = (System.Drawing.Image)bmp;
+            pictureBox.Image = bmp;
             pictureBox.Refresh();
             pictureBox.BringToFront();
             tim = new Timer();
@@ -128,14 +128,12 @@ namespace ObsaLin.Controls
             this.User = user;
             PropertiesLocalHost();
             Components();
-            string userinfo;
             System.Text.StringBuilder userInfoStringBuilder=new System.Text.StringBuilder();
             userInfoStringBuilder.AppendLine(WordsDP.Username + ":" + user.Username);
             userInfoStringBuilder.AppendLine(WordsDP.Name + ":" + user.FirstName + " " + user.FamilyName);
             userInfoStringBuilder.AppendLine(WordsDP.Company + ":" + user.CompanyName);
             userInfoStringBuilder.AppendLine(System.Environment.NewLine +System.Environment.NewLine+ WordsDP.IsThisTheRightUser);
-            userinfo=userInfoStringBuilder.ToString();
-            labelMessageBoxDP.Text = userinfo;
+            labelMessageBoxDP.Text = userInfoStringBuilder.ToString();
         }
 
         private void CordDelay_Tick(object sender, EventArgs e)
@@ -180,7 +178,7 @@ namespace ObsaLin.Controls
             checkBoxDP.BringToFront();
 
             // Without a matching enum value all four buttons keep their default visibility.
-            SetButtonsVisibiklity();
+            SetButtonsVisibility();
             SetCheckboxText();
         }
 
@@ -221,7 +219,7 @@ namespace ObsaLin.Controls
             }
         }
 
-        private void SetButtonsVisibiklity()
+        private void SetButtonsVisibility()
         {
             switch ( messageBoxDPButtons)
             {

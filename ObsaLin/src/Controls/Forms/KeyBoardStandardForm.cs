@@ -78,7 +78,7 @@ namespace ObsaLin.Controls.Forms
 		/// Set after the first key press so the Name auto-capital is switched off once and never
 		/// again.
 		/// </summary>
-		private bool paintedOnType;
+		private bool firstKeyTyped;
 
 		public enum TypeOfKeyBoard {Name, KeyboardWithSpaceCharactersAndNumbers}
 
@@ -245,7 +245,7 @@ namespace ObsaLin.Controls.Forms
 			}
 
 			// A new text box is created each time, so any text typed before a rebuild is lost.
-			this.textBoxDP = new TextBoxDP(this.panel, LocationAndSizeMethods.GetRectangleCalulatorText(this.panel), FontsDP.KeyBoardTextFont);
+			this.textBoxDP = new TextBoxDP(this.panel, LocationAndSizeMethods.GetRectangleCalculatorText(this.panel), FontsDP.KeyBoardTextFont);
 
 			// Each row starts below the first key of the row above, and each key sits to the right
 			// of the key before it, so adding or reordering keys changes every later position.
@@ -312,9 +312,9 @@ namespace ObsaLin.Controls.Forms
 
 			// Runs once per form: after the first key (space and backspace count too), later shift
 			// changes are left as the user sets them.
-			if (!paintedOnType)
+			if (!firstKeyTyped)
 			{
-				paintedOnType = true;
+				firstKeyTyped = true;
 
 				switch (this.typeOfKeyBoard)
 				{
