@@ -318,7 +318,7 @@ public class ScreensTests : IDisposable
         SiteClass site = NewSite();
         PlanClass[] plans = { new PlanClass { SiteID = site.ID, Name = "A", FileExtension = ".dxf" }, new PlanClass { SiteID = site.ID, Name = "B", FileExtension = ".dxf" } };
         SiteOperations.UpdateAndInsertPlans(plans, new[] { NewFile("A.dxf", "a"), NewFile("B.dxf", "b") }, new[] { false, false }, new[] { true, true }, admin.ID);
-        PlansForm2 plansForm = new PlansForm2(admin, null, position, site, AccessOperations.GetAccessRightsOfUserOnParticularSite(admin, site));
+        PlansWithoutFoldersForm plansForm = new PlansWithoutFoldersForm(admin, null, position, site, AccessOperations.GetAccessRightsOfUserOnParticularSite(admin, site));
         plansForm.Visible = true;
 
         Action answered = WhenShown<MessageBoxDP>(messageBox =>

@@ -147,7 +147,7 @@ public sealed class SiteForm : ObsaLin.Controls.Forms.SitesStandardForm
 		}
 		else
 		{
-			PlansForm2 tempOSP=new PlansForm2(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
+			PlansWithoutFoldersForm tempOSP=new PlansWithoutFoldersForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
 			tempOSP.Visible=true;
 			tempOSP.Activate();
 		}

@@ -28,7 +28,7 @@ using DigPilotLanguage.Properties;
 /// <summary>
 /// This form is used to display the plans.
 /// </summary>
-public sealed class PlansForm2 : SitesStandardForm
+public sealed class PlansWithoutFoldersForm : SitesStandardForm
 {
     #region Constructor
 
@@ -40,7 +40,7 @@ public sealed class PlansForm2 : SitesStandardForm
     /// <param name="positionAndSize"></param>
     /// <param name="siteClass"></param>
     /// <param name="accessRights"></param>
-    public PlansForm2(UserClass userClass, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation positionAndSize, SiteClass siteClass, AccessRightsClass accessRights)
+    public PlansWithoutFoldersForm(UserClass userClass, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation positionAndSize, SiteClass siteClass, AccessRightsClass accessRights)
         : base(userClass, mainMenuForm, positionAndSize, siteClass, accessRights)
     {
         // The title comes from the plans-form resource.
@@ -412,7 +412,7 @@ public sealed class PlansForm2 : SitesStandardForm
     /// </summary>
     private void InitializeComponent()
     {
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PlansForm2));
+        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PlansWithoutFoldersForm));
         this.SuspendLayout();
         this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
         this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
