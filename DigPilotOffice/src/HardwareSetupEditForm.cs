@@ -210,7 +210,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
 
     private void btEditUsers_Click(Object sender, EventArgs e)
     {
-        SelectUsersForSiteForm2 UserSelectionForm = new SelectUsersForSiteForm2(this.UserClass, this.MainMenuForm, this.GetPositionAndSize());
+        ContactPersonSelectionForm UserSelectionForm = new ContactPersonSelectionForm(this.UserClass, this.MainMenuForm, this.GetPositionAndSize());
 
         DialogResult UserSelectionFormDialogResult = UserSelectionForm.ShowDialog();
         // On cancel nothing is added. Chosen users are appended to the contact rows already

@@ -10,7 +10,7 @@ using System.Data.SqlClient;
 using System.Drawing;
 using System.Windows.Forms;
 
-public sealed class SelectUsersForSiteForm2 : DorneLiaStandardForm
+public sealed class ContactPersonSelectionForm : DorneLiaStandardForm
 {
 
 	#pragma warning disable
@@ -23,7 +23,7 @@ public sealed class SelectUsersForSiteForm2 : DorneLiaStandardForm
 	#pragma warning restore
 
 
-	public SelectUsersForSiteForm2(UserClass userClass, DorneLiaStandardForm mainMenuForm,
+	public ContactPersonSelectionForm(UserClass userClass, DorneLiaStandardForm mainMenuForm,
 		FormSizeAndLocationInformation formSizeAndLocationInformation)
 		: base(userClass, mainMenuForm, formSizeAndLocationInformation)
 	{
@@ -133,7 +133,7 @@ public sealed class SelectUsersForSiteForm2 : DorneLiaStandardForm
 		new System.ComponentModel.ComponentResourceManager(typeof(SelectUsersForSiteForm));
 		this.SuspendLayout();
 		// 
-		// SelectUsersForSiteForm2
+		// ContactPersonSelectionForm
 		// 
 		this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 		this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
