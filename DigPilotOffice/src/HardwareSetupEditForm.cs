@@ -245,8 +245,8 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
 
     private void btEditHardwareSetup_Click(Object sender, EventArgs e)
     {
-        SiteUserSelectionForm AttachedContainersForm
-            = new SiteUserSelectionForm(base.UserClass, base.MainMenuForm, GetPositionAndSize());
+        HardwareSetupSelectionForm AttachedContainersForm
+            = new HardwareSetupSelectionForm(base.UserClass, base.MainMenuForm, GetPositionAndSize());
 
         DialogResult AttachedContainersFormDialogResult = AttachedContainersForm.ShowDialog();
         if (AttachedContainersFormDialogResult != DialogResult.OK)

@@ -12,7 +12,7 @@ using DigPilot.Languages;
 /// <summary>
 /// Dialog for selecting hardware setups that the company has access rights to.
 /// </summary>
-public sealed class SiteUserSelectionForm : DorneLiaStandardForm
+public sealed class HardwareSetupSelectionForm : DorneLiaStandardForm
 {
     private ObsaLin.Controls.ListViewDP SelectGroupsHavingAccessRightsListView;
     private ObsaLin.Controls.ButtonDP backButton;
@@ -30,7 +30,7 @@ public sealed class SiteUserSelectionForm : DorneLiaStandardForm
     /// <param name="userClass"></param>
     /// <param name="mainMenuForm"></param>
     /// <param name="positionAndSize"></param>
-    public SiteUserSelectionForm(UserClass userClass, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation positionAndSize)
+    public HardwareSetupSelectionForm(UserClass userClass, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation positionAndSize)
         : base(userClass, mainMenuForm, positionAndSize)
     {
         Text = DigPilotLanguage.Properties.WordsDP.FormNames_SelectUsersForSiteForm;
