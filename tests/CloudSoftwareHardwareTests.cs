@@ -123,9 +123,9 @@ public class CloudSoftwareHardwareTests
         FileStruct result = stored.Single(f => f.LocalPathWithFileName == file.LocalPathWithFileName);
         Assert.Equal(new Version(1, 0), result.VersionNumber);
         Assert.Equal(new Version(5, 0), result.VersionNumberMainFile);
-        using (SoftwareUpdateFilesForm2 filesForm = new SoftwareUpdateFilesForm2(null, null, new FormSizeAndLocationInformation { Size = new Size(1024, 768) }))
+        using (OfficeUpdateFilesForm filesForm = new OfficeUpdateFilesForm(null, null, new FormSizeAndLocationInformation { Size = new Size(1024, 768) }))
         {
-            ListViewDP list = (ListViewDP)typeof(SoftwareUpdateFilesForm2).GetField("listViewDP", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(filesForm);
+            ListViewDP list = (ListViewDP)typeof(OfficeUpdateFilesForm).GetField("listViewDP", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(filesForm);
             Assert.Contains(list.Items.Cast<ListViewItem>(), item => item.SubItems[2].Text == file.LocalPathWithFileName);
         }
     }

@@ -19,7 +19,7 @@ public sealed class MainMenuForm : DorneLiaStandardForm
 {
     private ObsaLin.Controls.ButtonDP SoftwareUpdateFilesButton;
     private ObsaLin.Controls.ButtonDP FolderUpdateButton;
-    private ObsaLin.Controls.ButtonDP SoftwareUpdateFiles2Button;
+    private ObsaLin.Controls.ButtonDP OfficeUpdateFilesButton;
     private ObsaLin.Controls.ButtonDP SoftwareUpdateButton;
     private ObsaLin.Controls.ButtonDP CompanyButton;
     private ObsaLin.Controls.ButtonDP BackButton;
@@ -37,9 +37,9 @@ public sealed class MainMenuForm : DorneLiaStandardForm
         // reordering these lines moves the layout or breaks it.
         this.SoftwareUpdateFilesButton = Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl, StringDecoder.GetString(65833668), this);
         this.SoftwareUpdateFilesButton.Click += new EventHandler(SoftwareUpdateFilesButton_Click);
-        this.SoftwareUpdateFiles2Button = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(this.SoftwareUpdateFilesButton), StringDecoder.GetString(65833507), this);
-        this.SoftwareUpdateFiles2Button.Click += new EventHandler(SoftwareUpdateFiles2Button_Click);
-        this.CompanyButton = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(this.SoftwareUpdateFiles2Button), StringDecoder.GetString(65833478), this);
+        this.OfficeUpdateFilesButton = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(this.SoftwareUpdateFilesButton), StringDecoder.GetString(65833507), this);
+        this.OfficeUpdateFilesButton.Click += new EventHandler(OfficeUpdateFilesButton_Click);
+        this.CompanyButton = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(this.OfficeUpdateFilesButton), StringDecoder.GetString(65833478), this);
         this.CompanyButton.Click += new EventHandler(CompanyButton_Click);
         this.SoftwareUpdateButton = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(this.CompanyButton), StringDecoder.GetString(65833581), this);
         this.SoftwareUpdateButton.Click += new EventHandler(SoftwareUpdateButton_Click);
@@ -65,9 +65,9 @@ public sealed class MainMenuForm : DorneLiaStandardForm
         this.Close();
     }
 
-    private void SoftwareUpdateFiles2Button_Click(object sender, EventArgs e)
+    private void OfficeUpdateFilesButton_Click(object sender, EventArgs e)
     {
-        SoftwareUpdateFilesForm2 _Form = new SoftwareUpdateFilesForm2(base.UserClass, base.MainMenuForm, base.GetPositionAndSize());
+        OfficeUpdateFilesForm _Form = new OfficeUpdateFilesForm(base.UserClass, base.MainMenuForm, base.GetPositionAndSize());
         _Form.Visible = true;
         _Form.Activate();
         this.Close();

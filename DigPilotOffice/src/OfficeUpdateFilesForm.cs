@@ -11,7 +11,7 @@ using DigPilotIOMethods;
 using DigPilotLanguage.Properties;
 using DigPilotStringMethods;
 
-public sealed class SoftwareUpdateFilesForm2 : DorneLiaStandardForm
+public sealed class OfficeUpdateFilesForm : DorneLiaStandardForm
 {
 	#region Designer
 	private System.ComponentModel.IContainer components = null;
@@ -35,7 +35,7 @@ public sealed class SoftwareUpdateFilesForm2 : DorneLiaStandardForm
 	/// </summary>
 	private void InitializeComponent()
 	{
-		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SoftwareUpdateFilesForm2));
+		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(OfficeUpdateFilesForm));
 		this.SuspendLayout();
 		// 
 		// DigPilotStandardForm
@@ -67,9 +67,9 @@ public sealed class SoftwareUpdateFilesForm2 : DorneLiaStandardForm
 
 	#region Constructors
 	/// <summary>
-	/// Initializes a new instance of the SoftwareUpdateFilesForm2 class.
+	/// Initializes a new instance of the OfficeUpdateFilesForm class.
 	/// </summary>
-	public SoftwareUpdateFilesForm2( UserClass userClass,
+	public OfficeUpdateFilesForm( UserClass userClass,
 		DorneLiaStandardForm mainMenuForm,
 		FormSizeAndLocationInformation formSizeAndLocation )
 		: base( userClass, mainMenuForm, formSizeAndLocation )
