@@ -756,7 +756,7 @@ public class ScreensTests : IDisposable
 
         AssertAnExportIntoAFileShowsItsError(exportForm, "buttonDPExport");
         Scalar("INSERT INTO InstallationFiles (FileType, FileName, FileData, TimeUploaded) OUTPUT INSERTED.ID VALUES (@p0, N'demo.msi', @p1, GETUTCDATE())", (int)InstallationFileType.DemonstrationVersion, new byte[] { 3 });
-        SoftwareUpdateForm2 demonstrationForm = new SoftwareUpdateForm2(admin, null, position);
+        DemonstrationVersionExportForm demonstrationForm = new DemonstrationVersionExportForm(admin, null, position);
         demonstrationForm.Visible = true;
         AssertAnExportIntoAFileShowsItsError(demonstrationForm, "buttonDPExport");
     }

@@ -75,7 +75,7 @@ public sealed class ToolsMenuForm : DorneLiaStandardForm
 
     private void buttonDemonstration_Click(object sender, EventArgs e)
     {
-        SoftwareUpdateForm2 frm = new SoftwareUpdateForm2(
+        DemonstrationVersionExportForm frm = new DemonstrationVersionExportForm(
             this.UserClass,
             this.MainMenuForm,
             this.GetPositionAndSize());

@@ -15,11 +15,11 @@ using System.Threading;
 /// <summary>
 /// Exports the demonstration installation file into a folder the user picks.
 /// </summary>
-public sealed class SoftwareUpdateForm2 : ExportSingleFileStandardForm
+public sealed class DemonstrationVersionExportForm : ExportSingleFileStandardForm
 {
     IContainer components;
 
-    public SoftwareUpdateForm2(UserClass TUserClass, DorneLiaStandardForm TDigPilotMainMenuForm, FormSizeAndLocationInformation TFormSizeAndLocationInformation)
+    public DemonstrationVersionExportForm(UserClass TUserClass, DorneLiaStandardForm TDigPilotMainMenuForm, FormSizeAndLocationInformation TFormSizeAndLocationInformation)
         : base(TUserClass, TDigPilotMainMenuForm, TFormSizeAndLocationInformation)
     {
         Text = WordsDP.FormNames_SoftwareUpdate;
@@ -106,7 +106,7 @@ public sealed class SoftwareUpdateForm2 : ExportSingleFileStandardForm
         System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SoftwareUpdateFilesForm));
         this.SuspendLayout();
         //
-        // SoftwareUpdateForm2
+        // DemonstrationVersionExportForm
         //
         AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
         AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
