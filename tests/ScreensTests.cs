@@ -655,7 +655,7 @@ public class ScreensTests : IDisposable
             CompanyOperations.CreateNewCompany(new CompanyClass(0) { Name = name, Country = country, CompanyType = CompanyType.Customer, CreatedByCompanyID = admin.CompanyID });
         }
         CompanyClass swedish = CompanyOperations.GetCompaniesFromName(name).Single(company => company.Country == "SE");
-        SetAccessRightsForm.AccessParameters2 parameters = new SetAccessRightsForm.AccessParameters2 { AccessUserOrCompany = SetAccessRightsForm.AccessParameters2.AccessTargetType.Company, AccessRights = new AccessRightsClass() };
+        SetAccessRightsForm.AccessParameters parameters = new SetAccessRightsForm.AccessParameters { AccessUserOrCompany = SetAccessRightsForm.AccessParameters.AccessTargetType.Company, AccessRights = new AccessRightsClass() };
         AccessEntryKeyboardForm entryForm = new AccessEntryKeyboardForm(admin, null, position, parameters);
         entryForm.Visible = true;
         entryForm.KeyBoardText = name;
@@ -671,7 +671,7 @@ public class ScreensTests : IDisposable
         }
         picked();
 
-        Assert.Equal(swedish.ID, Field<SetAccessRightsForm.AccessParameters2>(Opened<SetAccessRightsForm>(), "_accessUserAndCompanyRegistry").Companies.Single().ID);
+        Assert.Equal(swedish.ID, Field<SetAccessRightsForm.AccessParameters>(Opened<SetAccessRightsForm>(), "_accessUserAndCompanyRegistry").Companies.Single().ID);
 
         parameters.SetCompanies(new[] { swedish });
         AccessCompanyForm companyForm = new AccessCompanyForm(admin, null, position, parameters);

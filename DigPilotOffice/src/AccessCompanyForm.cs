@@ -13,9 +13,9 @@ using DigPilot.DatabaseOperationsDigPilotCloud;
 /// </summary>
 public sealed class AccessCompanyForm : SelectFromListViewStandardForm
 {
-	private SetAccessRightsForm.AccessParameters2 accessParameters;
+	private SetAccessRightsForm.AccessParameters accessParameters;
 	private System.ComponentModel.IContainer components = null;
-	public AccessCompanyForm(UserClass user, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation positionAndSize, SetAccessRightsForm.AccessParameters2 parameters) : base(user, mainMenuForm, positionAndSize)
+	public AccessCompanyForm(UserClass user, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation positionAndSize, SetAccessRightsForm.AccessParameters parameters) : base(user, mainMenuForm, positionAndSize)
 	{
 		accessParameters = parameters;
 		Text = WordsDP.FormNames_AccessUserOrCompany;

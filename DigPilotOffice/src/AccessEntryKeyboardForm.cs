@@ -14,10 +14,10 @@ using DigPilot.DatabaseOperationsDigPilotCloud;
 /// </summary>
 public sealed class AccessEntryKeyboardForm : KeyBoardMenuStandardForm
 {
-	private SetAccessRightsForm.AccessParameters2 accessParameters;
+	private SetAccessRightsForm.AccessParameters accessParameters;
 	private ButtonDP searchButton;
 	private System.ComponentModel.IContainer components = null;
-	public AccessEntryKeyboardForm(UserClass user, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation positionAndSize, SetAccessRightsForm.AccessParameters2 parameters) : base(user, mainMenuForm, positionAndSize, KeyBoardStandardForm.TypeOfKeyBoard.KeyboardWithSpaceCharactersAndNumbers)
+	public AccessEntryKeyboardForm(UserClass user, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation positionAndSize, SetAccessRightsForm.AccessParameters parameters) : base(user, mainMenuForm, positionAndSize, KeyBoardStandardForm.TypeOfKeyBoard.KeyboardWithSpaceCharactersAndNumbers)
 	{
 		accessParameters = parameters;
 		Text = WordsDP.FormNames_AccessUserOrCompany;
@@ -27,10 +27,10 @@ public sealed class AccessEntryKeyboardForm : KeyBoardMenuStandardForm
 		// The prompt depends on the target type. Any other type keeps the keyboard's default text.
 		switch (accessParameters.GetTargetType())
 		{
-			case SetAccessRightsForm.AccessParameters2.AccessTargetType.Company:
+			case SetAccessRightsForm.AccessParameters.AccessTargetType.Company:
 				base.KeyBoardText = WordsDP.Company + ", " + WordsDP.Name;
 				break;
-			case SetAccessRightsForm.AccessParameters2.AccessTargetType.User:
+			case SetAccessRightsForm.AccessParameters.AccessTargetType.User:
 				base.KeyBoardText = WordsDP.Username;
 				break;
 		}
@@ -47,14 +47,14 @@ public sealed class AccessEntryKeyboardForm : KeyBoardMenuStandardForm
 		string message = string.Empty;
 		switch (accessParameters.GetTargetType())
 		{
-			case SetAccessRightsForm.AccessParameters2.AccessTargetType.User:
+			case SetAccessRightsForm.AccessParameters.AccessTargetType.User:
 				long userId = 0L;
 				// The ID comes back by ref and is stored whether or not the name was found.
 				found = UserOperations.IsUserNamePresent(base.KeyBoardText, ref userId);
 				accessParameters.SetTargetUserId(userId);
 				message = WordsDP.Username + ", " + WordsDP.CommonDoesNotExist.ToLower();
 				break;
-			case SetAccessRightsForm.AccessParameters2.AccessTargetType.Company:
+			case SetAccessRightsForm.AccessParameters.AccessTargetType.Company:
 				companies = CompanyOperations.GetCompaniesFromName(base.KeyBoardText);
 				// Exactly one company with that name sets the target directly. Several open a
 				// modal list, and the company picked there becomes the target. None produces the

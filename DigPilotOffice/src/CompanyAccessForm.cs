@@ -91,7 +91,7 @@ public sealed class CompanyAccessForm : AccessStandardForm
 
     private void ButtonAddClick(object sender, EventArgs e)
     {
-        SetAccessRightsForm.AccessParameters2 NewCompany = new SetAccessRightsForm.AccessParameters2();
+        SetAccessRightsForm.AccessParameters NewCompany = new SetAccessRightsForm.AccessParameters();
 
         NewCompany.SetAccessRights(new AccessRightsClass());
         NewCompany.SetCompanies(CompanyClassArray);

@@ -16,7 +16,7 @@ using DigPilotLanguage.Properties;
 public sealed class SelectAccessTypeForm : SelectFromListViewStandardForm
 {
     IContainer components;
-    SetAccessRightsForm.AccessParameters2 _accessUserAndCompanyRegistry;
+    SetAccessRightsForm.AccessParameters _accessUserAndCompanyRegistry;
     /// <summary>
     /// This is the constructor for the SelectAccessTypeForm form.
     /// This form shows the possible access codes for a user or company.
@@ -26,7 +26,7 @@ public sealed class SelectAccessTypeForm : SelectFromListViewStandardForm
     /// <param name="formSizeAndLocationInformation">Location and size information for the form about to be called.</param>
     /// <param name="accessUserAndCompanyRegistry">Holds information about the users and companies that will be updated for access points.</param>
     public SelectAccessTypeForm(UserClass user, DorneLiaStandardForm formFromWhichThisFormWasCalled,
-        FormSizeAndLocationInformation formSizeAndLocationInformation, SetAccessRightsForm.AccessParameters2 accessUserAndCompanyRegistry)
+        FormSizeAndLocationInformation formSizeAndLocationInformation, SetAccessRightsForm.AccessParameters accessUserAndCompanyRegistry)
         : base(user, formFromWhichThisFormWasCalled, formSizeAndLocationInformation)
     {
         _accessUserAndCompanyRegistry = accessUserAndCompanyRegistry;
@@ -69,12 +69,12 @@ public sealed class SelectAccessTypeForm : SelectFromListViewStandardForm
         if (listViewDP.Items[0].Selected) //Indexing from 0. First value, 0, then entry value, 1
         {
             _accessUserAndCompanyRegistry.AccessUserOrCompany =
-                SetAccessRightsForm.AccessParameters2.AccessTargetType.Company;
+                SetAccessRightsForm.AccessParameters.AccessTargetType.Company;
         }
         else
         {
             _accessUserAndCompanyRegistry.AccessUserOrCompany =
-                SetAccessRightsForm.AccessParameters2.AccessTargetType.User;
+                SetAccessRightsForm.AccessParameters.AccessTargetType.User;
         }
         var formAccessPoint = new AccessEntryKeyboardForm(UserClass, MainMenuForm, GetPositionAndSize(), _accessUserAndCompanyRegistry);
         formAccessPoint.Visible = true;

@@ -16,7 +16,7 @@ using DigPilotLanguage.Properties;
 /// </summary>
 public sealed partial class SetAccessRightsForm : SetAccessParametersStandardFormMenu
 {
-    AccessParameters2 _accessUserAndCompanyRegistry;
+    AccessParameters _accessUserAndCompanyRegistry;
     IContainer components;
     /// <summary>
     /// This is the constructor for the SetAccessRightsForm form.
@@ -27,7 +27,7 @@ public sealed partial class SetAccessRightsForm : SetAccessParametersStandardFor
     /// <param name="formSizeAndLocationInformation">Location and size information for the form about to be called.</param>
     /// <param name="accessUserAndCompanyRegistry">The registry that contains the information on the user and the company whose access access points is to be determined.</param>
     public SetAccessRightsForm(UserClass user, DorneLiaStandardForm formFromWhichThisFormWasCalled,
-        FormSizeAndLocationInformation formSizeAndLocationInformation, AccessParameters2 accessUserAndCompanyRegistry)
+        FormSizeAndLocationInformation formSizeAndLocationInformation, AccessParameters accessUserAndCompanyRegistry)
         : base(user, formFromWhichThisFormWasCalled, formSizeAndLocationInformation)
     {
         _accessUserAndCompanyRegistry = accessUserAndCompanyRegistry;
@@ -42,13 +42,13 @@ public sealed partial class SetAccessRightsForm : SetAccessParametersStandardFor
         _accessUserAndCompanyRegistry.AccessRights = listViewDP.AccessRights;
         switch (_accessUserAndCompanyRegistry.AccessUserOrCompany)
         {
-            case AccessParameters2.AccessTargetType.User:
+            case AccessParameters.AccessTargetType.User:
                 {
                     AccessOperations.CreateNewAccessRightsUser(_accessUserAndCompanyRegistry.UserAccessPointName, _accessUserAndCompanyRegistry.User,
                         listViewDP.AccessRights);
                     break;
                 }
-            case AccessParameters2.AccessTargetType.Company:
+            case AccessParameters.AccessTargetType.Company:
                 AccessOperations.CreateNewAccessRightsCompany(_accessUserAndCompanyRegistry.UserAccessPointName, _accessUserAndCompanyRegistry.Companies,
                         listViewDP.AccessRights);
                 break;
@@ -109,7 +109,7 @@ public sealed partial class SetAccessRightsForm : SetAccessParametersStandardFor
     /// <summary>
     /// Holds the information on the user and the companies whose access rights are to be set.
     /// </summary>
-    public partial struct AccessParameters2
+    public partial struct AccessParameters
     {
         CompanyClass[] _companies;
         long _userAccessPointName;
