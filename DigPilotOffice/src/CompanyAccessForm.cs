@@ -99,7 +99,7 @@ public sealed class CompanyAccessForm : AccessStandardForm
         // companies never reach here because Add is disabled then.
         if (CompanyClassArray.Length == 1)
         {
-            NewCompany.SetCompanyId(CompanyClassArray[0].ID);
+            NewCompany.SetGivingCompanyId(CompanyClassArray[0].ID);
             SelectAccessTypeForm WAddRights = new SelectAccessTypeForm(UserClass,
                 MainMenuForm, GetPositionAndSize(), NewCompany);
             WAddRights.Visible = true;

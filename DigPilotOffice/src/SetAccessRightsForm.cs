@@ -194,15 +194,7 @@ public sealed partial class SetAccessRightsForm : SetAccessParametersStandardFor
         }
 
         /// <summary>
-        /// Sets the company that gives the rights when the user may give from one company only.
-        /// </summary>
-        public void SetCompanyId(long companyId)
-        {
-            _userAccessPointName = companyId;
-        }
-
-        /// <summary>
-        /// Sets the company that gives the rights, as chosen from the list.
+        /// Sets the company that gives the rights, chosen from the list or the only one.
         /// </summary>
         public void SetGivingCompanyId(long companyId)
         {
