@@ -44,12 +44,12 @@ public sealed partial class SetAccessRightsForm : SetAccessParametersStandardFor
         {
             case AccessParameters.AccessTargetType.User:
                 {
-                    AccessOperations.CreateNewAccessRightsUser(_accessUserAndCompanyRegistry.UserAccessPointName, _accessUserAndCompanyRegistry.User,
+                    AccessOperations.CreateNewAccessRightsUser(_accessUserAndCompanyRegistry.GivingCompanyId, _accessUserAndCompanyRegistry.User,
                         listViewDP.AccessRights);
                     break;
                 }
             case AccessParameters.AccessTargetType.Company:
-                AccessOperations.CreateNewAccessRightsCompany(_accessUserAndCompanyRegistry.UserAccessPointName, _accessUserAndCompanyRegistry.Companies,
+                AccessOperations.CreateNewAccessRightsCompany(_accessUserAndCompanyRegistry.GivingCompanyId, _accessUserAndCompanyRegistry.Companies,
                         listViewDP.AccessRights);
                 break;
         }
@@ -112,7 +112,7 @@ public sealed partial class SetAccessRightsForm : SetAccessParametersStandardFor
     public partial struct AccessParameters
     {
         CompanyClass[] _companies;
-        long _userAccessPointName;
+        long _givingCompanyId;
         long _user;
         long _companyId;
         AccessTargetType _accessUserOrCompany;
@@ -144,9 +144,9 @@ public sealed partial class SetAccessRightsForm : SetAccessParametersStandardFor
         /// <summary>
         /// The ID of the company that gives the rights.
         /// </summary>
-        public long UserAccessPointName
+        public long GivingCompanyId
         {
-            get { return _userAccessPointName; }
+            get { return _givingCompanyId; }
         }
 
         /// <summary>
@@ -198,7 +198,7 @@ public sealed partial class SetAccessRightsForm : SetAccessParametersStandardFor
         /// </summary>
         public void SetGivingCompanyId(long companyId)
         {
-            _userAccessPointName = companyId;
+            _givingCompanyId = companyId;
         }
 
         public void SetTargetCompanyId(long companyId)
