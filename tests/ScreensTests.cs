@@ -494,7 +494,7 @@ public class ScreensTests : IDisposable
     {
         CompanyClass company = new CompanyClass(0) { Name = "Company " + Guid.NewGuid().ToString("N"), Country = "NO", CompanyType = CompanyType.Customer, CreatedByCompanyID = admin.CompanyID };
         CompanyOperations.CreateNewCompany(company);
-        MainMenuForm mainMenuForm = new MainMenuForm(admin, null, position);
+        SoftwareUpdateMenuForm mainMenuForm = new SoftwareUpdateMenuForm(admin, null, position);
         mainMenuForm.Visible = true;
 
         Press(mainMenuForm, "CompanyButton");

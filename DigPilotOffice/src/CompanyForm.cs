@@ -83,7 +83,7 @@ public sealed class CompanyForm : DorneLiaStandardForm
     /// </summary>
     public override void ToGoWhenBackButtonPressed()
     {
-        MainMenuForm mainMenuForm = new MainMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
+        SoftwareUpdateMenuForm mainMenuForm = new SoftwareUpdateMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
         mainMenuForm.Visible = true;
         mainMenuForm.Activate();
     }

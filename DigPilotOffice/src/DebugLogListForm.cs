@@ -56,7 +56,7 @@ public sealed class DebugLogListForm : DorneLiaStandardForm
 
     private void InitializeComponent()
     {
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MainMenuForm));
+        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SoftwareUpdateMenuForm));
         this.SuspendLayout();
         base.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
         base.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;

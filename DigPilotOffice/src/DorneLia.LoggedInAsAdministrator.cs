@@ -230,11 +230,11 @@ public sealed class SoftwareMenuForm : DorneLiaStandardForm
     }
 
     /// <summary>
-    /// This builds a new MainMenuForm rather than showing the stored MainMenuForm instance.
+    /// This builds a new SoftwareUpdateMenuForm rather than showing the stored MainMenuForm instance.
     /// </summary>
     private void buttonSoftware_Click(object sender, EventArgs e)
     {
-        MainMenuForm frm = new MainMenuForm(
+        SoftwareUpdateMenuForm frm = new SoftwareUpdateMenuForm(
             this.UserClass,
             this.MainMenuForm,
             this.GetPositionAndSize());

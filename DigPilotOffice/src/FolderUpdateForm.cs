@@ -191,12 +191,12 @@ public sealed class FolderUpdateForm : DorneLiaStandardForm
 
     }
     /// <summary>
-    /// Back and the window cross open a new main menu form rather than showing the existing one
+    /// Back and the window cross open a new software update menu rather than showing the existing one
     /// again.
     /// </summary>
     public override void ToGoWhenBackButtonPressed()
     {
-        MainMenuForm MainMenuForm1 = new MainMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
+        SoftwareUpdateMenuForm MainMenuForm1 = new SoftwareUpdateMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
         MainMenuForm1.Visible = true;
         MainMenuForm1.Activate();
     }

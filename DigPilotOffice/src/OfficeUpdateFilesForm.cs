@@ -241,9 +241,9 @@ public sealed class OfficeUpdateFilesForm : DorneLiaStandardForm
 	#region ToGoWhenBackButtonPressed
 	public override void ToGoWhenBackButtonPressed()
 	{
-		MainMenuForm mainMenuForm = new MainMenuForm( this.UserClass, this.MainMenuForm, this.GetPositionAndSize() );
-		mainMenuForm.Visible = true;
-		mainMenuForm.Activate();
+		SoftwareUpdateMenuForm softwareUpdateMenuForm = new SoftwareUpdateMenuForm( this.UserClass, this.MainMenuForm, this.GetPositionAndSize() );
+		softwareUpdateMenuForm.Visible = true;
+		softwareUpdateMenuForm.Activate();
 	}
 	#endregion
 

@@ -274,17 +274,17 @@ public sealed class SoftwareUpdateFilesForm : DorneLiaStandardForm
     }
 
     /// <summary>
-    /// Opens the main menu. The Back handler closes this form itself, while the cross path relies
+    /// Opens the software update menu. The Back handler closes this form itself, while the cross path relies
     /// on the form already closing.
     /// </summary>
     public override void ToGoWhenBackButtonPressed()
     {
-        MainMenuForm FormMainMenu = new MainMenuForm(
+        SoftwareUpdateMenuForm FormSoftwareUpdateMenu = new SoftwareUpdateMenuForm(
                         UserClass,
                         MainMenuForm,
                         GetPositionAndSize());
-        FormMainMenu.Visible = true;
-        FormMainMenu.Activate();
+        FormSoftwareUpdateMenu.Visible = true;
+        FormSoftwareUpdateMenu.Activate();
     }
 
 

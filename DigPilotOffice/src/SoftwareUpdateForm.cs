@@ -130,12 +130,12 @@ public sealed class SoftwareUpdateForm : DorneLiaStandardForm
 	}
 	#region GoBack
 	/// <summary>
-	/// Back and the window close button both reopen the main menu form.
+	/// Back and the window close button both reopen the software update menu.
 	/// </summary>
 	public override void ToGoWhenBackButtonPressed()
 	{
 		//Going back
-		MainMenuForm GECPOF = new MainMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
+		SoftwareUpdateMenuForm GECPOF = new SoftwareUpdateMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
 		GECPOF.Visible = true;
 		GECPOF.Activate();
 	}

@@ -15,7 +15,7 @@ using DigPilot.DatabaseOperationsDigPilotCloud;
 /// Menu screen. Each button opens its target screen with the same user, main menu, position and
 /// size, then closes this one.
 /// </summary>
-public sealed class MainMenuForm : DorneLiaStandardForm
+public sealed class SoftwareUpdateMenuForm : DorneLiaStandardForm
 {
     private ObsaLin.Controls.ButtonDP SoftwareUpdateFilesButton;
     private ObsaLin.Controls.ButtonDP FolderUpdateButton;
@@ -25,7 +25,7 @@ public sealed class MainMenuForm : DorneLiaStandardForm
     private ObsaLin.Controls.ButtonDP BackButton;
     private System.ComponentModel.IContainer components = null;
 
-    public MainMenuForm(UserClass UserClass, DorneLiaStandardForm MainMenuForm,
+    public SoftwareUpdateMenuForm(UserClass UserClass, DorneLiaStandardForm MainMenuForm,
         FormSizeAndLocationInformation FormSizeAndLocationInformation)
         : base(UserClass, MainMenuForm, FormSizeAndLocationInformation)
     {
@@ -111,7 +111,7 @@ public sealed class MainMenuForm : DorneLiaStandardForm
 
     private void InitializeComponent()
     {
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MainMenuForm));
+        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SoftwareUpdateMenuForm));
         this.SuspendLayout();
         // 
         // MainMenuForm
