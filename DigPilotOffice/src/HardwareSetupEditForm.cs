@@ -34,7 +34,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
     private CultureInfo[] SwedishEnglishGermanNorwegian;
     private HardwareSetupClass HardwareMachineOld;
     private ListViewItem SelectedListViewItem;
-    private Int32 SelectedSubItemwIndext;
+    private Int32 SelectedSubItemIndex;
     private RowKind SelectedProductEnum;
     private IContainer components;
 
@@ -75,9 +75,9 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
         // Each of the first two columns gets a third of the list width, rounded. For example, a
         // width of 600 gives 200 each, and width -2 on the last column lets it take the remaining
         // space.
-        Int32 WithOfColumn = (Int32)Math.Round(this.lvProductInformation.Width / 3.0, 0);
-        this.lvProductInformation.Columns.Add(string.Empty, WithOfColumn, HorizontalAlignment.Left);
-        this.lvProductInformation.Columns.Add(string.Empty, WithOfColumn, HorizontalAlignment.Left);
+        Int32 WidthOfColumn = (Int32)Math.Round(this.lvProductInformation.Width / 3.0, 0);
+        this.lvProductInformation.Columns.Add(string.Empty, WidthOfColumn, HorizontalAlignment.Left);
+        this.lvProductInformation.Columns.Add(string.Empty, WidthOfColumn, HorizontalAlignment.Left);
         this.lvProductInformation.Columns.Add(string.Empty, -2, HorizontalAlignment.Left);
 
         this.TextBoxDP = new TextBoxDP(this, new Rectangle(0, 0, 100, 100), this.lvProductInformation.Font);
@@ -335,8 +335,8 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
     void TextEntered(object sender, EventArgs e)
     {
         // Writes into whichever cell was clicked last. SelectedListViewItem and
-        // SelectedSubItemwIndext are set by the mouse click that opened the text box.
-        this.SelectedListViewItem.SubItems[this.SelectedSubItemwIndext].Text = this.TextBoxDP.Text;
+        // SelectedSubItemIndex are set by the mouse click that opened the text box.
+        this.SelectedListViewItem.SubItems[this.SelectedSubItemIndex].Text = this.TextBoxDP.Text;
         this.TextBoxDP.Visible = false;
     }
     #endregion TextBoxDP_LostFocus
@@ -355,7 +355,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
             Int32 iSelectedSubItem = info.Item.SubItems.IndexOf(info.SubItem);
 
             this.SelectedListViewItem = SelectedRow;
-            this.SelectedSubItemwIndext = iSelectedSubItem;
+            this.SelectedSubItemIndex = iSelectedSubItem;
 
             this.lvProductInformation_MouseClick(e, info.SubItem);
         }
@@ -369,7 +369,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
         switch (this.SelectedProductEnum)
         {
             case RowKind.NameInCulture:
-                if (this.SelectedSubItemwIndext != 1)
+                if (this.SelectedSubItemIndex != 1)
                 {
                     // Clicking any other column of such a row disposes the menu left from an
                     // earlier click.
@@ -381,7 +381,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
                 this.NameInCultureSubItemClick();
                 break;
             case RowKind.SubUnit:
-                if (this.SelectedSubItemwIndext != 1)
+                if (this.SelectedSubItemIndex != 1)
                 {
                     if (this.ContextMenuStrip != null)
                         this.ContextMenuStrip.Dispose();
@@ -414,7 +414,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
                     new ToolStripItemClickedEventHandler(this.cmsItemClicked);
                 break;
             case RowKind.Type:
-                if (this.SelectedSubItemwIndext != 1)
+                if (this.SelectedSubItemIndex != 1)
                 {
                     if (this.ContextMenuStrip != null)
                         this.ContextMenuStrip.Dispose();
@@ -444,7 +444,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
 
             case RowKind.Company:
 
-                if (this.SelectedSubItemwIndext != 1)
+                if (this.SelectedSubItemIndex != 1)
                 {
                     if (this.ContextMenuStrip != null)
                         this.ContextMenuStrip.Dispose();
@@ -469,7 +469,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
                 break;
 
             case RowKind.ContactPersons:
-                if (this.SelectedSubItemwIndext != 1)
+                if (this.SelectedSubItemIndex != 1)
                 {
                     if (this.ContextMenuStrip != null)
                         this.ContextMenuStrip.Dispose();
@@ -492,7 +492,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
                 break;
             case RowKind.PartNumber:
                 // Part number cells use the same in-place text box as names.
-                if (this.SelectedSubItemwIndext == 1)
+                if (this.SelectedSubItemIndex == 1)
                     this.NameInCultureSubItemClick();
                 break;
             // Document rows cannot be edited here.
@@ -507,23 +507,23 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
         // A hidden box can't take the focus, so it is shown first.
         this.TextBoxDP.Visible = true;
         this.TextBoxDP.Focus();
-        this.TextBoxDP.Text = this.SelectedListViewItem.SubItems[this.SelectedSubItemwIndext].Text;
+        this.TextBoxDP.Text = this.SelectedListViewItem.SubItems[this.SelectedSubItemIndex].Text;
         // Sub-item bounds are relative to the list view, so the list's location is added to get
         // form coordinates. For example, a cell at (200, 40) in a list at (10, 50) puts the box at
         // (210, 90).
-        this.TextBoxDP.Location = this.SelectedListViewItem.SubItems[this.SelectedSubItemwIndext].Bounds.Location;
+        this.TextBoxDP.Location = this.SelectedListViewItem.SubItems[this.SelectedSubItemIndex].Bounds.Location;
         this.TextBoxDP.Location =
                 new Point(this.TextBoxDP.Location.X + this.lvProductInformation.Location.X,
                         this.TextBoxDP.Location.Y + this.lvProductInformation.Location.Y);
-        this.TextBoxDP.Size = this.SelectedListViewItem.SubItems[this.SelectedSubItemwIndext].Bounds.Size;
+        this.TextBoxDP.Size = this.SelectedListViewItem.SubItems[this.SelectedSubItemIndex].Bounds.Size;
         // The box takes the mouse, and when it loses focus TextEntered commits the text.
         this.TextBoxDP.Capture = true;
     }
 
     void cmsItemClicked(object sender, ToolStripItemClickedEventArgs e)
     {
-        this.SelectedListViewItem.SubItems[this.SelectedSubItemwIndext].Text = e.ClickedItem.Text;
-        this.SelectedListViewItem.SubItems[this.SelectedSubItemwIndext].Tag = e.ClickedItem.Tag;
+        this.SelectedListViewItem.SubItems[this.SelectedSubItemIndex].Text = e.ClickedItem.Text;
+        this.SelectedListViewItem.SubItems[this.SelectedSubItemIndex].Tag = e.ClickedItem.Tag;
 
         // Only a Type pick updates HardwareSetupType, which FillInNameInCulture copies before
         // SetType reads the row tag again.

@@ -32,7 +32,7 @@ public sealed class NewsComposeForm : SendMessageForm
     /// Paths collect across Attach clicks and are never removed, so a file picked twice is passed
     /// twice.
     /// </summary>
-    List<string> Attachements = new List<string>();
+    List<string> Attachments = new List<string>();
     #endregion
 
     public NewsComposeForm(UserClass UserClass,
@@ -89,7 +89,7 @@ public sealed class NewsComposeForm : SendMessageForm
         {
             return;
         }
-        Attachements.AddRange(ofd.FileNames);
+        Attachments.AddRange(ofd.FileNames);
     }
 
     /// <summary>
@@ -101,7 +101,7 @@ public sealed class NewsComposeForm : SendMessageForm
         NewsClass news = new NewsClass();
         news.Body = textBoxDPBody.Text;
         news.Subject = textBoxDPSubject.Text;
-        NewsOperations.InsertNews(news, Attachements, UserClass.ID);
+        NewsOperations.InsertNews(news, Attachments, UserClass.ID);
         ToGoWhenBackButtonPressed();
         this.Close();
     }

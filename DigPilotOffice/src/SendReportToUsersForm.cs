@@ -37,7 +37,7 @@ public sealed class SendReportToUsersForm : SitesStandardForm
         buttonDPSave = Buttons.GetSaveButton(this, Buttons.TypeOfMenuButton.Save);
         buttonDPSave.Click += new System.EventHandler(ButtonDPSave);
 
-        listViewDP.MouseClick += new System.Windows.Forms.MouseEventHandler(ListViewPMouseClick);
+        listViewDP.MouseClick += new System.Windows.Forms.MouseEventHandler(ListViewDPMouseClick);
         AddToListView();
     }
     private void InitializeComponent()
@@ -99,7 +99,7 @@ public sealed class SendReportToUsersForm : SitesStandardForm
 
     }
 
-    private void ListViewPMouseClick(object FromWhere, System.Windows.Forms.MouseEventArgs EventArgs)
+    private void ListViewDPMouseClick(object FromWhere, System.Windows.Forms.MouseEventArgs EventArgs)
     {
         // Left clicks also pass through here, but only a right click on columns 1 to 4 shows a
         // menu.
@@ -110,7 +110,7 @@ public sealed class SendReportToUsersForm : SitesStandardForm
             // Column 0 gives index 0, which opens no menu, so that cell cannot be edited from
             // here.
             int ColumnIndex = ListViewHitTestInfo.Item.SubItems.IndexOf(ListViewHitTestInfo.SubItem);
-            ListViewPMouseClick(ListViewItem, EventArgs, ColumnIndex, ListViewHitTestInfo.SubItem);
+            ListViewDPMouseClick(ListViewItem, EventArgs, ColumnIndex, ListViewHitTestInfo.SubItem);
         }
     }
     #endregion
@@ -132,7 +132,7 @@ public sealed class SendReportToUsersForm : SitesStandardForm
     }
     #endregion
 
-    private void ListViewPMouseClick(ListViewItem ListViewItem, System.Windows.Forms.MouseEventArgs EventArgs, int ColumnIndex, ListViewItem.ListViewSubItem ListViewSubItem)
+    private void ListViewDPMouseClick(ListViewItem ListViewItem, System.Windows.Forms.MouseEventArgs EventArgs, int ColumnIndex, ListViewItem.ListViewSubItem ListViewSubItem)
     {
         if (EventArgs.Button == MouseButtons.Right)
         {

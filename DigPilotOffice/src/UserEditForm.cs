@@ -20,35 +20,35 @@ public sealed partial class UserEditForm : DorneLiaStandardForm
     private System.ComponentModel.IContainer components;
     private PanelDP _inputPanel;
     private TextBoxDP _userNameTxt;
-    private LabelDP _userNameLable;
+    private LabelDP _userNameLabel;
     private TextBoxDP _passwordTxt;
-    private LabelDP _passwordLable;
+    private LabelDP _passwordLabel;
     private TextBoxDP _repeatPasswordTxt;
-    private LabelDP _passwordRepeatLable;
+    private LabelDP _passwordRepeatLabel;
     private TextBoxDP _firstNameTxt;
-    private LabelDP _firstNameLable;
+    private LabelDP _firstNameLabel;
     private TextBoxDP _familyNameTxt;
-    private LabelDP _familyNameLable;
+    private LabelDP _familyNameLabel;
     private TextBoxDP _addressLineOneTxt;
-    private LabelDP _addressLineOneLable;
+    private LabelDP _addressLineOneLabel;
     private TextBoxDP _addressLineTwoTxt;
-    private LabelDP _addressLineTwoLable;
+    private LabelDP _addressLineTwoLabel;
     private TextBoxDP _addressLineThreeTxt;
-    private LabelDP _addressLineThreeLable;
-    private LabelDP _countryLable;
+    private LabelDP _addressLineThreeLabel;
+    private LabelDP _countryLabel;
     private TextBoxDP _eMailAdressTxt;
-    private LabelDP _eMailAdressLable;
+    private LabelDP _eMailAdressLabel;
     private TextBoxDP _officePhoneNumberTxt;
-    private LabelDP _officePhoneNumberLable;
+    private LabelDP _officePhoneNumberLabel;
     private TextBoxDP _mobileTelephoneNumberTxt;
-    private LabelDP _mobileTelephoneNumberLable;
+    private LabelDP _mobileTelephoneNumberLabel;
     private ComboBoxDP _activeCompanyCmb;
-    private LabelDP _activeCompanyLable;
+    private LabelDP _activeCompanyLabel;
     private ComboBoxDP _countryCmb;
-    private LabelDP _userRoleLable;
+    private LabelDP _userRoleLabel;
     private ComboBoxDP _userType;
     private CheckBoxDP _administrativeContactPersonChk;
-    private CheckBoxDP _technicalResponsbileChk;
+    private CheckBoxDP _technicalResponsibleChk;
     private ButtonDP _backButton;
     private ButtonDP _saveButton;
     private ErrorProvider _errorProvider;
@@ -125,7 +125,7 @@ public sealed partial class UserEditForm : DorneLiaStandardForm
             }
 
             _administrativeContactPersonChk.Enabled = false;
-            _technicalResponsbileChk.Enabled = false;
+            _technicalResponsibleChk.Enabled = false;
         }
 
         if (UserClass.ID == _userClassToChange.ID)
@@ -134,7 +134,7 @@ public sealed partial class UserEditForm : DorneLiaStandardForm
             _userType.Enabled = false;
             _activeCompanyCmb.Enabled = false;
             _administrativeContactPersonChk.Enabled = false;
-            _technicalResponsbileChk.Enabled = false;
+            _technicalResponsibleChk.Enabled = false;
         }
 
         _backButton.Enabled = true;
@@ -172,7 +172,7 @@ public sealed partial class UserEditForm : DorneLiaStandardForm
 
         _userType.SetSelectedIndex(_userClassToChange.UserType);
         _administrativeContactPersonChk.Checked = _userClassToChange.AdministrativeContactPerson;
-        _technicalResponsbileChk.Checked = _userClassToChange.TechnicalContactPerson;
+        _technicalResponsibleChk.Checked = _userClassToChange.TechnicalContactPerson;
     }
     private void InitializeForm()
     {
@@ -187,39 +187,39 @@ public sealed partial class UserEditForm : DorneLiaStandardForm
 
         _inputPanel = ObsaLin.LocationAndSizeMethods.SetPanelInputParameters(this);
 
-        ObsaLin.LocationAndSizeMethods.SetInputControls(out _userNameLable, out _userNameTxt, _inputPanel, 1);
-        ObsaLin.LocationAndSizeMethods.SetInputControls(out _passwordLable, out _passwordTxt, _inputPanel, 2);
-        ObsaLin.LocationAndSizeMethods.SetInputControls(out _passwordRepeatLable, out _repeatPasswordTxt, _inputPanel, 3);
-        ObsaLin.LocationAndSizeMethods.SetInputControls(out _firstNameLable, out _firstNameTxt, _inputPanel, 4);
-        ObsaLin.LocationAndSizeMethods.SetInputControls(out _familyNameLable, out _familyNameTxt, _inputPanel, 5);
-        ObsaLin.LocationAndSizeMethods.SetInputControls(out _addressLineOneLable, out _addressLineOneTxt, _inputPanel, 6);
-        ObsaLin.LocationAndSizeMethods.SetInputControls(out _addressLineTwoLable, out _addressLineTwoTxt, _inputPanel, 7);
-        ObsaLin.LocationAndSizeMethods.SetInputControls(out _addressLineThreeLable, out _addressLineThreeTxt, _inputPanel, 8);
-        ObsaLin.LocationAndSizeMethods.SetInputControls(out _countryLable, out _countryCmb, _inputPanel, 9);
-        ObsaLin.LocationAndSizeMethods.SetInputControls(out _eMailAdressLable, out _eMailAdressTxt, _inputPanel, 10);
-        ObsaLin.LocationAndSizeMethods.SetInputControls(out _officePhoneNumberLable, out _officePhoneNumberTxt, _inputPanel, 11);
-        ObsaLin.LocationAndSizeMethods.SetInputControls(out _mobileTelephoneNumberLable, out _mobileTelephoneNumberTxt, _inputPanel, 12);
-        ObsaLin.LocationAndSizeMethods.SetInputControls(out _userRoleLable, out _userType, _inputPanel, 13);
-        ObsaLin.LocationAndSizeMethods.SetInputControls(out _activeCompanyLable, out _activeCompanyCmb, _inputPanel, 14);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _userNameLabel, out _userNameTxt, _inputPanel, 1);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _passwordLabel, out _passwordTxt, _inputPanel, 2);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _passwordRepeatLabel, out _repeatPasswordTxt, _inputPanel, 3);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _firstNameLabel, out _firstNameTxt, _inputPanel, 4);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _familyNameLabel, out _familyNameTxt, _inputPanel, 5);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _addressLineOneLabel, out _addressLineOneTxt, _inputPanel, 6);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _addressLineTwoLabel, out _addressLineTwoTxt, _inputPanel, 7);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _addressLineThreeLabel, out _addressLineThreeTxt, _inputPanel, 8);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _countryLabel, out _countryCmb, _inputPanel, 9);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _eMailAdressLabel, out _eMailAdressTxt, _inputPanel, 10);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _officePhoneNumberLabel, out _officePhoneNumberTxt, _inputPanel, 11);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _mobileTelephoneNumberLabel, out _mobileTelephoneNumberTxt, _inputPanel, 12);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _userRoleLabel, out _userType, _inputPanel, 13);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _activeCompanyLabel, out _activeCompanyCmb, _inputPanel, 14);
         ObsaLin.LocationAndSizeMethods.SetInputControls(out _administrativeContactPersonChk, _inputPanel, 15);
-        ObsaLin.LocationAndSizeMethods.SetInputControls(out _technicalResponsbileChk, _inputPanel, 16);
+        ObsaLin.LocationAndSizeMethods.SetInputControls(out _technicalResponsibleChk, _inputPanel, 16);
 
-        _addressLineOneLable.Text = WordsDP.AdressLineOne;
-        _addressLineTwoLable.Text = WordsDP.AdressLineTwo;
-        _addressLineThreeLable.Text = WordsDP.AdressLineThree;
-        _activeCompanyLable.Text = WordsDP.Company;
-        _countryLable.Text = WordsDP.Country;
-        _eMailAdressLable.Text = WordsDP.EMailAdress;
-        _familyNameLable.Text = WordsDP.FamilyName;
-        _firstNameLable.Text = WordsDP.FirstName;
-        _passwordLable.Text = WordsDP.Password;
-        _mobileTelephoneNumberLable.Text = WordsDP.CellPhoneNumber;
-        _officePhoneNumberLable.Text = WordsDP.OfficePhoneNumber;
-        _passwordRepeatLable.Text = WordsDP.Repeat + " " + WordsDP.Password.ToLower();
-        _userRoleLable.Text = WordsDP.User + " " + WordsDP.Type;
-        _userNameLable.Text = WordsDP.Username;
+        _addressLineOneLabel.Text = WordsDP.AdressLineOne;
+        _addressLineTwoLabel.Text = WordsDP.AdressLineTwo;
+        _addressLineThreeLabel.Text = WordsDP.AdressLineThree;
+        _activeCompanyLabel.Text = WordsDP.Company;
+        _countryLabel.Text = WordsDP.Country;
+        _eMailAdressLabel.Text = WordsDP.EMailAdress;
+        _familyNameLabel.Text = WordsDP.FamilyName;
+        _firstNameLabel.Text = WordsDP.FirstName;
+        _passwordLabel.Text = WordsDP.Password;
+        _mobileTelephoneNumberLabel.Text = WordsDP.CellPhoneNumber;
+        _officePhoneNumberLabel.Text = WordsDP.OfficePhoneNumber;
+        _passwordRepeatLabel.Text = WordsDP.Repeat + " " + WordsDP.Password.ToLower();
+        _userRoleLabel.Text = WordsDP.User + " " + WordsDP.Type;
+        _userNameLabel.Text = WordsDP.Username;
         _administrativeContactPersonChk.Text = WordsDP.AdministrativeContactPerson;
-        _technicalResponsbileChk.Text = WordsDP.TechnicalContactPerson;
+        _technicalResponsibleChk.Text = WordsDP.TechnicalContactPerson;
         _errorProvider = new ErrorProvider();
 
         _userNameTxt.Validating += UserNameTxtValidating;
@@ -270,7 +270,7 @@ public sealed partial class UserEditForm : DorneLiaStandardForm
         AddAccessrightsTobox();
 
         _administrativeContactPersonChk.Location = ObsaLin.LocationAndSizeMethods.GetLocationBelowControl(_rightsListView);
-        _technicalResponsbileChk.Location = ObsaLin.LocationAndSizeMethods.GetLocationBelowControl(_administrativeContactPersonChk);
+        _technicalResponsibleChk.Location = ObsaLin.LocationAndSizeMethods.GetLocationBelowControl(_administrativeContactPersonChk);
     }
     private void PopulateCmbCountries()
     {
@@ -471,7 +471,7 @@ public sealed partial class UserEditForm : DorneLiaStandardForm
             newUser.OfficePhoneNumber = _officePhoneNumberTxt.Text;
             newUser.CompanyID = _companyClassesArray[_activeCompanyCmb.SelectedIndex].ID;
             newUser.UserType = (UserType)((object[])_userType.ObjectArrayOfItems)[_userType.SelectedIndex];
-            newUser.TechnicalContactPerson = _technicalResponsbileChk.Checked;
+            newUser.TechnicalContactPerson = _technicalResponsibleChk.Checked;
             newUser.AdministrativeContactPerson = _administrativeContactPersonChk.Checked;
             newUser.Username = _userNameTxt.Text;
             newUser.Password = _passwordTxt.Text;
