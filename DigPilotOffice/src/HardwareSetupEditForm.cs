@@ -29,7 +29,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
     private ListViewDP lvProductInformation;
     private CompanyClass[] DealerCompanies;
     private UserClass[] AllUsers;
-    private HardwareSetupClass[] AvilableFertilizeringMachines;
+    private HardwareSetupClass[] AvailableHardwareSetups;
     private HardwareSetupClass.HardwareSetupTypeEnum[] HardwareSetupTypes;
     private CultureInfo[] SwedishEnglishGermanNorwegian;
     private HardwareSetupClass HardwareMachineOld;
@@ -95,7 +95,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
                 = CompanyOperations.GetAllDealerCompaniesWhereCompanyHaveAccessrights(this.UserClass.CompanyID, Connection);
 
             // Display names come in the current UI culture.
-            this.AvilableFertilizeringMachines
+            this.AvailableHardwareSetups
                 = HardwareOperations.GetAllHardwareSetupsWhereCompanyHaveAccessrights(Thread.CurrentThread.CurrentUICulture.Name, this.UserClass.CompanyID, Connection);
 
             this.AllUsers = CompanyOperations.GetAllUsersInCompany(this.UserClass.CompanyID, true, Connection);
@@ -185,7 +185,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
         {
             this.AddUsers(this.HardwareMachineOld.ContactPersons.ToArray());
 
-            this.AddFertilizerContainer(this.HardwareMachineOld.SubUnits.ToArray());
+            this.AddSubUnits(this.HardwareMachineOld.SubUnits.ToArray());
 
             this.AddSupportingDocuments(this.HardwareMachineOld.SupportingDocuments);
         }
@@ -245,35 +245,35 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
 
     private void btEditHardwareSetup_Click(Object sender, EventArgs e)
     {
-        HardwareSetupSelectionForm AttachedContainersForm
+        HardwareSetupSelectionForm SubUnitSelectionForm
             = new HardwareSetupSelectionForm(base.UserClass, base.MainMenuForm, GetPositionAndSize());
 
-        DialogResult AttachedContainersFormDialogResult = AttachedContainersForm.ShowDialog();
-        if (AttachedContainersFormDialogResult != DialogResult.OK)
+        DialogResult SubUnitSelectionFormDialogResult = SubUnitSelectionForm.ShowDialog();
+        if (SubUnitSelectionFormDialogResult != DialogResult.OK)
             return;
 
         // Read the selection before closing the dialog.
-        HardwareSetupClass[] Containers = AttachedContainersForm.SelectedHardwareSetups;
+        HardwareSetupClass[] SubUnits = SubUnitSelectionForm.SelectedHardwareSetups;
 
-        AttachedContainersForm.Close();
+        SubUnitSelectionForm.Close();
 
         // Appended after any sub-unit rows already in the list.
-        this.AddFertilizerContainer(Containers);
+        this.AddSubUnits(SubUnits);
     }
 
-    private void AddFertilizerContainer(HardwareSetupClass[] InContainers)
+    private void AddSubUnits(HardwareSetupClass[] InSubUnits)
     {
-        for (Int32 i = 0; i < InContainers.Length; i++)
+        for (Int32 i = 0; i < InSubUnits.Length; i++)
         {
             ListViewItem NewListViewItem;
 
             String[] SubItemStrings = new String[3];
             SubItemStrings[0] = WordsDP.HardwareSetup;
-            SubItemStrings[1] = InContainers[i].DisplayName;
-            SubItemStrings[2] = InContainers[i].CompanyOwner.Name;
+            SubItemStrings[1] = InSubUnits[i].DisplayName;
+            SubItemStrings[2] = InSubUnits[i].CompanyOwner.Name;
 
             NewListViewItem = new ListViewItem(SubItemStrings);
-            NewListViewItem.SubItems[1].Tag = InContainers[i];
+            NewListViewItem.SubItems[1].Tag = InSubUnits[i];
             NewListViewItem.Tag = RowKind.SubUnit;
 
             this.lvProductInformation.Items.Add(NewListViewItem);
@@ -292,22 +292,22 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
         if (OpenFileDialogResult != DialogResult.OK)
             return;
 
-        List<FileInfoClass> FertilizerFileInformation = new List<FileInfoClass>();
+        List<FileInfoClass> SupportingDocuments = new List<FileInfoClass>();
 
         for (Int32 i = 0; i < OpenFileDialog.FileNames.Length; i++)
         {
-            FileInfoClass FertilizerFile = new FileInfoClass();
+            FileInfoClass SupportingDocument = new FileInfoClass();
 
-            FertilizerFile.FileName = OpenFileDialog.FileNames[i];
+            SupportingDocument.FileName = OpenFileDialog.FileNames[i];
             // Marks the file as picked in this dialog.
-            FertilizerFile.IsNew = true;
+            SupportingDocument.IsNew = true;
             // The upload time is stored in UTC; the list shows it in local time.
-            FertilizerFile.TimeUpLoaded = new DateTimeDP(DateTime.Now.ToUniversalTime());
+            SupportingDocument.TimeUpLoaded = new DateTimeDP(DateTime.Now.ToUniversalTime());
 
-            FertilizerFileInformation.Add(FertilizerFile);
+            SupportingDocuments.Add(SupportingDocument);
         }
 
-        this.AddSupportingDocuments(FertilizerFileInformation);
+        this.AddSupportingDocuments(SupportingDocuments);
     }
 
     private void AddSupportingDocuments(List<FileInfoClass> InFileInformation)
@@ -399,13 +399,13 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
                 NoToolStrip.Items.Add(WordsDP.No);
                 this.ContextMenuStrip.Items.Add(NoToolStrip.Items[NoToolStrip.Items.Count - 1]);
 
-                for (Int32 i = 0; i < this.AvilableFertilizeringMachines.Length; i++)
+                for (Int32 i = 0; i < this.AvailableHardwareSetups.Length; i++)
                 {
                     ToolStrip ToolStrip = new ToolStrip();
-                    ToolStrip.Items.Add(this.AvilableFertilizeringMachines[i].DisplayName);
+                    ToolStrip.Items.Add(this.AvailableHardwareSetups[i].DisplayName);
                     // Both Text and Tag go with the item into the menu, and cmsItemClicked copies
                     // both into the cell.
-                    ToolStrip.Items[ToolStrip.Items.Count - 1].Tag = this.AvilableFertilizeringMachines[i];
+                    ToolStrip.Items[ToolStrip.Items.Count - 1].Tag = this.AvailableHardwareSetups[i];
                     this.ContextMenuStrip.Items.Add(ToolStrip.Items[ToolStrip.Items.Count - 1]);
                 }
 
@@ -584,7 +584,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
         // ValidInformation.
         this.SetContactPersonsForProduct();
 
-        this.SetFertilizingContainers();
+        this.SetSubUnits();
 
         this.SetType();
 
@@ -690,7 +690,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
         }
     }
 
-    private void SetFertilizingContainers()
+    private void SetSubUnits()
     {
         for (Int32 i = 0; i < this.lvProductInformation.Items.Count; i++)
         {
