@@ -13,7 +13,6 @@ using ObsaLin.Controls.Forms;
 using ObsaLin.Controls.FormExtensions;
 using DigPilotIOMethods;
 using DigPilot.DatabaseOperationsDigPilotCloud;
-using InfoBoxClass = ObsaLin.Controls.MessageBoxDP;
 using DigPilotLanguage;
 using DigPilotLanguage.Properties;
 using DigPilotTimeAndPlace.TimeDP;
@@ -662,7 +661,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
 
         if (!atLeastOnePartNumberSelected)
         {
-            InfoBoxClass InfoBox = new InfoBoxClass(WordsDP.PartNumberMissing, InfoBoxClass.MessageBoxDPButtons.OK);
+            MessageBoxDP InfoBox = new MessageBoxDP(WordsDP.PartNumberMissing, MessageBoxDP.MessageBoxDPButtons.OK);
             InfoBox.ShowDialog();
         }
 
@@ -759,7 +758,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
 
         if (!atLeastOneNameSelected)
         {
-            InfoBoxClass InfoBox = new InfoBoxClass(WordsDP.NameNeedToBeFilledIn, InfoBoxClass.MessageBoxDPButtons.OK);
+            MessageBoxDP InfoBox = new MessageBoxDP(WordsDP.NameNeedToBeFilledIn, MessageBoxDP.MessageBoxDPButtons.OK);
             InfoBox.ShowDialog();
         }
 
