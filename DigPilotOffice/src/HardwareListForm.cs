@@ -41,9 +41,9 @@ public sealed class HardwareListForm : DorneLiaStandardForm
     /// included. Each value is keyed by its file's UTC last-write time, so all readings from one
     /// file share one timestamp and each dictionary stays in ascending time order.
     /// </summary>
-    private void buttonDPBack_Click(string TPath)
+    private void CollectSensorReadings(string TPath)
     {
-        int Index, SubIndex, TypeOfInclinationSensor;
+        int Index, SubIndex, LineIndex;
         FileInfo[] FileInfo;
         DirectoryInfo _DirectoryInfo;
         SortedDictionary<DateTimeDP, long>
@@ -105,47 +105,47 @@ public sealed class HardwareListForm : DorneLiaStandardForm
                 // Inclination, 4 VoltageGalaxy, 5 Compass. Other characters are ignored. The value
                 // sits on the following line, so a match on the last line throws
                 // IndexOutOfRangeException.
-                for (TypeOfInclinationSensor = 0; TypeOfInclinationSensor < FileLines.Length; TypeOfInclinationSensor++)
+                for (LineIndex = 0; LineIndex < FileLines.Length; LineIndex++)
                 {
-                    if (FileLines[TypeOfInclinationSensor].StartsWith(WordsDP.InclinationSensor))
+                    if (FileLines[LineIndex].StartsWith(WordsDP.InclinationSensor))
                     {
-                        if (FileLines[TypeOfInclinationSensor].Replace(WordsDP.InclinationSensor, string.Empty).Substring(0, 1) == "0")
+                        if (FileLines[LineIndex].Replace(WordsDP.InclinationSensor, string.Empty).Substring(0, 1) == "0")
                         {
-                            SortedDictionaryVoltageMainBoardValues.Add(new DateTimeDP(FileInfo[Index].LastWriteTimeUtc), Convert.ToInt64(FileLines[TypeOfInclinationSensor + 1].Replace("CANTS_01_Wert_aktuell=", string.Empty).Substring(0, 8)));
+                            SortedDictionaryVoltageMainBoardValues.Add(new DateTimeDP(FileInfo[Index].LastWriteTimeUtc), Convert.ToInt64(FileLines[LineIndex + 1].Replace("CANTS_01_Wert_aktuell=", string.Empty).Substring(0, 8)));
                         }
-                        else if (FileLines[TypeOfInclinationSensor].Replace(WordsDP.InclinationSensor, string.Empty).Substring(0, 1) == "1")
+                        else if (FileLines[LineIndex].Replace(WordsDP.InclinationSensor, string.Empty).Substring(0, 1) == "1")
                         {
-                            SortedDictionaryVelocityValues.Add(new DateTimeDP(FileInfo[Index].LastWriteTimeUtc), Convert.ToInt64(FileLines[TypeOfInclinationSensor + 1].Replace("CANTS_01_Wert_aktuell=", string.Empty).Substring(0, 8)));
+                            SortedDictionaryVelocityValues.Add(new DateTimeDP(FileInfo[Index].LastWriteTimeUtc), Convert.ToInt64(FileLines[LineIndex + 1].Replace("CANTS_01_Wert_aktuell=", string.Empty).Substring(0, 8)));
                         }
-                        else if (FileLines[TypeOfInclinationSensor].Replace(WordsDP.InclinationSensor, string.Empty).Substring(0, 1) == "3")
+                        else if (FileLines[LineIndex].Replace(WordsDP.InclinationSensor, string.Empty).Substring(0, 1) == "3")
                         {
-                            SortedDictionaryInclinationValues.Add(new DateTimeDP(FileInfo[Index].LastWriteTimeUtc), Convert.ToInt64(FileLines[TypeOfInclinationSensor + 1].Replace("CANTS_01_Wert_aktuell=", string.Empty).Substring(0, 8)));
+                            SortedDictionaryInclinationValues.Add(new DateTimeDP(FileInfo[Index].LastWriteTimeUtc), Convert.ToInt64(FileLines[LineIndex + 1].Replace("CANTS_01_Wert_aktuell=", string.Empty).Substring(0, 8)));
                         }
-                        else if (FileLines[TypeOfInclinationSensor].Replace(WordsDP.InclinationSensor, string.Empty).Substring(0, 1) == "4")
+                        else if (FileLines[LineIndex].Replace(WordsDP.InclinationSensor, string.Empty).Substring(0, 1) == "4")
                         {
-                            SortedDictionaryVoltageGalaxyValues.Add(new DateTimeDP(FileInfo[Index].LastWriteTimeUtc), Convert.ToInt64(FileLines[TypeOfInclinationSensor + 1].Replace("CANTS_01_Wert_aktuell=", string.Empty).Substring(0, 8)));
+                            SortedDictionaryVoltageGalaxyValues.Add(new DateTimeDP(FileInfo[Index].LastWriteTimeUtc), Convert.ToInt64(FileLines[LineIndex + 1].Replace("CANTS_01_Wert_aktuell=", string.Empty).Substring(0, 8)));
                         }
-                        else if (FileLines[TypeOfInclinationSensor].Replace(WordsDP.InclinationSensor, string.Empty).Substring(0, 1) == "5")
+                        else if (FileLines[LineIndex].Replace(WordsDP.InclinationSensor, string.Empty).Substring(0, 1) == "5")
                         {
-                            SortedDictionaryCompassValues.Add(new DateTimeDP(FileInfo[Index].LastWriteTimeUtc), Convert.ToInt64(FileLines[TypeOfInclinationSensor + 1].Replace("CANTS_01_Wert_aktuell=", string.Empty).Substring(0, 8)));
+                            SortedDictionaryCompassValues.Add(new DateTimeDP(FileInfo[Index].LastWriteTimeUtc), Convert.ToInt64(FileLines[LineIndex + 1].Replace("CANTS_01_Wert_aktuell=", string.Empty).Substring(0, 8)));
                         }
                     }
                 }
             }
         }
         // Values are copied in key order, so each array runs from the oldest file to the newest.
-        long[] NumberOfSatellites = new long[SortedDictionaryVelocityValues.Count];
-        SortedDictionaryVelocityValues.Values.CopyTo(NumberOfSatellites, 0);
-        long[] Azimuth = new long[SortedDictionaryCompassValues.Count];
-        SortedDictionaryCompassValues.Values.CopyTo(Azimuth, 0);
-        long[] FixQuality = new long[SortedDictionaryVoltageGalaxyValues.Count];
-        SortedDictionaryVoltageGalaxyValues.Values.CopyTo(FixQuality, 0);
-        long[] InclinationX = new long[SortedDictionaryInclinationValues.Count];
-        SortedDictionaryInclinationValues.Values.CopyTo(InclinationX, 0);
-        long[] InclinationY = new long[SortedDictionaryVoltageMainBoardValues.Count];
-        SortedDictionaryVoltageMainBoardValues.Values.CopyTo(InclinationY, 0);
+        long[] VelocityValues = new long[SortedDictionaryVelocityValues.Count];
+        SortedDictionaryVelocityValues.Values.CopyTo(VelocityValues, 0);
+        long[] CompassValues = new long[SortedDictionaryCompassValues.Count];
+        SortedDictionaryCompassValues.Values.CopyTo(CompassValues, 0);
+        long[] VoltageGalaxyValues = new long[SortedDictionaryVoltageGalaxyValues.Count];
+        SortedDictionaryVoltageGalaxyValues.Values.CopyTo(VoltageGalaxyValues, 0);
+        long[] InclinationValues = new long[SortedDictionaryInclinationValues.Count];
+        SortedDictionaryInclinationValues.Values.CopyTo(InclinationValues, 0);
+        long[] VoltageMainBoardValues = new long[SortedDictionaryVoltageMainBoardValues.Count];
+        SortedDictionaryVoltageMainBoardValues.Values.CopyTo(VoltageMainBoardValues, 0);
         // Timestamps come from the VoltageMainBoard dictionary only. They line up index by index
-        // with InclinationY, but the other arrays can have different lengths.
+        // with VoltageMainBoardValues, but the other arrays can have different lengths.
         DateTimeDP[] TimeStamps = new DateTimeDP[SortedDictionaryVoltageMainBoardValues.Count];
         SortedDictionaryVoltageMainBoardValues.Keys.CopyTo(TimeStamps, 0);
     }
@@ -154,7 +154,7 @@ public sealed class HardwareListForm : DorneLiaStandardForm
     /// Stores one sensor value per log file under TPath, processing the files oldest first by UTC
     /// last-write time.
     /// </summary>
-    private void buttondpDigPilotBoxAuswählen_Click(string TPath)
+    private void StoreSensorsFromLogFiles(string TPath)
     {
         int Index;
         Int16 HardwareTypeID;
