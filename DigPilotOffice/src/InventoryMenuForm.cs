@@ -23,7 +23,7 @@ public sealed class InventoryMenuForm : ObsaLin.Controls.Forms.DorneLiaStandardF
 {
 	private System.ComponentModel.IContainer components;
 	private ObsaLin.Controls.ButtonDP mTillbaka;
-	private ObsaLin.Controls.ButtonDP mInventarierStandardTidlinjeButton;
+	private ObsaLin.Controls.ButtonDP mInventoryButton;
 	private ObsaLin.Controls.ButtonDP mHårdvaruButton;
 	
 	/// <summary>
@@ -38,13 +38,13 @@ public sealed class InventoryMenuForm : ObsaLin.Controls.Forms.DorneLiaStandardF
 		mTillbaka.Click += new System.EventHandler(this.mTillbakaPressed);
 		#endregion
 		#region SorteringWederlag
-		mInventarierStandardTidlinjeButton=Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl,ZalriViaPictures.Inventory(),WordsDP.Inventory,this);
-		mInventarierStandardTidlinjeButton.Click += new System.EventHandler(this.mInventarierStandardTidlinjePressed);
+		mInventoryButton=Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl,ZalriViaPictures.Inventory(),WordsDP.Inventory,this);
+		mInventoryButton.Click += new System.EventHandler(this.mInventoryPressed);
 		#endregion
 		#region SorteringavLSD
-                // The position is taken from mInventarierStandardTidlinjeButton, which must
+                // The position is taken from mInventoryButton, which must
                 // already exist.
-                mHårdvaruButton=Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(mInventarierStandardTidlinjeButton),ZalriViaPictures.HardwareSetup(),"Hardware setup",this);
+                mHårdvaruButton=Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(mInventoryButton),ZalriViaPictures.HardwareSetup(),"Hardware setup",this);
 		mHårdvaruButton.Click += new System.EventHandler(this.mHårdvaruPressed);
 		#endregion
 	}
@@ -61,7 +61,7 @@ public sealed class InventoryMenuForm : ObsaLin.Controls.Forms.DorneLiaStandardF
 		this.Close();
 	}
 	
-	private void mInventarierStandardTidlinjePressed(object sender, System.EventArgs e)
+	private void mInventoryPressed(object sender, System.EventArgs e)
 	{
                 HardwareListForm tempForm=new HardwareListForm(UserClass,MainMenuForm,GetPositionAndSize());
 		tempForm.Visible=true;
@@ -70,14 +70,14 @@ public sealed class InventoryMenuForm : ObsaLin.Controls.Forms.DorneLiaStandardF
 	}
 	
 	/// <summary>
-	/// Reads every *.standard file under pphat, including subfolders. Files with 15 lines hold
+	/// Reads every *.standard file under pPath, including subfolders. Files with 15 lines hold
 	/// labelled lines. Files with 66 lines hold "Routeside..N" lines, each followed by a "Length  :
 	/// " line. Files with any other line count are skipped.
 	/// </summary>
-	private void LäsaInStandard(string pphat)
+	private void LäsaInStandard(string pPath)
 	{
-		DirectoryInfo Katalogen=new DirectoryInfo(pphat);
-		string[] tempsoreringswederlag2;
+		DirectoryInfo Katalogen=new DirectoryInfo(pPath);
+		string[] tempLines;
 		int tempi1,tempi3;
 		FileInfo[] tempInfoL1=new FileInfo[0];
 
@@ -91,57 +91,57 @@ public sealed class InventoryMenuForm : ObsaLin.Controls.Forms.DorneLiaStandardF
 		SortedDictionary<TimeDP.DateTimeDP,Int64> tempSDSkapalatransportlinjer=new SortedDictionary<TimeDP.DateTimeDP, Int64>();
 		for(tempi1=0;tempi1<tempInfoL1.Length;tempi1++)
 		{
-			tempsoreringswederlag2=File.ReadAllLines(tempInfoL1[tempi1].FullName);
-			if(tempsoreringswederlag2.Length==15)
+			tempLines=File.ReadAllLines(tempInfoL1[tempi1].FullName);
+			if(tempLines.Length==15)
 			{
-				for(tempi3=0;tempi3<tempsoreringswederlag2.Length;tempi3++)
+				for(tempi3=0;tempi3<tempLines.Length;tempi3++)
 				{
 					// Each dictionary is keyed by the file's LastWriteTimeUtc. Add throws
 					// ArgumentException if two files share a timestamp, or if a label repeats
 					// within one file. Only the first 8 characters after the label are parsed.
 					// Fewer than 8 characters throws ArgumentOutOfRangeException, and non-digits
 					// throw FormatException.
-					if(tempsoreringswederlag2[tempi3].StartsWith("iCompressL  : "))
+					if(tempLines[tempi3].StartsWith("iCompressL  : "))
 					{
-						tempSDKomprimeringDuration.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempsoreringswederlag2[tempi3].Replace("iCompressL  : ",string.Empty).Substring(0,8)));
+						tempSDKomprimeringDuration.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempLines[tempi3].Replace("iCompressL  : ",string.Empty).Substring(0,8)));
 					}
-					else if(tempsoreringswederlag2[tempi3].StartsWith("Waitside    : "))
+					else if(tempLines[tempi3].StartsWith("Waitside    : "))
 					{
-						tempSDKören.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempsoreringswederlag2[tempi3].Replace("Waitside    : ",string.Empty).Substring(0,8)));
+						tempSDKören.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempLines[tempi3].Replace("Waitside    : ",string.Empty).Substring(0,8)));
 					}
-					else if(tempsoreringswederlag2[tempi3].StartsWith("Hogtryck    : "))
+					else if(tempLines[tempi3].StartsWith("Hogtryck    : "))
 					{
-						tempSDHogtryck.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempsoreringswederlag2[tempi3].Replace("Hogtryck    : ",string.Empty).Substring(0,8)));
+						tempSDHogtryck.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempLines[tempi3].Replace("Hogtryck    : ",string.Empty).Substring(0,8)));
 					}
-					else if(tempsoreringswederlag2[tempi3].StartsWith("Konuscentri : "))
+					else if(tempLines[tempi3].StartsWith("Konuscentri : "))
 					{
-						tempSDKonuscentriska.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempsoreringswederlag2[tempi3].Replace("Konuscentri : ",string.Empty).Substring(0,8)));
+						tempSDKonuscentriska.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempLines[tempi3].Replace("Konuscentri : ",string.Empty).Substring(0,8)));
 					}
-					else if(tempsoreringswederlag2[tempi3].StartsWith("SkapaLinje  : "))
+					else if(tempLines[tempi3].StartsWith("SkapaLinje  : "))
 					{
-						tempSDSkapalatransportlinjer.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempsoreringswederlag2[tempi3].Replace("SkapaLinje  : ",string.Empty).Substring(0,8)));
+						tempSDSkapalatransportlinjer.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempLines[tempi3].Replace("SkapaLinje  : ",string.Empty).Substring(0,8)));
 					}
 				}
 			}
-			else if(tempsoreringswederlag2.Length==66)
+			else if(tempLines.Length==66)
 			{
-				for(tempi3=0;tempi3<tempsoreringswederlag2.Length;tempi3++)
+				for(tempi3=0;tempi3<tempLines.Length;tempi3++)
 				{
 					// The digit after "Routeside.." picks the list: 1 compression, 2 Kören, 3
 					// Skapalatransportlinjer, 4 Hogtryck, 5 Konuscentriska. The value is read from
 					// the next line, so a Routeside line must never be the last line.
-					if(tempsoreringswederlag2[tempi3].StartsWith("Routeside.."))
+					if(tempLines[tempi3].StartsWith("Routeside.."))
 					{
-						if(tempsoreringswederlag2[tempi3].Replace("Routeside..",string.Empty).Substring(0,1)=="1")
-							tempSDKomprimeringDuration.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempsoreringswederlag2[tempi3+1].Replace("Length  : ",string.Empty).Substring(0,8)));
-						else if(tempsoreringswederlag2[tempi3].Replace("Routeside..",string.Empty).Substring(0,1)=="2")
-							tempSDKören.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempsoreringswederlag2[tempi3+1].Replace("Length  : ",string.Empty).Substring(0,8)));
-						else if(tempsoreringswederlag2[tempi3].Replace("Routeside..",string.Empty).Substring(0,1)=="3")
-							tempSDSkapalatransportlinjer.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempsoreringswederlag2[tempi3+1].Replace("Length  : ",string.Empty).Substring(0,8)));
-						else if(tempsoreringswederlag2[tempi3].Replace("Routeside..",string.Empty).Substring(0,1)=="4")
-							tempSDHogtryck.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempsoreringswederlag2[tempi3+1].Replace("Length  : ",string.Empty).Substring(0,8)));
-						else if(tempsoreringswederlag2[tempi3].Replace("Routeside..",string.Empty).Substring(0,1)=="5")
-							tempSDKonuscentriska.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempsoreringswederlag2[tempi3+1].Replace("Length  : ",string.Empty).Substring(0,8)));
+						if(tempLines[tempi3].Replace("Routeside..",string.Empty).Substring(0,1)=="1")
+							tempSDKomprimeringDuration.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempLines[tempi3+1].Replace("Length  : ",string.Empty).Substring(0,8)));
+						else if(tempLines[tempi3].Replace("Routeside..",string.Empty).Substring(0,1)=="2")
+							tempSDKören.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempLines[tempi3+1].Replace("Length  : ",string.Empty).Substring(0,8)));
+						else if(tempLines[tempi3].Replace("Routeside..",string.Empty).Substring(0,1)=="3")
+							tempSDSkapalatransportlinjer.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempLines[tempi3+1].Replace("Length  : ",string.Empty).Substring(0,8)));
+						else if(tempLines[tempi3].Replace("Routeside..",string.Empty).Substring(0,1)=="4")
+							tempSDHogtryck.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempLines[tempi3+1].Replace("Length  : ",string.Empty).Substring(0,8)));
+						else if(tempLines[tempi3].Replace("Routeside..",string.Empty).Substring(0,1)=="5")
+							tempSDKonuscentriska.Add(new TimeDP.DateTimeDP(tempInfoL1[tempi1].LastWriteTimeUtc),Convert.ToInt64(tempLines[tempi3+1].Replace("Length  : ",string.Empty).Substring(0,8)));
 					}
 				}
 			}
@@ -159,8 +159,8 @@ public sealed class InventoryMenuForm : ObsaLin.Controls.Forms.DorneLiaStandardF
 		Int64[] tempmKomprimeringDuration=new Int64[tempSDKomprimeringDuration.Count];
 		tempSDKomprimeringDuration.Values.CopyTo(tempmKomprimeringDuration,0);
 
-		TimeDP.DateTimeDP[] tempSDkommnaennyaLSD=new TimeDP.DateTimeDP[tempSDKomprimeringDuration.Count];
-		tempSDKomprimeringDuration.Keys.CopyTo(tempSDkommnaennyaLSD,0);
+		TimeDP.DateTimeDP[] tempTimeStamps=new TimeDP.DateTimeDP[tempSDKomprimeringDuration.Count];
+		tempSDKomprimeringDuration.Keys.CopyTo(tempTimeStamps,0);
 		// The loop is bounded by the Kören count. Each other array must hold at least that many
 		// entries, or the indexing throws.
 		for(tempi1=0;tempi1<tempmKören.Length;tempi1++)
@@ -173,48 +173,48 @@ public sealed class InventoryMenuForm : ObsaLin.Controls.Forms.DorneLiaStandardF
 	/// Inserts or updates one sensor per *.standard file, oldest first, because the files are
 	/// sorted by LastWriteTimeUtc. Two files with the same timestamp make Add throw.
 	/// </summary>
-	private void ReadOmdirektlank2(string pphat)
+	private void StoreSensorsFromStandardFiles(string pPath)
 	{
-		DirectoryInfo tempDI=new DirectoryInfo(pphat);
+		DirectoryInfo tempDI=new DirectoryInfo(pPath);
 		int tempi1;
 		FileInfo[] tempInfoL1=tempDI.GetFiles("*.standard",SearchOption.AllDirectories);
-		SortedDictionary<DateTime,FileInfo> tempSDFileInfoOrdbeskrivninglistorna=new SortedDictionary<DateTime,FileInfo>();
+		SortedDictionary<DateTime,FileInfo> tempSDFileInfos=new SortedDictionary<DateTime,FileInfo>();
 		foreach(FileInfo tempFI in tempInfoL1)
 		{
-			tempSDFileInfoOrdbeskrivninglistorna.Add(tempFI.LastWriteTimeUtc,tempFI);
+			tempSDFileInfos.Add(tempFI.LastWriteTimeUtc,tempFI);
 		}
-		string[] tempsoreringswederlag2;
-		short ttt3;
-		foreach(KeyValuePair<System.DateTime,FileInfo> kvp in tempSDFileInfoOrdbeskrivninglistorna)
+		string[] tempLines;
+		short sensorType;
+		foreach(KeyValuePair<System.DateTime,FileInfo> kvp in tempSDFileInfos)
 		{
-			tempsoreringswederlag2=System.IO.File.ReadAllLines(kvp.Value.FullName);
-			for(tempi1=0;tempi1<tempsoreringswederlag2.Length;tempi1++)
+			tempLines=System.IO.File.ReadAllLines(kvp.Value.FullName);
+			for(tempi1=0;tempi1<tempLines.Length;tempi1++)
 			{
-				if(tempsoreringswederlag2[tempi1].StartsWith("Routeside.."))
+				if(tempLines[tempi1].StartsWith("Routeside.."))
 				{
 					// The route digit is mapped to a sensor type: 0 gives 1, 1 and 5 give 2, 2
 					// gives 4, 4 gives 3, and anything else keeps 0. Example: "Routeside..2"
 					// followed by "Length  : 12345678" stores 12345678 with type 4.
-					int firste=Convert.ToInt32(tempsoreringswederlag2[tempi1].Replace("Routeside..",string.Empty).Substring(0,1));
-					Int64 thISs=Convert.ToInt64(tempsoreringswederlag2[tempi1+1].Replace("Length  : ",string.Empty).Substring(0,8));
-					ttt3=0;
-					switch(firste)
+					int routeDigit=Convert.ToInt32(tempLines[tempi1].Replace("Routeside..",string.Empty).Substring(0,1));
+					Int64 serialNumber=Convert.ToInt64(tempLines[tempi1+1].Replace("Length  : ",string.Empty).Substring(0,8));
+					sensorType=0;
+					switch(routeDigit)
 					{
 						case 0:
-							ttt3=1;
+							sensorType=1;
 							break;
 						case 1:
 						case 5:
-							ttt3=2;
+							sensorType=2;
 							break;
 						case 2:
-							ttt3=4;
+							sensorType=4;
 							break;
 						case 4:
-							ttt3=3;
+							sensorType=3;
 							break;
 					}
-					HardwareOperations.InsertOrUpdateSensor(thISs,kvp.Value.LastWriteTimeUtc,ttt3);
+					HardwareOperations.InsertOrUpdateSensor(serialNumber,kvp.Value.LastWriteTimeUtc,sensorType);
 					// Only the first Routeside line of each file is used.
 					break;
 				}
