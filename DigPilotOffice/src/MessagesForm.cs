@@ -40,7 +40,7 @@ public sealed class MessagesForm : DorneLiaStandardForm
         buttonDPDetails = Buttons.GetDetailsButton(this);
         buttonDPDetails.Click += new EventHandler(buttonDPDetails_Click);
         buttonDPAnswer = Buttons.GetReplyButton(this);
-        buttonDPAnswer.Click += new EventHandler(buttonDPCreateNewMessage_Click);
+        buttonDPAnswer.Click += new EventHandler(buttonDPAnswer_Click);
         // Double-clicking a row behaves exactly like the details button.
         listViewDPDigPilotAntennaMessages.DoubleClick += new EventHandler(listViewDPDigPilotAntennaMessages_DoubleClick);
     }
@@ -55,7 +55,7 @@ public sealed class MessagesForm : DorneLiaStandardForm
     /// though the connection is still opened. The row's Tag holds the message, whose body is loaded
     /// by reference before the reply dialog opens with the uploader as the only recipient.
     /// </summary>
-    private void buttonDPCreateNewMessage_Click(object sender, EventArgs e)
+    private void buttonDPAnswer_Click(object sender, EventArgs e)
     {
         SqlConnection ParameterSqlConnection = new SqlConnection(RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase);
         using (ParameterSqlConnection)
@@ -91,18 +91,18 @@ public sealed class MessagesForm : DorneLiaStandardForm
             // details form.
             _MessageClass = (ClassDefinitions.MessageClass)listViewDPDigPilotAntennaMessages.Items[listViewDPDigPilotAntennaMessages.SelectedIndices[0]].Tag;
             MessageOperations.AddBodyToMessage(ref _MessageClass,new ProgressbarHelper.ProgressWatcher(), ParameterSqlConnection);
-            MessageDetailsForm DigPilotNewsMessageForm = new MessageDetailsForm(UserClass, MainMenuForm, GetPositionAndSize(), _MessageClass);
-            DigPilotNewsMessageForm.Visible = true;
-            DigPilotNewsMessageForm.Activate();
+            MessageDetailsForm messageDetailsForm = new MessageDetailsForm(UserClass, MainMenuForm, GetPositionAndSize(), _MessageClass);
+            messageDetailsForm.Visible = true;
+            messageDetailsForm.Activate();
         }
         Close();
     }
 
     private void buttonDPNewMessage_Click(object sender, EventArgs e)
     {
-        SendMessageToSiteForm CloudAdministratorForm = new SendMessageToSiteForm(UserClass, MainMenuForm, GetPositionAndSize());
-        CloudAdministratorForm.Visible = true;
-        CloudAdministratorForm.Activate();
+        SendMessageToSiteForm sendMessageToSiteForm = new SendMessageToSiteForm(UserClass, MainMenuForm, GetPositionAndSize());
+        sendMessageToSiteForm.Visible = true;
+        sendMessageToSiteForm.Activate();
         Close();
     }
 
