@@ -18,10 +18,10 @@ public sealed class OptionsMenuForm : DorneLiaStandardForm
 {
     IContainer components;
 
-    private ObsaLin.Controls.ButtonDP buttonDPDownloadMusse;
-    private ObsaLin.Controls.ButtonDP buttonDPAfmPocket;
+    private ObsaLin.Controls.ButtonDP buttonDPFeatures;
+    private ObsaLin.Controls.ButtonDP buttonDPTranslations;
     private ObsaLin.Controls.ButtonDP buttonDPBack;
-    private ObsaLin.Controls.ButtonDP buttonDPEMails;
+    private ObsaLin.Controls.ButtonDP buttonDPLicenses;
     private ObsaLin.Controls.ButtonDP buttonDPCopyEmail;
     private ObsaLin.Controls.ButtonDP buttonDPSensors;
 
@@ -31,16 +31,16 @@ public sealed class OptionsMenuForm : DorneLiaStandardForm
         // Creation order matters because each later button is placed relative to an earlier one.
         // Features goes right of this button and licences below it. Copy e-mail goes right of
         // licences, and sensors right of copy e-mail.
-        buttonDPAfmPocket = Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl, ZalriViaPictures.Translations(), WordsDP.Translations, this);
-        buttonDPDownloadMusse = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetRectangleRightOfControl(buttonDPAfmPocket).Location, ZalriViaPictures.Features(), WordsDP.Features, this);
-        buttonDPDownloadMusse.Click += new EventHandler(buttonDPDownloadMusse_Click);
-        buttonDPEMails = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(buttonDPAfmPocket), ZalriViaPictures.Licenses(), WordsDP.Licenses, this);
-        buttonDPEMails.Click += new EventHandler(buttonDPEMails_Click);
-        buttonDPAfmPocket.Click += new EventHandler(buttonDPAfmPocket_Click);
-        buttonDPAfmPocket.Enabled = false;
+        buttonDPTranslations = Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl, ZalriViaPictures.Translations(), WordsDP.Translations, this);
+        buttonDPFeatures = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetRectangleRightOfControl(buttonDPTranslations).Location, ZalriViaPictures.Features(), WordsDP.Features, this);
+        buttonDPFeatures.Click += new EventHandler(buttonDPFeatures_Click);
+        buttonDPLicenses = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(buttonDPTranslations), ZalriViaPictures.Licenses(), WordsDP.Licenses, this);
+        buttonDPLicenses.Click += new EventHandler(buttonDPLicenses_Click);
+        buttonDPTranslations.Click += new EventHandler(buttonDPTranslations_Click);
+        buttonDPTranslations.Enabled = false;
         buttonDPBack = Buttons.GetBackButton(this);
         buttonDPBack.Click += new EventHandler(buttonDPBack_Click);
-        buttonDPCopyEmail = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetRectangleRightOfControl(buttonDPEMails).Location, ZalriViaPictures.Message(), WordsDP.EMailAdress + " " + WordsDP.Copy, this);
+        buttonDPCopyEmail = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetRectangleRightOfControl(buttonDPLicenses).Location, ZalriViaPictures.Message(), WordsDP.EMailAdress + " " + WordsDP.Copy, this);
         buttonDPCopyEmail.Click += new EventHandler(buttonDPCopyEmailAdress_Click);
         buttonDPSensors = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(buttonDPCopyEmail), ZalriViaPictures.Sensors(), WordsDP.Sensors, this);
         buttonDPSensors.Click += new EventHandler(buttonDPSensors_Click);
@@ -112,7 +112,7 @@ public sealed class OptionsMenuForm : DorneLiaStandardForm
         }
     }
 
-    private void buttonDPEMails_Click(object sender, EventArgs e)
+    private void buttonDPLicenses_Click(object sender, EventArgs e)
     {
         LicenseListForm _LicenseListForm = new LicenseListForm(UserClass, MainMenuForm, GetPositionAndSize());
         _LicenseListForm.Visible = true;
@@ -120,7 +120,7 @@ public sealed class OptionsMenuForm : DorneLiaStandardForm
         Close();
     }
 
-    private void buttonDPDownloadMusse_Click(object sender, EventArgs e)
+    private void buttonDPFeatures_Click(object sender, EventArgs e)
     {
         DealerFeaturesForm _DealerFeaturesForm = new DealerFeaturesForm(UserClass, MainMenuForm, GetPositionAndSize());
         _DealerFeaturesForm.Visible = true;
@@ -144,7 +144,7 @@ public sealed class OptionsMenuForm : DorneLiaStandardForm
         _CloudMenuForm.Activate();
     }
 
-    private void buttonDPAfmPocket_Click(object sender, EventArgs e)
+    private void buttonDPTranslations_Click(object sender, EventArgs e)
     {
 
     }
