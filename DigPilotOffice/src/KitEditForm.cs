@@ -58,13 +58,13 @@ public sealed partial class KitEditForm : DorneLiaStandardForm
     /// Constructor for creating a new kit
     /// </summary>
     /// <param name="pUserClass">Se summary over UserClass</param>
-    /// <param name="pTractorCollectionForm">The form behind the actual form</param>
+    /// <param name="pMainMenuForm">The form behind the actual form</param>
     /// <param name="pFormSizeAndLocation">
     /// The size and location of the actual form
     /// </param>
-    public KitEditForm(UserClass pUserClass, DorneLiaStandardForm pTractorCollectionForm,
+    public KitEditForm(UserClass pUserClass, DorneLiaStandardForm pMainMenuForm,
         FormSizeAndLocationInformation pFormSizeAndLocation)
-        : base(pUserClass, pTractorCollectionForm, pFormSizeAndLocation)
+        : base(pUserClass, pMainMenuForm, pFormSizeAndLocation)
     {
         // A new kit starts from a default KitStruct. Initialize_Visuals is not called, so the
         // serial box stays editable.
@@ -101,16 +101,16 @@ public sealed partial class KitEditForm : DorneLiaStandardForm
     /// Constructure for the form
     /// </summary>
     /// <param name="pUserClass">Se summary over UserClass</param>
-    /// <param name="pTractorCollectionForm">The form behind the actual form</param>
+    /// <param name="pMainMenuForm">The form behind the actual form</param>
     /// <param name="pFormSizeAndLocation">
     /// The size and location of the actual form
     /// </param>
     /// <param name="pKitInformation">
     /// The kit to edit
     /// </param>
-    public KitEditForm(UserClass pUserClass, DorneLiaStandardForm pTractorCollectionForm,
+    public KitEditForm(UserClass pUserClass, DorneLiaStandardForm pMainMenuForm,
         FormSizeAndLocationInformation pFormSizeAndLocation, ClassDefinitions.CommonStructs.KitStruct pKitInformation)
-        : base(pUserClass, pTractorCollectionForm, pFormSizeAndLocation)
+        : base(pUserClass, pMainMenuForm, pFormSizeAndLocation)
     {
         createNewKit = false;
         oldKit = pKitInformation;
@@ -233,9 +233,9 @@ public sealed partial class KitEditForm : DorneLiaStandardForm
                 oldKit.Comments = this.commentsTextBox.Text;
                 BackupOperations.InsertDigPilotKitIfNeeded(oldKit);
                 // Returns to the kit list only after the kit has been stored.
-                KitsForm mainMenu = new KitsForm(UserClass, this.MainMenuForm, this.GetPositionAndSize());
-                mainMenu.Visible = true;
-                mainMenu.Activate();
+                KitsForm kitsForm = new KitsForm(UserClass, this.MainMenuForm, this.GetPositionAndSize());
+                kitsForm.Visible = true;
+                kitsForm.Activate();
                 this.Close();
             }
             else
@@ -262,9 +262,9 @@ public sealed partial class KitEditForm : DorneLiaStandardForm
 
     public override void ToGoWhenBackButtonPressed()
     {
-        KitsForm mainMenu = new KitsForm(UserClass, this.MainMenuForm, this.GetPositionAndSize());
-        mainMenu.Visible = true;
-        mainMenu.Activate();
+        KitsForm kitsForm = new KitsForm(UserClass, this.MainMenuForm, this.GetPositionAndSize());
+        kitsForm.Visible = true;
+        kitsForm.Activate();
     }
 
     /// <summary>
