@@ -38,7 +38,7 @@ public sealed class SoftwareUpdateForm : DorneLiaStandardForm
 	/// <summary>
 	/// The database version is read before the folder dialog opens. The chosen folder and its
 	/// subfolders must contain both the MSI, which supplies the version, and the setup exe, whose
-	/// path is what gets uploaded, even though the variable is named DigPilotOfficeMSIFilePath.
+	/// path is what gets uploaded.
 	/// </summary>
 	private void btnSaveNewArticles_Click(object sender, EventArgs e)
 	{
@@ -71,9 +71,9 @@ public sealed class SoftwareUpdateForm : DorneLiaStandardForm
 
 					Version DigPilotNewestMSIVersionOnComputer = new Version();
 
-					string DigPilotOfficeMSIFilePath = "";
+					string SetupExeFilePath = "";
 
-					bool DigPilotOfficeMSIFileIsPresent = false, FilePathToMSI = false;
+					bool DigPilotOfficeMSIFileIsPresent = false, SetupExeFileIsPresent = false;
 					for (int i = 0; i < FilesPlusDirectories.Length; i++)
 					{
 						// File names are lowercased before comparing, so they only match if the
@@ -86,32 +86,32 @@ public sealed class SoftwareUpdateForm : DorneLiaStandardForm
 						}
 						else if (Path.GetFileName(FilesPlusDirectories[i]).ToLower() == DigPilot.Global.Constants.SetupExeName)
 						{
-							DigPilotOfficeMSIFilePath = FilesPlusDirectories[i];
-							FilePathToMSI = true;
+							SetupExeFilePath = FilesPlusDirectories[i];
+							SetupExeFileIsPresent = true;
 						}
 					}
 
 					// Both files must be found; otherwise nothing is uploaded.
-					if (FilePathToMSI && DigPilotOfficeMSIFileIsPresent != false)
+					if (SetupExeFileIsPresent && DigPilotOfficeMSIFileIsPresent != false)
 					{
 						// The version must be strictly higher; an equal version is rejected.
 						// Version compares part by part, so 2.10.0 is higher than 2.9.0.
 						if (DigPilotNewestMSIVersionOnComputer > DigPilotOfficeMSIVersionInDatabase)
 						{
-							SoftwareUpdateOperationsDigPilotOffice.UploadNewDigPilotOfficeMSIUpdate(DigPilotNewestMSIVersionOnComputer, DigPilotOfficeMSIFilePath);
-							MessageBoxDP NotFound = new MessageBoxDP(DigPilotNewestMSIVersionOnComputer.ToString() + " uploaded", MessageBoxDP.MessageBoxDPButtons.OK);
-							NotFound.ShowDialog();
+							SoftwareUpdateOperationsDigPilotOffice.UploadNewDigPilotOfficeMSIUpdate(DigPilotNewestMSIVersionOnComputer, SetupExeFilePath);
+							MessageBoxDP ResultMessageBox = new MessageBoxDP(DigPilotNewestMSIVersionOnComputer.ToString() + " uploaded", MessageBoxDP.MessageBoxDPButtons.OK);
+							ResultMessageBox.ShowDialog();
 						}
 						else
 						{
-							MessageBoxDP NotFound = new MessageBoxDP("Version to be Uploaded is not higher than the one in the database", MessageBoxDP.MessageBoxDPButtons.OK);
-							NotFound.ShowDialog();
+							MessageBoxDP ResultMessageBox = new MessageBoxDP("Version to be Uploaded is not higher than the one in the database", MessageBoxDP.MessageBoxDPButtons.OK);
+							ResultMessageBox.ShowDialog();
 						}
 					}
 					else
 					{
-						MessageBoxDP NotFound = new MessageBoxDP("Update not found - Nothing has been uploaded to the database", MessageBoxDP.MessageBoxDPButtons.OK);
-						NotFound.ShowDialog();
+						MessageBoxDP ResultMessageBox = new MessageBoxDP("Update not found - Nothing has been uploaded to the database", MessageBoxDP.MessageBoxDPButtons.OK);
+						ResultMessageBox.ShowDialog();
 					}
 				}
 				catch(SqlException excp)
