@@ -61,7 +61,7 @@ public sealed partial class ViewDataBackupForm : DorneLiaStandardForm
         buttonDPPrint.Click += buttonDPPrint_Click;
         ShowItemsListView();
         listViewDPBackupCode.DoubleClick += listView_DoubleClick;
-        listViewDPBackupCode.SelectedIndexChanged += ShowItemsListView;
+        listViewDPBackupCode.SelectedIndexChanged += listViewDPBackupCode_SelectedIndexChanged;
         buttonDPDetails.Enabled = false;
     }
 
@@ -96,7 +96,7 @@ public sealed partial class ViewDataBackupForm : DorneLiaStandardForm
         listViewDPBackupCode.Print();
     }
 
-    void ShowItemsListView(object sender, EventArgs e)
+    void listViewDPBackupCode_SelectedIndexChanged(object sender, EventArgs e)
     {
         if (listViewDPBackupCode.SelectedIndices.Count == 1)
         {
