@@ -28,7 +28,7 @@ public sealed class SitePositionSystemsForm : SitesStandardForm
             
     private BenchmarkAccuracyClass[] BenchmarkAccuracysToDisplay;
 
-    private PositionSystemClass TagClass;
+    private PositionSystemClass ClickedPositionSystem;
 
     public SitePositionSystemsForm(UserClass pUserClass, DorneLiaStandardForm MainMenuForm, FormSizeAndLocationInformation PositionAndSize, SiteClass pSiteClass, AccessRightsClass AccessRightsOfUserOnParticularSite) : base(pUserClass, MainMenuForm, PositionAndSize, pSiteClass, AccessRightsOfUserOnParticularSite)
     {
@@ -103,7 +103,7 @@ public sealed class SitePositionSystemsForm : SitesStandardForm
     {
         // Remembers the clicked row's position system for ContextMenu_Click. It is overwritten on
         // every click, even outside the menu column.
-        TagClass = (PositionSystemClass)Item.Tag;            
+        ClickedPositionSystem = (PositionSystemClass)Item.Tag;            
         // Only column index 4 opens the menu. A click on any other column disposes a menu left
         // over from an earlier click.
         if (Index == 4)
@@ -143,7 +143,7 @@ public sealed class SitePositionSystemsForm : SitesStandardForm
     {
         ((System.Windows.Forms.ListViewItem.ListViewSubItem)ContextMenuStrip.Tag).Text = (e.ClickedItem.Text);
         BenchmarkAccuracyClass BenchmarkAccuracy = ((BenchmarkAccuracyClass)e.ClickedItem.Tag);
-        DocumentationOperations.InsertLinkMeasuringDeviceBenchmarkAccuracy(TagClass.CurrentDeviceOnUnitName, SiteClass.ID, BenchmarkAccuracy.ID, TagClass.ID);
+        DocumentationOperations.InsertLinkMeasuringDeviceBenchmarkAccuracy(ClickedPositionSystem.CurrentDeviceOnUnitName, SiteClass.ID, BenchmarkAccuracy.ID, ClickedPositionSystem.ID);
     }
 
     private void Fill()
@@ -155,7 +155,7 @@ public sealed class SitePositionSystemsForm : SitesStandardForm
                 Connection.Open();                    
                 PositionSystemsToDisplay = SiteOperations.GetAllPositionSystemsOnSite(SiteClass, WordsDP.StandardMachineControl, Connection);
                 ItemsControl.AddItems(PositionSystemsToDisplay);
-                PreviousButtonPressedOnSitesStandardForm();
+                SetEditButtonEnabled();
             }
         }
         catch (SqlException Exception)
@@ -166,7 +166,7 @@ public sealed class SitePositionSystemsForm : SitesStandardForm
         }
     }
 
-    private void PreviousButtonPressedOnSitesStandardForm()
+    private void SetEditButtonEnabled()
     {
         if (ItemsControl.Items.Count > 0)
         {
