@@ -228,7 +228,7 @@ public class ScreensTests : IDisposable
         SiteForm siteForm = new SiteForm(admin, null, position, site, AccessOperations.GetAccessRightsOfUserOnParticularSite(admin, site));
         siteForm.Visible = true;
 
-        Press(siteForm, "mBenchmarksButton12");
+        Press(siteForm, "mBenchmarksButton");
 
         BenchmarksForm benchmarksForm = Opened<BenchmarksForm>();
         ListViewDP list = Field<ListViewDP>(benchmarksForm, "_itemListView");

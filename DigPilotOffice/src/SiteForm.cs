@@ -20,11 +20,11 @@ public sealed class SiteForm : ObsaLin.Controls.Forms.SitesStandardForm
 	private ObsaLin.Controls.ButtonDP mDokumenterButton;
 	private ObsaLin.Controls.ButtonDP mPersonalButton;
 	private ObsaLin.Controls.ButtonDP mSprakupplasningButton;
-	private ObsaLin.Controls.ButtonDP mInstallningarButton;
-	private ObsaLin.Controls.ButtonDP mPunktdetaljerButton;
-	private ObsaLin.Controls.ButtonDP mBenchmarksButton12;
+	private ObsaLin.Controls.ButtonDP mAccuracyButton;
+	private ObsaLin.Controls.ButtonDP mPreferencesButton;
+	private ObsaLin.Controls.ButtonDP mBenchmarksButton;
 	private ObsaLin.Controls.ButtonDP mNavigeringenssystemButton;
-	private ObsaLin.Controls.ButtonDP mTillbakaButton3;
+	private ObsaLin.Controls.ButtonDP mTillbakaButton;
 	private System.ComponentModel.IContainer components = null;
 	
 	/// <summary>
@@ -37,8 +37,8 @@ public sealed class SiteForm : ObsaLin.Controls.Forms.SitesStandardForm
 	{
                 this.Text = DigPilotLanguage.Properties.WordsDP.FormNames_SiteForm;
 		#region Tillbaka
-		mTillbakaButton3=ObsaLin.Controls.Buttons.GetBackButton(this);
-		mTillbakaButton3.Click += new EventHandler(this.mTillbaka3Pressed);
+		mTillbakaButton=ObsaLin.Controls.Buttons.GetBackButton(this);
+		mTillbakaButton.Click += new EventHandler(this.mTillbakaPressed);
 		#endregion
 		#region Övergripandeöversiktsplanerna
 		mBorrningsplanButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl,ZalriViaPictures.SitePlan(),WordsDP.Plans,this);
@@ -58,21 +58,21 @@ public sealed class SiteForm : ObsaLin.Controls.Forms.SitesStandardForm
 		#endregion
 		#region Positioneringsverksamheter
                 // This button is labelled Accuracy and opens BenchmarkTestsForm.
-                mInstallningarButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mPersonalButton),ZalriViaPictures.CoordinateControl(),WordsDP.Accuracy,this);
-		mInstallningarButton.Click += new EventHandler(this.mInstallningarPressed);
+                mAccuracyButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mPersonalButton),ZalriViaPictures.CoordinateControl(),WordsDP.Accuracy,this);
+		mAccuracyButton.Click += new EventHandler(this.mAccuracyPressed);
 		#endregion
 		#region InformationomLSD
 		// This button is labelled Preferences and opens SitePreferencesForm, which receives no
 		// access rights.
-		mPunktdetaljerButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mSprakupplasningButton),ZalriViaPictures.Preferences(),WordsDP.Preferences,this);
-		mPunktdetaljerButton.Click += new EventHandler(this.mPunktdetaljerPressed);
+		mPreferencesButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mSprakupplasningButton),ZalriViaPictures.Preferences(),WordsDP.Preferences,this);
+		mPreferencesButton.Click += new EventHandler(this.mPreferencesPressed);
 		#endregion
 		#region matchareanåtkomsthanteringen
-		mBenchmarksButton12=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mInstallningarButton),ZalriViaPictures.Benchmark(),WordsDP.Benchmarks,this);
-		mBenchmarksButton12.Click += new EventHandler(this.mBenchmarksPressed);
+		mBenchmarksButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mAccuracyButton),ZalriViaPictures.Benchmark(),WordsDP.Benchmarks,this);
+		mBenchmarksButton.Click += new EventHandler(this.mBenchmarksPressed);
 		#endregion
 		#region NavigationsSystemet
-		mNavigeringenssystemButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(mBenchmarksButton12),ZalriViaPictures.NavigationComputer(),WordsDP.NavigationSystem,this);
+		mNavigeringenssystemButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(mBenchmarksButton),ZalriViaPictures.NavigationComputer(),WordsDP.NavigationSystem,this);
 		mNavigeringenssystemButton.Click += new EventHandler(this.mNavigeringenssystemPressed);
 		#endregion
 
@@ -92,7 +92,7 @@ public sealed class SiteForm : ObsaLin.Controls.Forms.SitesStandardForm
 		mSprakupplasningButton.Enabled=false;
 	}
 	
-	private void mInstallningarPressed(object sender, System.EventArgs e)
+	private void mAccuracyPressed(object sender, System.EventArgs e)
 	{
 		BenchmarkTestsForm tempEW1=new BenchmarkTestsForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
 		tempEW1.Visible=true;
@@ -116,7 +116,7 @@ public sealed class SiteForm : ObsaLin.Controls.Forms.SitesStandardForm
 		this.Close();
 	}
 	
-	private void mPunktdetaljerPressed(object sender, System.EventArgs e)
+	private void mPreferencesPressed(object sender, System.EventArgs e)
 	{
 		SitePreferencesForm tempEW4=new SitePreferencesForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass);
 		tempEW4.Visible=true;
@@ -162,7 +162,7 @@ public sealed class SiteForm : ObsaLin.Controls.Forms.SitesStandardForm
 		this.Close();
 	}
 	
-	private void mTillbaka3Pressed(object sender, System.EventArgs e)
+	private void mTillbakaPressed(object sender, System.EventArgs e)
 	{
 		ToGoWhenBackButtonPressed();
 		this.Close();
