@@ -94,33 +94,33 @@ public sealed class SiteForm : ObsaLin.Controls.Forms.SitesStandardForm
 	
 	private void mAccuracyPressed(object sender, System.EventArgs e)
 	{
-		BenchmarkTestsForm tempEW1=new BenchmarkTestsForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
-		tempEW1.Visible=true;
-		tempEW1.Activate();//tvingar över fokus till denna form
+		BenchmarkTestsForm benchmarkTestsForm=new BenchmarkTestsForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
+		benchmarkTestsForm.Visible=true;
+		benchmarkTestsForm.Activate();//tvingar över fokus till denna form
 		this.Close();
 	}
 	
 	private void mNavigeringenssystemPressed(object sender, System.EventArgs e)
 	{
-		SitePositionSystemsForm tempEW2=new SitePositionSystemsForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
-		tempEW2.Visible=true;
-		tempEW2.Activate();//tvingar över fokus till denna form
+		SitePositionSystemsForm sitePositionSystemsForm=new SitePositionSystemsForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
+		sitePositionSystemsForm.Visible=true;
+		sitePositionSystemsForm.Activate();//tvingar över fokus till denna form
 		this.Close();
 	}
 	
 	private void mBenchmarksPressed(object sender, System.EventArgs e)
 	{
-		BenchmarksForm tempEW3=new BenchmarksForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
-		tempEW3.Visible=true;
-		tempEW3.Activate();//tvingar över fokus till denna form
+		BenchmarksForm benchmarksForm=new BenchmarksForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
+		benchmarksForm.Visible=true;
+		benchmarksForm.Activate();//tvingar över fokus till denna form
 		this.Close();
 	}
 	
 	private void mPreferencesPressed(object sender, System.EventArgs e)
 	{
-		SitePreferencesForm tempEW4=new SitePreferencesForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass);
-		tempEW4.Visible=true;
-		tempEW4.Activate();//tvingar över fokus till denna form
+		SitePreferencesForm sitePreferencesForm=new SitePreferencesForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass);
+		sitePreferencesForm.Visible=true;
+		sitePreferencesForm.Activate();//tvingar över fokus till denna form
 		this.Close();
 	}
 	
@@ -137,28 +137,28 @@ public sealed class SiteForm : ObsaLin.Controls.Forms.SitesStandardForm
 	{
 		if(SiteClass.UseFolderStructure)
 		{
-			using(SqlConnection TempCon1=new SqlConnection(RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
+			using(SqlConnection connection=new SqlConnection(RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
 			{
-				TempCon1.Open();
-				PlansForm tempAPPF10=new PlansForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite,SiteOperations.GetFolderStructureFromID(SiteClass.FolderStructureID,TempCon1),FolderStructureClass.TopLevelID);
-				tempAPPF10.Visible=true;
-				tempAPPF10.Activate();
+				connection.Open();
+				PlansForm plansForm=new PlansForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite,SiteOperations.GetFolderStructureFromID(SiteClass.FolderStructureID,connection),FolderStructureClass.TopLevelID);
+				plansForm.Visible=true;
+				plansForm.Activate();
 			}
 		}
 		else
 		{
-			PlansWithoutFoldersForm tempOSP=new PlansWithoutFoldersForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
-			tempOSP.Visible=true;
-			tempOSP.Activate();
+			PlansWithoutFoldersForm plansWithoutFoldersForm=new PlansWithoutFoldersForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
+			plansWithoutFoldersForm.Visible=true;
+			plansWithoutFoldersForm.Activate();
 		}
 		this.Close();
 	}
 	
 	private void mDokumenterPressed(object sender, System.EventArgs e)
 	{
-		DocumentationsForm tempEW6=new DocumentationsForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
-		tempEW6.Visible=true;
-		tempEW6.Activate();//tvingar över fokus till denna form
+		DocumentationsForm documentationsForm=new DocumentationsForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
+		documentationsForm.Visible=true;
+		documentationsForm.Activate();//tvingar över fokus till denna form
 		this.Close();
 	}
 	
@@ -173,9 +173,9 @@ public sealed class SiteForm : ObsaLin.Controls.Forms.SitesStandardForm
 	/// </summary>
 	public override void ToGoWhenBackButtonPressed()
 	{
-		SitesForm tempPMDF2=new SitesForm(UserClass,MainMenuForm,GetPositionAndSize());
-		tempPMDF2.Visible=true;
-		tempPMDF2.Activate();
+		SitesForm sitesForm=new SitesForm(UserClass,MainMenuForm,GetPositionAndSize());
+		sitesForm.Visible=true;
+		sitesForm.Activate();
 	}
 	
 	/// <summary>
