@@ -80,9 +80,9 @@ public sealed class DemonstrationVersionExportForm : ExportSingleFileStandardFor
     /// </summary>
     public override void ToGoWhenBackButtonPressed()
     {
-        ToolsMenuForm CloudAdministratorForm = new ToolsMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
-        CloudAdministratorForm.Visible = true;
-        CloudAdministratorForm.Activate();
+        ToolsMenuForm toolsMenuForm = new ToolsMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
+        toolsMenuForm.Visible = true;
+        toolsMenuForm.Activate();
     }
 
     public override void OnCrossPressed(FormClosingEventArgs e)

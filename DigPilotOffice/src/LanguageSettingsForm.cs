@@ -24,7 +24,7 @@ public sealed class LanguageSettingsForm : DorneLiaStandardForm
 
     ButtonDP ButtonDPBack;
 
-    PanelDP panelOTP;
+    PanelDP inputPanel;
     ComboBoxDP cb;
     LabelDP label;
 
@@ -38,10 +38,10 @@ public sealed class LanguageSettingsForm : DorneLiaStandardForm
     FormSizeAndLocationInformation FormSizeAndLocationInformation)
     : base(UserClass, parentForm, FormSizeAndLocationInformation)
     {
-        panelOTP = LocationAndSizeMethods.SetPanelInputParameters(this);
+        inputPanel = LocationAndSizeMethods.SetPanelInputParameters(this);
 
 
-        LocationAndSizeMethods.SetInputControls(out label, out cb, panelOTP, 1);
+        LocationAndSizeMethods.SetInputControls(out label, out cb, inputPanel, 1);
         label.Text = WordsDP.Language;
 
         Cultures = LanguageMethods.GetAllCulturesInProgram();
@@ -93,9 +93,9 @@ public sealed class LanguageSettingsForm : DorneLiaStandardForm
 
     public override void ToGoWhenBackButtonPressed()
     {
-        CloudMenuForm fsp = new CloudMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
-        fsp.Visible = true;
-        fsp.Activate();
+        CloudMenuForm cloudMenuForm = new CloudMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
+        cloudMenuForm.Visible = true;
+        cloudMenuForm.Activate();
         this.Close();
     }
     /// <summary>

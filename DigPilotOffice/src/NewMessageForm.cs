@@ -62,29 +62,29 @@ public sealed class NewMessageForm : SendMessageForm
 
     private void _buttonDPSend_Click(object sender, System.EventArgs e)
     {
-        FeaturesClass Log4Net__FeaturesClass = new FeaturesClass();
+        FeaturesClass feature = new FeaturesClass();
 
-        Log4Net__FeaturesClass.Body = textBoxDPBody.Text;
-        Log4Net__FeaturesClass.Subject = textBoxDPSubject.Text;
+        feature.Body = textBoxDPBody.Text;
+        feature.Subject = textBoxDPSubject.Text;
 
         // The returned ID appears in the mail subject and body, so the insert must come before the
         // message is built.
-        long Log4Net__MessageID = FeaturesOperations.InsertFeatures(Log4Net__FeaturesClass, _addedFilesList, UserClass.ID);
+        long featureID = FeaturesOperations.InsertFeatures(feature, _addedFilesList, UserClass.ID);
 
         _mailMessage = new MailMessage("support@vendor.example", UserClass.EMailAdress);
-        _mailMessage.Body = string.Format(WordsDP.FeatureInsertedYouWillBeNotified, Log4Net__MessageID.ToString());
+        _mailMessage.Body = string.Format(WordsDP.FeatureInsertedYouWillBeNotified, featureID.ToString());
         _mailMessage.ReplyTo = new System.Net.Mail.MailAddress("requests@vendor.example");
-        _mailMessage.Subject = string.Format(WordsDP.FeatureRequestAdded, Log4Net__MessageID.ToString());
+        _mailMessage.Subject = string.Format(WordsDP.FeatureRequestAdded, featureID.ToString());
 
         // The mail is sent on a pool thread so the form can close without waiting; the callback
         // reads _mailMessage, which is assigned before queuing.
-        ThreadPool.QueueUserWorkItem(new WaitCallback(ExecuteMeInThreadPool_));
+        ThreadPool.QueueUserWorkItem(new WaitCallback(SendMailMessage));
 
         ToGoWhenBackButtonPressed();
         Close();
     }
 
-    void ExecuteMeInThreadPool_(Object state)
+    void SendMailMessage(Object state)
     {
         DigPilotIOMethods.DigPilotEMailClass.SendSystemMessage(_mailMessage);
     }
@@ -105,9 +105,9 @@ public sealed class NewMessageForm : SendMessageForm
     /// </summary>
     public override void ToGoWhenBackButtonPressed()
     {
-        DealerFeaturesForm DisChildkidsForm = new DealerFeaturesForm(UserClass, MainMenuForm, GetPositionAndSize());
-        DisChildkidsForm.Visible = true;
-        DisChildkidsForm.Activate();
+        DealerFeaturesForm dealerFeaturesForm = new DealerFeaturesForm(UserClass, MainMenuForm, GetPositionAndSize());
+        dealerFeaturesForm.Visible = true;
+        dealerFeaturesForm.Activate();
     }
 
     #endregion

@@ -90,16 +90,16 @@ public sealed class NewsForm : DorneLiaStandardForm
         // form stays open.
         if (_listViewDPNewsform.SelectedIndices.Count == 1)
         {
-            using (SqlConnection Log4Net__SqlConnection = new SqlConnection(RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
+            using (SqlConnection connection = new SqlConnection(RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
             {
-                Log4Net__SqlConnection.Open();
+                connection.Open();
 
-                NewsClass N_C = (NewsClass)_listViewDPNewsform.Items[_listViewDPNewsform.SelectedIndices[0]].Tag;
-                // The body is loaded into N_C through ref before the viewer is built, so the
+                NewsClass news = (NewsClass)_listViewDPNewsform.Items[_listViewDPNewsform.SelectedIndices[0]].Tag;
+                // The body is loaded into news through ref before the viewer is built, so the
                 // viewer receives the filled object.
-                NewsOperations.AddBodyToNews(ref N_C, UserClass, Log4Net__SqlConnection);
+                NewsOperations.AddBodyToNews(ref news, UserClass, connection);
 
-                ViewNewsForm NewsDetailsForm = new ViewNewsForm(UserClass, MainMenuForm, GetPositionAndSize(), N_C);
+                ViewNewsForm NewsDetailsForm = new ViewNewsForm(UserClass, MainMenuForm, GetPositionAndSize(), news);
                 NewsDetailsForm.Visible = true;
                 NewsDetailsForm.Activate();
 
@@ -117,9 +117,9 @@ public sealed class NewsForm : DorneLiaStandardForm
 
     private void _buttonDPAdd_Click(object sender, System.EventArgs e)
     {
-        NewsComposeForm NewsDetailsForm = new NewsComposeForm(UserClass, MainMenuForm, GetPositionAndSize());
-        NewsDetailsForm.Visible = true;
-        NewsDetailsForm.Activate();
+        NewsComposeForm newsComposeForm = new NewsComposeForm(UserClass, MainMenuForm, GetPositionAndSize());
+        newsComposeForm.Visible = true;
+        newsComposeForm.Activate();
 
         Close();
     }

@@ -24,7 +24,7 @@ public sealed class SitePreferencesForm : DorneLiaStandardForm
 
 	//Declaration of variables
 	//--------------------------------------
-	private CompanyClass[] mscs;
+	private CompanyClass[] mCompanies;
 	private ButtonDP btnBack, btnSave;
 	private LabelDP lblName;
 	private TextBoxDP tbName;
@@ -189,13 +189,13 @@ public sealed class SitePreferencesForm : DorneLiaStandardForm
 		}
 		cbDocumentationAsExportedFormat.SelectedIndex = pos;
 
-		// mscs and cbOwnerCompany share the same order, so index i maps directly. Changing the
+		// mCompanies and cbOwnerCompany share the same order, so index i maps directly. Changing the
 		// owner raises cbCompany_SelectedIndexChanged, which reloads the code-list and
 		// folder-structure combos for that company, so this must come before the two selections
 		// below.
-		for (i = 0; i < mscs.Length; i++)
+		for (i = 0; i < mCompanies.Length; i++)
 		{
-			if (mscs[i].ID == mProj.CompanyID)
+			if (mCompanies[i].ID == mProj.CompanyID)
 			{
 				cbOwnerCompany.SelectedIndex = i;
 				break;
@@ -267,18 +267,18 @@ public sealed class SitePreferencesForm : DorneLiaStandardForm
 
 		try
 		{
-			// Every mscs[cbOwnerCompany.SelectedIndex] in this form relies on mscs having the same
+			// Every mCompanies[cbOwnerCompany.SelectedIndex] in this form relies on mCompanies having the same
 			// order as the company combo items added below.
-			mscs = CompanyOperations.GetAllCompaniesWhereCompanyHaveAccessrights(UserClass.CompanyID, conn);
+			mCompanies = CompanyOperations.GetAllCompaniesWhereCompanyHaveAccessrights(UserClass.CompanyID, conn);
 		}
 		catch (SqlException excp)
 		{
 			// An empty array lets the loop below add no companies instead of failing.
-			mscs = new CompanyClass[0];
+			mCompanies = new CompanyClass[0];
 			DatabaseExceptionHandling.HandleSqlException(excp);
 		}
 		
-		foreach (CompanyClass comp in mscs)
+		foreach (CompanyClass comp in mCompanies)
 		{
 			cbOwnerCompany.Items.Add(comp.Name);
 		}
@@ -345,7 +345,7 @@ public sealed class SitePreferencesForm : DorneLiaStandardForm
 			{
 				CodeListEntryForm mgc = new CodeListEntryForm(UserClass, this.MainMenuForm, GetPositionAndSize(), this,
 																DocumentationOperations.GetCodeListFromID(((CodeListClass)cbChooseCodeList.Items[cbChooseCodeList.SelectedIndex]).ID, conn),
-															mscs[cbOwnerCompany.SelectedIndex], false, ref cbChooseCodeList);
+															mCompanies[cbOwnerCompany.SelectedIndex], false, ref cbChooseCodeList);
 				mgc.Visible = true;
 				mgc.Activate();
 				this.Visible = false;
@@ -361,7 +361,7 @@ public sealed class SitePreferencesForm : DorneLiaStandardForm
 
 			if (cbFolderStructure.SelectedIndex >= 1)
 			{
-				FolderStructureForm mgc = new FolderStructureForm(UserClass, this.MainMenuForm, GetPositionAndSize(), this, SiteOperations.GetFolderStructureFromID(((FolderStructureClass)cbFolderStructure.Items[cbFolderStructure.SelectedIndex]).ID, conn), mscs[cbOwnerCompany.SelectedIndex], false, ref cbFolderStructure, FolderStructureClass.TopLevelID, mscs[cbOwnerCompany.SelectedIndex].ID);
+				FolderStructureForm mgc = new FolderStructureForm(UserClass, this.MainMenuForm, GetPositionAndSize(), this, SiteOperations.GetFolderStructureFromID(((FolderStructureClass)cbFolderStructure.Items[cbFolderStructure.SelectedIndex]).ID, conn), mCompanies[cbOwnerCompany.SelectedIndex], false, ref cbFolderStructure, FolderStructureClass.TopLevelID, mCompanies[cbOwnerCompany.SelectedIndex].ID);
 
 				mgc.Visible = true;
 				mgc.Activate();
@@ -384,7 +384,7 @@ public sealed class SitePreferencesForm : DorneLiaStandardForm
 
 		cbChooseCodeList.Items.Add(NoCodeList);
 
-		cbChooseCodeList.Items.AddRange(DocumentationOperations.GetAllCodeLists(mscs[cbOwnerCompany.SelectedIndex].ID, conn));
+		cbChooseCodeList.Items.AddRange(DocumentationOperations.GetAllCodeLists(mCompanies[cbOwnerCompany.SelectedIndex].ID, conn));
 		cbChooseCodeList.SelectedIndex = 0;
 	}
 	private void UpdateFolderStructureComboBox(SqlConnection conn)
@@ -398,7 +398,7 @@ public sealed class SitePreferencesForm : DorneLiaStandardForm
 		NoFolderStructure.OnlyForList = true;
 
 		cbFolderStructure.Items.Add(NoFolderStructure);
-		cbFolderStructure.Items.AddRange(SiteOperations.GetAllFolderStructures(mscs[cbOwnerCompany.SelectedIndex].ID, conn));
+		cbFolderStructure.Items.AddRange(SiteOperations.GetAllFolderStructures(mCompanies[cbOwnerCompany.SelectedIndex].ID, conn));
 		cbFolderStructure.SelectedIndex = 0;
 	}
 
@@ -433,7 +433,7 @@ public sealed class SitePreferencesForm : DorneLiaStandardForm
 
 	private void btnAddCodeList_Click(object sender, EventArgs e)
 	{
-		CodeListEntryForm mgc = new CodeListEntryForm(UserClass, this.MainMenuForm, GetPositionAndSize(), this, new CodeListClass(CodeListClass.IdWhenNotSet), mscs[cbOwnerCompany.SelectedIndex], true, ref cbChooseCodeList);
+		CodeListEntryForm mgc = new CodeListEntryForm(UserClass, this.MainMenuForm, GetPositionAndSize(), this, new CodeListClass(CodeListClass.IdWhenNotSet), mCompanies[cbOwnerCompany.SelectedIndex], true, ref cbChooseCodeList);
 
 		mgc.Visible = true;
 		mgc.Activate();
@@ -443,8 +443,8 @@ public sealed class SitePreferencesForm : DorneLiaStandardForm
 	private void btnAddFolderStructure_Click(object sender, EventArgs e)
 	{
 		FolderStructureForm pfs = new FolderStructureForm(UserClass, this.MainMenuForm, GetPositionAndSize(), this,
-			new FolderStructureClass(FolderStructureClass.TopLevelID), mscs[cbOwnerCompany.SelectedIndex], true, 
-			ref cbFolderStructure, FolderStructureClass.TopLevelID, mscs[cbOwnerCompany.SelectedIndex].ID);
+			new FolderStructureClass(FolderStructureClass.TopLevelID), mCompanies[cbOwnerCompany.SelectedIndex], true, 
+			ref cbFolderStructure, FolderStructureClass.TopLevelID, mCompanies[cbOwnerCompany.SelectedIndex].ID);
 
 		pfs.Visible = true;
 		pfs.Activate();
@@ -465,7 +465,7 @@ public sealed class SitePreferencesForm : DorneLiaStandardForm
 				mep.SetError(tbName, DigPilotLanguage.Properties.WordsDP.NameNeedToBeFilledIn);
 				mbNoError = false;
 			}
-			else if (SiteOperations.DoesSiteNameExist(tbName.Text, mscs[cbOwnerCompany.SelectedIndex].ID) && mbNewSite)
+			else if (SiteOperations.DoesSiteNameExist(tbName.Text, mCompanies[cbOwnerCompany.SelectedIndex].ID) && mbNewSite)
 			{
 				mep.SetError(tbName, DigPilotLanguage.Properties.WordsDP.NameExists);
 				mbNoError = false;
@@ -500,7 +500,7 @@ public sealed class SitePreferencesForm : DorneLiaStandardForm
 				// When editing, the values are written into the mProj passed to the constructor.
 				mProj = new SiteClass();
 			}
-			mProj.CompanyID = mscs[cbOwnerCompany.SelectedIndex].ID;
+			mProj.CompanyID = mCompanies[cbOwnerCompany.SelectedIndex].ID;
 			mProj.SiteStatus = (SiteStatus)cbStatuses.ObjectArrayOfItems[cbStatuses.SelectedIndex];
 			mProj.HowOftenToCheckBenchmarks = (SiteClass.HowOftenToCheckBenchmarksEnum)cbSynchBenchmarks.ObjectArrayOfItems[cbSynchBenchmarks.SelectedIndex];
 			mProj.HowOftenToAutoSyncDocumentation = (SiteClass.HowOftenToAutoSyncDocumentationEnum)cbSynchDocumentation.ObjectArrayOfItems[cbSynchDocumentation.SelectedIndex];
@@ -523,11 +523,11 @@ public sealed class SitePreferencesForm : DorneLiaStandardForm
 			mProj.NorthIsX = true;
 
 			bool UseCodeList = false;
-			// andTitle keeps IdWhenNotSet unless a real code list is selected.
-			CodeListClass andTitle = new CodeListClass(CodeListClass.IdWhenNotSet);
+			// codeList keeps IdWhenNotSet unless a real code list is selected.
+			CodeListClass codeList = new CodeListClass(CodeListClass.IdWhenNotSet);
 			if (((CodeListClass)cbChooseCodeList.Items[cbChooseCodeList.SelectedIndex]).OnlyForList == false)
 			{
-				andTitle = (CodeListClass)cbChooseCodeList.Items[cbChooseCodeList.SelectedIndex];
+				codeList = (CodeListClass)cbChooseCodeList.Items[cbChooseCodeList.SelectedIndex];
 				UseCodeList = true;
 			}
 			if (mbNewSite)
@@ -540,7 +540,7 @@ public sealed class SitePreferencesForm : DorneLiaStandardForm
 					}
 					else
 					{
-						SiteOperations.CreateNewSiteWithCode(mProj, andTitle);
+						SiteOperations.CreateNewSiteWithCode(mProj, codeList);
 					}
 				}
 				catch(SqlException excp)
@@ -557,9 +557,9 @@ public sealed class SitePreferencesForm : DorneLiaStandardForm
 				{
 					// The update path always calls UpdateSiteWithCode and passes IdWhenNotSet as
 					// the ID when no code list was chosen.
-					andTitle.ID = CodeListClass.IdWhenNotSet;
+					codeList.ID = CodeListClass.IdWhenNotSet;
 				}
-				SiteOperations.UpdateSiteWithCode(mProj, andTitle);
+				SiteOperations.UpdateSiteWithCode(mProj, codeList);
 			}
 
 			//This function is for correctly resetting the form before going back to the previous
@@ -598,15 +598,15 @@ public sealed class SitePreferencesForm : DorneLiaStandardForm
 		//Going back
 		if (mbNewSite)
 		{
-			SitesForm GMENIG = new SitesForm(UserClass, MainMenuForm, GetPositionAndSize());
-			GMENIG.Visible = true;
-			GMENIG.Activate();
+			SitesForm sitesForm = new SitesForm(UserClass, MainMenuForm, GetPositionAndSize());
+			sitesForm.Visible = true;
+			sitesForm.Activate();
 		}
 		else
 		{
-			SiteForm PFF = new SiteForm(UserClass, MainMenuForm, GetPositionAndSize(), mProj, AccessOperations.GetAccessRightsOfUserOnParticularSite(UserClass, mProj));
-			PFF.Visible = true;
-			PFF.Activate();
+			SiteForm siteForm = new SiteForm(UserClass, MainMenuForm, GetPositionAndSize(), mProj, AccessOperations.GetAccessRightsOfUserOnParticularSite(UserClass, mProj));
+			siteForm.Visible = true;
+			siteForm.Activate();
 		}
 	}
 

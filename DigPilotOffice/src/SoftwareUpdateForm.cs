@@ -135,9 +135,9 @@ public sealed class SoftwareUpdateForm : DorneLiaStandardForm
 	public override void ToGoWhenBackButtonPressed()
 	{
 		//Going back
-		SoftwareUpdateMenuForm GECPOF = new SoftwareUpdateMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
-		GECPOF.Visible = true;
-		GECPOF.Activate();
+		SoftwareUpdateMenuForm softwareUpdateMenuForm = new SoftwareUpdateMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
+		softwareUpdateMenuForm.Visible = true;
+		softwareUpdateMenuForm.Activate();
 	}
 
 	public override void OnCrossPressed(FormClosingEventArgs e)

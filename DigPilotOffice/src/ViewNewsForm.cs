@@ -77,8 +77,8 @@ public sealed class ViewNewsForm : DorneLiaStandardForm
             attachments.Size = new Size(buttonDPBack.Width*2, buttonDPBack.Height);
             attachments.Location = LocationAndSizeMethods.GetLocationRightOfControl(buttonDPBack);
             attachments.Columns.Add(WordsDP.Attachments, -2);
-            string[] attachmentsAttachmentsNames = NewsOperations.GetAttachmentNames(_news );
-            foreach (string attachmentsName in attachmentsAttachmentsNames)
+            string[] attachmentNames = NewsOperations.GetAttachmentNames(_news );
+            foreach (string attachmentsName in attachmentNames)
             {
                 attachments.Items.Add( new ListViewItem(attachmentsName));               
             }
