@@ -77,15 +77,15 @@ public sealed class OfficeUpdateFilesForm : DorneLiaStandardForm
 		this.Text = StringDecoder.GetString( 65833903 );
 
 		// Multi-select is on, so one delete can remove several files.
-		listViewDP = new ListViewDP( (Control)this, true );
+		listViewDP = new ListViewDP( this, true );
 
-		buttonDPAdd = Buttons.GetAddButton( (Form)this );
+		buttonDPAdd = Buttons.GetAddButton( this );
 		buttonDPAdd.Click += new EventHandler( buttonDPAdd_Click );
 
-		buttonDPBack = Buttons.GetBackButton( (Form)this );
+		buttonDPBack = Buttons.GetBackButton( this );
 		buttonDPBack.Click += new EventHandler( buttonDPBack_Click );
 
-		buttonDPDelete = Buttons.GetDeleteButton( (Form)this );
+		buttonDPDelete = Buttons.GetDeleteButton( this );
 		buttonDPDelete.Click += new EventHandler( buttonDPDelete_Click );
 
 		FillListView();

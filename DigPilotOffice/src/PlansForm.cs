@@ -414,7 +414,7 @@ public sealed class PlansForm : SitesStandardForm
         }
 
         //search in which folder we need to go
-        long folderID = (long)0;
+        long folderID = 0;
         // If no folder matches _folderID, folderID stays 0.
         for (int i = 0; i < _folderStructureClass.Folders.Count; i++)
         {

@@ -91,7 +91,7 @@ public sealed class SitePositionSystemsForm : SitesStandardForm
 
     private void ItemsControl_MouseClick(object sender, EventArgs e)
     {
-        EditButton_Click((object)this, new System.EventArgs());
+        EditButton_Click(this, new System.EventArgs());
     }
 
     private void EditButton_Click(object sender, EventArgs e)
