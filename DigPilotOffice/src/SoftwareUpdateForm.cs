@@ -52,10 +52,8 @@ public sealed class SoftwareUpdateForm : DorneLiaStandardForm
 			DatabaseExceptionHandling.HandleSqlException(ex);
 			return;
 		}
-		DialogResult gbc = fbUpdateFolder.ShowDialog();
-
 		// Any result other than Yes or OK, such as Cancel, does nothing.
-		switch (gbc)
+		switch (fbUpdateFolder.ShowDialog())
 		{
 			case DialogResult.Yes:
 			case DialogResult.OK:
@@ -63,11 +61,9 @@ public sealed class SoftwareUpdateForm : DorneLiaStandardForm
 				{
 					string UpdateFolderPath = fbUpdateFolder.SelectedPath;
 
-					string FilesAndDirectoriesIncludingSubDirectories = UpdateFolderPath;
-
 					string[] FilesPlusDirectories;
 
-					FilesPlusDirectories = FileMethods.GetFilesInDirectoryAndSubDirectories(FilesAndDirectoriesIncludingSubDirectories);
+					FilesPlusDirectories = FileMethods.GetFilesInDirectoryAndSubDirectories(UpdateFolderPath);
 
 					Version DigPilotNewestMSIVersionOnComputer = new Version();
 
