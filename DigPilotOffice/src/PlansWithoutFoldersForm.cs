@@ -7,7 +7,6 @@ using System.Data.SqlClient;
 using System.Drawing;
 using System.IO;
 using System.Text;
-using System.ComponentModel;
 
 using DigPilot.DatabaseOperationsDigPilotCloud;
 using DigPilot;
