@@ -61,7 +61,7 @@ public sealed partial class UserEditForm : DorneLiaStandardForm
     private CompanyClass _companyClassConnectedToNewUser;
     private bool txtOk = true;
 
-    public UserEditForm(UserClass userClass, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation userRegistrationInformation, ReturnSource userFormReturnDestination, CompanyClass companyClass) : base(userClass, mainMenuForm, userRegistrationInformation)
+    public UserEditForm(UserClass userClass, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation formSizeAndLocationInformation, ReturnSource userFormReturnDestination, CompanyClass companyClass) : base(userClass, mainMenuForm, formSizeAndLocationInformation)
     {
         _newUser = true;
         _companyClassConnectedToNewUser = companyClass;
@@ -72,7 +72,7 @@ public sealed partial class UserEditForm : DorneLiaStandardForm
         _userType.SelectedIndex = 0;
     }
 
-    public UserEditForm(UserClass userClass, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation userRegistrationInformation, ReturnSource userFormReturnDestination, UserClass userClassForFormInformation, CompanyClass companyClass) : base(userClass, mainMenuForm, userRegistrationInformation)
+    public UserEditForm(UserClass userClass, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation formSizeAndLocationInformation, ReturnSource userFormReturnDestination, UserClass userClassForFormInformation, CompanyClass companyClass) : base(userClass, mainMenuForm, formSizeAndLocationInformation)
     {
         _newUser = false;
         _userClassToChange = userClassForFormInformation;
