@@ -14,7 +14,7 @@ using DigPilot.Languages;
 /// </summary>
 public sealed class HardwareSetupSelectionForm : DorneLiaStandardForm
 {
-    private ObsaLin.Controls.ListViewDP SelectGroupsHavingAccessRightsListView;
+    private ObsaLin.Controls.ListViewDP HardwareSetupsListView;
     private ObsaLin.Controls.ButtonDP backButton;
     private ObsaLin.Controls.ButtonDP okButton;
 
@@ -35,10 +35,10 @@ public sealed class HardwareSetupSelectionForm : DorneLiaStandardForm
     {
         Text = DigPilotLanguage.Properties.WordsDP.FormNames_SelectUsersForSiteForm;
 
-        SelectGroupsHavingAccessRightsListView = new ListViewDP(this, false);
+        HardwareSetupsListView = new ListViewDP(this, false);
         // Setups are selected by ticking, not by highlighting, and only ticked items are read on
         // OK.
-        SelectGroupsHavingAccessRightsListView.CheckBoxes = true;
+        HardwareSetupsListView.CheckBoxes = true;
 
         Fill();
 
@@ -51,20 +51,20 @@ public sealed class HardwareSetupSelectionForm : DorneLiaStandardForm
 
     private void okButton_Click(object sender, EventArgs e)
     {
-        List<HardwareSetupClass> resultHardwareSetupAccessRights = new List<HardwareSetupClass>();
+        List<HardwareSetupClass> checkedHardwareSetups = new List<HardwareSetupClass>();
 
         // All items are scanned and the ticked ones are collected in list order; if none are
         // ticked the result is an empty array, not null.
-        for (int i = 0; i < SelectGroupsHavingAccessRightsListView.Items.Count; i++)
+        for (int i = 0; i < HardwareSetupsListView.Items.Count; i++)
         {
-            if (SelectGroupsHavingAccessRightsListView.Items[i].Checked)
+            if (HardwareSetupsListView.Items[i].Checked)
             {
-                resultHardwareSetupAccessRights.Add((HardwareSetupClass)SelectGroupsHavingAccessRightsListView.Items[i].Tag);
+                checkedHardwareSetups.Add((HardwareSetupClass)HardwareSetupsListView.Items[i].Tag);
             }
         }
 
         // This stays null until OK has been pressed at least once.
-        SelectedHardwareSetups = resultHardwareSetupAccessRights.ToArray();
+        SelectedHardwareSetups = checkedHardwareSetups.ToArray();
 
         // Setting DialogResult on a form shown with ShowDialog closes it and returns OK to the
         // caller.
@@ -81,7 +81,7 @@ public sealed class HardwareSetupSelectionForm : DorneLiaStandardForm
 
                 // The current UI culture name, such as "en-US", is passed to the hardware setup
                 // query.
-                SelectGroupsHavingAccessRightsListView.AddItems(HardwareOperations.GetAllHardwareSetupsWhereCompanyHaveAccessrights(Thread.CurrentThread.CurrentUICulture.Name, base.UserClass.CompanyID,con));
+                HardwareSetupsListView.AddItems(HardwareOperations.GetAllHardwareSetupsWhereCompanyHaveAccessrights(Thread.CurrentThread.CurrentUICulture.Name, base.UserClass.CompanyID,con));
             }
         }
         catch (System.Data.SqlClient.SqlException e)
