@@ -228,7 +228,7 @@ public class ScreensTests : IDisposable
         SiteForm siteForm = new SiteForm(admin, null, position, site, AccessOperations.GetAccessRightsOfUserOnParticularSite(admin, site));
         siteForm.Visible = true;
 
-        Press(siteForm, "mBenchmarksButton12");
+        Press(siteForm, "mBenchmarksButton");
 
         BenchmarksForm benchmarksForm = Opened<BenchmarksForm>();
         ListViewDP list = Field<ListViewDP>(benchmarksForm, "_itemListView");
@@ -318,7 +318,7 @@ public class ScreensTests : IDisposable
         SiteClass site = NewSite();
         PlanClass[] plans = { new PlanClass { SiteID = site.ID, Name = "A", FileExtension = ".dxf" }, new PlanClass { SiteID = site.ID, Name = "B", FileExtension = ".dxf" } };
         SiteOperations.UpdateAndInsertPlans(plans, new[] { NewFile("A.dxf", "a"), NewFile("B.dxf", "b") }, new[] { false, false }, new[] { true, true }, admin.ID);
-        PlansForm2 plansForm = new PlansForm2(admin, null, position, site, AccessOperations.GetAccessRightsOfUserOnParticularSite(admin, site));
+        PlansWithoutFoldersForm plansForm = new PlansWithoutFoldersForm(admin, null, position, site, AccessOperations.GetAccessRightsOfUserOnParticularSite(admin, site));
         plansForm.Visible = true;
 
         Action answered = WhenShown<MessageBoxDP>(messageBox =>
@@ -494,7 +494,7 @@ public class ScreensTests : IDisposable
     {
         CompanyClass company = new CompanyClass(0) { Name = "Company " + Guid.NewGuid().ToString("N"), Country = "NO", CompanyType = CompanyType.Customer, CreatedByCompanyID = admin.CompanyID };
         CompanyOperations.CreateNewCompany(company);
-        MainMenuForm mainMenuForm = new MainMenuForm(admin, null, position);
+        SoftwareUpdateMenuForm mainMenuForm = new SoftwareUpdateMenuForm(admin, null, position);
         mainMenuForm.Visible = true;
 
         Press(mainMenuForm, "CompanyButton");
@@ -655,7 +655,7 @@ public class ScreensTests : IDisposable
             CompanyOperations.CreateNewCompany(new CompanyClass(0) { Name = name, Country = country, CompanyType = CompanyType.Customer, CreatedByCompanyID = admin.CompanyID });
         }
         CompanyClass swedish = CompanyOperations.GetCompaniesFromName(name).Single(company => company.Country == "SE");
-        SetAccessRightsForm.AccessParameters2 parameters = new SetAccessRightsForm.AccessParameters2 { AccessUserOrCompany = SetAccessRightsForm.AccessParameters2.AccessTargetType.Company, AccessRights = new AccessRightsClass() };
+        SetAccessRightsForm.AccessParameters parameters = new SetAccessRightsForm.AccessParameters { AccessUserOrCompany = SetAccessRightsForm.AccessParameters.AccessTargetType.Company, AccessRights = new AccessRightsClass() };
         AccessEntryKeyboardForm entryForm = new AccessEntryKeyboardForm(admin, null, position, parameters);
         entryForm.Visible = true;
         entryForm.KeyBoardText = name;
@@ -671,7 +671,7 @@ public class ScreensTests : IDisposable
         }
         picked();
 
-        Assert.Equal(swedish.ID, Field<SetAccessRightsForm.AccessParameters2>(Opened<SetAccessRightsForm>(), "_accessUserAndCompanyRegistry").Companies.Single().ID);
+        Assert.Equal(swedish.ID, Field<SetAccessRightsForm.AccessParameters>(Opened<SetAccessRightsForm>(), "_accessUserAndCompanyRegistry").Companies.Single().ID);
 
         parameters.SetCompanies(new[] { swedish });
         AccessCompanyForm companyForm = new AccessCompanyForm(admin, null, position, parameters);
@@ -756,7 +756,7 @@ public class ScreensTests : IDisposable
 
         AssertAnExportIntoAFileShowsItsError(exportForm, "buttonDPExport");
         Scalar("INSERT INTO InstallationFiles (FileType, FileName, FileData, TimeUploaded) OUTPUT INSERTED.ID VALUES (@p0, N'demo.msi', @p1, GETUTCDATE())", (int)InstallationFileType.DemonstrationVersion, new byte[] { 3 });
-        SoftwareUpdateForm2 demonstrationForm = new SoftwareUpdateForm2(admin, null, position);
+        DemonstrationVersionExportForm demonstrationForm = new DemonstrationVersionExportForm(admin, null, position);
         demonstrationForm.Visible = true;
         AssertAnExportIntoAFileShowsItsError(demonstrationForm, "buttonDPExport");
     }

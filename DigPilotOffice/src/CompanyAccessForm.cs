@@ -91,7 +91,7 @@ public sealed class CompanyAccessForm : AccessStandardForm
 
     private void ButtonAddClick(object sender, EventArgs e)
     {
-        SetAccessRightsForm.AccessParameters2 NewCompany = new SetAccessRightsForm.AccessParameters2();
+        SetAccessRightsForm.AccessParameters NewCompany = new SetAccessRightsForm.AccessParameters();
 
         NewCompany.SetAccessRights(new AccessRightsClass());
         NewCompany.SetCompanies(CompanyClassArray);
@@ -99,7 +99,7 @@ public sealed class CompanyAccessForm : AccessStandardForm
         // companies never reach here because Add is disabled then.
         if (CompanyClassArray.Length == 1)
         {
-            NewCompany.SetCompanyId(CompanyClassArray[0].ID);
+            NewCompany.SetGivingCompanyId(CompanyClassArray[0].ID);
             SelectAccessTypeForm WAddRights = new SelectAccessTypeForm(UserClass,
                 MainMenuForm, GetPositionAndSize(), NewCompany);
             WAddRights.Visible = true;

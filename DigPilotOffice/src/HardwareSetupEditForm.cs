@@ -13,7 +13,6 @@ using ObsaLin.Controls.Forms;
 using ObsaLin.Controls.FormExtensions;
 using DigPilotIOMethods;
 using DigPilot.DatabaseOperationsDigPilotCloud;
-using InfoBoxClass = ObsaLin.Controls.MessageBoxDP;
 using DigPilotLanguage;
 using DigPilotLanguage.Properties;
 using DigPilotTimeAndPlace.TimeDP;
@@ -29,12 +28,12 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
     private ListViewDP lvProductInformation;
     private CompanyClass[] DealerCompanies;
     private UserClass[] AllUsers;
-    private HardwareSetupClass[] AvilableFertilizeringMachines;
+    private HardwareSetupClass[] AvailableHardwareSetups;
     private HardwareSetupClass.HardwareSetupTypeEnum[] HardwareSetupTypes;
     private CultureInfo[] SwedishEnglishGermanNorwegian;
     private HardwareSetupClass HardwareMachineOld;
     private ListViewItem SelectedListViewItem;
-    private Int32 SelectedSubItemwIndext;
+    private Int32 SelectedSubItemIndex;
     private RowKind SelectedProductEnum;
     private IContainer components;
 
@@ -75,9 +74,9 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
         // Each of the first two columns gets a third of the list width, rounded. For example, a
         // width of 600 gives 200 each, and width -2 on the last column lets it take the remaining
         // space.
-        Int32 WithOfColumn = (Int32)Math.Round(this.lvProductInformation.Width / 3.0, 0);
-        this.lvProductInformation.Columns.Add(string.Empty, WithOfColumn, HorizontalAlignment.Left);
-        this.lvProductInformation.Columns.Add(string.Empty, WithOfColumn, HorizontalAlignment.Left);
+        Int32 WidthOfColumn = (Int32)Math.Round(this.lvProductInformation.Width / 3.0, 0);
+        this.lvProductInformation.Columns.Add(string.Empty, WidthOfColumn, HorizontalAlignment.Left);
+        this.lvProductInformation.Columns.Add(string.Empty, WidthOfColumn, HorizontalAlignment.Left);
         this.lvProductInformation.Columns.Add(string.Empty, -2, HorizontalAlignment.Left);
 
         this.TextBoxDP = new TextBoxDP(this, new Rectangle(0, 0, 100, 100), this.lvProductInformation.Font);
@@ -95,7 +94,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
                 = CompanyOperations.GetAllDealerCompaniesWhereCompanyHaveAccessrights(this.UserClass.CompanyID, Connection);
 
             // Display names come in the current UI culture.
-            this.AvilableFertilizeringMachines
+            this.AvailableHardwareSetups
                 = HardwareOperations.GetAllHardwareSetupsWhereCompanyHaveAccessrights(Thread.CurrentThread.CurrentUICulture.Name, this.UserClass.CompanyID, Connection);
 
             this.AllUsers = CompanyOperations.GetAllUsersInCompany(this.UserClass.CompanyID, true, Connection);
@@ -185,7 +184,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
         {
             this.AddUsers(this.HardwareMachineOld.ContactPersons.ToArray());
 
-            this.AddFertilizerContainer(this.HardwareMachineOld.SubUnits.ToArray());
+            this.AddSubUnits(this.HardwareMachineOld.SubUnits.ToArray());
 
             this.AddSupportingDocuments(this.HardwareMachineOld.SupportingDocuments);
         }
@@ -210,7 +209,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
 
     private void btEditUsers_Click(Object sender, EventArgs e)
     {
-        SelectUsersForSiteForm2 UserSelectionForm = new SelectUsersForSiteForm2(this.UserClass, this.MainMenuForm, this.GetPositionAndSize());
+        ContactPersonSelectionForm UserSelectionForm = new ContactPersonSelectionForm(this.UserClass, this.MainMenuForm, this.GetPositionAndSize());
 
         DialogResult UserSelectionFormDialogResult = UserSelectionForm.ShowDialog();
         // On cancel nothing is added. Chosen users are appended to the contact rows already
@@ -245,35 +244,35 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
 
     private void btEditHardwareSetup_Click(Object sender, EventArgs e)
     {
-        SiteUserSelectionForm AttachedContainersForm
-            = new SiteUserSelectionForm(base.UserClass, base.MainMenuForm, GetPositionAndSize());
+        HardwareSetupSelectionForm SubUnitSelectionForm
+            = new HardwareSetupSelectionForm(base.UserClass, base.MainMenuForm, GetPositionAndSize());
 
-        DialogResult AttachedContainersFormDialogResult = AttachedContainersForm.ShowDialog();
-        if (AttachedContainersFormDialogResult != DialogResult.OK)
+        DialogResult SubUnitSelectionFormDialogResult = SubUnitSelectionForm.ShowDialog();
+        if (SubUnitSelectionFormDialogResult != DialogResult.OK)
             return;
 
         // Read the selection before closing the dialog.
-        HardwareSetupClass[] Containers = AttachedContainersForm.SelectedHardwareSetups;
+        HardwareSetupClass[] SubUnits = SubUnitSelectionForm.SelectedHardwareSetups;
 
-        AttachedContainersForm.Close();
+        SubUnitSelectionForm.Close();
 
         // Appended after any sub-unit rows already in the list.
-        this.AddFertilizerContainer(Containers);
+        this.AddSubUnits(SubUnits);
     }
 
-    private void AddFertilizerContainer(HardwareSetupClass[] InContainers)
+    private void AddSubUnits(HardwareSetupClass[] InSubUnits)
     {
-        for (Int32 i = 0; i < InContainers.Length; i++)
+        for (Int32 i = 0; i < InSubUnits.Length; i++)
         {
             ListViewItem NewListViewItem;
 
             String[] SubItemStrings = new String[3];
             SubItemStrings[0] = WordsDP.HardwareSetup;
-            SubItemStrings[1] = InContainers[i].DisplayName;
-            SubItemStrings[2] = InContainers[i].CompanyOwner.Name;
+            SubItemStrings[1] = InSubUnits[i].DisplayName;
+            SubItemStrings[2] = InSubUnits[i].CompanyOwner.Name;
 
             NewListViewItem = new ListViewItem(SubItemStrings);
-            NewListViewItem.SubItems[1].Tag = InContainers[i];
+            NewListViewItem.SubItems[1].Tag = InSubUnits[i];
             NewListViewItem.Tag = RowKind.SubUnit;
 
             this.lvProductInformation.Items.Add(NewListViewItem);
@@ -292,22 +291,22 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
         if (OpenFileDialogResult != DialogResult.OK)
             return;
 
-        List<FileInfoClass> FertilizerFileInformation = new List<FileInfoClass>();
+        List<FileInfoClass> SupportingDocuments = new List<FileInfoClass>();
 
         for (Int32 i = 0; i < OpenFileDialog.FileNames.Length; i++)
         {
-            FileInfoClass FertilizerFile = new FileInfoClass();
+            FileInfoClass SupportingDocument = new FileInfoClass();
 
-            FertilizerFile.FileName = OpenFileDialog.FileNames[i];
+            SupportingDocument.FileName = OpenFileDialog.FileNames[i];
             // Marks the file as picked in this dialog.
-            FertilizerFile.IsNew = true;
+            SupportingDocument.IsNew = true;
             // The upload time is stored in UTC; the list shows it in local time.
-            FertilizerFile.TimeUpLoaded = new DateTimeDP(DateTime.Now.ToUniversalTime());
+            SupportingDocument.TimeUpLoaded = new DateTimeDP(DateTime.Now.ToUniversalTime());
 
-            FertilizerFileInformation.Add(FertilizerFile);
+            SupportingDocuments.Add(SupportingDocument);
         }
 
-        this.AddSupportingDocuments(FertilizerFileInformation);
+        this.AddSupportingDocuments(SupportingDocuments);
     }
 
     private void AddSupportingDocuments(List<FileInfoClass> InFileInformation)
@@ -335,8 +334,8 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
     void TextEntered(object sender, EventArgs e)
     {
         // Writes into whichever cell was clicked last. SelectedListViewItem and
-        // SelectedSubItemwIndext are set by the mouse click that opened the text box.
-        this.SelectedListViewItem.SubItems[this.SelectedSubItemwIndext].Text = this.TextBoxDP.Text;
+        // SelectedSubItemIndex are set by the mouse click that opened the text box.
+        this.SelectedListViewItem.SubItems[this.SelectedSubItemIndex].Text = this.TextBoxDP.Text;
         this.TextBoxDP.Visible = false;
     }
     #endregion TextBoxDP_LostFocus
@@ -355,7 +354,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
             Int32 iSelectedSubItem = info.Item.SubItems.IndexOf(info.SubItem);
 
             this.SelectedListViewItem = SelectedRow;
-            this.SelectedSubItemwIndext = iSelectedSubItem;
+            this.SelectedSubItemIndex = iSelectedSubItem;
 
             this.lvProductInformation_MouseClick(e, info.SubItem);
         }
@@ -369,7 +368,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
         switch (this.SelectedProductEnum)
         {
             case RowKind.NameInCulture:
-                if (this.SelectedSubItemwIndext != 1)
+                if (this.SelectedSubItemIndex != 1)
                 {
                     // Clicking any other column of such a row disposes the menu left from an
                     // earlier click.
@@ -381,7 +380,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
                 this.NameInCultureSubItemClick();
                 break;
             case RowKind.SubUnit:
-                if (this.SelectedSubItemwIndext != 1)
+                if (this.SelectedSubItemIndex != 1)
                 {
                     if (this.ContextMenuStrip != null)
                         this.ContextMenuStrip.Dispose();
@@ -399,13 +398,13 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
                 NoToolStrip.Items.Add(WordsDP.No);
                 this.ContextMenuStrip.Items.Add(NoToolStrip.Items[NoToolStrip.Items.Count - 1]);
 
-                for (Int32 i = 0; i < this.AvilableFertilizeringMachines.Length; i++)
+                for (Int32 i = 0; i < this.AvailableHardwareSetups.Length; i++)
                 {
                     ToolStrip ToolStrip = new ToolStrip();
-                    ToolStrip.Items.Add(this.AvilableFertilizeringMachines[i].DisplayName);
+                    ToolStrip.Items.Add(this.AvailableHardwareSetups[i].DisplayName);
                     // Both Text and Tag go with the item into the menu, and cmsItemClicked copies
                     // both into the cell.
-                    ToolStrip.Items[ToolStrip.Items.Count - 1].Tag = this.AvilableFertilizeringMachines[i];
+                    ToolStrip.Items[ToolStrip.Items.Count - 1].Tag = this.AvailableHardwareSetups[i];
                     this.ContextMenuStrip.Items.Add(ToolStrip.Items[ToolStrip.Items.Count - 1]);
                 }
 
@@ -414,7 +413,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
                     new ToolStripItemClickedEventHandler(this.cmsItemClicked);
                 break;
             case RowKind.Type:
-                if (this.SelectedSubItemwIndext != 1)
+                if (this.SelectedSubItemIndex != 1)
                 {
                     if (this.ContextMenuStrip != null)
                         this.ContextMenuStrip.Dispose();
@@ -444,7 +443,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
 
             case RowKind.Company:
 
-                if (this.SelectedSubItemwIndext != 1)
+                if (this.SelectedSubItemIndex != 1)
                 {
                     if (this.ContextMenuStrip != null)
                         this.ContextMenuStrip.Dispose();
@@ -469,7 +468,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
                 break;
 
             case RowKind.ContactPersons:
-                if (this.SelectedSubItemwIndext != 1)
+                if (this.SelectedSubItemIndex != 1)
                 {
                     if (this.ContextMenuStrip != null)
                         this.ContextMenuStrip.Dispose();
@@ -492,7 +491,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
                 break;
             case RowKind.PartNumber:
                 // Part number cells use the same in-place text box as names.
-                if (this.SelectedSubItemwIndext == 1)
+                if (this.SelectedSubItemIndex == 1)
                     this.NameInCultureSubItemClick();
                 break;
             // Document rows cannot be edited here.
@@ -507,23 +506,23 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
         // A hidden box can't take the focus, so it is shown first.
         this.TextBoxDP.Visible = true;
         this.TextBoxDP.Focus();
-        this.TextBoxDP.Text = this.SelectedListViewItem.SubItems[this.SelectedSubItemwIndext].Text;
+        this.TextBoxDP.Text = this.SelectedListViewItem.SubItems[this.SelectedSubItemIndex].Text;
         // Sub-item bounds are relative to the list view, so the list's location is added to get
         // form coordinates. For example, a cell at (200, 40) in a list at (10, 50) puts the box at
         // (210, 90).
-        this.TextBoxDP.Location = this.SelectedListViewItem.SubItems[this.SelectedSubItemwIndext].Bounds.Location;
+        this.TextBoxDP.Location = this.SelectedListViewItem.SubItems[this.SelectedSubItemIndex].Bounds.Location;
         this.TextBoxDP.Location =
                 new Point(this.TextBoxDP.Location.X + this.lvProductInformation.Location.X,
                         this.TextBoxDP.Location.Y + this.lvProductInformation.Location.Y);
-        this.TextBoxDP.Size = this.SelectedListViewItem.SubItems[this.SelectedSubItemwIndext].Bounds.Size;
+        this.TextBoxDP.Size = this.SelectedListViewItem.SubItems[this.SelectedSubItemIndex].Bounds.Size;
         // The box takes the mouse, and when it loses focus TextEntered commits the text.
         this.TextBoxDP.Capture = true;
     }
 
     void cmsItemClicked(object sender, ToolStripItemClickedEventArgs e)
     {
-        this.SelectedListViewItem.SubItems[this.SelectedSubItemwIndext].Text = e.ClickedItem.Text;
-        this.SelectedListViewItem.SubItems[this.SelectedSubItemwIndext].Tag = e.ClickedItem.Tag;
+        this.SelectedListViewItem.SubItems[this.SelectedSubItemIndex].Text = e.ClickedItem.Text;
+        this.SelectedListViewItem.SubItems[this.SelectedSubItemIndex].Tag = e.ClickedItem.Tag;
 
         // Only a Type pick updates HardwareSetupType, which FillInNameInCulture copies before
         // SetType reads the row tag again.
@@ -584,7 +583,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
         // ValidInformation.
         this.SetContactPersonsForProduct();
 
-        this.SetFertilizingContainers();
+        this.SetSubUnits();
 
         this.SetType();
 
@@ -662,7 +661,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
 
         if (!atLeastOnePartNumberSelected)
         {
-            InfoBoxClass InfoBox = new InfoBoxClass(WordsDP.PartNumberMissing, InfoBoxClass.MessageBoxDPButtons.OK);
+            MessageBoxDP InfoBox = new MessageBoxDP(WordsDP.PartNumberMissing, MessageBoxDP.MessageBoxDPButtons.OK);
             InfoBox.ShowDialog();
         }
 
@@ -690,7 +689,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
         }
     }
 
-    private void SetFertilizingContainers()
+    private void SetSubUnits()
     {
         for (Int32 i = 0; i < this.lvProductInformation.Items.Count; i++)
         {
@@ -759,7 +758,7 @@ public sealed class HardwareSetupEditForm : DorneLiaStandardForm
 
         if (!atLeastOneNameSelected)
         {
-            InfoBoxClass InfoBox = new InfoBoxClass(WordsDP.NameNeedToBeFilledIn, InfoBoxClass.MessageBoxDPButtons.OK);
+            MessageBoxDP InfoBox = new MessageBoxDP(WordsDP.NameNeedToBeFilledIn, MessageBoxDP.MessageBoxDPButtons.OK);
             InfoBox.ShowDialog();
         }
 

@@ -16,7 +16,7 @@ using DigPilotLanguage.Properties;
 /// </summary>
 public sealed partial class SetAccessRightsForm : SetAccessParametersStandardFormMenu
 {
-    AccessParameters2 _accessUserAndCompanyRegistry;
+    AccessParameters _accessUserAndCompanyRegistry;
     IContainer components;
     /// <summary>
     /// This is the constructor for the SetAccessRightsForm form.
@@ -27,7 +27,7 @@ public sealed partial class SetAccessRightsForm : SetAccessParametersStandardFor
     /// <param name="formSizeAndLocationInformation">Location and size information for the form about to be called.</param>
     /// <param name="accessUserAndCompanyRegistry">The registry that contains the information on the user and the company whose access access points is to be determined.</param>
     public SetAccessRightsForm(UserClass user, DorneLiaStandardForm formFromWhichThisFormWasCalled,
-        FormSizeAndLocationInformation formSizeAndLocationInformation, AccessParameters2 accessUserAndCompanyRegistry)
+        FormSizeAndLocationInformation formSizeAndLocationInformation, AccessParameters accessUserAndCompanyRegistry)
         : base(user, formFromWhichThisFormWasCalled, formSizeAndLocationInformation)
     {
         _accessUserAndCompanyRegistry = accessUserAndCompanyRegistry;
@@ -42,14 +42,14 @@ public sealed partial class SetAccessRightsForm : SetAccessParametersStandardFor
         _accessUserAndCompanyRegistry.AccessRights = listViewDP.AccessRights;
         switch (_accessUserAndCompanyRegistry.AccessUserOrCompany)
         {
-            case AccessParameters2.AccessTargetType.User:
+            case AccessParameters.AccessTargetType.User:
                 {
-                    AccessOperations.CreateNewAccessRightsUser(_accessUserAndCompanyRegistry.UserAccessPointName, _accessUserAndCompanyRegistry.User,
+                    AccessOperations.CreateNewAccessRightsUser(_accessUserAndCompanyRegistry.GivingCompanyId, _accessUserAndCompanyRegistry.User,
                         listViewDP.AccessRights);
                     break;
                 }
-            case AccessParameters2.AccessTargetType.Company:
-                AccessOperations.CreateNewAccessRightsCompany(_accessUserAndCompanyRegistry.UserAccessPointName, _accessUserAndCompanyRegistry.Companies,
+            case AccessParameters.AccessTargetType.Company:
+                AccessOperations.CreateNewAccessRightsCompany(_accessUserAndCompanyRegistry.GivingCompanyId, _accessUserAndCompanyRegistry.Companies,
                         listViewDP.AccessRights);
                 break;
         }
@@ -109,10 +109,10 @@ public sealed partial class SetAccessRightsForm : SetAccessParametersStandardFor
     /// <summary>
     /// Holds the information on the user and the companies whose access rights are to be set.
     /// </summary>
-    public partial struct AccessParameters2
+    public partial struct AccessParameters
     {
         CompanyClass[] _companies;
-        long _userAccessPointName;
+        long _givingCompanyId;
         long _user;
         long _companyId;
         AccessTargetType _accessUserOrCompany;
@@ -144,9 +144,9 @@ public sealed partial class SetAccessRightsForm : SetAccessParametersStandardFor
         /// <summary>
         /// The ID of the company that gives the rights.
         /// </summary>
-        public long UserAccessPointName
+        public long GivingCompanyId
         {
-            get { return _userAccessPointName; }
+            get { return _givingCompanyId; }
         }
 
         /// <summary>
@@ -194,19 +194,11 @@ public sealed partial class SetAccessRightsForm : SetAccessParametersStandardFor
         }
 
         /// <summary>
-        /// Sets the company that gives the rights when the user may give from one company only.
-        /// </summary>
-        public void SetCompanyId(long companyId)
-        {
-            _userAccessPointName = companyId;
-        }
-
-        /// <summary>
-        /// Sets the company that gives the rights, as chosen from the list.
+        /// Sets the company that gives the rights, chosen from the list or the only one.
         /// </summary>
         public void SetGivingCompanyId(long companyId)
         {
-            _userAccessPointName = companyId;
+            _givingCompanyId = companyId;
         }
 
         public void SetTargetCompanyId(long companyId)

@@ -20,11 +20,11 @@ public sealed class SiteForm : ObsaLin.Controls.Forms.SitesStandardForm
 	private ObsaLin.Controls.ButtonDP mDokumenterButton;
 	private ObsaLin.Controls.ButtonDP mPersonalButton;
 	private ObsaLin.Controls.ButtonDP mSprakupplasningButton;
-	private ObsaLin.Controls.ButtonDP mInstallningarButton;
-	private ObsaLin.Controls.ButtonDP mPunktdetaljerButton;
-	private ObsaLin.Controls.ButtonDP mBenchmarksButton12;
+	private ObsaLin.Controls.ButtonDP mAccuracyButton;
+	private ObsaLin.Controls.ButtonDP mPreferencesButton;
+	private ObsaLin.Controls.ButtonDP mBenchmarksButton;
 	private ObsaLin.Controls.ButtonDP mNavigeringenssystemButton;
-	private ObsaLin.Controls.ButtonDP mTillbakaButton3;
+	private ObsaLin.Controls.ButtonDP mTillbakaButton;
 	private System.ComponentModel.IContainer components = null;
 	
 	/// <summary>
@@ -37,8 +37,8 @@ public sealed class SiteForm : ObsaLin.Controls.Forms.SitesStandardForm
 	{
                 this.Text = DigPilotLanguage.Properties.WordsDP.FormNames_SiteForm;
 		#region Tillbaka
-		mTillbakaButton3=ObsaLin.Controls.Buttons.GetBackButton(this);
-		mTillbakaButton3.Click += new EventHandler(this.mTillbaka3Pressed);
+		mTillbakaButton=ObsaLin.Controls.Buttons.GetBackButton(this);
+		mTillbakaButton.Click += new EventHandler(this.mTillbakaPressed);
 		#endregion
 		#region Övergripandeöversiktsplanerna
 		mBorrningsplanButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl,ZalriViaPictures.SitePlan(),WordsDP.Plans,this);
@@ -58,21 +58,21 @@ public sealed class SiteForm : ObsaLin.Controls.Forms.SitesStandardForm
 		#endregion
 		#region Positioneringsverksamheter
                 // This button is labelled Accuracy and opens BenchmarkTestsForm.
-                mInstallningarButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mPersonalButton),ZalriViaPictures.CoordinateControl(),WordsDP.Accuracy,this);
-		mInstallningarButton.Click += new EventHandler(this.mInstallningarPressed);
+                mAccuracyButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mPersonalButton),ZalriViaPictures.CoordinateControl(),WordsDP.Accuracy,this);
+		mAccuracyButton.Click += new EventHandler(this.mAccuracyPressed);
 		#endregion
 		#region InformationomLSD
 		// This button is labelled Preferences and opens SitePreferencesForm, which receives no
 		// access rights.
-		mPunktdetaljerButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mSprakupplasningButton),ZalriViaPictures.Preferences(),WordsDP.Preferences,this);
-		mPunktdetaljerButton.Click += new EventHandler(this.mPunktdetaljerPressed);
+		mPreferencesButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mSprakupplasningButton),ZalriViaPictures.Preferences(),WordsDP.Preferences,this);
+		mPreferencesButton.Click += new EventHandler(this.mPreferencesPressed);
 		#endregion
 		#region matchareanåtkomsthanteringen
-		mBenchmarksButton12=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mInstallningarButton),ZalriViaPictures.Benchmark(),WordsDP.Benchmarks,this);
-		mBenchmarksButton12.Click += new EventHandler(this.mBenchmarksPressed);
+		mBenchmarksButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(mAccuracyButton),ZalriViaPictures.Benchmark(),WordsDP.Benchmarks,this);
+		mBenchmarksButton.Click += new EventHandler(this.mBenchmarksPressed);
 		#endregion
 		#region NavigationsSystemet
-		mNavigeringenssystemButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(mBenchmarksButton12),ZalriViaPictures.NavigationComputer(),WordsDP.NavigationSystem,this);
+		mNavigeringenssystemButton=ObsaLin.Controls.Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(mBenchmarksButton),ZalriViaPictures.NavigationComputer(),WordsDP.NavigationSystem,this);
 		mNavigeringenssystemButton.Click += new EventHandler(this.mNavigeringenssystemPressed);
 		#endregion
 
@@ -92,35 +92,35 @@ public sealed class SiteForm : ObsaLin.Controls.Forms.SitesStandardForm
 		mSprakupplasningButton.Enabled=false;
 	}
 	
-	private void mInstallningarPressed(object sender, System.EventArgs e)
+	private void mAccuracyPressed(object sender, System.EventArgs e)
 	{
-		BenchmarkTestsForm tempEW1=new BenchmarkTestsForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
-		tempEW1.Visible=true;
-		tempEW1.Activate();//tvingar över fokus till denna form
+		BenchmarkTestsForm benchmarkTestsForm=new BenchmarkTestsForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
+		benchmarkTestsForm.Visible=true;
+		benchmarkTestsForm.Activate();//tvingar över fokus till denna form
 		this.Close();
 	}
 	
 	private void mNavigeringenssystemPressed(object sender, System.EventArgs e)
 	{
-		SitePositionSystemsForm tempEW2=new SitePositionSystemsForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
-		tempEW2.Visible=true;
-		tempEW2.Activate();//tvingar över fokus till denna form
+		SitePositionSystemsForm sitePositionSystemsForm=new SitePositionSystemsForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
+		sitePositionSystemsForm.Visible=true;
+		sitePositionSystemsForm.Activate();//tvingar över fokus till denna form
 		this.Close();
 	}
 	
 	private void mBenchmarksPressed(object sender, System.EventArgs e)
 	{
-		BenchmarksForm tempEW3=new BenchmarksForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
-		tempEW3.Visible=true;
-		tempEW3.Activate();//tvingar över fokus till denna form
+		BenchmarksForm benchmarksForm=new BenchmarksForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
+		benchmarksForm.Visible=true;
+		benchmarksForm.Activate();//tvingar över fokus till denna form
 		this.Close();
 	}
 	
-	private void mPunktdetaljerPressed(object sender, System.EventArgs e)
+	private void mPreferencesPressed(object sender, System.EventArgs e)
 	{
-		SitePreferencesForm tempEW4=new SitePreferencesForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass);
-		tempEW4.Visible=true;
-		tempEW4.Activate();//tvingar över fokus till denna form
+		SitePreferencesForm sitePreferencesForm=new SitePreferencesForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass);
+		sitePreferencesForm.Visible=true;
+		sitePreferencesForm.Activate();//tvingar över fokus till denna form
 		this.Close();
 	}
 	
@@ -137,32 +137,32 @@ public sealed class SiteForm : ObsaLin.Controls.Forms.SitesStandardForm
 	{
 		if(SiteClass.UseFolderStructure)
 		{
-			using(SqlConnection TempCon1=new SqlConnection(RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
+			using(SqlConnection connection=new SqlConnection(RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
 			{
-				TempCon1.Open();
-				PlansForm tempAPPF10=new PlansForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite,SiteOperations.GetFolderStructureFromID(SiteClass.FolderStructureID,TempCon1),FolderStructureClass.TopLevelID);
-				tempAPPF10.Visible=true;
-				tempAPPF10.Activate();
+				connection.Open();
+				PlansForm plansForm=new PlansForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite,SiteOperations.GetFolderStructureFromID(SiteClass.FolderStructureID,connection),FolderStructureClass.TopLevelID);
+				plansForm.Visible=true;
+				plansForm.Activate();
 			}
 		}
 		else
 		{
-			PlansForm2 tempOSP=new PlansForm2(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
-			tempOSP.Visible=true;
-			tempOSP.Activate();
+			PlansWithoutFoldersForm plansWithoutFoldersForm=new PlansWithoutFoldersForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
+			plansWithoutFoldersForm.Visible=true;
+			plansWithoutFoldersForm.Activate();
 		}
 		this.Close();
 	}
 	
 	private void mDokumenterPressed(object sender, System.EventArgs e)
 	{
-		DocumentationsForm tempEW6=new DocumentationsForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
-		tempEW6.Visible=true;
-		tempEW6.Activate();//tvingar över fokus till denna form
+		DocumentationsForm documentationsForm=new DocumentationsForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
+		documentationsForm.Visible=true;
+		documentationsForm.Activate();//tvingar över fokus till denna form
 		this.Close();
 	}
 	
-	private void mTillbaka3Pressed(object sender, System.EventArgs e)
+	private void mTillbakaPressed(object sender, System.EventArgs e)
 	{
 		ToGoWhenBackButtonPressed();
 		this.Close();
@@ -173,9 +173,9 @@ public sealed class SiteForm : ObsaLin.Controls.Forms.SitesStandardForm
 	/// </summary>
 	public override void ToGoWhenBackButtonPressed()
 	{
-		SitesForm tempPMDF2=new SitesForm(UserClass,MainMenuForm,GetPositionAndSize());
-		tempPMDF2.Visible=true;
-		tempPMDF2.Activate();
+		SitesForm sitesForm=new SitesForm(UserClass,MainMenuForm,GetPositionAndSize());
+		sitesForm.Visible=true;
+		sitesForm.Activate();
 	}
 	
 	/// <summary>

@@ -11,7 +11,7 @@ using DigPilotIOMethods;
 using DigPilotLanguage.Properties;
 using DigPilotStringMethods;
 
-public sealed class SoftwareUpdateFilesForm2 : DorneLiaStandardForm
+public sealed class OfficeUpdateFilesForm : DorneLiaStandardForm
 {
 	#region Designer
 	private System.ComponentModel.IContainer components = null;
@@ -35,7 +35,7 @@ public sealed class SoftwareUpdateFilesForm2 : DorneLiaStandardForm
 	/// </summary>
 	private void InitializeComponent()
 	{
-		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SoftwareUpdateFilesForm2));
+		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(OfficeUpdateFilesForm));
 		this.SuspendLayout();
 		// 
 		// DigPilotStandardForm
@@ -67,9 +67,9 @@ public sealed class SoftwareUpdateFilesForm2 : DorneLiaStandardForm
 
 	#region Constructors
 	/// <summary>
-	/// Initializes a new instance of the SoftwareUpdateFilesForm2 class.
+	/// Initializes a new instance of the OfficeUpdateFilesForm class.
 	/// </summary>
-	public SoftwareUpdateFilesForm2( UserClass userClass,
+	public OfficeUpdateFilesForm( UserClass userClass,
 		DorneLiaStandardForm mainMenuForm,
 		FormSizeAndLocationInformation formSizeAndLocation )
 		: base( userClass, mainMenuForm, formSizeAndLocation )
@@ -77,15 +77,15 @@ public sealed class SoftwareUpdateFilesForm2 : DorneLiaStandardForm
 		this.Text = StringDecoder.GetString( 65833903 );
 
 		// Multi-select is on, so one delete can remove several files.
-		listViewDP = new ListViewDP( (Control)this, true );
+		listViewDP = new ListViewDP( this, true );
 
-		buttonDPAdd = Buttons.GetAddButton( (Form)this );
+		buttonDPAdd = Buttons.GetAddButton( this );
 		buttonDPAdd.Click += new EventHandler( buttonDPAdd_Click );
 
-		buttonDPBack = Buttons.GetBackButton( (Form)this );
+		buttonDPBack = Buttons.GetBackButton( this );
 		buttonDPBack.Click += new EventHandler( buttonDPBack_Click );
 
-		buttonDPDelete = Buttons.GetDeleteButton( (Form)this );
+		buttonDPDelete = Buttons.GetDeleteButton( this );
 		buttonDPDelete.Click += new EventHandler( buttonDPDelete_Click );
 
 		FillListView();
@@ -241,9 +241,9 @@ public sealed class SoftwareUpdateFilesForm2 : DorneLiaStandardForm
 	#region ToGoWhenBackButtonPressed
 	public override void ToGoWhenBackButtonPressed()
 	{
-		MainMenuForm mainMenuForm = new MainMenuForm( this.UserClass, this.MainMenuForm, this.GetPositionAndSize() );
-		mainMenuForm.Visible = true;
-		mainMenuForm.Activate();
+		SoftwareUpdateMenuForm softwareUpdateMenuForm = new SoftwareUpdateMenuForm( this.UserClass, this.MainMenuForm, this.GetPositionAndSize() );
+		softwareUpdateMenuForm.Visible = true;
+		softwareUpdateMenuForm.Activate();
 	}
 	#endregion
 
