@@ -250,7 +250,7 @@ public class ScreensTests : IDisposable
             BackupOperations.TakeBackup(company.ID, admin.ID, serialNumber, new[] { file }, new[] { Path.Combine("sub", "data.bin") },
                 new SqlConnection(fixture.ConnectionString), true);
         }
-        BackupsForm2 backupsForm = new BackupsForm2(admin, null, position, company);
+        CompanyBackupsForm backupsForm = new CompanyBackupsForm(admin, null, position, company);
         backupsForm.Visible = true;
         ListViewDP list = Field<ListViewDP>(backupsForm, "Backuplistview");
         Assert.Equal(3, list.Items.Count);
@@ -583,7 +583,7 @@ public class ScreensTests : IDisposable
         int serialNumber = new Random().Next(1000000, 9999999);
         BackupOperations.TakeBackup(admin.CompanyID, admin.ID, serialNumber, new[] { NewFile("data.bin", "data") }, new[] { "data.bin" },
             new SqlConnection(fixture.ConnectionString), true);
-        BackupsForm2 backupsForm = new BackupsForm2(admin, null, position, CompanyOperations.GetCompanyFromID(admin.CompanyID));
+        CompanyBackupsForm backupsForm = new CompanyBackupsForm(admin, null, position, CompanyOperations.GetCompanyFromID(admin.CompanyID));
         backupsForm.Visible = true;
         Select(Field<ListViewDP>(backupsForm, "Backuplistview"), item => item.Text == serialNumber.ToString());
 

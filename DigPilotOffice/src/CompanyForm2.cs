@@ -112,7 +112,7 @@ public sealed class CompanyForm2 : DorneLiaStandardForm
         {
         // The next form takes this form's position and size, so the window appears to stay in
         // place.
-        BackupsForm2 companyBackupForm = new BackupsForm2(UserClass, MainMenuForm, GetPositionAndSize(), _Company);
+        CompanyBackupsForm companyBackupForm = new CompanyBackupsForm(UserClass, MainMenuForm, GetPositionAndSize(), _Company);
         companyBackupForm.Visible = true;
         companyBackupForm.Activate();
         this.Close();

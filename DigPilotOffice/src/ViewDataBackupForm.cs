@@ -230,7 +230,7 @@ public sealed partial class ViewDataBackupForm : DorneLiaStandardForm
                 formGenerateBackup.Activate();
                 break;
             case BackupSource.Import:
-                var formImport = new BackupsForm2(UserClass, MainMenuForm, GetPositionAndSize(), _company );
+                var formImport = new CompanyBackupsForm(UserClass, MainMenuForm, GetPositionAndSize(), _company );
                 formImport.Visible = true;
                 formImport.Activate();
                 break;

@@ -20,7 +20,7 @@ using DigPilotIOMethods.ProgressbarHelper;
 /// Backup list for one company. Backups keeps the full set loaded from the database, while the list
 /// view may show a filtered subset.
 /// </summary>
-public sealed class BackupsForm2 : DorneLiaStandardForm
+public sealed class CompanyBackupsForm : DorneLiaStandardForm
 {
     private System.ComponentModel.IContainer components = null;
 
@@ -43,7 +43,7 @@ public sealed class BackupsForm2 : DorneLiaStandardForm
 
     System.Windows.Forms.FolderBrowserDialog addbackup = new System.Windows.Forms.FolderBrowserDialog();
 
-    public BackupsForm2(UserClass UserClass, DorneLiaStandardForm MainMenuForm,
+    public CompanyBackupsForm(UserClass UserClass, DorneLiaStandardForm MainMenuForm,
         FormSizeAndLocationInformation FormSizeAndLocationInformation, CompanyClass MyCompany)
         : base(UserClass, MainMenuForm, FormSizeAndLocationInformation)
     {
@@ -80,10 +80,10 @@ public sealed class BackupsForm2 : DorneLiaStandardForm
 
     private void InitializeComponent()
     {
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BackupsForm2));
+        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompanyBackupsForm));
         this.SuspendLayout();
         // 
-        // BackupsForm2
+        // CompanyBackupsForm
         // 
         this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
         this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
