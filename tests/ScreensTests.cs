@@ -502,7 +502,7 @@ public class ScreensTests : IDisposable
         Select(Field<ListViewDP>(companyForm, "listViewDPCompanies"), item => item.SubItems[1].Text == company.Name);
         Press(companyForm, "buttonDPDetails");
 
-        Assert.EndsWith(company.Name, Opened<CompanyForm2>().Text);
+        Assert.EndsWith(company.Name, Opened<CompanyMenuForm>().Text);
     }
 
     /// <summary>

@@ -101,7 +101,7 @@ public sealed class CompaniesForm2 : ObsaLin.Controls.Forms.DorneLiaStandardForm
 		// ID. A SqlException from that fetch is not caught here.
 		if(mCompaniesListView.SelectedIndices.Count==1)
 		{
-			CompanyForm2 tempCompany=new CompanyForm2(UserClass,MainMenuForm,GetPositionAndSize(),DigPilot.DatabaseOperationsDigPilotCloud.CompanyOperations.GetCompanyFromID(((CompanyClass)mCompaniesListView.Items[mCompaniesListView.SelectedIndices[0]].Tag).ID));
+			CompanyMenuForm tempCompany=new CompanyMenuForm(UserClass,MainMenuForm,GetPositionAndSize(),DigPilot.DatabaseOperationsDigPilotCloud.CompanyOperations.GetCompanyFromID(((CompanyClass)mCompaniesListView.Items[mCompaniesListView.SelectedIndices[0]].Tag).ID));
 			tempCompany.Visible=true;
 			tempCompany.Activate();//tvingar över fokus till denna form
 			this.Close();

@@ -254,7 +254,7 @@ public sealed class CompanyBackupsForm : DorneLiaStandardForm
     public override void ToGoWhenBackButtonPressed()
     {
         // Returns to the company screen for the same company.
-        CompanyForm2 _Form = new CompanyForm2(base.UserClass, base.MainMenuForm, base.GetPositionAndSize(), this.MyCompany);
+        CompanyMenuForm _Form = new CompanyMenuForm(base.UserClass, base.MainMenuForm, base.GetPositionAndSize(), this.MyCompany);
         _Form.Visible = true;
         _Form.Activate();
     }

@@ -10,7 +10,7 @@ using DigPilotLanguage.Properties;
 
 /// <summary>
 /// Lists the companies that the user's company has access rights to. Details opens the company
-/// menu, CompanyForm2, for the selected company.
+/// menu, CompanyMenuForm, for the selected company.
 /// </summary>
 public sealed class CompanyForm : DorneLiaStandardForm
 {
@@ -65,9 +65,9 @@ public sealed class CompanyForm : DorneLiaStandardForm
         if (listViewDPCompanies.SelectedIndices.Count == 1)
         {
             CompanyClass company = (CompanyClass)listViewDPCompanies.Items[listViewDPCompanies.SelectedIndices[0]].Tag;
-            CompanyForm2 companyForm2 = new CompanyForm2(UserClass, MainMenuForm, GetPositionAndSize(), company);
-            companyForm2.Visible = true;
-            companyForm2.Activate();
+            CompanyMenuForm companyMenuForm = new CompanyMenuForm(UserClass, MainMenuForm, GetPositionAndSize(), company);
+            companyMenuForm.Visible = true;
+            companyMenuForm.Activate();
             Close();
         }
     }

@@ -285,7 +285,7 @@ public sealed class CompanyUsersForm : DorneLiaStandardForm
     public override void ToGoWhenBackButtonPressed()
     {
 
-        CompanyForm2 FormCompanyDetails = new CompanyForm2(
+        CompanyMenuForm FormCompanyDetails = new CompanyMenuForm(
                 UserClass,
                 MainMenuForm,
                 GetPositionAndSize(),

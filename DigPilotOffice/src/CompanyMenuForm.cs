@@ -30,7 +30,7 @@ using OperatingSystemMethodsDP;
 /// Company menu for one company. Each button opens the next form at this form's position and size,
 /// then closes this one.
 /// </summary>
-public sealed class CompanyForm2 : DorneLiaStandardForm
+public sealed class CompanyMenuForm : DorneLiaStandardForm
     {
     private ObsaLin.Controls.ButtonDP _ButtonUsers;
     private ObsaLin.Controls.ButtonDP _ButtonBackup;
@@ -42,7 +42,7 @@ public sealed class CompanyForm2 : DorneLiaStandardForm
     private System.ComponentModel.IContainer components;
 
 
-    public CompanyForm2(UserClass userClass, ObsaLin.Controls.Forms.DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation formSaLInformation, CompanyClass company)
+    public CompanyMenuForm(UserClass userClass, ObsaLin.Controls.Forms.DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation formSaLInformation, CompanyClass company)
         : base(userClass, mainMenuForm, formSaLInformation)
         {
         // The title is the localized word for company, a colon separator and the company's name.
@@ -88,7 +88,7 @@ public sealed class CompanyForm2 : DorneLiaStandardForm
 
     private void InitializeComponent()
         {
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompanyForm2));
+        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompanyMenuForm));
         this.SuspendLayout();
 
         this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
