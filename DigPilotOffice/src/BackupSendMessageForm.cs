@@ -79,7 +79,7 @@ public sealed class BackupSendMessageForm : SendMessageForm
     /// </summary>
     private void InitializeComponent()
     {
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompaniesForm2));
+        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompanyManagementForm));
         this.SuspendLayout();
         // 
         // BackupSendMessageForm

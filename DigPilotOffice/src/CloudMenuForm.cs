@@ -203,7 +203,7 @@ public sealed class CloudMenuForm : DorneLiaStandardForm
     }
     void ButtonCompanies_Click(object sender, EventArgs e)
     {
-        CompaniesForm2 wCompaniesForm = new CompaniesForm2(UserClass, MainMenuForm, GetPositionAndSize());
+        CompanyManagementForm wCompaniesForm = new CompanyManagementForm(UserClass, MainMenuForm, GetPositionAndSize());
         wCompaniesForm.Activate();
         wCompaniesForm.Visible = true;
         this.Close();

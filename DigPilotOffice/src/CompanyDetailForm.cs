@@ -258,7 +258,7 @@ public sealed class CompanyDetailForm : DorneLiaStandardForm
                 {
                     CompanyOperations.UpdateCompany(Company);
                 }
-                CompaniesForm2 Form = new CompaniesForm2(UserClass, MainMenuForm, GetPositionAndSize());
+                CompanyManagementForm Form = new CompanyManagementForm(UserClass, MainMenuForm, GetPositionAndSize());
                 Form.Visible = true;
                 Form.Activate();
                 Close();
@@ -315,7 +315,7 @@ public sealed class CompanyDetailForm : DorneLiaStandardForm
     
     public override void ToGoWhenBackButtonPressed()
     {
-        CompaniesForm2 Forms = new CompaniesForm2(UserClass, MainMenuForm, GetPositionAndSize());
+        CompanyManagementForm Forms = new CompanyManagementForm(UserClass, MainMenuForm, GetPositionAndSize());
         Forms.Visible = true;
         Forms.Activate();
     }

@@ -143,7 +143,7 @@ public sealed class DealerFeaturesForm : DorneLiaStandardForm
 
     private void InitializeComponent()
     {
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompaniesForm2));
+        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompanyManagementForm));
         this.SuspendLayout();
         // 
         // DealerFeaturesForm

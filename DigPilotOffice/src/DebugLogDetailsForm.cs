@@ -96,7 +96,7 @@ public sealed class DebugLogDetailsForm : DorneLiaStandardForm
 
     private void InitializeComponent()
     {
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompaniesForm2));
+        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompanyManagementForm));
         this.SuspendLayout();
         // 
         // DebugLogDetailsForm

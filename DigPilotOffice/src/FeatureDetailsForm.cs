@@ -104,7 +104,7 @@ public sealed class FeatureDetailsForm : DorneLiaStandardForm
     #region Designer
     private void InitializeComponent()
     {
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompaniesForm2));
+        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompanyManagementForm));
         this.SuspendLayout();
         // 
         // FeatureDetailsForm

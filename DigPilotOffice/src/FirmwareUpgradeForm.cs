@@ -41,7 +41,7 @@ public sealed partial class FirmwareUpgradeForm : DorneLiaStandardForm
 	/// </summary>
 	private void InitializeComponent()
 	{
-		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompaniesForm2));
+		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompanyManagementForm));
 		this.SuspendLayout();
 		// 
 		// NewFirmwareFilesWindow

@@ -124,7 +124,7 @@ public sealed class MessageComposeForm : ObsaLin.Controls.Forms.SendMessageForm
 
     private void InitializeComponent()
     {
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompaniesForm2));
+        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompanyManagementForm));
         this.SuspendLayout();
         // 
         // DigPilotRequestForm

@@ -113,7 +113,7 @@ public sealed class SearchItemsForm : ObsaLin.Controls.Forms.DorneLiaStandardFor
 
     private void InitializeComponent()
     {
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompaniesForm2));
+        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompanyManagementForm));
         this.SuspendLayout();
         // 
         // SearchItemsForm

@@ -79,7 +79,7 @@ public sealed partial class UserSearchForm : DorneLiaStandardForm
     /// </summary>
     private void InitializeForm()
     {
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompaniesForm2));
+        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompanyManagementForm));
         this.SuspendLayout();
         // 
         // LogonForm

@@ -111,7 +111,7 @@ public sealed class ViewNewsForm : DorneLiaStandardForm
 
     void InitializeComponent()
     {
-        var resources = new System.ComponentModel.ComponentResourceManager(typeof(CompaniesForm2));
+        var resources = new System.ComponentModel.ComponentResourceManager(typeof(CompanyManagementForm));
         SuspendLayout();
         //
         // FormViewDataNews

@@ -9,9 +9,9 @@ using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
 
 /// <summary>
-/// Summary description for CompaniesForm2.
+/// Summary description for CompanyManagementForm.
 /// </summary>
-public sealed class CompaniesForm2 : ObsaLin.Controls.Forms.DorneLiaStandardForm
+public sealed class CompanyManagementForm : ObsaLin.Controls.Forms.DorneLiaStandardForm
 {
 	private System.ComponentModel.IContainer components;
 	private ObsaLin.Controls.ListViewDP mCompaniesListView;
@@ -22,7 +22,7 @@ public sealed class CompaniesForm2 : ObsaLin.Controls.Forms.DorneLiaStandardForm
 	/// <summary>
 	/// Lists the companies that the user's company has access rights to.
 	/// </summary>
-	public CompaniesForm2(UserClass pUC,DorneLiaStandardForm pPreviousDPRemoteDatabaseForm,FormSizeAndLocationInformation pFSAI) 
+	public CompanyManagementForm(UserClass pUC,DorneLiaStandardForm pPreviousDPRemoteDatabaseForm,FormSizeAndLocationInformation pFSAI) 
 		: base(pUC,pPreviousDPRemoteDatabaseForm,pFSAI)
 	{
                 this.Text = DigPilotLanguage.Properties.WordsDP.FormNames_CompaniesForm;
@@ -66,7 +66,7 @@ public sealed class CompaniesForm2 : ObsaLin.Controls.Forms.DorneLiaStandardForm
 	
 	private void InitializeComponent()
 	{
-		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompaniesForm2));
+		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompanyManagementForm));
 		this.SuspendLayout();
 		// 
 		// TheUsersCompaniesForm
