@@ -199,10 +199,10 @@ public sealed class SelectUsersForSiteForm : SitesStandardForm
     /// </summary>
     public override void ToGoWhenBackButtonPressed()
     {
-        // Reopens CompanyAccessForm2 for the same site and access rights, at this form's position
+        // Reopens SiteUsersForm for the same site and access rights, at this form's position
         // and size.
-        CompanyAccessForm2 menu =
-            new CompanyAccessForm2(this.UserClass, this.MainMenuForm, this.GetPositionAndSize(), this.SiteClass, this.AccessRightsOfUserOnParticularSite);
+        SiteUsersForm menu =
+            new SiteUsersForm(this.UserClass, this.MainMenuForm, this.GetPositionAndSize(), this.SiteClass, this.AccessRightsOfUserOnParticularSite);
         menu.Visible = true;
         menu.Activate();
     }

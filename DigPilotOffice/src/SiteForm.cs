@@ -179,11 +179,11 @@ public sealed class SiteForm : ObsaLin.Controls.Forms.SitesStandardForm
 	}
 	
 	/// <summary>
-	/// This button is labelled Users and opens CompanyAccessForm2 for this site.
+	/// This button is labelled Users and opens SiteUsersForm for this site.
 	/// </summary>
 	private void mPersonalPressed(object sender, System.EventArgs e)
 	{
-		CompanyAccessForm2 tempSDMDF2=new CompanyAccessForm2(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
+		SiteUsersForm tempSDMDF2=new SiteUsersForm(UserClass,MainMenuForm,GetPositionAndSize(),this.SiteClass,AccessRightsOfUserOnParticularSite);
 		tempSDMDF2.Visible=true;
 		tempSDMDF2.Activate();
 		this.Close();

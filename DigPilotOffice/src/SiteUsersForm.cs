@@ -13,13 +13,13 @@ using System.Windows.Forms;
 /// Lists the users with access to one site; leaving by Back or by the window cross opens the site
 /// menu in the same position.
 /// </summary>
-public sealed class CompanyAccessForm2 : SitesAccessStandardForm
+public sealed class SiteUsersForm : SitesAccessStandardForm
 {
     private ButtonDP button_DatabasesSiteNameAccessExistingUsers_Message;
     private UserClass[] users;
     private IContainer components;
 
-    public CompanyAccessForm2(UserClass user, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation formPositionAndSize, SiteClass site, AccessRightsClass siteAccess) : base(user, mainMenuForm, formPositionAndSize, site, siteAccess)
+    public SiteUsersForm(UserClass user, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation formPositionAndSize, SiteClass site, AccessRightsClass siteAccess) : base(user, mainMenuForm, formPositionAndSize, site, siteAccess)
     {
         // Loaded once here and handed to the add form; deleting refreshes only the list view, not
         // this array.
