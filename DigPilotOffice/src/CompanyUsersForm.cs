@@ -112,7 +112,7 @@ public sealed class CompanyUsersForm : DorneLiaStandardForm
         }
         MessageClass messageClass = new MessageClass();
         // The message form is modal, so this form stays open behind it.
-        BackupSendMessageForm FormSendMessage = new BackupSendMessageForm(
+        SendMessageToUsersForm FormSendMessage = new SendMessageToUsersForm(
             UserClass,
             MainMenuForm,
             GetPositionAndSize(),

@@ -65,7 +65,7 @@ public sealed class MessagesForm : DorneLiaStandardForm
             {
                 ClassDefinitions.MessageClass DigPilotMessageClass = (ClassDefinitions.MessageClass)listViewDPDigPilotAntennaMessages.Items[listViewDPDigPilotAntennaMessages.SelectedIndices[0]].Tag;
                 MessageOperations.AddBodyToMessage(ref DigPilotMessageClass, new ProgressbarHelper.ProgressWatcher(), ParameterSqlConnection);
-                BackupSendMessageForm DigPilotWriteMessageForm = new BackupSendMessageForm(UserClass, MainMenuForm, GetPositionAndSize(), new ClassDefinitions.UserClass[] { UserOperations.GetUserFromID(DigPilotMessageClass.UserIDUploadeder, ParameterSqlConnection) }, DigPilotMessageClass, true);
+                SendMessageToUsersForm DigPilotWriteMessageForm = new SendMessageToUsersForm(UserClass, MainMenuForm, GetPositionAndSize(), new ClassDefinitions.UserClass[] { UserOperations.GetUserFromID(DigPilotMessageClass.UserIDUploadeder, ParameterSqlConnection) }, DigPilotMessageClass, true);
                 // ShowDialog blocks inside the using block, so the connection stays open until the
                 // reply dialog is closed.
                 DigPilotWriteMessageForm.ShowDialog();

@@ -60,7 +60,7 @@ public sealed class SiteUsersForm : SitesAccessStandardForm
             // Each row's Tag must hold its UserClass, or this cast throws.
             users.Add((UserClass) this.listViewDP.Items[this.listViewDP.SelectedIndices[i]].Tag);
         }
-        new BackupSendMessageForm(base.UserClass, base.MainMenuForm, base.GetPositionAndSize(), users.ToArray(), new MessageClass(), false).ShowDialog();
+        new SendMessageToUsersForm(base.UserClass, base.MainMenuForm, base.GetPositionAndSize(), users.ToArray(), new MessageClass(), false).ShowDialog();
     }
 
     private void buttonDPAddButton_Click(object sender, EventArgs e)

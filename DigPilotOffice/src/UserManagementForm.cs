@@ -112,7 +112,7 @@ public sealed class UserManagementForm : DorneLiaStandardForm
                 userClassList.Add((UserClass)usersListView.Items[usersListView.SelectedIndices[i]].Tag);
             }
 
-            BackupSendMessageForm userMessageForm = new BackupSendMessageForm(base.UserClass, base.MainMenuForm, base.GetPositionAndSize(), userClassList.ToArray(), new MessageClass(),false);
+            SendMessageToUsersForm userMessageForm = new SendMessageToUsersForm(base.UserClass, base.MainMenuForm, base.GetPositionAndSize(), userClassList.ToArray(), new MessageClass(),false);
             userMessageForm.ShowDialog();
             return;
         }

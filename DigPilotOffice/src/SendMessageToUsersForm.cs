@@ -12,7 +12,7 @@ using System.Windows.Forms;
 /// <summary>
 /// Message form for the given users. In reply mode it prefills the subject and quotes the original.
 /// </summary>
-public sealed class BackupSendMessageForm : SendMessageForm
+public sealed class SendMessageToUsersForm : SendMessageForm
 {
     private System.ComponentModel.IContainer components = null;
 
@@ -24,7 +24,7 @@ public sealed class BackupSendMessageForm : SendMessageForm
     private MessageClass MyMessage;
     private UserClass[] Users;
 
-    public BackupSendMessageForm(UserClass UserClass,
+    public SendMessageToUsersForm(UserClass UserClass,
         DorneLiaStandardForm MainMenuForm,
         FormSizeAndLocationInformation FormSizeAndLocationInformation,
         UserClass[] Users,
@@ -82,7 +82,7 @@ public sealed class BackupSendMessageForm : SendMessageForm
         System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompanyManagementForm));
         this.SuspendLayout();
         // 
-        // BackupSendMessageForm
+        // SendMessageToUsersForm
         // 
         this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
         this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
