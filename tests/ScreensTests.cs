@@ -409,7 +409,7 @@ public class ScreensTests : IDisposable
         cloudMenuForm.Visible = true;
 
         Press(cloudMenuForm, "ButtonSites");
-        Press(Opened<BenchmarkMenuForm>(), button);
+        Press(Opened<PreferencesMenuForm>(), button);
 
         Assert.Single(Application.OpenForms.Cast<Form>(), form => form.GetType() == setupsForm && !form.IsDisposed);
     }

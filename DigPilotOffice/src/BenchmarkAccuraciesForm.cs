@@ -147,9 +147,9 @@ public sealed partial class BenchmarkAccuraciesForm : DorneLiaStandardForm
     }
     public override void ToGoWhenBackButtonPressed()
     {
-        BenchmarkMenuForm benchmarkMenuForm = new BenchmarkMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
-        benchmarkMenuForm.Visible = true;
-        benchmarkMenuForm.Activate();
+        PreferencesMenuForm preferencesMenuForm = new PreferencesMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
+        preferencesMenuForm.Visible = true;
+        preferencesMenuForm.Activate();
     }
     private void AddButtonDPPressed(object sender, EventArgs e)
     {

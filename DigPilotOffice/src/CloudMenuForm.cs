@@ -122,9 +122,9 @@ public sealed class CloudMenuForm : DorneLiaStandardForm
     /// </summary>
     void ButtonSites_Click(object sender, EventArgs e)
     {
-        BenchmarkMenuForm wBenchmarkMenu = new BenchmarkMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
-        wBenchmarkMenu.Visible = true;
-        wBenchmarkMenu.Activate();
+        PreferencesMenuForm wPreferencesMenu = new PreferencesMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
+        wPreferencesMenu.Visible = true;
+        wPreferencesMenu.Activate();
         Close();
     }
     void ButtonAdministrator_Click(object sender, EventArgs e)

@@ -72,10 +72,10 @@ public sealed class FolderSetupsForm : DorneLiaStandardForm
 
     public override void ToGoWhenBackButtonPressed()
     {
-        BenchmarkMenuForm formChooseFolderStructure =
-            new BenchmarkMenuForm(this.UserClass, this.MainMenuForm, GetPositionAndSize());
-        formChooseFolderStructure.Visible = true;
-        formChooseFolderStructure.Activate();
+        PreferencesMenuForm preferencesMenuForm =
+            new PreferencesMenuForm(this.UserClass, this.MainMenuForm, GetPositionAndSize());
+        preferencesMenuForm.Visible = true;
+        preferencesMenuForm.Activate();
     }
 
     private void ButtonDPAdd_Click(object sender, EventArgs e)

@@ -12,7 +12,7 @@ using ClassDefinitions;
 /// Menu of the company's preferences: benchmark accuracies, folder setups and documentation
 /// setups. Each entry opens its list at this form's position and size and closes this form.
 /// </summary>
-public sealed class BenchmarkMenuForm : DorneLiaStandardForm
+public sealed class PreferencesMenuForm : DorneLiaStandardForm
 {
     IContainer components;
 
@@ -21,7 +21,7 @@ public sealed class BenchmarkMenuForm : DorneLiaStandardForm
     private ButtonDP buttonDPDocumentationSetups;
     private ButtonDP buttonDPBack;
 
-    public BenchmarkMenuForm(UserClass userClass, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation formSizeAndLocationInformation)
+    public PreferencesMenuForm(UserClass userClass, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation formSizeAndLocationInformation)
         : base(userClass, mainMenuForm, formSizeAndLocationInformation)
     {
         Text = WordsDP.Preferences;
