@@ -408,7 +408,7 @@ public class ScreensTests : IDisposable
         CloudMenuForm cloudMenuForm = new CloudMenuForm(admin, null, position);
         cloudMenuForm.Visible = true;
 
-        Press(cloudMenuForm, "ButtonSites");
+        Press(cloudMenuForm, "ButtonPreferences");
         Press(Opened<PreferencesMenuForm>(), button);
 
         Assert.Single(Application.OpenForms.Cast<Form>(), form => form.GetType() == setupsForm && !form.IsDisposed);

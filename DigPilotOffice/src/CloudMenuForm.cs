@@ -33,7 +33,7 @@ public sealed class CloudMenuForm : DorneLiaStandardForm
     private ButtonDP ButtonBack;
     private ButtonDP ButtonDealers;
     private ButtonDP ButtonManuals;
-    private ButtonDP ButtonSites;
+    private ButtonDP ButtonPreferences;
     private ButtonDP ButtonAdministrator;
     private ButtonDP ButtonKits;
 
@@ -53,8 +53,8 @@ public sealed class CloudMenuForm : DorneLiaStandardForm
         // Buttons are laid out as a grid by chaining positions from earlier buttons, so each
         // anchor button must be created before the buttons placed relative to it. Users, Backups
         // and Companies form the top row. Software and Dealers sit below Users and Companies.
-        // Settings goes below Software, and Sites below Settings, so there are four rows of up to
-        // three.
+        // Settings goes below Software, and Preferences below Settings, so there are four rows of
+        // up to three.
         ButtonUsers = Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl, ZalriViaPictures.Users(), WordsDP.Users, this);
         ButtonUsers.Click += new EventHandler(ButtonUsers_Click);
 
@@ -76,9 +76,9 @@ public sealed class CloudMenuForm : DorneLiaStandardForm
         
         ButtonDealers = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(ButtonCompanies), ZalriViaPictures.Dealers(), WordsDP.Dealers, this);
         ButtonDealers.Click += new EventHandler(ButtonDealers_Click);
-        ButtonSites = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(ButtonSettings), ZalriViaPictures.Sites(), WordsDP.Preferences, this);
-        ButtonSites.Click += new EventHandler(ButtonSites_Click);
-        ButtonAdministrator = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(ButtonSites), ZalriViaPictures.Administrator(), WordsDP.Administrator, this);
+        ButtonPreferences = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(ButtonSettings), ZalriViaPictures.Sites(), WordsDP.Preferences, this);
+        ButtonPreferences.Click += new EventHandler(ButtonPreferences_Click);
+        ButtonAdministrator = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(ButtonPreferences), ZalriViaPictures.Administrator(), WordsDP.Administrator, this);
         ButtonAdministrator.Click += new EventHandler(ButtonAdministrator_Click);
         ButtonKits = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(ButtonManuals), ZalriViaPictures.Kits(), WordsDP.Kits, this);
         ButtonKits.Click += new EventHandler(ButtonKits_Click);
@@ -120,7 +120,7 @@ public sealed class CloudMenuForm : DorneLiaStandardForm
     /// position and size, so the new screen appears in the same place. The next form is shown
     /// before this one closes.
     /// </summary>
-    void ButtonSites_Click(object sender, EventArgs e)
+    void ButtonPreferences_Click(object sender, EventArgs e)
     {
         PreferencesMenuForm wPreferencesMenu = new PreferencesMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
         wPreferencesMenu.Visible = true;
