@@ -438,7 +438,7 @@ public class ScreensTests : IDisposable
         SoftwareMenuForm softwareMenuForm = new SoftwareMenuForm(admin, null, position);
         softwareMenuForm.Visible = true;
 
-        Press(softwareMenuForm, "buttonFisk");
+        Press(softwareMenuForm, "buttonError");
         ErrorForm errorForm = Opened<ErrorForm>();
         Select(Field<ListViewDP>(errorForm, "listViewDPErrorLogs"), item => item.SubItems[2].Text == message);
         Press(errorForm, "buttonDPDetails");

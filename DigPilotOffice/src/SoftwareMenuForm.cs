@@ -33,19 +33,19 @@ public sealed class SoftwareMenuForm : DorneLiaStandardForm
     private ButtonDP buttonSoftware;
     private ButtonDP buttonHardware;
     private ButtonDP buttonMachine;
-    private ButtonDP buttonFisk;
+    private ButtonDP buttonError;
     private ButtonDP buttonDebug;
     private ButtonDP buttonMessage;
     private ButtonDP buttonCountry;
-    private ButtonDP buttonReport2;
+    private ButtonDP buttonInventory;
     private ButtonDP buttonLog;
 
     public SoftwareMenuForm(UserClass theUser, DorneLiaStandardForm theMenuForm, FormSizeAndLocationInformation theSize)
         : base(theUser, theMenuForm, theSize)
     {
-        // Each button is placed relative to one created earlier: software first, with report2 to
-        // its right; hardware below software, with machine to its right; fisk below hardware, with
-        // report and log to its right; debug below fisk, with message and country to its right.
+        // Each button is placed relative to one created earlier: software first, with inventory to
+        // its right; hardware below software, with machine to its right; error below hardware, with
+        // report and log to its right; debug below error, with message and country to its right.
         // Creating a button before its anchor would pass an unassigned field.
         this.buttonSoftware = Buttons.GetBigMenuButton(LocationAndSizeMethods.LocationFirstControl, ZalriViaPictures.Software(), WordsDP.Software, this);
         this.buttonSoftware.Click += new EventHandler(this.buttonSoftware_Click);
@@ -56,10 +56,10 @@ public sealed class SoftwareMenuForm : DorneLiaStandardForm
         this.buttonMachine = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonHardware), ZalriViaPictures.MachineControlLogo(), WordsDP.MachineName, this);
         this.buttonMachine.Click += new EventHandler(this.buttonMachine_Click);
 
-        this.buttonFisk = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(this.buttonHardware), ZalriViaPictures.Error(), StringDecoder.GetString(65834196), this);
-        this.buttonFisk.Click += new EventHandler(this.buttonFisk_Click);
+        this.buttonError = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(this.buttonHardware), ZalriViaPictures.Error(), StringDecoder.GetString(65834196), this);
+        this.buttonError.Click += new EventHandler(this.buttonError_Click);
 
-        this.buttonDebug = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(this.buttonFisk), ZalriViaPictures.Debug(), StringDecoder.GetString(65834180), this);
+        this.buttonDebug = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationBelowControl(this.buttonError), ZalriViaPictures.Debug(), StringDecoder.GetString(65834180), this);
         this.buttonDebug.Click += new EventHandler(this.buttonDebug_Click);
 
         this.buttonMessage = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonDebug), ZalriViaPictures.Message(), StringDecoder.GetString(65834036), this);
@@ -68,14 +68,14 @@ public sealed class SoftwareMenuForm : DorneLiaStandardForm
         this.buttonCountry = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonMessage), ZalriViaPictures.Companies(), StringDecoder.GetString(65834009), this);
         this.buttonCountry.Click += new EventHandler(this.buttonCountry_Click);
 
-        this.buttonReport = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonFisk), ZalriViaPictures.Report(), StringDecoder.GetString(65833990), this);
+        this.buttonReport = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonError), ZalriViaPictures.Report(), StringDecoder.GetString(65833990), this);
         this.buttonReport.Click += new EventHandler(this.buttonReport_Click);
 
         this.buttonLog = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonReport), ZalriViaPictures.CorrectionLog(), WordsDP.CorrectionLog, this);
         this.buttonLog.Click += new EventHandler(this.buttonLog_Click);
 
-        this.buttonReport2 = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonSoftware), ZalriViaPictures.Report(), StringDecoder.GetString(65834096), this);
-        this.buttonReport2.Click += new EventHandler(this.buttonReport2_Click);
+        this.buttonInventory = Buttons.GetBigMenuButton(LocationAndSizeMethods.GetLocationRightOfControl(this.buttonSoftware), ZalriViaPictures.Report(), StringDecoder.GetString(65834096), this);
+        this.buttonInventory.Click += new EventHandler(this.buttonInventory_Click);
 
         this.buttonBack = Buttons.GetBackButton(this);
         this.buttonBack.Click += new EventHandler(this.buttonBack_Click);
@@ -138,7 +138,7 @@ public sealed class SoftwareMenuForm : DorneLiaStandardForm
         this.Close();
     }
 
-    private void buttonReport2_Click(object sender, EventArgs e)
+    private void buttonInventory_Click(object sender, EventArgs e)
     {
         InventoryMenuForm frm = new InventoryMenuForm(
             this.UserClass,
@@ -196,7 +196,7 @@ public sealed class SoftwareMenuForm : DorneLiaStandardForm
             Clipboard.SetText(sB.ToString());
     }
 
-    private void buttonFisk_Click(object sender, EventArgs e)
+    private void buttonError_Click(object sender, EventArgs e)
     {
         ErrorForm frm = new ErrorForm(
             this.UserClass,
