@@ -43,9 +43,9 @@ public sealed class CompanyAccessForm : AccessStandardForm
         // Empty arrays keep the ref arguments non-null, and leave nothing loaded for company types
         // not handled below.
         UserClass[] UserArray = new UserClass[0];
-        AccessRightsClass[] AccesRightsUsersArray = new AccessRightsClass[0];
+        AccessRightsClass[] AccessRightsUsersArray = new AccessRightsClass[0];
         CompanyClass[] CompanyArray = new CompanyClass[0];
-        AccessRightsClass[] AccesRightsCompaniesArray = new AccessRightsClass[0];
+        AccessRightsClass[] AccessRightsCompaniesArray = new AccessRightsClass[0];
         CompanyClass[] SubCompanyArray = new CompanyClass[0];
         CompanyClass[] CompaniesAddArray = new CompanyClass[0];
 
@@ -56,21 +56,21 @@ public sealed class CompanyAccessForm : AccessStandardForm
             case CompanyType.Manufacturer:
                 AccessOperations.GetUsersAndCompaniesThatHaveAccessToCompany(
                     UserClass.CompanyID,
-                    ref UserArray, ref AccesRightsUsersArray,
-                    ref CompanyArray, ref AccesRightsCompaniesArray
+                    ref UserArray, ref AccessRightsUsersArray,
+                    ref CompanyArray, ref AccessRightsCompaniesArray
                     );
-                listViewDP.AddItems(UserArray, AccesRightsUsersArray, CompanyArray, AccesRightsCompaniesArray, false);
+                listViewDP.AddItems(UserArray, AccessRightsUsersArray, CompanyArray, AccessRightsCompaniesArray, false);
                 break;
             case CompanyType.Dealer:
                 AccessOperations.GetUsersAndCompaniesThatHaveAccessToCompanyAndSubCompanies(
                     UserClass.CompanyID,
-                    ref UserArray, ref AccesRightsUsersArray,
-                    ref CompanyArray, ref AccesRightsCompaniesArray,
+                    ref UserArray, ref AccessRightsUsersArray,
+                    ref CompanyArray, ref AccessRightsCompaniesArray,
                     ref SubCompanyArray, ref CompaniesAddArray
                     );
                 listViewDP.AddItems(
-                    UserArray, AccesRightsUsersArray,
-                    CompanyArray, AccesRightsCompaniesArray,
+                    UserArray, AccessRightsUsersArray,
+                    CompanyArray, AccessRightsCompaniesArray,
                     SubCompanyArray, CompaniesAddArray
                     );
                 break;

@@ -15,7 +15,7 @@ public sealed class FeatureDetailsForm : DorneLiaStandardForm
 {
     #region Constructor and Dispose
 
-    private ButtonDP buttonDPBack, buttonDPRead, buttonPDSave;
+    private ButtonDP buttonDPBack, buttonDPRead, buttonDPSave;
     private LabelDPText labelDPSubject, labelDPBody, labelDPTimeMade;
     private PanelDP panelDPDescription;
     private FeaturesClass featuresClass;
@@ -75,14 +75,14 @@ public sealed class FeatureDetailsForm : DorneLiaStandardForm
         {
             this.listViewDPAttachments.Visible = false;
         }
-        this.buttonPDSave = ObsaLin.Controls.Buttons.GetExportButton(this);
-        this.buttonPDSave.Click += ButtonPDSave_Click;
+        this.buttonDPSave = ObsaLin.Controls.Buttons.GetExportButton(this);
+        this.buttonDPSave.Click += ButtonDPSave_Click;
 
         this.buttonDPRead = ObsaLin.Controls.Buttons.GetReadButton(this);
         this.buttonDPRead.Click += ButtonDPRead_Click;
 
         this.buttonDPRead.Location = LocationAndSizeMethods.GetLocationRightOfControl(this.listViewDPAttachments);
-        this.buttonPDSave.Location = LocationAndSizeMethods.GetLocationRightOfControl(this.buttonDPRead);
+        this.buttonDPSave.Location = LocationAndSizeMethods.GetLocationRightOfControl(this.buttonDPRead);
 
         this.labelDPSubject.GotFocus += LabelDPSubject_GotFocus;
     }
@@ -154,7 +154,7 @@ public sealed class FeatureDetailsForm : DorneLiaStandardForm
         }
     }
 
-    private void ButtonPDSave_Click(object sender, EventArgs e)
+    private void ButtonDPSave_Click(object sender, EventArgs e)
     {
         if (this.listViewDPAttachments.SelectedIndices.Count > 0)
         {

@@ -180,9 +180,9 @@ public sealed class SoftwareMenuForm : DorneLiaStandardForm
     {
         StringBuilder sB;
         {
-            String[] emailAdresses = UserOperations.GetEmailAddressesFromCountry(StringDecoder.GetString(65834057));
+            String[] emailAddresses = UserOperations.GetEmailAddressesFromCountry(StringDecoder.GetString(65834057));
             sB = new StringBuilder();
-            foreach (String s in emailAdresses)
+            foreach (String s in emailAddresses)
             {
                 if (DigPilotIOMethods.DigPilotEMailClass.IsValidEmail(s))
                 {
