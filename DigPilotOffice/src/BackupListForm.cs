@@ -53,9 +53,8 @@ public sealed class BackupListForm : DorneLiaStandardForm
         _buttonDPDetails.Location = LocationAndSizeMethods.GetLocationLeftOfControl(_buttonDPExport);
         _buttonDPDetails.Click += new System.EventHandler(this._buttonDPDetails_Click);
 
-        // This parameterless overload loads the backup list and sets the Export button state; it
-        // is not the click handler.
-        _buttonDPExport_Click();
+        // Loads the backup list and sets the Export button state.
+        LoadBackups();
 
         _listViewDP.DoubleClick += new System.EventHandler(this._listViewDP_DoubleClick);
     }
@@ -75,10 +74,10 @@ public sealed class BackupListForm : DorneLiaStandardForm
         {
             backupStruct = (BackupStruct)_listViewDP.Items[_listViewDP.SelectedIndices[0]].Tag;
 
-            byte[][] Log4Net__ByteArrayAttachment = BackupOperations.GetXMLFromBackUp(this.backupStruct);
+            byte[][] exportedFile = BackupOperations.GetXMLFromBackUp(this.backupStruct);
 
             ViewDataBackupForm _ViewDataBackupForm = new ViewDataBackupForm(UserClass, MainMenuForm, GetPositionAndSize(),
-                Log4Net__ByteArrayAttachment, ViewDataBackupForm.BackupOpenMode.ShowBackup, new CompanyClass(UserClass.CompanyID), ViewDataBackupForm.BackupSource.GenerateAndSendViaMail, _MachineSerialNumber);
+                exportedFile, ViewDataBackupForm.BackupOpenMode.ShowBackup, new CompanyClass(UserClass.CompanyID), ViewDataBackupForm.BackupSource.GenerateAndSendViaMail, _MachineSerialNumber);
             _ViewDataBackupForm.Visible = true;
             _ViewDataBackupForm.Activate();
 
@@ -87,7 +86,7 @@ public sealed class BackupListForm : DorneLiaStandardForm
         }
     }
 
-    private void _buttonDPExport_Click_()
+    private void UpdateExportButtonState()
     {
         // Export is disabled when the machine has no backups; the state is set only after the list
         // is loaded.
@@ -130,7 +129,7 @@ public sealed class BackupListForm : DorneLiaStandardForm
             // ShowDialog blocks.
             SQLWaitMessageBoxDP _SQLWaitMessageBoxDP = new SQLWaitMessageBoxDP(WordsDP.Downloading, 1, new string[0]);
 
-            System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(this.ExecuteMeInThreadPool_), _SQLWaitMessageBoxDP.ProgressWatcher);
+            System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(this.ExportBackupInThreadPool), _SQLWaitMessageBoxDP.ProgressWatcher);
 
             _SQLWaitMessageBoxDP.ShowDialog();
         }
@@ -141,32 +140,32 @@ public sealed class BackupListForm : DorneLiaStandardForm
     /// handler; the success path, the SQL error path and the path of any other error all report
     /// through OnOperationFinished so the wait box learns the outcome.
     /// </summary>
-    void ExecuteMeInThreadPool_(Object state)
+    void ExportBackupInThreadPool(Object state)
     {
-        ProgressWatcher ProgressWatcher_ = (ProgressWatcher)state;
+        ProgressWatcher progressWatcher = (ProgressWatcher)state;
 
         try
         {
-            BackupOperations.ExportBackup(_PathToExportTo, backupStruct.ID, ProgressWatcher_);
-            ProgressWatcher_.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Success));
+            BackupOperations.ExportBackup(_PathToExportTo, backupStruct.ID, progressWatcher);
+            progressWatcher.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Success));
         }
-        catch (SqlException Log4Net__SQlException)
+        catch (SqlException sqlException)
         {
-            DatabaseExceptionHandling.HandleSqlException(Log4Net__SQlException);
-            ProgressWatcher_.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
+            DatabaseExceptionHandling.HandleSqlException(sqlException);
+            progressWatcher.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
         }
         catch (Exception exception)
         {
             // On the window's thread it opens above the wait box and takes the clicks.
             Invoke(new Action(() => new MessageBoxDP(exception.Message, MessageBoxDP.MessageBoxDPButtons.OK).ShowDialog()));
-            ProgressWatcher_.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
+            progressWatcher.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Failed));
         }
     }
 
-    private void _buttonDPExport_Click()
+    private void LoadBackups()
     {
         this._listViewDP.AddItems(BackupOperations.GetAllBackupsForMachine(this._MachineSerialNumber));
-        _buttonDPExport_Click_();
+        UpdateExportButtonState();
     }
 
     private void _buttonDPBack_Click(object sender, System.EventArgs e)
@@ -180,9 +179,9 @@ public sealed class BackupListForm : DorneLiaStandardForm
     /// </summary>
     public override void ToGoWhenBackButtonPressed()
     {
-        CloudMenuForm CloudMenuForm1 = new CloudMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
-        CloudMenuForm1.Visible = true;
-        CloudMenuForm1.Activate();
+        CloudMenuForm cloudMenuForm = new CloudMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
+        cloudMenuForm.Visible = true;
+        cloudMenuForm.Activate();
     }
     public override void OnCrossPressed(FormClosingEventArgs e)
     {
