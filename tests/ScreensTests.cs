@@ -560,7 +560,7 @@ public class ScreensTests : IDisposable
         BackupMachinesForm machinesForm = new BackupMachinesForm(admin, null, position);
         machinesForm.Visible = true;
         Select(Field<ListViewDP>(machinesForm, "ListViewBackups"), item => item.Text == serialNumber.ToString());
-        Press(machinesForm, "ButtonDelete");
+        Press(machinesForm, "ButtonDetails");
         BackupListForm backupListForm = Opened<BackupListForm>();
         Field<ListViewDP>(backupListForm, "_listViewDP").Items[0].Selected = true;
         AssertAnExportIntoAFileShowsItsError(backupListForm, "_buttonDPExport");

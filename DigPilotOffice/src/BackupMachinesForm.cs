@@ -33,8 +33,8 @@ public sealed class BackupMachinesForm : DorneLiaStandardForm
     IContainer components;
 
     private ListViewDP ListViewBackups;
-    private ButtonDP ButtonExport;
-    private ButtonDP ButtonDelete;
+    private ButtonDP ButtonSearch;
+    private ButtonDP ButtonDetails;
     private ButtonDP ButtonBack;
     /// <summary>
     /// Keeps the full machine list so that every search filters all machines, not the result of an
@@ -55,10 +55,10 @@ public sealed class BackupMachinesForm : DorneLiaStandardForm
 
         ButtonBack = Buttons.GetBackButton(this);
         ButtonBack.Click += new EventHandler(ButtonBack_Click);
-        ButtonExport = Buttons.GetSearchButton(this);
-        ButtonExport.Click += new EventHandler(ButtonSearch_Click);
-        ButtonDelete = Buttons.GetDetailsButton(this);
-        ButtonDelete.Click += new EventHandler(ButtonDetails_Click);
+        ButtonSearch = Buttons.GetSearchButton(this);
+        ButtonSearch.Click += new EventHandler(ButtonSearch_Click);
+        ButtonDetails = Buttons.GetDetailsButton(this);
+        ButtonDetails.Click += new EventHandler(ButtonDetails_Click);
 
         // Scanning runs before the list is read so that newly found machines appear in it.
         BackupOperations.ScanForNewMachines();
@@ -131,7 +131,7 @@ public sealed class BackupMachinesForm : DorneLiaStandardForm
                     return;
             }
 
-            // These fields are written before the worker is queued and are read by DoUploadMethod
+            // These fields are written before the worker is queued and are read by DoExportMethod
             // on a pool thread.
             BackupSelected = (BackupStruct)(ListViewBackups.Items[ListViewBackups.SelectedIndices[0]].Tag);
             TargetPath = wFolderBrowserDialog.SelectedPath +
@@ -140,7 +140,7 @@ public sealed class BackupMachinesForm : DorneLiaStandardForm
             // The export runs on a pool thread and reports through the watcher. ShowDialog keeps
             // the screen modal meanwhile.
             SQLWaitMessageBoxDP WSQLWaitMessageBoxDP = new SQLWaitMessageBoxDP(WordsDP.Downloading, 1);
-            ThreadPool.QueueUserWorkItem(new WaitCallback(DoUploadMethod),
+            ThreadPool.QueueUserWorkItem(new WaitCallback(DoExportMethod),
                 WSQLWaitMessageBoxDP.ProgressWatcher);
             WSQLWaitMessageBoxDP.ShowDialog();
         }
@@ -164,7 +164,7 @@ public sealed class BackupMachinesForm : DorneLiaStandardForm
     /// Reports Succeeded once the export returns, and Failed after a SqlException or any other
     /// error has been shown.
     /// </summary>
-    private void DoUploadMethod(object pProgressWatcher)
+    private void DoExportMethod(object pProgressWatcher)
     {
         ProgressWatcher pPwSQLOperations = (ProgressWatcher)pProgressWatcher;
 
