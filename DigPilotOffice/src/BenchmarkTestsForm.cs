@@ -65,9 +65,7 @@ public sealed class BenchmarkTestsForm : SitesStandardForm
         buttonDetails.Enabled = false;
 
         buttonReport = Buttons.GetReportButton(this);
-        // The report button is wired to the GetData overload with event arguments, which opens the
-        // report form rather than reloading the list.
-        buttonReport.Click += new EventHandler(this.GetData);
+        buttonReport.Click += new EventHandler(this.buttonReport_Click);
 
         ls.SelectedIndexChanged += new EventHandler(this.ls_SelectedIndexChanged);
         ls.DoubleClick += new EventHandler(this.ls_DoubleClick);
@@ -89,7 +87,7 @@ public sealed class BenchmarkTestsForm : SitesStandardForm
     /// <summary>
     /// Open the report form.
     /// </summary>
-    private void GetData(object obj, EventArgs ea)
+    private void buttonReport_Click(object obj, EventArgs ea)
     {
         // The report form takes this form's position and size and the same site and access rights.
         // This form then closes, so the report form replaces it.
