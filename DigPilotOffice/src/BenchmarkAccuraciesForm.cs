@@ -21,7 +21,7 @@ public sealed partial class BenchmarkAccuraciesForm : DorneLiaStandardForm
         //Components Initializing:
         listViewDPBenchMarkAccuracies = new ListViewDP(this, false);
         buttonDPBack = Buttons.GetBackButton(this);
-        buttonDPBack.Click += ButtonDPStandardActivities_FormClosing;
+        buttonDPBack.Click += ButtonDPBack_Click;
         buttonDPAdd = Buttons.GetAddButton(this);
         buttonDPAdd.Click += AddButtonDPPressed;
         buttonDPEdit = Buttons.GetEditButton(this);
@@ -140,7 +140,7 @@ public sealed partial class BenchmarkAccuraciesForm : DorneLiaStandardForm
             DigPilot.DatabaseOperationsDigPilotCloud.DatabaseExceptionHandling.HandleSqlException(ex);
         }
     }
-    private void ButtonDPStandardActivities_FormClosing(object sender, EventArgs e)
+    private void ButtonDPBack_Click(object sender, EventArgs e)
     {
         ToGoWhenBackButtonPressed();
         this.Close();

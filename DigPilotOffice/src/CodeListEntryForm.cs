@@ -36,7 +36,7 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
         labelDPName.Text = DigPilotLanguage.Properties.WordsDP.Name;
         //Add Click event to left cross/back button:
         buttonDPBack.Click += new EventHandler(buttonDPBack_Click);
-        buttonDPSave.Click += new EventHandler(ButtonDPSave_FormClosing);
+        buttonDPSave.Click += new EventHandler(ButtonDPSave_Click);
         listViewDPCodeList.PopulateListView(tempCodeList);
         textBoxDPName.Text = tempCodeList.Name;
         textBoxDPName.Validating += new System.ComponentModel.CancelEventHandler(TextBoxDPName_Validating);
@@ -73,7 +73,7 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
         labelDPName.Text = DigPilotLanguage.Properties.WordsDP.Name;
         //Add Click event to left cross/back button:
         buttonDPBack.Click += new EventHandler(buttonDPBack_Click);
-        buttonDPSave.Click += new EventHandler(ButtonDPSave_FormClosing);
+        buttonDPSave.Click += new EventHandler(ButtonDPSave_Click);
         listViewDPCodeList.PopulateListView(tempCodeList);
         textBoxDPName.Text = tempCodeList.Name;
         textBoxDPName.Validating += new System.ComponentModel.CancelEventHandler(TextBoxDPName_Validating);
@@ -251,7 +251,7 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
             errorProviderTwo.SetError(textBoxDPName, string.Empty);
         }
     }
-    void ButtonDPSave_FormClosing(object sender, EventArgs e)
+    void ButtonDPSave_Click(object sender, EventArgs e)
     {
         // The flag is reset before ValidateChildren runs the Validating handlers of the name box
         // and code list, which set it.
@@ -399,7 +399,7 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
         {
             // Yes goes through the save path, which closes only when validation passes. The return
             // keeps the form open when it does not.
-            ButtonDPSave_FormClosing(sender, e);
+            ButtonDPSave_Click(sender, e);
             return;
         }
         ToGoWhenBackButtonPressed();
