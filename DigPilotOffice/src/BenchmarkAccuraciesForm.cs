@@ -28,7 +28,7 @@ public sealed partial class BenchmarkAccuraciesForm : DorneLiaStandardForm
         buttonDPEdit.Click += EditButtonDPPressed;
         this.KeyUp += new KeyEventHandler(BenchMarkAccuraciesForm_KeyUp);
 
-        DataImportedStandardMachineController_BuildUpForm();
+        LoadBenchmarkAccuracies();
 
         // Set after the build, so Edit stays off until a single row is selected. This overrides
         // whatever CheckIfToGreyOutEdit chose.
@@ -126,7 +126,7 @@ public sealed partial class BenchmarkAccuraciesForm : DorneLiaStandardForm
             buttonDPEdit.Enabled = true;
         }
     }
-    private void DataImportedStandardMachineController_BuildUpForm()
+    private void LoadBenchmarkAccuracies()
     {
         try
         {
