@@ -135,7 +135,7 @@ public sealed class CompanyBackupsForm : DorneLiaStandardForm
     /// Enables Export only while the list holds at least one backup. ExportButton_Click checks the
     /// selection itself.
     /// </summary>
-    private void SelectionChanged()
+    private void UpdateExportButtonState()
     {
         if (this.Backuplistview.Items.Count < 1)
         {
@@ -234,7 +234,7 @@ public sealed class CompanyBackupsForm : DorneLiaStandardForm
             // Replaces the full set that the serial filter and the filter form work on.
             this.Backups = BackupOperations.GetAllBackupsForCompany(this.MyCompany.ID);
             this.Backuplistview.AddItems(this.Backups);
-            this.SelectionChanged();
+            this.UpdateExportButtonState();
             
         }
         catch (SqlException e)

@@ -156,7 +156,7 @@ public sealed class CorrectionLogListForm : DorneLiaStandardForm
 	/// Export is enabled whenever the list has at least one row. The selection plays no part here;
 	/// the export click checks it.
 	/// </summary>
-	private void DetailsButtonEnabledOrDisable()
+	private void UpdateExportButtonState()
 	{
 		if( listViewDP.Items.Count < 1 )
 		{
@@ -265,7 +265,7 @@ public sealed class CorrectionLogListForm : DorneLiaStandardForm
 
 		listViewDP.AddItems( allCorrectionLogClassesArray );
 
-		DetailsButtonEnabledOrDisable();
+		UpdateExportButtonState();
 	}
 	#endregion
 
