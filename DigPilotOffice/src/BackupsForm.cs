@@ -267,9 +267,9 @@ public sealed partial class BackupsForm : DorneLiaStandardForm
     {
         // The cloud menu is opened before this form closes, so the user always has a window to
         // return to.
-        CloudMenuForm registerBackupFormForm = new CloudMenuForm(this.UserClass, this.MainMenuForm, this.GetPositionAndSize());
-        registerBackupFormForm.Visible = true;
-        registerBackupFormForm.Activate();
+        CloudMenuForm cloudMenuForm = new CloudMenuForm(this.UserClass, this.MainMenuForm, this.GetPositionAndSize());
+        cloudMenuForm.Visible = true;
+        cloudMenuForm.Activate();
     }
 
     /// <summary>

@@ -31,10 +31,10 @@ public sealed class CompanyManagementForm : ObsaLin.Controls.Forms.DorneLiaStand
 		CompanyClass[] TempCompanyClasses=new CompanyClass[0];
 		try
 		{
-			using(SqlConnection TempCon1=new SqlConnection(DigPilot.DatabaseOperationsDigPilotCloud.RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
+			using(SqlConnection TempCon=new SqlConnection(DigPilot.DatabaseOperationsDigPilotCloud.RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
 			{
-				TempCon1.Open();
-				TempCompanyClasses=DigPilot.DatabaseOperationsDigPilotCloud.CompanyOperations.GetAllCompaniesWhereCompanyHaveAccessrights(UserClass.CompanyID,TempCon1);
+				TempCon.Open();
+				TempCompanyClasses=DigPilot.DatabaseOperationsDigPilotCloud.CompanyOperations.GetAllCompaniesWhereCompanyHaveAccessrights(UserClass.CompanyID,TempCon);
 			}
 		}
 		catch(SqlException tempException)
@@ -113,9 +113,9 @@ public sealed class CompanyManagementForm : ObsaLin.Controls.Forms.DorneLiaStand
 	/// </summary>
 	private void OnLaggaTillPressed(object sender, System.EventArgs e)
 	{
-		CompanyDetailForm tempSiteMainMenuForm1=new CompanyDetailForm(UserClass,MainMenuForm,GetPositionAndSize());
-		tempSiteMainMenuForm1.Visible=true;
-		tempSiteMainMenuForm1.Activate();//tvingar över fokus till denna form
+		CompanyDetailForm tempCompanyDetailForm=new CompanyDetailForm(UserClass,MainMenuForm,GetPositionAndSize());
+		tempCompanyDetailForm.Visible=true;
+		tempCompanyDetailForm.Activate();//tvingar över fokus till denna form
 		this.Close();
 	}
 	

@@ -246,8 +246,8 @@ public sealed class CompanyUsersForm : DorneLiaStandardForm
             {
 
                 conn.Open();
-                UserClass[] indices = CompanyOperations.GetAllUsersInCompany(SelectedCompany.ID, true, conn);
-                listViewDPUsers.AddItems(indices);
+                UserClass[] users = CompanyOperations.GetAllUsersInCompany(SelectedCompany.ID, true, conn);
+                listViewDPUsers.AddItems(users);
             }
         }
         catch (SqlException exc)
@@ -285,13 +285,13 @@ public sealed class CompanyUsersForm : DorneLiaStandardForm
     public override void ToGoWhenBackButtonPressed()
     {
 
-        CompanyMenuForm FormCompanyDetails = new CompanyMenuForm(
+        CompanyMenuForm FormCompanyMenu = new CompanyMenuForm(
                 UserClass,
                 MainMenuForm,
                 GetPositionAndSize(),
                 SelectedCompany);
-        FormCompanyDetails.Visible = true;
-        FormCompanyDetails.Activate();
+        FormCompanyMenu.Visible = true;
+        FormCompanyMenu.Activate();
 
     }
     public override void OnCrossPressed(FormClosingEventArgs f)

@@ -128,9 +128,9 @@ public sealed class CoordinateControlForm : SitesStandardForm
         // The message has a single recipient, the unit stored as LastUnitID on this check record,
         // and starts from a new MessageClass. It is shown modally, so this form waits until the
         // message form closes.
-        using (MessageForm coordinateForm = new MessageForm(tempUserClass, mainMenuForm, positionAndSize, new long[] { benchmarkTestClass.LastUnitID }, new MessageClass(), false))
+        using (MessageForm messageForm = new MessageForm(tempUserClass, mainMenuForm, positionAndSize, new long[] { benchmarkTestClass.LastUnitID }, new MessageClass(), false))
         {
-            coordinateForm.ShowDialog();
+            messageForm.ShowDialog();
         }
     }
 

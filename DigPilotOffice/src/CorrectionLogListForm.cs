@@ -281,9 +281,9 @@ public sealed class CorrectionLogListForm : DorneLiaStandardForm
 	#region ToGoWhenBackButtonPressed
 	public override void ToGoWhenBackButtonPressed()
 	{
-		CloudMenuForm correctionLogManagementWindow = new CloudMenuForm( this.UserClass, this.MainMenuForm, this.GetPositionAndSize() );
-		correctionLogManagementWindow.Visible = true;
-		correctionLogManagementWindow.Activate();
+		CloudMenuForm cloudMenuForm = new CloudMenuForm( this.UserClass, this.MainMenuForm, this.GetPositionAndSize() );
+		cloudMenuForm.Visible = true;
+		cloudMenuForm.Activate();
 	}
 	#endregion
 

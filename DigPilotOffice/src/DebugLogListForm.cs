@@ -24,7 +24,7 @@ public sealed class DebugLogListForm : DorneLiaStandardForm
     private ObsaLin.Controls.ListViewDP listViewDebugLogs;
     private ObsaLin.Controls.ButtonDP buttonBack;
     private ObsaLin.Controls.ButtonDP buttonLicenseDetails;
-    private List<DebugLogStruct> dls = new List<DebugLogStruct>();
+    private List<DebugLogStruct> debugLogs = new List<DebugLogStruct>();
 
     public DebugLogListForm(UserClass loggedInUser, DorneLiaStandardForm previousFormHeadControll, FormSizeAndLocationInformation positionAndSize) : base(loggedInUser, previousFormHeadControll, positionAndSize)
     {
@@ -36,12 +36,12 @@ public sealed class DebugLogListForm : DorneLiaStandardForm
 
         this.listViewDebugLogs = new ObsaLin.Controls.ListViewDP(this, false);
 
-        // ShowDialog blocks until the worker reports through ProgressWatcher. Only then is dls
-        // read, so AddItems sees the finished and sorted list.
+        // ShowDialog blocks until the worker reports through ProgressWatcher. Only then is
+        // debugLogs read, so AddItems sees the finished and sorted list.
         SQLWaitMessageBoxDP swmb = new SQLWaitMessageBoxDP(WordsDP.Downloading, 1);
         ThreadPool.QueueUserWorkItem(this.ThreadMethod, swmb.ProgressWatcher);
         swmb.ShowDialog();
-        this.listViewDebugLogs.AddItems(dls.ToArray());
+        this.listViewDebugLogs.AddItems(debugLogs.ToArray());
 
     }
 
@@ -82,10 +82,10 @@ public sealed class DebugLogListForm : DorneLiaStandardForm
             {
                 sqlc.Open();
                 
-                this.dls.AddRange(AdministratorOperations.GetDebugLogsHarvester(pw,sqlc));
+                this.debugLogs.AddRange(AdministratorOperations.GetDebugLogsHarvester(pw,sqlc));
             // List.Sort uses DebugLogStruct's default comparison, so the displayed order follows
             // that type's IComparable.
-            this.dls.Sort();
+            this.debugLogs.Sort();
           }
             pw.OnOperationFinished(new OperationFinishedEventArgs(OperationFinishedEventArgs.ResultEnum.Success));
   }
@@ -106,9 +106,9 @@ public sealed class DebugLogListForm : DorneLiaStandardForm
             return;
         }
         // The Tag must hold a DebugLogStruct, or the unboxing cast throws.
-        DebugLogDetailsForm cc = new DebugLogDetailsForm(this.UserClass, this.MainMenuForm, this.GetPositionAndSize(), (DebugLogStruct)listViewDebugLogs.Items[listViewDebugLogs.SelectedIndices[0]].Tag);
-        cc.Visible = true;
-        cc.Activate();
+        DebugLogDetailsForm debugLogDetailsForm = new DebugLogDetailsForm(this.UserClass, this.MainMenuForm, this.GetPositionAndSize(), (DebugLogStruct)listViewDebugLogs.Items[listViewDebugLogs.SelectedIndices[0]].Tag);
+        debugLogDetailsForm.Visible = true;
+        debugLogDetailsForm.Activate();
         this.Close();
 
     }
@@ -123,9 +123,9 @@ public sealed class DebugLogListForm : DorneLiaStandardForm
 
     public override void ToGoWhenBackButtonPressed()
     {
-        SoftwareMenuForm cb = new SoftwareMenuForm(this.UserClass, this.MainMenuForm, this.GetPositionAndSize());
-        cb.Visible = true;
-        cb.Activate();
+        SoftwareMenuForm softwareMenuForm = new SoftwareMenuForm(this.UserClass, this.MainMenuForm, this.GetPositionAndSize());
+        softwareMenuForm.Visible = true;
+        softwareMenuForm.Activate();
     }
     #endregion
 

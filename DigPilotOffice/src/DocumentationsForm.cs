@@ -133,9 +133,9 @@ public sealed class DocumentationsForm : SitesStandardForm
     /// </summary>
     public override void ToGoWhenBackButtonPressed()
     {
-        SiteForm mnsf = new SiteForm(UserClass, MainMenuForm, GetPositionAndSize(), SiteClass, AccessRightsOfUserOnParticularSite);
-        mnsf.Visible = true;
-        mnsf.Activate();
+        SiteForm siteForm = new SiteForm(UserClass, MainMenuForm, GetPositionAndSize(), SiteClass, AccessRightsOfUserOnParticularSite);
+        siteForm.Visible = true;
+        siteForm.Activate();
     }
 
     /// <summary>

@@ -113,9 +113,9 @@ public sealed partial class ErrorLogForm : DorneLiaStandardForm
     /// </summary>
     public override void ToGoWhenBackButtonPressed()
     {
-        ErrorForm mainMenu = new ErrorForm(UserClass, this.MainMenuForm, this.GetPositionAndSize());
-        mainMenu.Visible = true;
-        mainMenu.Activate();
+        ErrorForm errorForm = new ErrorForm(UserClass, this.MainMenuForm, this.GetPositionAndSize());
+        errorForm.Visible = true;
+        errorForm.Activate();
     }
 
     /// <summary>

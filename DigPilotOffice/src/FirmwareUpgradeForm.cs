@@ -274,9 +274,9 @@ public sealed partial class FirmwareUpgradeForm : DorneLiaStandardForm
 	#region ToGoWhenBackButtonPressed
 	public override void ToGoWhenBackButtonPressed()
 	{
-		FirmwaresForm crossSectionsCloudOverviewWindow = new FirmwaresForm( this.UserClass, this.MainMenuForm, this.GetPositionAndSize() );
-		crossSectionsCloudOverviewWindow.Visible = true;
-		crossSectionsCloudOverviewWindow.Activate();
+		FirmwaresForm firmwaresForm = new FirmwaresForm( this.UserClass, this.MainMenuForm, this.GetPositionAndSize() );
+		firmwaresForm.Visible = true;
+		firmwaresForm.Activate();
 	}
 	#endregion
 

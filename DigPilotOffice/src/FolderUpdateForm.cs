@@ -92,13 +92,13 @@ public sealed class FolderUpdateForm : DorneLiaStandardForm
         int i;
         DigPilotIOMethods.FileStruct[] FileStructArray;
         string ChosenFileName = string.Empty;
-        string _folderBrowserDialog_SelectedPath;
+        string SelectedPath;
         string[] FilesInDirectory;
-        int Log4Net__FilenameIndex;
+        int FilenameIndex;
 
         // Stays true unless index 1 is selected, and is passed to InsertOfficeUpdate as the
         // package kind.
-        bool Log4Net__DatabaseUpdate = true;
+        bool DatabaseUpdate = true;
 
         if (_comboBoxDPWhichUpdateFileName.SelectedIndex == 0)
         {
@@ -106,7 +106,7 @@ public sealed class FolderUpdateForm : DorneLiaStandardForm
         }
         else if (_comboBoxDPWhichUpdateFileName.SelectedIndex == 1)
         {
-            Log4Net__DatabaseUpdate = false;
+            DatabaseUpdate = false;
             ChosenFileName = WordsDP.OfficeUpdateFileName;
         }
 
@@ -118,26 +118,26 @@ public sealed class FolderUpdateForm : DorneLiaStandardForm
 
                 try
                 {
-                    _folderBrowserDialog_SelectedPath = _folderBrowserDialog.SelectedPath;
+                    SelectedPath = _folderBrowserDialog.SelectedPath;
 
                     // An existing package with this name is deleted before zipping, so the folder
                     // holds only the freshly built one.
-                    if (File.Exists(_folderBrowserDialog_SelectedPath + "\\" + ChosenFileName))
+                    if (File.Exists(SelectedPath + "\\" + ChosenFileName))
                     {
-                        File.Delete(_folderBrowserDialog_SelectedPath + "\\" + ChosenFileName);
+                        File.Delete(SelectedPath + "\\" + ChosenFileName);
                     }
 
-                    ForStartupAndDigPilotProgramUpdate.ZipMethods.ZipFilesInDirectoryToFileName(_folderBrowserDialog_SelectedPath, ChosenFileName);
+                    ForStartupAndDigPilotProgramUpdate.ZipMethods.ZipFilesInDirectoryToFileName(SelectedPath, ChosenFileName);
 
                     // The listing is taken after zipping, so the new package file is among the
                     // files scanned below.
-                    FilesInDirectory = DigPilotIOMethods.FileMethods.GetFilesInDirectoryAndSubDirectories(_folderBrowserDialog_SelectedPath);
+                    FilesInDirectory = DigPilotIOMethods.FileMethods.GetFilesInDirectoryAndSubDirectories(SelectedPath);
 
                     FileStructArray = new DigPilotIOMethods.FileStruct[FilesInDirectory.Length];
-                    System.Version Log4Net__MainFileVersionNumber = new System.Version();
-                    bool Log4Net__MainFileNumberFilled = false;
+                    System.Version MainFileVersionNumber = new System.Version();
+                    bool MainFileNumberFilled = false;
                     // A negative index means the package was not found and fails the check below.
-                    Log4Net__FilenameIndex = -3;
+                    FilenameIndex = -3;
 
                     for (i = 0; i < FileStructArray.Length; i++)
                     {
@@ -145,7 +145,7 @@ public sealed class FolderUpdateForm : DorneLiaStandardForm
                         FileStructArray[i].FullPath = FilesInDirectory[i];
                         // Path relative to the chosen folder; for example, C:\Upd\bin\a.dll with
                         // the selected path C:\Upd gives \bin\a.dll.
-                        FileStructArray[i].LocalPathWithFileName = FilesInDirectory[i].Replace(_folderBrowserDialog_SelectedPath, string.Empty);
+                        FileStructArray[i].LocalPathWithFileName = FilesInDirectory[i].Replace(SelectedPath, string.Empty);
                         FileStructArray[i].VersionNumber = DigPilotStringMethods.StringDP.GetFileVersion(FilesInDirectory[i]);
 
                         // Name comparisons ignore case by lowering both sides; if several files
@@ -153,31 +153,31 @@ public sealed class FolderUpdateForm : DorneLiaStandardForm
                         if (FileStructArray[i].Name.ToLower() == "datapowerandgps.exe")
                         {
                             FileStructArray[i].MainFile = true;
-                            Log4Net__MainFileVersionNumber = FileStructArray[i].VersionNumber;
-                            Log4Net__MainFileNumberFilled = true;
+                            MainFileVersionNumber = FileStructArray[i].VersionNumber;
+                            MainFileNumberFilled = true;
                         }
                         else if (FileStructArray[i].Name.ToLower() == ChosenFileName.ToLower())
                         {
                             FileStructArray[i].MainFile = false;
-                            Log4Net__FilenameIndex = i;
+                            FilenameIndex = i;
                         }
                     }
 
                     // Registration needs both the package and the main executable; otherwise the
                     // user sees the not-uploaded message and nothing is inserted.
-                    if (Log4Net__FilenameIndex >= 0 && Log4Net__MainFileNumberFilled != false)
+                    if (FilenameIndex >= 0 && MainFileNumberFilled != false)
                     {
-                        SoftwareUpdateOperationsDigPilotMachines.InsertOfficeUpdate(Log4Net__MainFileVersionNumber, FileStructArray[Log4Net__FilenameIndex].FullPath, Log4Net__DatabaseUpdate);
+                        SoftwareUpdateOperationsDigPilotMachines.InsertOfficeUpdate(MainFileVersionNumber, FileStructArray[FilenameIndex].FullPath, DatabaseUpdate);
                     }
                     else
                     {
-                        MessageBoxDP MessageBoxDP_ = new MessageBoxDP(ChosenFileName + "\n" + WordsDP.UpdateCouldNotBeUploaded, ObsaLin.Controls.MessageBoxDP.MessageBoxDPButtons.OK);
-                        MessageBoxDP_.ShowDialog();
+                        MessageBoxDP messageBox = new MessageBoxDP(ChosenFileName + "\n" + WordsDP.UpdateCouldNotBeUploaded, ObsaLin.Controls.MessageBoxDP.MessageBoxDPButtons.OK);
+                        messageBox.ShowDialog();
                     }
                 }
-                catch (SqlException Log4Net__SqlException)
+                catch (SqlException sqlException)
                 {
-                    DatabaseExceptionHandling.HandleSqlException(Log4Net__SqlException);
+                    DatabaseExceptionHandling.HandleSqlException(sqlException);
                 }
 
                 break;
@@ -196,9 +196,9 @@ public sealed class FolderUpdateForm : DorneLiaStandardForm
     /// </summary>
     public override void ToGoWhenBackButtonPressed()
     {
-        MainMenuForm MainMenuForm1 = new MainMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
-        MainMenuForm1.Visible = true;
-        MainMenuForm1.Activate();
+        MainMenuForm mainMenuForm = new MainMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
+        mainMenuForm.Visible = true;
+        mainMenuForm.Activate();
     }
     public override void OnCrossPressed(FormClosingEventArgs e)
     {
