@@ -34,8 +34,8 @@ public sealed class DatabaseInfoForm : DorneLiaStandardForm
         {
             DatabaseExceptionHandling.HandleSqlException(sqlException);
         }
-        this.buttonDP = ObsaLin.Controls.Buttons.GetBackButton(this);
-        this.buttonDP.Click += ButtonDPBack_Click;
+        this.buttonDPBack = ObsaLin.Controls.Buttons.GetBackButton(this);
+        this.buttonDPBack.Click += ButtonDPBack_Click;
     }
 
     private System.ComponentModel.IContainer components = null;
@@ -50,7 +50,7 @@ public sealed class DatabaseInfoForm : DorneLiaStandardForm
     }
 
     private ListViewDP listViewDP;
-    private ButtonDP buttonDP;
+    private ButtonDP buttonDPBack;
     #endregion
     #region Designer
     private void InitializeComponent()

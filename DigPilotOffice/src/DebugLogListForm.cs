@@ -23,7 +23,7 @@ public sealed class DebugLogListForm : DorneLiaStandardForm
     private System.ComponentModel.IContainer components;
     private ObsaLin.Controls.ListViewDP listViewDebugLogs;
     private ObsaLin.Controls.ButtonDP buttonBack;
-    private ObsaLin.Controls.ButtonDP buttonLicenseDetails;
+    private ObsaLin.Controls.ButtonDP buttonDetails;
     private List<DebugLogStruct> debugLogs = new List<DebugLogStruct>();
 
     public DebugLogListForm(UserClass loggedInUser, DorneLiaStandardForm previousFormHeadControll, FormSizeAndLocationInformation positionAndSize) : base(loggedInUser, previousFormHeadControll, positionAndSize)
@@ -31,8 +31,8 @@ public sealed class DebugLogListForm : DorneLiaStandardForm
         this.buttonBack = ObsaLin.Controls.Buttons.GetBackButton(this);
         this.buttonBack.Click += new EventHandler(this.buttonBack_Click);
 
-        this.buttonLicenseDetails = ObsaLin.Controls.Buttons.GetDetailsButton(this);
-        this.buttonLicenseDetails.Click += new EventHandler(this.listBoxDP_DoubleClick);
+        this.buttonDetails = ObsaLin.Controls.Buttons.GetDetailsButton(this);
+        this.buttonDetails.Click += new EventHandler(this.buttonDetails_Click);
 
         this.listViewDebugLogs = new ObsaLin.Controls.ListViewDP(this, false);
 
@@ -98,7 +98,7 @@ public sealed class DebugLogListForm : DorneLiaStandardForm
         }
     }
     #region EventHandlers
-    private void listBoxDP_DoubleClick(object sender, EventArgs e)
+    private void buttonDetails_Click(object sender, EventArgs e)
     {
         // With no selection nothing opens. With several, only the first selected row is used.
         if (listViewDebugLogs.SelectedIndices.Count == 0)

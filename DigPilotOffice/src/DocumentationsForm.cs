@@ -42,7 +42,7 @@ public sealed class DocumentationsForm : SitesStandardForm
         _itemListView = new ListViewDP(this, false);
 
         _backButton = Buttons.GetBackButton(this);
-        _backButton.Click += GoBackToManageSitesForm;
+        _backButton.Click += GoBackToSiteForm;
 
         _exportButton = Buttons.GetExportButton(this);
         _exportButton.Click += ExportSelectedDocumentations;
@@ -119,7 +119,7 @@ public sealed class DocumentationsForm : SitesStandardForm
         }
     }
 
-    private void GoBackToManageSitesForm(object sender, EventArgs e)
+    private void GoBackToSiteForm(object sender, EventArgs e)
     {
         ToGoWhenBackButtonPressed();
         Close();

@@ -19,17 +19,17 @@ public sealed class FolderSetupsForm : DorneLiaStandardForm
     {
         this.Text = WordsDP.FormNames_FolderSetupsForm;
         this.listViewDP = new ListViewDP(this, false);
-        this.buttonDP = ObsaLin.Controls.Buttons.GetBackButton(this);
-        this.buttonDP.Click += ButtonDPBack_Click;
+        this.buttonDPBack = ObsaLin.Controls.Buttons.GetBackButton(this);
+        this.buttonDPBack.Click += ButtonDPBack_Click;
         this.buttonDPAdd = ObsaLin.Controls.Buttons.GetAddButton(this);
         this.buttonDPAdd.Click += ButtonDPAdd_Click;
         this.buttonDPShowDetails = ObsaLin.Controls.Buttons.GetDetailsButton(this);
         this.buttonDPShowDetails.Click += ButtonDPShowDetails_Click;
-        FormViewFolderStructure_Load();
-        this.listViewDP.DoubleClick += FormViewFolderStructure_Load;
+        LoadFolderStructures();
+        this.listViewDP.DoubleClick += listViewDP_DoubleClick;
     }
 
-    private void FormViewFolderStructure_Load(object sender, EventArgs e)
+    private void listViewDP_DoubleClick(object sender, EventArgs e)
     {
         this.ButtonDPShowDetails_Click(this, new EventArgs());
     }
@@ -51,7 +51,7 @@ public sealed class FolderSetupsForm : DorneLiaStandardForm
         messageBoxDPError.ShowDialog();
     }
 
-    private void FormViewFolderStructure_Load()
+    private void LoadFolderStructures()
     {
         try
         {
@@ -106,7 +106,7 @@ public sealed class FolderSetupsForm : DorneLiaStandardForm
     }
 
     private ListViewDP listViewDP;
-    private ButtonDP buttonDP;
+    private ButtonDP buttonDPBack;
     private ButtonDP buttonDPAdd;
     private ButtonDP buttonDPShowDetails;
 
