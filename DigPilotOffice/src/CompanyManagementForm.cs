@@ -15,9 +15,9 @@ public sealed class CompanyManagementForm : ObsaLin.Controls.Forms.DorneLiaStand
 {
 	private System.ComponentModel.IContainer components;
 	private ObsaLin.Controls.ListViewDP mCompaniesListView;
-	private ObsaLin.Controls.ButtonDP mTillbakaButton3;
-	private ObsaLin.Controls.ButtonDP mAddNewButton1;
-	private ObsaLin.Controls.ButtonDP mInformationAboutButton7;
+	private ObsaLin.Controls.ButtonDP mTillbakaButton;
+	private ObsaLin.Controls.ButtonDP mAddNewButton;
+	private ObsaLin.Controls.ButtonDP mInformationAboutButton;
 	
 	/// <summary>
 	/// Lists the companies that the user's company has access rights to.
@@ -46,16 +46,16 @@ public sealed class CompanyManagementForm : ObsaLin.Controls.Forms.DorneLiaStand
 		mCompaniesListView.AddItems(TempCompanyClasses,false);
 		
 		#region Tillbaka
-		mTillbakaButton3=ObsaLin.Controls.Buttons.GetBackButton(this);
-		mTillbakaButton3.Click += new EventHandler(this.OnTillbaka3Pressed);
+		mTillbakaButton=ObsaLin.Controls.Buttons.GetBackButton(this);
+		mTillbakaButton.Click += new EventHandler(this.OnTillbakaPressed);
 		#endregion
 		#region Lagga till
-		mAddNewButton1=ObsaLin.Controls.Buttons.GetAddButton(this);
-		mAddNewButton1.Click += new EventHandler(this.OnLaggaTillPressed);
+		mAddNewButton=ObsaLin.Controls.Buttons.GetAddButton(this);
+		mAddNewButton.Click += new EventHandler(this.OnLaggaTillPressed);
 		#endregion
 		#region Information om
-		mInformationAboutButton7=ObsaLin.Controls.Buttons.GetDetailsButton(this);
-		mInformationAboutButton7.Click += new EventHandler(this.OnInformationOmPressed);
+		mInformationAboutButton=ObsaLin.Controls.Buttons.GetDetailsButton(this);
+		mInformationAboutButton.Click += new EventHandler(this.OnInformationOmPressed);
 		#endregion
 		
 		// A double-click does the same as the details button.
@@ -119,7 +119,7 @@ public sealed class CompanyManagementForm : ObsaLin.Controls.Forms.DorneLiaStand
 		this.Close();
 	}
 	
-	private void OnTillbaka3Pressed(object sender, System.EventArgs e)
+	private void OnTillbakaPressed(object sender, System.EventArgs e)
 	{
 		ToGoWhenBackButtonPressed();
 		this.Close();

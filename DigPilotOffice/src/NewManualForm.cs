@@ -29,16 +29,16 @@ using DigPilot.DatabaseOperationsDigPilotCloud;
 public sealed class NewManualForm : DorneLiaStandardForm
 {
     #region Fields
-    private LabelDP labelStandardInfoField1;
-    private LabelDP labelStandardInfoValue1;
+    private LabelDP labelName;
+    private LabelDP labelNameValue;
     private LabelDP labelFileType;
     private LabelDP labelFileTypeValue;
     private LabelDP labelLanguage;
     private ComboBoxDP comboBoxLanguage;
-    private LabelDP labelStandardInfoField2;
-    private ComboBoxDP comboBoxStandardInfoField2;
-    private LabelDP labelStandardInfoField3;
-    private ComboBoxDP comboBoxStandardInfoField3;
+    private LabelDP labelProduct;
+    private ComboBoxDP comboBoxProduct;
+    private LabelDP labelManualType;
+    private ComboBoxDP comboBoxManualType;
     private ButtonDP buttonBack;
     private ButtonDP buttonSave;
 
@@ -64,16 +64,16 @@ public sealed class NewManualForm : DorneLiaStandardForm
 
         // The last argument is the row number in the info panel. Rows 1 to 5 run from top to
         // bottom.
-        LocationAndSizeMethods.SetInputControls(out this.labelStandardInfoField1, out this.labelStandardInfoValue1, this.panelInfo, 1);
+        LocationAndSizeMethods.SetInputControls(out this.labelName, out this.labelNameValue, this.panelInfo, 1);
         LocationAndSizeMethods.SetInputControls(out this.labelFileType, out this.labelFileTypeValue, this.panelInfo, 2);
         LocationAndSizeMethods.SetInputControls(out this.labelLanguage, out this.comboBoxLanguage, this.panelInfo, 3);
-        LocationAndSizeMethods.SetInputControls(out this.labelStandardInfoField2, out this.comboBoxStandardInfoField2, this.panelInfo, 4);
-        LocationAndSizeMethods.SetInputControls(out this.labelStandardInfoField3, out this.comboBoxStandardInfoField3, this.panelInfo, 5);
+        LocationAndSizeMethods.SetInputControls(out this.labelProduct, out this.comboBoxProduct, this.panelInfo, 4);
+        LocationAndSizeMethods.SetInputControls(out this.labelManualType, out this.comboBoxManualType, this.panelInfo, 5);
 
-        this.labelStandardInfoField1.Text = WordsDP.Name;
+        this.labelName.Text = WordsDP.Name;
         // Name and type both come from the path. For C:\docs\Guide.pdf the name is "Guide" and the
         // type is ".pdf", with the dot. A path without an extension gives an empty type.
-        this.labelStandardInfoValue1.Text = Path.GetFileNameWithoutExtension(this._filePath);
+        this.labelNameValue.Text = Path.GetFileNameWithoutExtension(this._filePath);
         this.labelFileType.Text = WordsDP.Type;
         this.labelFileTypeValue.Text = Path.GetExtension(this._filePath);
 
@@ -89,16 +89,16 @@ public sealed class NewManualForm : DorneLiaStandardForm
                 this.comboBoxLanguage.SelectedIndex = i;
         }
 
-        this.labelStandardInfoField2.Text = WordsDP.Product;
+        this.labelProduct.Text = WordsDP.Product;
         // Enum values are added in declaration order, and the first one is preselected.
         foreach (ManualClass.ProductType productType in Enum.GetValues(typeof(ManualClass.ProductType)))
-            this.comboBoxStandardInfoField2.AddItem(productType);
-        this.comboBoxStandardInfoField2.SelectedIndex = 0;
+            this.comboBoxProduct.AddItem(productType);
+        this.comboBoxProduct.SelectedIndex = 0;
 
-        this.labelStandardInfoField3.Text = WordsDP.Type;
+        this.labelManualType.Text = WordsDP.Type;
         foreach (ManualClass.TypeOfManual manualType in Enum.GetValues(typeof(ManualClass.TypeOfManual)))
-            this.comboBoxStandardInfoField3.AddItem(manualType);
-        this.comboBoxStandardInfoField3.SelectedIndex = 0;
+            this.comboBoxManualType.AddItem(manualType);
+        this.comboBoxManualType.SelectedIndex = 0;
 
         this.buttonBack = Buttons.GetBackButton(this);
         this.buttonBack.Click += new EventHandler(this.buttonBack_Click);
@@ -126,10 +126,10 @@ public sealed class NewManualForm : DorneLiaStandardForm
         ManualClass mC = new ManualClass();
         // Only the culture name, such as "sv-SE", is stored, not the CultureInfo.
         mC.CultureName = ((CultureInfo)((Object[])this.comboBoxLanguage.ObjectArrayOfItems)[this.comboBoxLanguage.SelectedIndex]).Name;
-        mC.DigPilotProductType = (ManualClass.ProductType)(((Object[])this.comboBoxStandardInfoField2.ObjectArrayOfItems)[this.comboBoxStandardInfoField2.SelectedIndex]);
-        mC.FileName = this.labelStandardInfoValue1.Text;
+        mC.DigPilotProductType = (ManualClass.ProductType)(((Object[])this.comboBoxProduct.ObjectArrayOfItems)[this.comboBoxProduct.SelectedIndex]);
+        mC.FileName = this.labelNameValue.Text;
         mC.FileType = this.labelFileTypeValue.Text;
-        mC.ManualType = (ManualClass.TypeOfManual)(((Object[])this.comboBoxStandardInfoField3.ObjectArrayOfItems)[this.comboBoxStandardInfoField3.SelectedIndex]);
+        mC.ManualType = (ManualClass.TypeOfManual)(((Object[])this.comboBoxManualType.ObjectArrayOfItems)[this.comboBoxManualType.SelectedIndex]);
         mC.UserIDOfUploader = this.UserClass.ID;
         ManualOperations.StoreManual(mC, this._filePath);
         // After storing, a new manuals list is opened at this position before this form closes.
