@@ -93,17 +93,17 @@ public sealed class CorrectionLogListForm : DorneLiaStandardForm
 	{
 
 		// Single selection, because details and export both act on SelectedIndices[0] only.
-		listViewDP = new ListViewDP( (Control)this, multiselect: false );
+		listViewDP = new ListViewDP( this, multiselect: false );
 
-		buttonDPBack = Buttons.GetBackButton( (Form)this );
+		buttonDPBack = Buttons.GetBackButton( this );
 		buttonDPBack.Click += new EventHandler( buttonDPBack_Click );
 
-		buttonDPExport = Buttons.GetExportButton( (Form)this );
+		buttonDPExport = Buttons.GetExportButton( this );
 		buttonDPExport.Click += new EventHandler( buttonDPExport_Click );
-		buttonDPSearch = Buttons.GetSearchButton( (Form)this );
+		buttonDPSearch = Buttons.GetSearchButton( this );
 		buttonDPSearch.Click += new EventHandler( buttonDPSearch_Click );
 
-		buttonDPDetails = Buttons.GetDetailsButton( (Form)this );
+		buttonDPDetails = Buttons.GetDetailsButton( this );
 		// Placed left of the export button, so the export button has to be created first.
 		buttonDPDetails.Location = LocationAndSizeMethods.GetLocationLeftOfControl( buttonDPExport );
 		buttonDPDetails.Click += new EventHandler( buttonDPDetails_Click );

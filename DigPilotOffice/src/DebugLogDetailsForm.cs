@@ -55,7 +55,7 @@ public sealed class DebugLogDetailsForm : DorneLiaStandardForm
         // The height fits the measured message plus 5 px. For example, a measured height of 18.6
         // rounds to 19, giving 24.
         LabelMessage.Size = new Size(this.Width - LabelMessage.Location.X - 2 * LocationAndSizeMethods.HorizontalDistanceNextControl,
-            (int)Math.Round((double)ButtonBack.Graphics.MeasureString(pDebugLog.Message, LabelMessage.Font).Height, 0) + 5);
+            (int)Math.Round(ButtonBack.Graphics.MeasureString(pDebugLog.Message, LabelMessage.Font).Height, 0) + 5);
         LabelMessage.ScrollBars = ScrollBars.Both;
 
         LabelMachineID.Text = pDebugLog.MachineID.ToString();

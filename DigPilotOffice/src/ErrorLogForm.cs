@@ -56,7 +56,7 @@ public sealed partial class ErrorLogForm : DorneLiaStandardForm
         // Width is the form width minus the left offset and two horizontal gaps. Height is the
         // measured text height rounded, plus 5 px; for example 18.4 becomes 18 + 5 = 23.
         this.labelMessage.Size = new Size(this.Width - this.labelMessage.Location.X - 2 * LocationAndSizeMethods.HorizontalDistanceNextControl,
-            (int)System.Math.Round((double)backButton.Graphics.MeasureString(pErrorLog.Message,
+            (int)System.Math.Round(backButton.Graphics.MeasureString(pErrorLog.Message,
             this.labelMessage.Font).Height, 0) + 5);
 
         this.labelStackTrace.Text = pErrorLog.StackTrace;

@@ -124,10 +124,10 @@ public sealed partial class FirmwareUpgradeForm : DorneLiaStandardForm
 			fileStructArray[i].Name = Path.GetFileName( fileStructArray[i].FullPath );
 		}
 
-		buttonDPBack = Buttons.GetBackButton( (Form)this );
+		buttonDPBack = Buttons.GetBackButton( this );
 		buttonDPBack.Click += new EventHandler( buttonDPBack_Click );
 
-		buttonDPSave = Buttons.GetSaveButton( (Form)this, Buttons.TypeOfMenuButton.Center );
+		buttonDPSave = Buttons.GetSaveButton( this, Buttons.TypeOfMenuButton.Center );
 		buttonDPSave.Click += new EventHandler( buttonDPSave_Click );
 
 		this.Text = string.Empty;
@@ -135,11 +135,11 @@ public sealed partial class FirmwareUpgradeForm : DorneLiaStandardForm
 		panelDP = new PanelDP( this, LocationAndSizeMethods.GetRectangleAboveButtons() );
 
 		// Rows 1 to 3 hold type, version and importance; the file rows start at row 4.
-		LocationAndSizeMethods.SetInputControls( out labelDPType, out comboBoxDPType, (Control)panelDP, 1 );
+		LocationAndSizeMethods.SetInputControls( out labelDPType, out comboBoxDPType, panelDP, 1 );
 
-		LocationAndSizeMethods.SetInputControls( out labelDPVersionNumber, out textBoxDPVersionNumber, (Control)panelDP, 2 );
+		LocationAndSizeMethods.SetInputControls( out labelDPVersionNumber, out textBoxDPVersionNumber, panelDP, 2 );
 
-		LocationAndSizeMethods.SetInputControls( out labelDPImportance, out comboBoxDPImportance, (Control)panelDP, 3 );
+		LocationAndSizeMethods.SetInputControls( out labelDPImportance, out comboBoxDPImportance, panelDP, 3 );
 
 		//A number of combobox showing the number...
 		filesGroupArray = new FilesGroup[fileStructArray.Length];
@@ -147,7 +147,7 @@ public sealed partial class FirmwareUpgradeForm : DorneLiaStandardForm
 		{
 			filesGroupArray[i] = new FilesGroup();
 
-			LocationAndSizeMethods.SetInputControls( out filesGroupArray[i].labelDP, out filesGroupArray[i].comboBoxDP, (Control)panelDP, 4 + i );
+			LocationAndSizeMethods.SetInputControls( out filesGroupArray[i].labelDP, out filesGroupArray[i].comboBoxDP, panelDP, 4 + i );
 
 			filesGroupArray[i].labelDP.Text = fileStructArray[i].Name;
 

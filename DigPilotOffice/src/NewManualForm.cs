@@ -125,11 +125,11 @@ public sealed class NewManualForm : DorneLiaStandardForm
         }
         ManualClass mC = new ManualClass();
         // Only the culture name, such as "sv-SE", is stored, not the CultureInfo.
-        mC.CultureName = ((CultureInfo)((Object[])this.comboBoxLanguage.ObjectArrayOfItems)[this.comboBoxLanguage.SelectedIndex]).Name;
-        mC.DigPilotProductType = (ManualClass.ProductType)(((Object[])this.comboBoxProduct.ObjectArrayOfItems)[this.comboBoxProduct.SelectedIndex]);
+        mC.CultureName = ((CultureInfo)this.comboBoxLanguage.ObjectArrayOfItems[this.comboBoxLanguage.SelectedIndex]).Name;
+        mC.DigPilotProductType = (ManualClass.ProductType)(this.comboBoxProduct.ObjectArrayOfItems[this.comboBoxProduct.SelectedIndex]);
         mC.FileName = this.labelNameValue.Text;
         mC.FileType = this.labelFileTypeValue.Text;
-        mC.ManualType = (ManualClass.TypeOfManual)(((Object[])this.comboBoxManualType.ObjectArrayOfItems)[this.comboBoxManualType.SelectedIndex]);
+        mC.ManualType = (ManualClass.TypeOfManual)(this.comboBoxManualType.ObjectArrayOfItems[this.comboBoxManualType.SelectedIndex]);
         mC.UserIDOfUploader = this.UserClass.ID;
         ManualOperations.StoreManual(mC, this._filePath);
         // After storing, a new manuals list is opened at this position before this form closes.
