@@ -122,13 +122,10 @@ public sealed class CoordinateControlForm : SitesStandardForm
     /// <param name="e">The e<see cref="EventArgs"/></param>
     private void OnMessageButtonClicked(object sender, EventArgs e)
     {
-        UserClass tempUserClass = this.UserClass;
-        DorneLiaStandardForm mainMenuForm = this.MainMenuForm;
-        FormSizeAndLocationInformation positionAndSize = this.GetPositionAndSize();
         // The message has a single recipient, the unit stored as LastUnitID on this check record,
         // and starts from a new MessageClass. It is shown modally, so this form waits until the
         // message form closes.
-        using (MessageForm messageForm = new MessageForm(tempUserClass, mainMenuForm, positionAndSize, new long[] { benchmarkTestClass.LastUnitID }, new MessageClass(), false))
+        using (MessageForm messageForm = new MessageForm(this.UserClass, this.MainMenuForm, this.GetPositionAndSize(), new long[] { benchmarkTestClass.LastUnitID }, new MessageClass(), false))
         {
             messageForm.ShowDialog();
         }
