@@ -128,7 +128,7 @@ public sealed class SiteUsersForm : SitesAccessStandardForm
         base.SuspendLayout();
         this.AutoScaleDimensions = new SizeF(6f, 13f);
         this.AutoScaleMode = AutoScaleMode.Font;
-        base.ClientSize = new Size(0x52d, 0x2e5);
+        base.ClientSize = new Size(1325, 741);
         base.FormBorderStyle = FormBorderStyle.FixedSingle;
         base.Name = "DatabasesSiteNameAccessExistingUsers";
         base.ShowIcon = false;
