@@ -396,9 +396,9 @@ public sealed class BenchmarkForm : SitesStandardForm
     }
 
     /// <summary>
-    /// The InitializeComponent2
+    /// The InitializeForm
     /// </summary>
-    private void InitializeComponent2()
+    private void InitializeForm()
     {
         System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BenchmarkForm));
         this.SuspendLayout();
