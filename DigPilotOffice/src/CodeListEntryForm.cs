@@ -15,8 +15,8 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
     private ButtonDP buttonDPImport;
     private ButtonDP buttonDPExport;
     private bool isEverythingOk;
-    ErrorProvider errorProviderOne = new ErrorProvider();
-    ErrorProvider errorProviderTwo = new ErrorProvider();
+    ErrorProvider errorProviderCodeList = new ErrorProvider();
+    ErrorProvider errorProviderName = new ErrorProvider();
 
     public CodeListEntryForm(UserClass tempUserClass, DorneLiaStandardForm tempMainMenuForm, FormSizeAndLocationInformation tempFormSize,
         DorneLiaStandardForm tempFormToReturnTo, CodeListClass tempCodeList, CompanyClass tempCompany, bool tempIsNew, ref ComboBoxDP tempOwnerControl)
@@ -152,12 +152,12 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
         if (listViewDPCodeList.Items.Count > 0)
         {
             isEverythingOk = true;
-            errorProviderOne.SetError(listViewDPCodeList, string.Empty);
+            errorProviderCodeList.SetError(listViewDPCodeList, string.Empty);
         }
         else
         {
             isEverythingOk = false;
-            errorProviderOne.SetError(listViewDPCodeList, DigPilotLanguage.Properties.WordsDP.NoItemsExist);
+            errorProviderCodeList.SetError(listViewDPCodeList, DigPilotLanguage.Properties.WordsDP.NoItemsExist);
         }
     }
 
@@ -231,7 +231,7 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
         if (textBoxDPName.Text.Length < 1)
         {
             isEverythingOk = false;
-            errorProviderTwo.SetError(textBoxDPName, DigPilotLanguage.Properties.WordsDP.MustBeAtLeastFourCharacters);
+            errorProviderName.SetError(textBoxDPName, DigPilotLanguage.Properties.WordsDP.MustBeAtLeastFourCharacters);
         }
 
         else if (isNew || codeListClass.Name != textBoxDPName.Text)
@@ -239,16 +239,16 @@ public sealed partial class CodeListEntryForm : InputToListLiewWithComboForm
             if(DigPilot.DatabaseOperationsDigPilotCloud.DocumentationOperations.DoesNameExist(companyClass.ID,textBoxDPName.Text))
             {
                 isEverythingOk = false;
-                errorProviderTwo.SetError(textBoxDPName, DigPilotLanguage.Properties.WordsDP.NameExists);
+                errorProviderName.SetError(textBoxDPName, DigPilotLanguage.Properties.WordsDP.NameExists);
             }
             else
             {
-                errorProviderTwo.SetError(textBoxDPName, string.Empty);
+                errorProviderName.SetError(textBoxDPName, string.Empty);
             }
         }
         else
         {
-            errorProviderTwo.SetError(textBoxDPName, string.Empty);
+            errorProviderName.SetError(textBoxDPName, string.Empty);
         }
     }
     void ButtonDPSave_Click(object sender, EventArgs e)
