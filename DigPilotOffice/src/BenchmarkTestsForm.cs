@@ -165,12 +165,12 @@ public sealed class BenchmarkTestsForm : SitesStandardForm
     {
         try
         {
-            // On an SqlException, allBenchmarks and the list keep their previous contents. Other
-            // exceptions are not caught here.
-            allBenchmarks = SiteOperations.GetAllBenchMarkTest(SiteClass);
-            ls.AddItems(allBenchmarks); 
+            // On an SqlException, allBenchmarkTests and the list keep their previous contents.
+            // Other exceptions are not caught here.
+            allBenchmarkTests = SiteOperations.GetAllBenchMarkTest(SiteClass);
+            ls.AddItems(allBenchmarkTests); 
 
-            if (allBenchmarks.Length < 1)
+            if (allBenchmarkTests.Length < 1)
             {
                 buttonDetails.Enabled = false;          
             }
@@ -260,6 +260,6 @@ public sealed class BenchmarkTestsForm : SitesStandardForm
     #endregion
 
     #region Variables
-    private BenchmarkTestClass[] allBenchmarks;
+    private BenchmarkTestClass[] allBenchmarkTests;
      #endregion
 }
