@@ -250,7 +250,7 @@ public class ScreensTests : IDisposable
             BackupOperations.TakeBackup(company.ID, admin.ID, serialNumber, new[] { file }, new[] { Path.Combine("sub", "data.bin") },
                 new SqlConnection(fixture.ConnectionString), true);
         }
-        BackupsForm2 backupsForm = new BackupsForm2(admin, null, position, company);
+        CompanyBackupsForm backupsForm = new CompanyBackupsForm(admin, null, position, company);
         backupsForm.Visible = true;
         ListViewDP list = Field<ListViewDP>(backupsForm, "Backuplistview");
         Assert.Equal(3, list.Items.Count);
@@ -408,8 +408,8 @@ public class ScreensTests : IDisposable
         CloudMenuForm cloudMenuForm = new CloudMenuForm(admin, null, position);
         cloudMenuForm.Visible = true;
 
-        Press(cloudMenuForm, "ButtonSites");
-        Press(Opened<BenchmarkMenuForm>(), button);
+        Press(cloudMenuForm, "ButtonPreferences");
+        Press(Opened<PreferencesMenuForm>(), button);
 
         Assert.Single(Application.OpenForms.Cast<Form>(), form => form.GetType() == setupsForm && !form.IsDisposed);
     }
@@ -438,7 +438,7 @@ public class ScreensTests : IDisposable
         SoftwareMenuForm softwareMenuForm = new SoftwareMenuForm(admin, null, position);
         softwareMenuForm.Visible = true;
 
-        Press(softwareMenuForm, "buttonFisk");
+        Press(softwareMenuForm, "buttonError");
         ErrorForm errorForm = Opened<ErrorForm>();
         Select(Field<ListViewDP>(errorForm, "listViewDPErrorLogs"), item => item.SubItems[2].Text == message);
         Press(errorForm, "buttonDPDetails");
@@ -502,7 +502,7 @@ public class ScreensTests : IDisposable
         Select(Field<ListViewDP>(companyForm, "listViewDPCompanies"), item => item.SubItems[1].Text == company.Name);
         Press(companyForm, "buttonDPDetails");
 
-        Assert.EndsWith(company.Name, Opened<CompanyForm2>().Text);
+        Assert.EndsWith(company.Name, Opened<CompanyMenuForm>().Text);
     }
 
     /// <summary>
@@ -560,7 +560,7 @@ public class ScreensTests : IDisposable
         BackupMachinesForm machinesForm = new BackupMachinesForm(admin, null, position);
         machinesForm.Visible = true;
         Select(Field<ListViewDP>(machinesForm, "ListViewBackups"), item => item.Text == serialNumber.ToString());
-        Press(machinesForm, "ButtonDelete");
+        Press(machinesForm, "ButtonDetails");
         BackupListForm backupListForm = Opened<BackupListForm>();
         Field<ListViewDP>(backupListForm, "_listViewDP").Items[0].Selected = true;
         AssertAnExportIntoAFileShowsItsError(backupListForm, "_buttonDPExport");
@@ -583,7 +583,7 @@ public class ScreensTests : IDisposable
         int serialNumber = new Random().Next(1000000, 9999999);
         BackupOperations.TakeBackup(admin.CompanyID, admin.ID, serialNumber, new[] { NewFile("data.bin", "data") }, new[] { "data.bin" },
             new SqlConnection(fixture.ConnectionString), true);
-        BackupsForm2 backupsForm = new BackupsForm2(admin, null, position, CompanyOperations.GetCompanyFromID(admin.CompanyID));
+        CompanyBackupsForm backupsForm = new CompanyBackupsForm(admin, null, position, CompanyOperations.GetCompanyFromID(admin.CompanyID));
         backupsForm.Visible = true;
         Select(Field<ListViewDP>(backupsForm, "Backuplistview"), item => item.Text == serialNumber.ToString());
 

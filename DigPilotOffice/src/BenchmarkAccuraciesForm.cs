@@ -21,14 +21,14 @@ public sealed partial class BenchmarkAccuraciesForm : DorneLiaStandardForm
         //Components Initializing:
         listViewDPBenchMarkAccuracies = new ListViewDP(this, false);
         buttonDPBack = Buttons.GetBackButton(this);
-        buttonDPBack.Click += ButtonDPStandardActivities_FormClosing;
+        buttonDPBack.Click += ButtonDPBack_Click;
         buttonDPAdd = Buttons.GetAddButton(this);
         buttonDPAdd.Click += AddButtonDPPressed;
         buttonDPEdit = Buttons.GetEditButton(this);
         buttonDPEdit.Click += EditButtonDPPressed;
         this.KeyUp += new KeyEventHandler(BenchMarkAccuraciesForm_KeyUp);
 
-        DataImportedStandardMachineController_BuildUpForm();
+        LoadBenchmarkAccuracies();
 
         // Set after the build, so Edit stays off until a single row is selected. This overrides
         // whatever CheckIfToGreyOutEdit chose.
@@ -126,7 +126,7 @@ public sealed partial class BenchmarkAccuraciesForm : DorneLiaStandardForm
             buttonDPEdit.Enabled = true;
         }
     }
-    private void DataImportedStandardMachineController_BuildUpForm()
+    private void LoadBenchmarkAccuracies()
     {
         try
         {
@@ -140,16 +140,16 @@ public sealed partial class BenchmarkAccuraciesForm : DorneLiaStandardForm
             DigPilot.DatabaseOperationsDigPilotCloud.DatabaseExceptionHandling.HandleSqlException(ex);
         }
     }
-    private void ButtonDPStandardActivities_FormClosing(object sender, EventArgs e)
+    private void ButtonDPBack_Click(object sender, EventArgs e)
     {
         ToGoWhenBackButtonPressed();
         this.Close();
     }
     public override void ToGoWhenBackButtonPressed()
     {
-        BenchmarkMenuForm benchmarkMenuForm = new BenchmarkMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
-        benchmarkMenuForm.Visible = true;
-        benchmarkMenuForm.Activate();
+        PreferencesMenuForm preferencesMenuForm = new PreferencesMenuForm(UserClass, MainMenuForm, GetPositionAndSize());
+        preferencesMenuForm.Visible = true;
+        preferencesMenuForm.Activate();
     }
     private void AddButtonDPPressed(object sender, EventArgs e)
     {

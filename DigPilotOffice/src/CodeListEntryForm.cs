@@ -15,8 +15,8 @@ public sealed partial class CodeListEntryForm : InputToListViewWithComboForm
     private ButtonDP buttonDPImport;
     private ButtonDP buttonDPExport;
     private bool isEverythingOk;
-    ErrorProvider errorProviderOne = new ErrorProvider();
-    ErrorProvider errorProviderTwo = new ErrorProvider();
+    ErrorProvider errorProviderCodeList = new ErrorProvider();
+    ErrorProvider errorProviderName = new ErrorProvider();
 
     public CodeListEntryForm(UserClass tempUserClass, DorneLiaStandardForm tempMainMenuForm, FormSizeAndLocationInformation tempFormSize,
         DorneLiaStandardForm tempFormToReturnTo, CodeListClass tempCodeList, CompanyClass tempCompany, bool tempIsNew, ref ComboBoxDP tempOwnerControl)
@@ -36,7 +36,7 @@ public sealed partial class CodeListEntryForm : InputToListViewWithComboForm
         labelDPName.Text = DigPilotLanguage.Properties.WordsDP.Name;
         //Add Click event to left cross/back button:
         buttonDPBack.Click += new EventHandler(buttonDPBack_Click);
-        buttonDPSave.Click += new EventHandler(ButtonDPSave_FormClosing);
+        buttonDPSave.Click += new EventHandler(ButtonDPSave_Click);
         listViewDPCodeList.PopulateListView(tempCodeList);
         textBoxDPName.Text = tempCodeList.Name;
         textBoxDPName.Validating += new System.ComponentModel.CancelEventHandler(TextBoxDPName_Validating);
@@ -73,7 +73,7 @@ public sealed partial class CodeListEntryForm : InputToListViewWithComboForm
         labelDPName.Text = DigPilotLanguage.Properties.WordsDP.Name;
         //Add Click event to left cross/back button:
         buttonDPBack.Click += new EventHandler(buttonDPBack_Click);
-        buttonDPSave.Click += new EventHandler(ButtonDPSave_FormClosing);
+        buttonDPSave.Click += new EventHandler(ButtonDPSave_Click);
         listViewDPCodeList.PopulateListView(tempCodeList);
         textBoxDPName.Text = tempCodeList.Name;
         textBoxDPName.Validating += new System.ComponentModel.CancelEventHandler(TextBoxDPName_Validating);
@@ -152,12 +152,12 @@ public sealed partial class CodeListEntryForm : InputToListViewWithComboForm
         if (listViewDPCodeList.Items.Count > 0)
         {
             isEverythingOk = true;
-            errorProviderOne.SetError(listViewDPCodeList, string.Empty);
+            errorProviderCodeList.SetError(listViewDPCodeList, string.Empty);
         }
         else
         {
             isEverythingOk = false;
-            errorProviderOne.SetError(listViewDPCodeList, DigPilotLanguage.Properties.WordsDP.NoItemsExist);
+            errorProviderCodeList.SetError(listViewDPCodeList, DigPilotLanguage.Properties.WordsDP.NoItemsExist);
         }
     }
 
@@ -231,7 +231,7 @@ public sealed partial class CodeListEntryForm : InputToListViewWithComboForm
         if (textBoxDPName.Text.Length < 1)
         {
             isEverythingOk = false;
-            errorProviderTwo.SetError(textBoxDPName, DigPilotLanguage.Properties.WordsDP.MustBeAtLeastFourCharacters);
+            errorProviderName.SetError(textBoxDPName, DigPilotLanguage.Properties.WordsDP.MustBeAtLeastFourCharacters);
         }
 
         else if (isNew || codeListClass.Name != textBoxDPName.Text)
@@ -239,19 +239,19 @@ public sealed partial class CodeListEntryForm : InputToListViewWithComboForm
             if(DigPilot.DatabaseOperationsDigPilotCloud.DocumentationOperations.DoesNameExist(companyClass.ID,textBoxDPName.Text))
             {
                 isEverythingOk = false;
-                errorProviderTwo.SetError(textBoxDPName, DigPilotLanguage.Properties.WordsDP.NameExists);
+                errorProviderName.SetError(textBoxDPName, DigPilotLanguage.Properties.WordsDP.NameExists);
             }
             else
             {
-                errorProviderTwo.SetError(textBoxDPName, string.Empty);
+                errorProviderName.SetError(textBoxDPName, string.Empty);
             }
         }
         else
         {
-            errorProviderTwo.SetError(textBoxDPName, string.Empty);
+            errorProviderName.SetError(textBoxDPName, string.Empty);
         }
     }
-    void ButtonDPSave_FormClosing(object sender, EventArgs e)
+    void ButtonDPSave_Click(object sender, EventArgs e)
     {
         // The flag is reset before ValidateChildren runs the Validating handlers of the name box
         // and code list, which set it.
@@ -399,7 +399,7 @@ public sealed partial class CodeListEntryForm : InputToListViewWithComboForm
         {
             // Yes goes through the save path, which closes only when validation passes. The return
             // keeps the form open when it does not.
-            ButtonDPSave_FormClosing(sender, e);
+            ButtonDPSave_Click(sender, e);
             return;
         }
         ToGoWhenBackButtonPressed();

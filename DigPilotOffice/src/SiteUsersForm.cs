@@ -13,13 +13,13 @@ using System.Windows.Forms;
 /// Lists the users with access to one site; leaving by Back or by the window cross opens the site
 /// menu in the same position.
 /// </summary>
-public sealed class CompanyAccessForm2 : SitesAccessStandardForm
+public sealed class SiteUsersForm : SitesAccessStandardForm
 {
     private ButtonDP button_DatabasesSiteNameAccessExistingUsers_Message;
     private UserClass[] users;
     private IContainer components;
 
-    public CompanyAccessForm2(UserClass user, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation formPositionAndSize, SiteClass site, AccessRightsClass siteAccess) : base(user, mainMenuForm, formPositionAndSize, site, siteAccess)
+    public SiteUsersForm(UserClass user, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation formPositionAndSize, SiteClass site, AccessRightsClass siteAccess) : base(user, mainMenuForm, formPositionAndSize, site, siteAccess)
     {
         // Loaded once here and handed to the add form; deleting refreshes only the list view, not
         // this array.
@@ -60,7 +60,7 @@ public sealed class CompanyAccessForm2 : SitesAccessStandardForm
             // Each row's Tag must hold its UserClass, or this cast throws.
             users.Add((UserClass) this.listViewDP.Items[this.listViewDP.SelectedIndices[i]].Tag);
         }
-        new BackupSendMessageForm(base.UserClass, base.MainMenuForm, base.GetPositionAndSize(), users.ToArray(), new MessageClass(), false).ShowDialog();
+        new SendMessageToUsersForm(base.UserClass, base.MainMenuForm, base.GetPositionAndSize(), users.ToArray(), new MessageClass(), false).ShowDialog();
     }
 
     private void buttonDPAddButton_Click(object sender, EventArgs e)
@@ -128,7 +128,7 @@ public sealed class CompanyAccessForm2 : SitesAccessStandardForm
         base.SuspendLayout();
         this.AutoScaleDimensions = new SizeF(6f, 13f);
         this.AutoScaleMode = AutoScaleMode.Font;
-        base.ClientSize = new Size(0x52d, 0x2e5);
+        base.ClientSize = new Size(1325, 741);
         base.FormBorderStyle = FormBorderStyle.FixedSingle;
         base.Name = "DatabasesSiteNameAccessExistingUsers";
         base.ShowIcon = false;

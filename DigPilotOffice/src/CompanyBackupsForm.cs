@@ -20,7 +20,7 @@ using DigPilotIOMethods.ProgressbarHelper;
 /// Backup list for one company. Backups keeps the full set loaded from the database, while the list
 /// view may show a filtered subset.
 /// </summary>
-public sealed class BackupsForm2 : DorneLiaStandardForm
+public sealed class CompanyBackupsForm : DorneLiaStandardForm
 {
     private System.ComponentModel.IContainer components = null;
 
@@ -43,7 +43,7 @@ public sealed class BackupsForm2 : DorneLiaStandardForm
 
     System.Windows.Forms.FolderBrowserDialog addbackup = new System.Windows.Forms.FolderBrowserDialog();
 
-    public BackupsForm2(UserClass UserClass, DorneLiaStandardForm MainMenuForm,
+    public CompanyBackupsForm(UserClass UserClass, DorneLiaStandardForm MainMenuForm,
         FormSizeAndLocationInformation FormSizeAndLocationInformation, CompanyClass MyCompany)
         : base(UserClass, MainMenuForm, FormSizeAndLocationInformation)
     {
@@ -80,10 +80,10 @@ public sealed class BackupsForm2 : DorneLiaStandardForm
 
     private void InitializeComponent()
     {
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BackupsForm2));
+        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompanyBackupsForm));
         this.SuspendLayout();
         // 
-        // BackupsForm2
+        // CompanyBackupsForm
         // 
         this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
         this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -135,7 +135,7 @@ public sealed class BackupsForm2 : DorneLiaStandardForm
     /// Enables Export only while the list holds at least one backup. ExportButton_Click checks the
     /// selection itself.
     /// </summary>
-    private void SelectionChanged()
+    private void UpdateExportButtonState()
     {
         if (this.Backuplistview.Items.Count < 1)
         {
@@ -234,7 +234,7 @@ public sealed class BackupsForm2 : DorneLiaStandardForm
             // Replaces the full set that the serial filter and the filter form work on.
             this.Backups = BackupOperations.GetAllBackupsForCompany(this.MyCompany.ID);
             this.Backuplistview.AddItems(this.Backups);
-            this.SelectionChanged();
+            this.UpdateExportButtonState();
             
         }
         catch (SqlException e)
@@ -254,7 +254,7 @@ public sealed class BackupsForm2 : DorneLiaStandardForm
     public override void ToGoWhenBackButtonPressed()
     {
         // Returns to the company screen for the same company.
-        CompanyForm2 _Form = new CompanyForm2(base.UserClass, base.MainMenuForm, base.GetPositionAndSize(), this.MyCompany);
+        CompanyMenuForm _Form = new CompanyMenuForm(base.UserClass, base.MainMenuForm, base.GetPositionAndSize(), this.MyCompany);
         _Form.Visible = true;
         _Form.Activate();
     }

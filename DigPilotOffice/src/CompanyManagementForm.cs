@@ -9,20 +9,20 @@ using ObsaLin.Controls;
 using ObsaLin.Controls.Forms;
 
 /// <summary>
-/// Summary description for CompaniesForm2.
+/// Summary description for CompanyManagementForm.
 /// </summary>
-public sealed class CompaniesForm2 : ObsaLin.Controls.Forms.DorneLiaStandardForm
+public sealed class CompanyManagementForm : ObsaLin.Controls.Forms.DorneLiaStandardForm
 {
 	private System.ComponentModel.IContainer components;
 	private ObsaLin.Controls.ListViewDP mCompaniesListView;
-	private ObsaLin.Controls.ButtonDP mTillbakaButton3;
-	private ObsaLin.Controls.ButtonDP mAddNewButton1;
-	private ObsaLin.Controls.ButtonDP mInformationAboutButton7;
+	private ObsaLin.Controls.ButtonDP mTillbakaButton;
+	private ObsaLin.Controls.ButtonDP mAddNewButton;
+	private ObsaLin.Controls.ButtonDP mInformationAboutButton;
 	
 	/// <summary>
 	/// Lists the companies that the user's company has access rights to.
 	/// </summary>
-	public CompaniesForm2(UserClass pUC,DorneLiaStandardForm pPreviousDPRemoteDatabaseForm,FormSizeAndLocationInformation pFSAI) 
+	public CompanyManagementForm(UserClass pUC,DorneLiaStandardForm pPreviousDPRemoteDatabaseForm,FormSizeAndLocationInformation pFSAI) 
 		: base(pUC,pPreviousDPRemoteDatabaseForm,pFSAI)
 	{
                 this.Text = DigPilotLanguage.Properties.WordsDP.FormNames_CompaniesForm;
@@ -31,10 +31,10 @@ public sealed class CompaniesForm2 : ObsaLin.Controls.Forms.DorneLiaStandardForm
 		CompanyClass[] TempCompanyClasses=new CompanyClass[0];
 		try
 		{
-			using(SqlConnection TempCon1=new SqlConnection(DigPilot.DatabaseOperationsDigPilotCloud.RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
+			using(SqlConnection TempCon=new SqlConnection(DigPilot.DatabaseOperationsDigPilotCloud.RemoteDatabaseStrings.ConnectionStringDigPilotOfficeDatabase))
 			{
-				TempCon1.Open();
-				TempCompanyClasses=DigPilot.DatabaseOperationsDigPilotCloud.CompanyOperations.GetAllCompaniesWhereCompanyHaveAccessrights(UserClass.CompanyID,TempCon1);
+				TempCon.Open();
+				TempCompanyClasses=DigPilot.DatabaseOperationsDigPilotCloud.CompanyOperations.GetAllCompaniesWhereCompanyHaveAccessrights(UserClass.CompanyID,TempCon);
 			}
 		}
 		catch(SqlException tempException)
@@ -46,16 +46,16 @@ public sealed class CompaniesForm2 : ObsaLin.Controls.Forms.DorneLiaStandardForm
 		mCompaniesListView.AddItems(TempCompanyClasses,false);
 		
 		#region Tillbaka
-		mTillbakaButton3=ObsaLin.Controls.Buttons.GetBackButton(this);
-		mTillbakaButton3.Click += new EventHandler(this.OnTillbaka3Pressed);
+		mTillbakaButton=ObsaLin.Controls.Buttons.GetBackButton(this);
+		mTillbakaButton.Click += new EventHandler(this.OnTillbakaPressed);
 		#endregion
 		#region Lagga till
-		mAddNewButton1=ObsaLin.Controls.Buttons.GetAddButton(this);
-		mAddNewButton1.Click += new EventHandler(this.OnLaggaTillPressed);
+		mAddNewButton=ObsaLin.Controls.Buttons.GetAddButton(this);
+		mAddNewButton.Click += new EventHandler(this.OnLaggaTillPressed);
 		#endregion
 		#region Information om
-		mInformationAboutButton7=ObsaLin.Controls.Buttons.GetDetailsButton(this);
-		mInformationAboutButton7.Click += new EventHandler(this.OnInformationOmPressed);
+		mInformationAboutButton=ObsaLin.Controls.Buttons.GetDetailsButton(this);
+		mInformationAboutButton.Click += new EventHandler(this.OnInformationOmPressed);
 		#endregion
 		
 		// A double-click does the same as the details button.
@@ -66,7 +66,7 @@ public sealed class CompaniesForm2 : ObsaLin.Controls.Forms.DorneLiaStandardForm
 	
 	private void InitializeComponent()
 	{
-		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompaniesForm2));
+		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CompanyManagementForm));
 		this.SuspendLayout();
 		// 
 		// TheUsersCompaniesForm
@@ -101,7 +101,7 @@ public sealed class CompaniesForm2 : ObsaLin.Controls.Forms.DorneLiaStandardForm
 		// ID. A SqlException from that fetch is not caught here.
 		if(mCompaniesListView.SelectedIndices.Count==1)
 		{
-			CompanyForm2 tempCompany=new CompanyForm2(UserClass,MainMenuForm,GetPositionAndSize(),DigPilot.DatabaseOperationsDigPilotCloud.CompanyOperations.GetCompanyFromID(((CompanyClass)mCompaniesListView.Items[mCompaniesListView.SelectedIndices[0]].Tag).ID));
+			CompanyMenuForm tempCompany=new CompanyMenuForm(UserClass,MainMenuForm,GetPositionAndSize(),DigPilot.DatabaseOperationsDigPilotCloud.CompanyOperations.GetCompanyFromID(((CompanyClass)mCompaniesListView.Items[mCompaniesListView.SelectedIndices[0]].Tag).ID));
 			tempCompany.Visible=true;
 			tempCompany.Activate();//tvingar över fokus till denna form
 			this.Close();
@@ -113,13 +113,13 @@ public sealed class CompaniesForm2 : ObsaLin.Controls.Forms.DorneLiaStandardForm
 	/// </summary>
 	private void OnLaggaTillPressed(object sender, System.EventArgs e)
 	{
-		CompanyDetailForm tempSiteMainMenuForm1=new CompanyDetailForm(UserClass,MainMenuForm,GetPositionAndSize());
-		tempSiteMainMenuForm1.Visible=true;
-		tempSiteMainMenuForm1.Activate();//tvingar över fokus till denna form
+		CompanyDetailForm tempCompanyDetailForm=new CompanyDetailForm(UserClass,MainMenuForm,GetPositionAndSize());
+		tempCompanyDetailForm.Visible=true;
+		tempCompanyDetailForm.Activate();//tvingar över fokus till denna form
 		this.Close();
 	}
 	
-	private void OnTillbaka3Pressed(object sender, System.EventArgs e)
+	private void OnTillbakaPressed(object sender, System.EventArgs e)
 	{
 		ToGoWhenBackButtonPressed();
 		this.Close();
