@@ -154,7 +154,7 @@ public sealed partial class BackupsForm : DorneLiaStandardForm
             {
                 // If several rows are selected, only the first is exported.
                 selectedBackup = (BackupStruct)listViewBackUps.Items[listViewBackUps.SelectedIndices[0]].Tag;
-                // The target is SelectedPath, a backslash, the DigPilot_Backup_ prefix and the
+                // The target is SelectedPath, the directory separator, the DigPilot_Backup_ prefix and the
                 // serial number. Both fields are set here, before queuing, because the worker
                 // reads them on a pool thread.
                 directoryToExportTo = folderBrowserDialog.SelectedPath + ConstantStrings.DirectorySeparator + ConstantStrings.DigPilot_Backup_ + selectedBackup.CoordinatorSerialNumber;

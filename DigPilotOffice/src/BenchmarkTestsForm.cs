@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Drawing;
 using System.Text;
-using System.ComponentModel;
 
 using DigPilot.DatabaseOperationsDigPilotCloud;
 using DigPilot;
