@@ -35,8 +35,8 @@ public sealed class BackupListForm : DorneLiaStandardForm
 
     #region Constructors & Destructors
 
-    public BackupListForm(UserClass UserClass, DorneLiaStandardForm FormToGoWhenBackButtonPressed, FormSizeAndLocationInformation FormSizeAndLocationInformation, string MachineSerialNumberInput)
-        : base(UserClass, FormToGoWhenBackButtonPressed, FormSizeAndLocationInformation)
+    public BackupListForm(UserClass UserClass, DorneLiaStandardForm MainMenuForm, FormSizeAndLocationInformation FormSizeAndLocationInformation, string MachineSerialNumberInput)
+        : base(UserClass, MainMenuForm, FormSizeAndLocationInformation)
     {
         _MachineSerialNumber = MachineSerialNumberInput;
 

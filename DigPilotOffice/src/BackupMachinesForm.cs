@@ -48,8 +48,8 @@ public sealed class BackupMachinesForm : DorneLiaStandardForm
     /// Creates an instance of BackupMachinesForm.
     /// </summary>
     /// <param name="pUserClass">The user that is logged in.</param>
-    public BackupMachinesForm(UserClass pUserClass, DorneLiaStandardForm pZalriViaForm, FormSizeAndLocationInformation aFormSizeAndLocation)
-        : base(pUserClass, pZalriViaForm, aFormSizeAndLocation)
+    public BackupMachinesForm(UserClass pUserClass, DorneLiaStandardForm pMainMenuForm, FormSizeAndLocationInformation aFormSizeAndLocation)
+        : base(pUserClass, pMainMenuForm, aFormSizeAndLocation)
     {
         ListViewBackups = new ListViewDP(this, false);
 

@@ -45,10 +45,10 @@ public sealed class CloudMenuForm : DorneLiaStandardForm
     /// <param name="aUserClass">The user that is logged in.</param>
     public CloudMenuForm(
         UserClass aUserClass,
-        DorneLiaStandardForm aAbove,
+        DorneLiaStandardForm aMainMenuForm,
         FormSizeAndLocationInformation aFormSizeAndLocation
         )
-        : base(aUserClass, aAbove, aFormSizeAndLocation)
+        : base(aUserClass, aMainMenuForm, aFormSizeAndLocation)
     {
         // Buttons are laid out as a grid by chaining positions from earlier buttons, so each
         // anchor button must be created before the buttons placed relative to it. Users, Backups

@@ -27,10 +27,10 @@ public sealed class CompanyAccessForm : AccessStandardForm
     /// Show Access between companies.
     /// </summary>
     /// <param name="aUserClass">The user that is logged in.</param>
-    /// <param name="ZalriViaLogoutClose">The main menu form.</param>
+    /// <param name="MainMenuForm">The main menu form.</param>
     /// <param name="SizeAndLocation">The size and location of the form.</param>
-    public CompanyAccessForm(UserClass aUserClass, DorneLiaStandardForm ZalriViaLogoutClose, FormSizeAndLocationInformation SizeAndLocation) 
-        : base (aUserClass, ZalriViaLogoutClose, SizeAndLocation)
+    public CompanyAccessForm(UserClass aUserClass, DorneLiaStandardForm MainMenuForm, FormSizeAndLocationInformation SizeAndLocation) 
+        : base (aUserClass, MainMenuForm, SizeAndLocation)
     {
         // The companies the user may grant access to. They decide whether Add is enabled and
         // whether a company must be chosen.

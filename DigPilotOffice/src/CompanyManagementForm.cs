@@ -22,8 +22,8 @@ public sealed class CompanyManagementForm : ObsaLin.Controls.Forms.DorneLiaStand
 	/// <summary>
 	/// Lists the companies that the user's company has access rights to.
 	/// </summary>
-	public CompanyManagementForm(UserClass pUC,DorneLiaStandardForm pPreviousDPRemoteDatabaseForm,FormSizeAndLocationInformation pFSAI) 
-		: base(pUC,pPreviousDPRemoteDatabaseForm,pFSAI)
+	public CompanyManagementForm(UserClass pUC,DorneLiaStandardForm pMainMenuForm,FormSizeAndLocationInformation pFSAI) 
+		: base(pUC,pMainMenuForm,pFSAI)
 	{
                 this.Text = DigPilotLanguage.Properties.WordsDP.FormNames_CompaniesForm;
 		// Starting with an empty array means AddItems always receives an array. After a

@@ -30,10 +30,10 @@ public sealed class DebugLogDetailsForm : DorneLiaStandardForm
 
     public DebugLogDetailsForm(
         UserClass pUserClass,
-        DorneLiaStandardForm pDorneLiaForm,
+        DorneLiaStandardForm pMainMenuForm,
         FormSizeAndLocationInformation aFormSizeAndLocation,
         DebugLogStruct pDebugLog)
-        : base(pUserClass, pDorneLiaForm, aFormSizeAndLocation)
+        : base(pUserClass, pMainMenuForm, aFormSizeAndLocation)
     {
         DebugLog = pDebugLog;
         this.Text = String.Empty;

@@ -26,7 +26,7 @@ public sealed class DebugLogListForm : DorneLiaStandardForm
     private ObsaLin.Controls.ButtonDP buttonDetails;
     private List<DebugLogStruct> debugLogs = new List<DebugLogStruct>();
 
-    public DebugLogListForm(UserClass loggedInUser, DorneLiaStandardForm previousFormHeadControll, FormSizeAndLocationInformation positionAndSize) : base(loggedInUser, previousFormHeadControll, positionAndSize)
+    public DebugLogListForm(UserClass loggedInUser, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation positionAndSize) : base(loggedInUser, mainMenuForm, positionAndSize)
     {
         this.buttonBack = ObsaLin.Controls.Buttons.GetBackButton(this);
         this.buttonBack.Click += new EventHandler(this.buttonBack_Click);

@@ -27,8 +27,8 @@ public sealed class FolderUpdateForm : DorneLiaStandardForm
 
     #endregion
     #region Constructors & Destructors
-    public FolderUpdateForm(UserClass UserClass, DorneLiaStandardForm FormToGoWhenBackButtonPressed, FormSizeAndLocationInformation FormSizeAndLocationInformation)
-        : base(UserClass, FormToGoWhenBackButtonPressed, FormSizeAndLocationInformation)
+    public FolderUpdateForm(UserClass UserClass, DorneLiaStandardForm MainMenuForm, FormSizeAndLocationInformation FormSizeAndLocationInformation)
+        : base(UserClass, MainMenuForm, FormSizeAndLocationInformation)
     {
         Text = WordsDP.RefreshOrCreateUpdate;
 

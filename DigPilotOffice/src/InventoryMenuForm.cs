@@ -30,8 +30,8 @@ public sealed class InventoryMenuForm : ObsaLin.Controls.Forms.DorneLiaStandardF
 	/// Builds the back button and two big menu buttons. The hardware button is placed to the right
 	/// of the inventory button, so the inventory button must be created first.
 	/// </summary>
-	public InventoryMenuForm(UserClass pUC,DorneLiaStandardForm pPreviousDPRemoteDatabaseForm,FormSizeAndLocationInformation pFSAI) 
-		: base(pUC,pPreviousDPRemoteDatabaseForm,pFSAI)
+	public InventoryMenuForm(UserClass pUC,DorneLiaStandardForm pMainMenuForm,FormSizeAndLocationInformation pFSAI) 
+		: base(pUC,pMainMenuForm,pFSAI)
 	{
 		#region Tillbaka
 		mTillbaka=ObsaLin.Controls.Buttons.GetBackButton(this);

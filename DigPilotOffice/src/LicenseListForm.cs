@@ -22,7 +22,7 @@ public sealed class LicenseListForm : DorneLiaStandardForm
 
 
 
-    public LicenseListForm(UserClass loggedInUser, DorneLiaStandardForm previousFormHeadControll, FormSizeAndLocationInformation positionAndSize) : base(loggedInUser, previousFormHeadControll, positionAndSize)
+    public LicenseListForm(UserClass loggedInUser, DorneLiaStandardForm mainMenuForm, FormSizeAndLocationInformation positionAndSize) : base(loggedInUser, mainMenuForm, positionAndSize)
     {
         listViewLicenses = new ObsaLin.Controls.ListViewDP(this, false);
         listViewLicenses.AddItems(DigPilot.DatabaseOperationsDigPilotCloud.HardwareOperations.GetLicensesForCompany(this.UserClass.CompanyID));

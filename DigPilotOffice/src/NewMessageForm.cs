@@ -27,8 +27,8 @@ public sealed class NewMessageForm : SendMessageForm
 
     #region Constructors
 
-    public NewMessageForm(UserClass UserClass, DorneLiaStandardForm FormToGoWhenBackButtonPressed, FormSizeAndLocationInformation FormSizeAndLocationInformation)
-        : base(UserClass, FormToGoWhenBackButtonPressed, FormSizeAndLocationInformation)
+    public NewMessageForm(UserClass UserClass, DorneLiaStandardForm MainMenuForm, FormSizeAndLocationInformation FormSizeAndLocationInformation)
+        : base(UserClass, MainMenuForm, FormSizeAndLocationInformation)
     {
         buttonDPBack.Click += new System.EventHandler(buttonDPBack_Click);
         buttonDPSend.Click += new System.EventHandler(this._buttonDPSend_Click);

@@ -26,8 +26,8 @@ public sealed class NewsForm : DorneLiaStandardForm
 
     #region Constructors
 
-    public NewsForm(UserClass UserClass, DorneLiaStandardForm FormToGoWhenBackButtonPressed, FormSizeAndLocationInformation FormSizeAndLocationInformation)
-        : base(UserClass, FormToGoWhenBackButtonPressed, FormSizeAndLocationInformation)
+    public NewsForm(UserClass UserClass, DorneLiaStandardForm MainMenuForm, FormSizeAndLocationInformation FormSizeAndLocationInformation)
+        : base(UserClass, MainMenuForm, FormSizeAndLocationInformation)
     {
         Text = WordsDP.FormNames_NewsForm;
 
